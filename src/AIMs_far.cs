@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class AIMs_far : AIMoveStateGen {
+    public AIMs_far () { }
+}

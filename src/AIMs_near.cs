@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class AIMs_near : AIMoveStateGen {
+    public AIMs_near () { }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class AiEtcParam : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class ButtonSizeAndPosEditor : MonoBehaviour {
+}

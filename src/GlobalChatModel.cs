@@ -1,0 +1,6 @@
+public class GlobalChatModel : ChatModel {
+    public override void SendMsg() {
+        MonoSingleton<AVChatManager>.inst.SendWorldMessage(CheckContent(InputMsg));
+        InputMsg = string.Empty;
+    }
+}

@@ -1,0 +1,12 @@
+public class HUDTutorialPage : BasePage
+{
+	public HUDTutorialPage()
+	{
+
+	}
+
+	public override void OnCreate(PageData data)
+	{
+
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MissileInfo
+{
+	public float distanceSqrm;
+	public Transform srcTF;
+	public Transform destTF;
+}

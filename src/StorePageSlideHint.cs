@@ -1,0 +1,6 @@
+using UnityEngine;
+public class StorePageSlideHint : MonoBehaviour
+{
+    public UIScrollBar scrollBar;
+    public GameObject slideHint;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WeaponSnapshot {
+
+	public string cannon;
+	public string missile;
+}
