@@ -1,0 +1,35 @@
+using System;
+
+namespace MyDebug
+{
+    /// <summary>
+    /// 日志输出, 转给UnityEngine.Debug
+    /// </summary>
+    public static class Debug
+    {
+        public static bool isDebugBuild
+        {
+            get { return UnityEngine.Debug.isDebugBuild; }
+        }
+
+        public static void Log(object message)
+        {
+            UnityEngine.Debug.Log(message);
+        }
+
+        public static void LogWarning(object message)
+        {
+            UnityEngine.Debug.LogWarning(message);
+        }
+
+        public static void LogError(object message)
+        {
+            UnityEngine.Debug.LogError(message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            UnityEngine.Debug.LogException(exception);
+        }
+    }
+}
