@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyLib;
 
 public class AAMissileCreator : IUnitCreator
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MiniJSON;
-using Utilities;
 
 //成就条件
 public enum AchievementUnlockType

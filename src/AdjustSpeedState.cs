@@ -1,4 +1,3 @@
-using RTS;
 using UnityEngine;
 
 public class AdjustSpeedState : State
@@ -63,7 +62,7 @@ public class AdjustSpeedState : State
             {
                 if (preUnitManager!=null)
                 {
-                    if (preUnitManager.unitAction.unitType==UnitType.Plane)
+                    if (preUnitManager.unitAction is PlaneActionBase)
                     {
                         if (preUnitManager.unitAction.IsSpeedUp())
                         {

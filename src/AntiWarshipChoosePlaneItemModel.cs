@@ -1,5 +1,4 @@
 using EZData;
-using CoClass;
 
 public class AntiWarshipChoosePlaneItemModel : CommonItemModel
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using MyDebug;
-using CommandDefine;
 using EZData;
-using EventDefine;
 
 public class AntiWarshipPrepareItem: Context
 {

@@ -1,4 +1,5 @@
 using MyDebug;
+using Debug = MyDebug.Debug;
 using UnityEngine;
 
 public class AutoPop : MonoBehaviour

@@ -1,4 +1,3 @@
-using GameDataEditor;
 using MiniJSON;
 using MyDebug;
 using System.Collections.Generic;

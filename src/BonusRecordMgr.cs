@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DataSync;
 using System;
 using MiniJSON;
 using callback = System.Action;

@@ -1,4 +1,3 @@
-using MyGameFramework.Data;
 using UnityEngine;
 using CYBEVIO;
 using VL.Rotors3AndD;

@@ -1,5 +1,4 @@
 using System;
-using LuaInterface;
 using UnityEngine;
 
 public class CameraCloseUp : MonoSingleton<CameraCloseUp>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FG;
 
 [System.Serializable]
 public class CameraOrbitParams

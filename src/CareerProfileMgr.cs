@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MiniJSON;
-using CYBEVIO.Lua;
 
 public class CareerProfileMgr : Singleton<CareerProfileMgr>
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LC.Protocal;
 
 /// <summary>
 /// 生涯模式 关卡 记录

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MyDebug;
 using MiniJSON;
-using CYBEVIO.Lua;
 
 public enum CareerTaskEval
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MiniJSON;
-using CYBEVIO.Lua;
 
 public class Career_AirRaidData : CareerBasicLevelData
 {

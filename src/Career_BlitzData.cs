@@ -1,5 +1,4 @@
 using MiniJSON;
-using CYBEVIO.Lua;
 
 public class Career_BlitzData : CareerBasicLevelData
 {

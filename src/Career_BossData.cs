@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MiniJSON;
-using CYBEVIO.Lua;
 using CYBEVIO;
 
 public class Career_BossData : CareerBasicLevelData

@@ -1,5 +1,4 @@
 using EZData;
-using HedgehogTeam.EasyTouch;
 using MyDebug;
 using System;
 using System.Collections.Generic;
@@ -69,7 +68,7 @@ public class ChooseLanguagePageLogic : SubPage
 
         for ( int i = 0; i < keys.Count; i++ )
         {
-            if ( !DataMgrSingleton<GameEtcCfgMgr>.Inst.ContainSimplified_Chinese && keys[i] == SupportedLanguage.中文)
+            if ( !DataMgrSingleton<GameEtcCfgMgr>.Inst.ContainSimplified_Chinese && keys[i] == SupportedLanguage.Simplified_Chinese)
             { continue; }
 
             LanguageItemModel item;
@@ -93,7 +92,7 @@ public class ChooseLanguagePageLogic : SubPage
             }
             else if (item.SupportedLanguage == SupportedLanguage.English)
             { //英文。
-                if (LanguageManager.inst.Language == SupportedLanguage.自动检测 || LanguageManager.inst.Language == SupportedLanguage.中文)
+                if (LanguageManager.inst.Language == SupportedLanguage.Simplified_Chinese)
                 {
                     item.Selected = true;
                     firstSelectedItemIdx = posIdx;

@@ -187,7 +187,7 @@ public class CloseUpPageLogic : BasePage
         {
             CaptureLogo = "LoadingIcon_ZH_CN";
         }
-        else if (MonoBehaviourSingleton<LanguageManager>.inst.Language == SupportedLanguage.China)
+        else if (MonoBehaviourSingleton<LanguageManager>.inst.Language == SupportedLanguage.Traditional_Chinese)
         {
             CaptureLogo = "LoadingIcon_ZH_TW";
         }

@@ -84,7 +84,7 @@ public class CustomerServiceInfoPageLogic : SubPage
 
     public override void OnCreate(PageData data)
     {
-        IsChinese = MonoBehaviourSingleton<LanguageManager>.inst.Language == SupportedLanguage.ChineseSimplified;
+        IsChinese = MonoBehaviourSingleton<LanguageManager>.inst.Language == SupportedLanguage.Simplified_Chinese;
         if (DataMgrSingleton<GameEtcCfgMgr>.Inst.QuestionnaireVisible
             && UserProfile.inst.Level >= DataMgrSingleton<GameEtcCfgMgr>.Inst.QuestionnaireLevel)
         {

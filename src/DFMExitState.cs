@@ -1,5 +1,4 @@
 using UnityEngine;
-using FennoDor;
 
 public class DFMExitState : DFMState 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataGameplay;
 
 public class EditTeamAvatarModel : EZData.Context
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DataGameplay;
 
 public class EditTeamModel : EZData.Context
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System;
 using UnityEngine;
-using ExitGames.Client.Photon.LoadBalancing;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public class EditTeamPageLogic : SubPage

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameDataEditor;
 using UnityEngine;
 
 public class EndlessModeRecordMgr: Singleton<EndlessModeRecordMgr>

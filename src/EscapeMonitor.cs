@@ -1,5 +1,4 @@
 using UnityEngine;
-using DevelopTools;
 using System;
 
 public class EscapeMonitor : MonoBehaviour {

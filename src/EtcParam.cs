@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using System.Reflection;
 
 using UnityEngine;
-using Telnefen.Code.Logic;
 
 public class EtcParam : DataMgrSingleton<EtcParam>
 {

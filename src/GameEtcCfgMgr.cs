@@ -5,8 +5,6 @@ using System.Xml.Linq;
 using System.Reflection;
 
 using UnityEngine;
-using Telnefen.Code.Logic;
-using Telnefen.Code.Logic.MiniJSON;
 
 public class GameEtcCfgMgr : DataMgrSingleton<GameEtcCfgMgr>
 {

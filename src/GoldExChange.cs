@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Telnefen.Code.Logic.MiniJSON;
+using MiniJSON;
 
 public class GoldExchange
 {

@@ -1,5 +1,4 @@
 using EZData;
-using Entities;
 using UnityEngine;
 
 public class HUDPageContext : Context  

@@ -1,10 +1,8 @@
 using System;
-using Battlehub.SplineEditor;
 using System.Collections.Generic;
 using System.Text;
 using DG.Tweening;
 using EZData;
-using LitJson;
 using MiniJSON;
 using UnityEngine;
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using EZData;
-using EZGUI;
-using CoClass;
 using XLua;
 using DG.Tweening;
 using MyDebug;

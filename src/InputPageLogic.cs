@@ -1,5 +1,4 @@
 using EZData;
-using CoClass;
 using MyDebug;
 using UnityEngine;
 

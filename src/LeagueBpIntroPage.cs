@@ -1,10 +1,5 @@
 using UnityEngine;
 
-using MSGCS;
-using MSG;
-using Msg.CombatNet;
-using DataType;
-using MSGAttributeName;
 using EZData;
 
 

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 
 using UnityEngine;
-using Telnefen.Code.Logic;
-using Telnefen.Code.Logic.MiniJSON;
+using MiniJSON;
 
 public class LimitArgs : DataMgrSingleton<LimitArgs>
 { 

@@ -1,5 +1,4 @@
 using EZData;
-using Protocol;
 using UnityEngine;
 
 public class LoadingModel:Context
@@ -73,11 +72,11 @@ public class LoadingModel:Context
         LoadingText = MonoBehaviourSingleton<LanguageManager>.inst.GetValue(text);
         LoadingTip = MonoBehaviourSingleton<LoadingTipManager>.inst.GetRandomLoadingTip();
 
-        if (MonoBehaviourSingleton<LanguageManager>.inst.Language == SupportedLanguage.ChineseSimplified)
+        if (MonoBehaviourSingleton<LanguageManager>.inst.Language == SupportedLanguage.Simplified_Chinese)
         {
             LoadingIconName = "LoadingIcon_ZH_CN";
         }
-        else if (MonoBehaviourSingleton<LanguageManager>.inst.Language == SupportedLanguage.ChineseTraditional)
+        else if (MonoBehaviourSingleton<LanguageManager>.inst.Language == SupportedLanguage.Traditional_Chinese)
         {
             LoadingIconName = "LoadingIcon_ZH_TW";
         }

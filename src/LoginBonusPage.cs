@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EZData;
-using LuaInterface;
 using UnityEngine;
 
 public class LoginBonusPage : BasePage

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using lorbevel.hot;
-using lorbevel;
 
 public class MainPageButtons : MonoBehaviour {
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MyDebug;
 using EZData;
-using lorbevel.hot;
-using lorbevel;
 
 public class MainPageLogic : BasePage
 {

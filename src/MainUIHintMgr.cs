@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Configuration;
-using Tayx.Graphy.Utils.NumString;
 using XLua;
 
 [Hotfix]

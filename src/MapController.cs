@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using com.ootii.Messages;
 using System.Collections.Generic;
 
 public class MapController : MonoBehaviour

@@ -1,4 +1,3 @@
-using DataTable;
 using UnityEngine;
 /// <summary>
 /// 生存模式专用控制器

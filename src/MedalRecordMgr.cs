@@ -1,5 +1,3 @@
-using cn.sharesdk.unity3d;
-using LitJson;
 using MiniJSON;
 using System;
 using System.Collections.Generic;
@@ -235,7 +233,7 @@ public class MedalRecordMgr : Singleton<MedalRecordMgr>
     public int GetMilitaryRank()
     {
         var medalNum = GetCurrentSeasonMedal();
-        return MyDebug.DataMgrSingleton<RankDataMgr>.Inst.GetRank(medalNum);
+        return DataMgrSingleton<RankDataMgr>.Inst.GetRank(medalNum);
     }
 
     /// <summary>
@@ -300,7 +298,7 @@ public class MedalRecordMgr : Singleton<MedalRecordMgr>
 
     private void CalculateTotolePoint(SeasonRecord record)
     {
-        record.T = MyDebug.DataMgrSingleton<MedalCfgMgr>.Inst.CalculateTotolePoint(record);
+        record.T = DataMgrSingleton<MedalCfgMgr>.Inst.CalculateTotolePoint(record);
     }
 
 }

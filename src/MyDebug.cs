@@ -12,14 +12,19 @@ namespace MyDebug
             get { return UnityEngine.Debug.isDebugBuild; }
         }
 
+        static bool logOn
+        {
+            get { return !LogManager.Exist() || LogManager.inst.logOn; }
+        }
+
         public static void Log(object message)
         {
-            UnityEngine.Debug.Log(message);
+            if (logOn) UnityEngine.Debug.Log(message);
         }
 
         public static void LogWarning(object message)
         {
-            UnityEngine.Debug.LogWarning(message);
+            if (logOn) UnityEngine.Debug.LogWarning(message);
         }
 
         public static void LogError(object message)

@@ -1,4 +1,3 @@
-using DevelopTools;
 using UnityEngine;
 
 public class PVPFightRecordMgr {

@@ -9,7 +9,7 @@ public class PlaneCrashTrigger : MonoBehaviour
     {
         GameObject hitObj = col.transform.root.gameObject;
         UnitManager unitManager = hitObj.GetComponent<UnitManager>();
-        if (unitManager != null && unitManager.unitAction.unitType == UnitType.Planes)
+        if (unitManager != null && unitManager.unitAction is PlaneActionBase)
         {
             float damageValue = Mathf.Max(unitManager.unitAction.unitProperty.OriginalHP, unitManager.unitAction.unitProperty.HP) + 10.0f;
             unitManager.ApplyDamage(string.Empty, damageValue, DamageSource.Unknown);

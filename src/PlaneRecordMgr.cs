@@ -1,4 +1,3 @@
-using AVOSCloud;
 using System;
 using System.Collections.Generic;
 using MyDebug;

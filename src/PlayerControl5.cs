@@ -3,7 +3,6 @@
 /// </summary>
 
 using UnityEngine;
-using ArkCrossEngine;
 
 public class PlayerControl5 : MonoBehaviour
 {

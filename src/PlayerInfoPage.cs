@@ -1,5 +1,4 @@
 using UnityEngine;
-using LeanCloudUser;
 using EZData;
 
 public class PlayerInfoPage : SubInnerPage

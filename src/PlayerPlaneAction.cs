@@ -124,7 +124,6 @@ public class PlayerPlaneAction : PlaneActionBase
         int dieY = -225;
         if (MonoSingleton<BeforeGameInfo>.inst.TerrainName == TerrainNames.DXG
             || MonoSingleton<BeforeGameInfo>.inst.TerrainName == TerrainNames.HG
-            || MonoSingleton<BeforeGameInfo>.inst.TerrainName == TerrainNames.None
             || MonoSingleton<BeforeGameInfo>.inst.TerrainName == TerrainNames.HY
             || MonoSingleton<BeforeGameInfo>.inst.TerrainName == TerrainNames.XS)
         {

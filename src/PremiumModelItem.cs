@@ -144,7 +144,7 @@ public class PremiumModelItem : CommonItemModel
 
   public void ClickBuy()
   {
-    GeneralMsgDialog.Hide(PopLayerType.MessageDialog);
+    GeneralMsgDialog.Hide(1);
     if (CostHelper.IsMoneyEnough(this.PremiumData.price, false))
     {
       MonoSingleton<TempData>.inst.Put("PremiumItem", (object) this.PremiumData);

@@ -26,12 +26,12 @@ public class PremiunPageModel : CommonModel
 
   public void OnTapBackground()
   {
-    GeneralMsgDialog.Hide(PopLayerType.MessageDialog);
+    GeneralMsgDialog.Hide(1);
   }
 
   private void ClosePage()
   {
     this.page.Hide();
-    GeneralMsgDialog.Hide(PopLayerType.Dialog);
+    GeneralMsgDialog.Hide(1);
   }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DataResource;
 using UnityEngine;
 
 public class PvpBonusPackgePage : BasePage

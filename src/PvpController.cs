@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using LeanCloud;
 using MyDebug;
 using UnityEngine;
 using Debug = MyDebug.Debug;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AssetBundles;
 using UnityEngine;
 using Object = System.Object;
 using RongCloud;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Controller.Level2.Unit;
 using UnityEngine;
 
 public class RadarUnitCreator : IUnitCreator

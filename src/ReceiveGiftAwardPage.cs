@@ -237,7 +237,7 @@ public class ReceiveGiftAwardPage : BasePage
 					Debug.Log(weaponProperty.weaponType);
 					Debug.Log(keyValuePair.Key);
 					Debug.Log(keyValuePair.Value);
-                    if (weaponProperty.weaponType == WEAPON_TYPE.CANNON)
+                    if (weaponProperty.weaponType == WeaponType.Cannon)
                     {
                         this.CannonName = LocalizeUtils.GetWeaponName(keyValuePair.Key);
                         this.CannonSprite = UIDataUtils.GetWeaponSprite(keyValuePair.Key);

@@ -7,8 +7,8 @@ public class SocialAccountChecker : MonoSingleton<SocialAccountChecker> {
 
     void Start() {
         
-        if ((MonoSingleton<GameConfigManager>.inst.Config.currentPlatform == Platform.android ||
-            MonoSingleton<GameConfigManager>.inst.Config.currentPlatform == Platform.ios ||
+        if ((MonoSingleton<GameConfigManager>.inst.Config.currentPlatform == Platform.Android ||
+            MonoSingleton<GameConfigManager>.inst.Config.currentPlatform == Platform.Ios ||
             MonoSingleton<GameConfigManager>.inst.Config.currentPlatform == Platform.androidRollout)) {
             if (TutorialMgr.Inst.IsWork)
                 return;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using EZData;
-using GUIData;
 
 public class StorePageLogic : BasePage
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GUIData;
 using System;
 using System.Collections.Generic;
 public class DialogText

@@ -73,7 +73,7 @@ public class TeamChatPage : ChatPage
             item.UpdateParams(message);
             item.teamId = 0;
             item.SenderVSPoint = message.medal;
-            if (TeamManager.inst.TeamTitle >= TEAM_TITLE.VICECAPTAIN)
+            if (TeamManager.inst.TeamTitle >= TeamTitleEnum.TITLE_DEPUTYCOMMANDER)
                 item.ButtonVisible = true;
             else
                 item.ButtonVisible = false;

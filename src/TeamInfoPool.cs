@@ -17,7 +17,7 @@ public class TeamInfoPool : Singleton<TeamInfoPool>
             ShowPage(MonoSingleton<TeamManager>.inst.myTeam);
             return;
         }
-        if (region == ServerRegion.ServerRegion_CN)
+        if (region == ServerRegion.China)
         {
             if (pools_china.ContainsKey(teamId))
             {
@@ -29,7 +29,7 @@ public class TeamInfoPool : Singleton<TeamInfoPool>
                 }
             }
         }
-        else if (region == ServerRegion.ServerRegion_Global)
+        else if (region == ServerRegion.Global)
         {
             if (pools_global.ContainsKey(teamId))
             {
@@ -54,7 +54,7 @@ public class TeamInfoPool : Singleton<TeamInfoPool>
                 Team team;
                 int team_id = int.Parse(info["id"].ToString());
                 ServerRegion region = (ServerRegion)(int.Parse(info["region"].ToString()));
-                if (region == ServerRegion.ServerRegion_CN)
+                if (region == ServerRegion.China)
                 {
                     if (pools_china.ContainsKey(team_id))
                     {

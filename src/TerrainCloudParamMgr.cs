@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using MiniJSON;
 using MyDebug;
-using MyExtensions;
 using Debug = MyDebug.Debug;
 
 public class TerrainCloudParamMgr : DataMgrSingleton<TerrainCloudParamMgr>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Currency;
 
 public class UICostItemModel : EZData.Context
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using MyDebug;
+using Debug = MyDebug.Debug;
 
 public class UIEquipmentPlaneItem : EZData.Context {
 

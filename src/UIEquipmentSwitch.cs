@@ -1,6 +1,7 @@
 using UnityEngine;
 using EZData;
 using MyDebug;
+using Debug = MyDebug.Debug;
 
 public class UIEquipmentSwitch: Context 
 {

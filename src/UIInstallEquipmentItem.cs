@@ -1,5 +1,6 @@
 using UnityEngine;
 using MyDebug;
+using Debug = MyDebug.Debug;
 
 public class UIInstallEquipmentItem : EZData.Context {
 

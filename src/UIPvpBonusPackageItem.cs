@@ -1,4 +1,3 @@
-using DataResource;
 
 public class UIPvpBonusPackageItem : EZData.Context
 {

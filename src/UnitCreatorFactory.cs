@@ -1,4 +1,3 @@
-using MyGameFramework.Data;
 using System.Collections.Generic;
 using UnityEngine;
 using VL.Rotors3AndD;

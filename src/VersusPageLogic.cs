@@ -92,7 +92,7 @@ public class VersusPageLogic : BasePage
 		versusModel.MissileName = LocalizeUtils.GetWeaponName(BaseWeanponRecordMgr<MissileRecordMgr>.Inst.GetActiveWeapon());
 		versusModel.CannonSprite = UIDataUtils.GetWeaponSprite(BaseWeanponRecordMgr<CannonRecordMgr>.Inst.GetActiveWeapon());
 		versusModel.CannonName = LocalizeUtils.GetWeaponName(BaseWeanponRecordMgr<CannonRecordMgr>.Inst.GetActiveWeapon());
-		if (MonoSingleton<PhotonOpMgr>.inst.GetConnectState() == ConnectState.DISCONNECT)
+		if (MonoSingleton<PhotonOpMgr>.inst.GetConnectState() == ConnectionState.Disconnected)
 		{
 			StartCoroutine(autoConnectToSrv());
 		}

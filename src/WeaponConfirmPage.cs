@@ -2,7 +2,6 @@ using EZData;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Core;
 
 public class WeaponConfirmPage : BasePage
 {

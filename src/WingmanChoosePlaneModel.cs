@@ -1,5 +1,4 @@
 using EZData;
-using CommandDefine;
 using MyDebug;
 using MiniJSON;
 

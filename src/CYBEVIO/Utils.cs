@@ -9,10 +9,6 @@ using System.Text.RegularExpressions;
 using MiniJSON;
 using DG.Tweening;
 using ICSharpCode.SharpZipLib.GZip;
-using VESDKUnity;
-using ASE;
-using CYBEVIO.AVChat;
-using CYBEVIO.ResourcePath;
 using MyDebug;
 
 namespace CYBEVIO

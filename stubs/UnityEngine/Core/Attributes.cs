@@ -1,4 +1,5 @@
-// Stand-ins for the Unity attributes the game's files carry; RequireComponent is honoured by AddComponent.
+// Stand-ins for the Unity attributes the game's files carry; RequireComponent is honoured by AddComponent;
+// RPC marks the methods that Photon may call remotely.
 using System;
 
 namespace UnityEngine
@@ -33,4 +34,7 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class RPC : Attribute { }
 }

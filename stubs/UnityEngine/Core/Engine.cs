@@ -388,6 +388,7 @@ namespace UnityEngine
 				steps++;
 				Time.InFixedStep = true;
 				CallLoop(2);
+				Physics.Step();
 				RunCoroutines(false, true);
 				Time.InFixedStep = false;
 			}
@@ -479,6 +480,16 @@ namespace UnityEngine
 			PlayerPrefs.Flush();
 		}
 
+		internal static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+			{
+				if (mb.m_Destroyed || !mb.m_GameObject.activeInHierarchy) continue;
+				IEnumerator routine = Messages.Invoke(mb, "OnApplicationPause", paused, true) as IEnumerator;
+				if (routine != null) StartCoroutine(mb, routine, "OnApplicationPause");
+			}
+		}
+
 		internal static void Reset()
 		{
 			foreach (GameObject root in Roots.ToArray()) DestroyNow(root);
@@ -497,6 +508,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Random.Reset();
+			Physics.Reset();
 			PlayerPrefs.Reload();
 			Resources.ClearCache();
 		}

@@ -51,6 +51,10 @@ namespace UnityEngine
 		/// timers, sets time back to zero, clears the input and re-reads PlayerPrefs from its file.</summary>
 		public static void Reset() { Engine.Reset(); }
 
+		/// <summary>Sends OnApplicationPause(paused) to the active MonoBehaviours, as the player does
+		/// when the app goes to the background (true) and comes back (false).</summary>
+		public static void Pause(bool paused) { Engine.Pause(paused); }
+
 		public static void SetAxis(string name, float value) { Input.FedAxes[name] = value; }
 		public static void SetKey(KeyCode key, bool pressed)
 		{

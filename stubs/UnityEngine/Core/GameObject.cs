@@ -44,6 +44,10 @@ namespace UnityEngine
 		}
 		public bool CompareTag(string tag) { return m_Tag == tag; }
 
+		// Unity 4's shortcuts
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
+
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy
 		{

@@ -1,12 +1,13 @@
-// Stand-in for UnityEngine.Input: what the host feeds (EngineHost.SetAxis/SetKey/SetTouches/
-// SetMouse) is what the game reads; key and button edges are computed per frame.
+// Stand-in for UnityEngine.Input (and TouchScreenKeyboard, never shown): what the host feeds
+// (EngineHost.SetAxis/SetKey/SetTouches/SetMouse) is what the game reads; key and button edges are
+// computed per frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Escape = 27, F = 102, G = 103, M = 109, P = 112, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+		None = 0, Return = 13, Escape = 27, F = 102, G = 103, M = 109, P = 112, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -19,6 +20,11 @@ namespace UnityEngine
 		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
+	}
+
+	public class TouchScreenKeyboard
+	{
+		public static bool visible { get { return false; } }
 	}
 
 	public static class Input

@@ -1,0 +1,8 @@
+public enum AIAerobaticType
+{
+	left,
+	right,
+	back,
+	top,
+	rapidBack
+}

@@ -1,0 +1,7 @@
+public class AccDecParams
+{
+	public float VProS;
+	public float accTimeMax;
+	public float accTimeMin;
+	public EasingCurvesUtil.EaseType accTimeEaseType;
+}

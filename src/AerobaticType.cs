@@ -1,0 +1,8 @@
+public enum AerobaticType
+{
+	None,
+	Climbout,
+	FlipFlop,
+	RollLeft,
+	RollRight
+}

@@ -1,0 +1,5 @@
+public enum ArrowType
+{
+	RadarArrow,
+	MissileArrow
+}

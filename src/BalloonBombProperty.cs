@@ -1,0 +1,4 @@
+public class BalloonBombProperty : UnitProperty
+{
+	public int Damage;
+}

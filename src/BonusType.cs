@@ -1,0 +1,10 @@
+public enum BonusType
+{
+	gold,
+	diamond,
+	powerFragment,
+	powerShard,
+	powerCrystal,
+	missile,
+	cannon
+}

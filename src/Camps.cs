@@ -1,0 +1,6 @@
+public enum Camps
+{
+	Red,
+	Blue,
+	NULL
+}

@@ -1,0 +1,6 @@
+public enum CommonTaskState
+{
+	Timing,
+	Doing,
+	WaitReceive
+}

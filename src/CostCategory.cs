@@ -1,0 +1,10 @@
+public enum CostCategory
+{
+	None,
+	Gold,
+	Diamond,
+	Parts,
+	Chip,
+	MysteriousMat,
+	PrototypeModules
+}

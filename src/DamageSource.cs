@@ -1,0 +1,7 @@
+public enum DamageSource
+{
+	Unknown,
+	Cannon,
+	Missile,
+	Bomb
+}

@@ -1,0 +1,7 @@
+public enum DfmStateEnum
+{
+	None,
+	Entering,
+	Following,
+	Normal
+}

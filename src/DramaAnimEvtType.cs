@@ -1,0 +1,8 @@
+public enum DramaAnimEvtType
+{
+	StartFadein,
+	FinishFadein,
+	StartDisplayMsg,
+	StartFadeout,
+	FinishFadeout
+}

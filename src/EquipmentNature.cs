@@ -1,0 +1,9 @@
+public enum EquipmentNature
+{
+	none,
+	Agility,
+	Attack,
+	Defense,
+	Blance,
+	ENone = none
+}

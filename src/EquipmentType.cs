@@ -1,0 +1,9 @@
+public enum EquipmentType
+{
+	armor,
+	engine,
+	crane,
+	radar,
+	airfoil,
+	none
+}

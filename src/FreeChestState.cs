@@ -1,0 +1,7 @@
+public enum FreeChestState
+{
+	Idle,
+	Waiting,
+	WaitReceive,
+	Received
+}

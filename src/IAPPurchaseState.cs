@@ -1,0 +1,8 @@
+public enum IAPPurchaseState
+{
+	PurchaseStarted,
+	PurchaseSuccessful,
+	PurchaseFailed,
+	PurchaseCanceled,
+	PurchaseEnd
+}

@@ -1,0 +1,7 @@
+public enum IAPState
+{
+	Disabled,
+	NotSupported,
+	UnInit,
+	Normal
+}

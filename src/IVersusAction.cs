@@ -1,0 +1,8 @@
+public interface IVersusAction
+{
+	bool ClickBack();
+
+	bool BeKickOut();
+
+	bool DisconnetFromPhoton();
+}

@@ -1,0 +1,7 @@
+public enum InboxButtonType
+{
+	OpenUrl,
+	JsonRPC,
+	Page,
+	URL
+}

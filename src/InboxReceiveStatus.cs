@@ -1,0 +1,5 @@
+public enum InboxReceiveStatus
+{
+	Unread,
+	Read
+}

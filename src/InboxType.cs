@@ -1,0 +1,10 @@
+public enum InboxType
+{
+	Gift,
+	Info,
+	Reward,
+	Version,
+	Release,
+	Weapon_Onsale,
+	Maintain
+}

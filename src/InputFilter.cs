@@ -1,0 +1,27 @@
+using System.Text;
+
+// 玩家输入过滤: 去掉界面无法显示的字符(表情等)和控制字符, 可去掉换行, 截到最大长度
+public static class InputFilter
+{
+    public static string Filter(string text, int maxLength, bool ignoreEnter)
+    {
+        if (text == null)
+        {
+            return string.Empty;
+        }
+        StringBuilder sb = new StringBuilder();
+        foreach (char c in text)
+        {
+            if (sb.Length >= maxLength)
+            {
+                break;
+            }
+            if (char.IsSurrogate(c) || (char.IsControl(c) && (ignoreEnter || c != '\n')))
+            {
+                continue;
+            }
+            sb.Append(c);
+        }
+        return sb.ToString();
+    }
+}

@@ -1,0 +1,6 @@
+public enum LockState
+{
+	UNLOCKED,
+	LOCKING,
+	LOCKED
+}

@@ -1,0 +1,8 @@
+public enum LoginBonusCategory
+{
+	Money,
+	Chip,
+	Parts,
+	Cannon,
+	Missile
+}

@@ -1,0 +1,9 @@
+public enum MapBuildingType
+{
+	None,
+	Pvp,
+	Normal,
+	Boss,
+	Endless,
+	Dare
+}

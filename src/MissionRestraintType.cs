@@ -1,0 +1,10 @@
+public enum MissionRestraintType
+{
+	Armor,
+	Energy,
+	Cannon,
+	Missile,
+	Plane,
+	Revival,
+	Time
+}

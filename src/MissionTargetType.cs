@@ -1,0 +1,8 @@
+public enum MissionTargetType
+{
+	DestroyTanks,
+	KillsPlaneTimes,
+	PassWave,
+	Survival,
+	WinDuel
+}

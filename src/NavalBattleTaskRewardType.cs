@@ -1,0 +1,9 @@
+public enum NavalBattleTaskRewardType
+{
+	none,
+	exp,
+	gold,
+	powerCrystal,
+	powerFragment,
+	powerShard
+}

@@ -1,0 +1,5 @@
+public enum PlaneAvailableLimit
+{
+	none,
+	push
+}

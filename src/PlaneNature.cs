@@ -1,0 +1,7 @@
+public enum PlaneNature
+{
+	Agility,
+	Attack,
+	Defense,
+	Blance
+}

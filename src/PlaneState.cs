@@ -1,0 +1,8 @@
+public enum PlaneState
+{
+	Owner,
+	CanBuy,
+	CanBuyEarly,
+	Featured,
+	Locked
+}

@@ -1,0 +1,12 @@
+public enum PlaneUnlockType
+{
+	level,
+	achi,
+	boss,
+	medal,
+	medalA,
+	medalB,
+	medalC,
+	medalS,
+	festival
+}

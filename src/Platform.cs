@@ -1,0 +1,7 @@
+public enum Platform
+{
+	Android,
+	Ios,
+	WX,
+	androidRollout
+}

@@ -1,0 +1,5 @@
+public enum PlayerType
+{
+	Enemy,
+	Friend
+}

@@ -1,0 +1,7 @@
+public enum PopMsgDialogDirection
+{
+	Top,
+	Bottom,
+	Left,
+	Right
+}

@@ -1,0 +1,11 @@
+public enum PremiumType
+{
+	None,
+	Exp,
+	Gold,
+	Attack,
+	Armor,
+	MissileReload,
+	EnergyRecover,
+	DamageReduce
+}

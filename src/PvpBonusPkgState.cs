@@ -1,0 +1,6 @@
+public enum PvpBonusPkgState
+{
+	WaitStart,
+	WaitComplete,
+	WaitReceive
+}

@@ -1,0 +1,7 @@
+public enum PvpResult
+{
+	None,
+	Win,
+	Planish,
+	Lose
+}

@@ -1,0 +1,6 @@
+public enum RoomStatus
+{
+	Waiting,
+	Matching,
+	ReMatching
+}

@@ -1,0 +1,7 @@
+public enum ServerRegion
+{
+	unknow,
+	China,
+	Global,
+	Asia
+}

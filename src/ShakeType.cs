@@ -1,0 +1,10 @@
+public enum ShakeType
+{
+	NormalFly,
+	UpSpeed,
+	LostSpeed,
+	CannonFire,
+	ShootByCannon,
+	ShootByMissile,
+	MovieShake
+}

@@ -1,0 +1,19 @@
+public enum SpecificType
+{
+	Default,
+	Player,
+	Planes,
+	RobotPlanes,
+	BossPlanes,
+	LevelRacePlane,
+	AWEnemyPlane,
+	AWPartnerPlane,
+	FighterPlane,
+	CannonBattery,
+	MissileBattery,
+	AAGun,
+	AAMissile,
+	RadarUnit,
+	BalloonBomb,
+	Pilotless
+}

@@ -1,0 +1,6 @@
+public enum SupplyBoxType
+{
+	large,
+	top,
+	super
+}

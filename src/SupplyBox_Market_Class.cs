@@ -1,0 +1,12 @@
+public enum SupplyBox_Market_Class
+{
+	None,
+	Pay,
+	T,
+	P,
+	E,
+	R,
+	Cannon,
+	Missile,
+	CAD
+}

@@ -1,0 +1,15 @@
+public enum SupportedLanguage
+{
+	Simplified_Chinese,
+	Traditional_Chinese,
+	English,
+	Japanese,
+	Korean,
+	Russian,
+	French,
+	German,
+	Spanish,
+	Portuguese,
+	Italian,
+	Chinese
+}

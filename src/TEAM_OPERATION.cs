@@ -1,0 +1,6 @@
+public enum TEAM_OPERATION
+{
+	JOIN,
+	LEFT,
+	KICK
+}

@@ -1,0 +1,5 @@
+public enum TargetType
+{
+	NONE,
+	AIR
+}

@@ -1,0 +1,5 @@
+public enum TeamStatusEnum
+{
+	TeamStatus_Normal,
+	TeamStatus_Dismissed
+}

@@ -1,0 +1,8 @@
+public enum TeamTitleEnum
+{
+	TITLE_NULL,
+	TITLE_TEAMMATE,
+	TITLE_DEPUTYCOMMANDER,
+	TITLE_COMMANDER,
+	NormalMember = TITLE_TEAMMATE
+}

@@ -1,0 +1,5 @@
+public enum TeamTypeEnum
+{
+	TeamType_Allow,
+	TeamType_Closed
+}

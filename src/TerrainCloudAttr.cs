@@ -1,0 +1,6 @@
+public enum TerrainCloudAttr
+{
+	positionAttr,
+	scaleAttr,
+	colorAttr
+}

@@ -1,0 +1,9 @@
+public enum TerrainNames
+{
+	HL,
+	HG,
+	HM,
+	XS,
+	HY,
+	DXG
+}

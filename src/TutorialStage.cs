@@ -1,0 +1,10 @@
+public enum TutorialStage
+{
+	ChangeName,
+	EnterBattlefield,
+	BuyPlane,
+	BuyMissile,
+	BuyEngine,
+	LearnFight,
+	Rename
+}

@@ -1,0 +1,5 @@
+public enum UIMapCloseDialogPlayAni
+{
+	Need,
+	DontNeed
+}

@@ -1,0 +1,9 @@
+public enum UnitType
+{
+	Player,
+	RemotePlayerPlane,
+	AIPlane,
+	AIGround,
+	Etc,
+	PlayerPlane = Player
+}

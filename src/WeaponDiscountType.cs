@@ -1,0 +1,6 @@
+public enum WeaponDiscountType
+{
+	none,
+	t1,
+	t2
+}

@@ -1,0 +1,6 @@
+public class WeaponPrice
+{
+	public Cost Cost;
+	public int Amount;
+	public bool IsFree;
+}

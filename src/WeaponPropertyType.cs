@@ -1,0 +1,20 @@
+public enum WeaponPropertyType
+{
+	NULL,
+	MDmg,
+	MReloadSpd,
+	MLockRng,
+	MTraceAbility,
+	MSpd,
+	MAcc,
+	MTraceAngMax,
+	MElecDmg,
+	MParamY,
+	MTraceAbilityAdd,
+	CDmg,
+	CHotThreshold,
+	CColdSpd,
+	CFireRng,
+	CPrecision,
+	CPierceDmg
+}

@@ -1,0 +1,5 @@
+public enum WeaponType
+{
+	Cannon,
+	Missile
+}
