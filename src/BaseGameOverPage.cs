@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using CYBEVIO;
+using Utils = CYBEVIO.Utils;
 using XLua;
 
 [Hotfix]

@@ -11,10 +11,17 @@ public abstract class BasePage : EZData.MonoBehaviourContext
     public int depth;
     public string currentSubPageName = string.Empty;
     public Action onFinishDismissCallback;
+    //! 入场结束时调用一次; 已入场时立刻调用
+    public Action onFinishBringInCallback
+    {
+        set { if (broughtIn && shown && value != null) value(); else bringInCallback = value; }
+    }
 
     protected PageData data;
     protected bool inited;
     protected bool shown;
+    private bool broughtIn;
+    private Action bringInCallback;
 
     private NguiRootContext view;
     private Dictionary<string, SubPage> subPageMaps;
@@ -79,15 +86,28 @@ public abstract class BasePage : EZData.MonoBehaviourContext
             inited = true;
         }
         shown = true;
+        broughtIn = false;
         OnBringIn(data);
         if (bringIn && data.ContainsKey("scaleFrom"))
         {
             transform.localScale = (Vector3)data["scaleFrom"];
-            ScaleTo((Vector3)data["scaleTo"], () => OnFinishBringIn(data));
+            ScaleTo((Vector3)data["scaleTo"], () => FinishBringIn(data));
         }
         else
         {
-            OnFinishBringIn(data);
+            FinishBringIn(data);
+        }
+    }
+
+    void FinishBringIn(PageData data)
+    {
+        broughtIn = true;
+        OnFinishBringIn(data);
+        Action callback = bringInCallback;
+        bringInCallback = null;
+        if (callback != null)
+        {
+            callback();
         }
     }
 

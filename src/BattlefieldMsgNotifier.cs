@@ -95,7 +95,7 @@ public class BattlefieldMsgNotifier : MonoSingleton<BattlefieldMsgNotifier>
     ///<summary>
     /// 新手战斗使用TextManager.ShowGameMode显示OBJECTIVE信息用到.
     ///</summary>
-    public void ShowGameInfoUseGameModeRes(string info, string subInfo, float delay)
+    public void ShowGameInfoUseGameModeRes(string info, string subInfo, float delay = 0f)
     {
         Hashtable valTable = new Hashtable();
         valTable.Add("delay", delay);

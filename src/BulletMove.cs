@@ -1,7 +1,7 @@
 using UnityEngine;
 using CYBEVIO;
-using VL.Rotors3AndD;
 using XLua;
+using Utils = CYBEVIO.Utils;
 
 /// <summary>
 /// 弹管-炸弹的运动，轨迹。

@@ -72,6 +72,10 @@ public class CareerInfoPageModel : CommonModel
         get { return StartBtnBGProperty.GetValue(); }
         set { StartBtnBGProperty.SetValue(value); }
     }
+
+    public void OnTapClose() { if (OnTapCloseEvt != null) OnTapCloseEvt(); }
+    public void OnTapStart() { if (OnTapStartEvt != null) OnTapStartEvt(); }
+    public void ClickClose() { OnTapClose(); }
 }
 
 public class CareerInfoPage : BasePage

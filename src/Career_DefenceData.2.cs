@@ -50,11 +50,3 @@ public class Career_DefenceDataMgr : DataMgrSingleton<Career_DefenceDataMgr> {
     }
 
 }
-
-
-public class Career_DefenceData : CareerBasicLevelData
-{
-    public int aiLev;
-    public int maxAiAmt; // 最多敌机数量
-    public int tgtAiAmt; // 要摧毁的敌机目标数量
-}

@@ -3,5 +3,5 @@ public enum DfmStateEnum
 	None,
 	Entering,
 	Following,
-	Normal
+	Normal = Entering
 }

@@ -125,7 +125,7 @@ public class DialogPage : BasePage
 
 	#region publish methods
 	
-	public static void Show(string _title, string _message,  string _centerBtnTxt,  System.Action _btnEvtHandle,PageData pageData = null)
+	public static void Show(string _title, string _message,  string _centerBtnTxt = "Ok",  System.Action _btnEvtHandle = null,PageData pageData = null)
 	{
 		string pageName = "ConfirmPage";
 		if(pageData == null){

@@ -177,7 +177,7 @@ public class GeneralMsgDialog : BasePage {
         hideWhenTapSelf = isHideWhenTapSelf;
     }
 
-    public static GeneralMsgDialog ShowDialog(Vector3 pos, string title, string msg, PopMsgDialogDirection direct)
+    public static GeneralMsgDialog ShowDialog(Vector3 pos, string title, string msg, PopMsgDialogDirection direct = PopMsgDialogDirection.Top)
     {
         return ShowDialogWithLayout(pos, title, msg, direct);
     }
@@ -212,7 +212,7 @@ public class GeneralMsgDialog : BasePage {
         return dialogComp;
     }
 
-    public static void Hide(int hideFlag)
+    public static void Hide(int hideFlag = 1)
     {
         Messenger<int>.Broadcast("CloseGeneralMsgDialog", hideFlag);
     }

@@ -183,7 +183,7 @@ public class InboxPageLogic : SubPage
 
         //根据折扣类型生成折扣信息
         string weaponOnSaleMsg = string.Empty;
-        if (discountMissile.discountType == WeaponDiscountInfo.WeaponOnDiscountType.PACK)
+        if (discountMissile.discountType == WeaponDiscountType.t1)
         {
             if (discountMissile.display == discountCannon.display)
             {

@@ -192,61 +192,22 @@ public class MapCtl_AirRaid : MapModeBasicCtl
 	{
 		yield return Yielders.GetWaitForSeconds(delay);
 
-		var etcList = DataMgrSingleton<Map_AirRaidUnitCoordMgr>.Inst.GetUnitPosList(missionID, DataMgrSingleton<GameManager>.Inst.PlayerData.CurMissionMode, terrain);
-
-		foreach (var item in etcList)
+		foreach (var pack in DataMgrSingleton<Map_AirRaidUnitCoordMgr>.Inst.GetEtcUnitPackList(missionID))
 		{
-			if (item.grade <= 0)
-				continue;
-			var startAIPosList = EtcUnitCoordMgr.GetUnitList(item.grade, item.camp, item.specType);
-			var unitPos = new UnitPos();
-
-			var groupIdList = new List<int>();
-			if (DataMgrSingleton<GameManager>.Inst.PlayerData.CurMissionMode == GameMode.EscortMission)
+			foreach (int idx in pack.GetCoordIdxList(terrain))
 			{
-				foreach (var pair in EtcUnitCoordMgr.unitGroupMap)
+				EtcUnitCoordMgr.UnitCoord coord = DataMgrSingleton<EtcUnitCoordMgr>.Inst.GetUnitCoord(terrain, pack.unitType, idx);
+				var unitPos = new UnitPos();
+				unitPos.specificType = pack.unitType;
+				unitPos.grade = pack.unitLev;
+				unitPos.position = coord.position;
+				unitPos.rotation = coord.rotation;
+				GameObject unitObj = GameObjectCreator.CreateUnit(unitPos);
+				if (unitObj != null && targetAmt.ContainsKey(pack.unitType))
 				{
-					groupIdList.Add(pair.Key);
+					flagTarget.Add(unitObj);
 				}
-			}
-			else
-			{
-				for (int i = 0; i < levelData.RadarUnitType.Count; i++)
-				{
-					if (i == 0)
-						groupIdList.Add(0);
-					else
-						groupIdList.Add(UnityEngine.Random.Range(1, EtcUnitCoordMgr.unitGroupMap.Count));
-				}
-			}
-			foreach (var rndPoint in groupIdList)
-			{
-				foreach (var groupId in EtcUnitCoordMgr.unitGroupMap[rndPoint])
-				{
-					EtcUnitCoordMgr.UnitCoord coord = null;
-					if (!startAIPosList.TryGetValue(groupId, out coord))
-						continue;
-					unitPos.specificType = item.specType;
-					unitPos.grade = item.grade;
-					unitPos.position = coord.pos;
-					unitPos.rotation = coord.dir;
-					unitPos.camp = item.camp;
-					unitPos.createTimer = item.unitDelay;
-					unitPos.triggerInfo = GameProgressController.RefreshTriggerInfo(item.triggerInfoList);
-					GameObject unitObj = GameObjectCreator.CreateUnit(unitPos);
-					if (unitObj != null)
-					{
-						UnitManager unitManager = unitObj.GetComponent<UnitManager>();
-						if (unitManager != null && unitPos.triggerInfo.triggerType == TriggerType.Id)
-						{
-							flagTarget.Add(unitObj);
-						}
-					}
-					yield return Yielders.EndOfFrame;
-				}
-				if (DataMgrSingleton<GameManager>.Inst.PlayerData.CurMissionMode != GameMode.EscortMission)
-					continue;
-				yield return Yielders.GetWaitForSeconds(item.unitDelay);
+				yield return Yielders.EndOfFrame;
 			}
 		}
 	}

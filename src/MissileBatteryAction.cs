@@ -62,7 +62,7 @@ public class MissileBatteryAction : PlaneActionBase
         Vector3 quadrant = target.position + axis * quadrantLen;
 
         Quaternion rot = Quaternion.LookRotation(quadrant - pos);
-        MissileFire_Base_WithPosAndRot(missilePropertyToAir, myTransform, target, pos, rot, camp);
+        MissileFire_Base_WithPosAndRot(missilePropertyToAir, myTransform, target, pos, rot, camp, -1, "MissileBattery", true, true);
     }
 
     public override void SetGrade(int grade)

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using EZData;
+using CYBEVIO;
 
 	//海战模式战斗结算
 public class NavalBattleRewardModel : RewardModel

@@ -1,6 +1,4 @@
 using UnityEngine;
-using VL.Lib;
-using VL.Lib.DB;
 using MyDebug;
 
 public abstract class NetMonoBehaviour : Photon.MonoBehaviour {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using MiniJSON;
 using UnityEngine;
 using System.Collections;
-using VL.Lib.Json;
 
 [RequireComponent(typeof(PhotonView))]
 public class PVPPlayerController : MonoBehaviour {

@@ -245,6 +245,15 @@ new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f)
         }
     }
 
+    // 把 cameraOffsetTF 的旋转按时间归 0 (isOnlyRestX 时只归 x); resetedRot 记已转过的量
+    private void ResetCameraoffsetTFRot(float usedTime, float needTime, ref Vector3 resetedRot)
+    {
+        Vector3 init = this.initCameraoffsetTFRot;
+        Vector3 rot = new Vector3(this.CorrectRot(init.x), this.isOnlyRestX ? 0f : this.CorrectRot(init.y), this.isOnlyRestX ? 0f : this.CorrectRot(init.z)) * -Mathf.Min(usedTime / needTime, 1f);
+        this.cameraOffsetTF.localEulerAngles += rot - resetedRot;
+        resetedRot = rot;
+    }
+
     private void OnResetCameraoffsetTFRot(Vector3 initAngle, float needtime, bool onlyRestX)
     {
         this.cameraoffsetResetUsedTime = 0f;

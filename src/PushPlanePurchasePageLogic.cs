@@ -70,7 +70,7 @@ public class PushPlanePurchasePageLogic : PlanePurchasePageLogic
 		}
 		Cost cost = new Cost();
 		int num = 0;
-		DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPurchaseInfo(planeCode, out num, out cost);
+		DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPurchaseInfo(planeCode, ref num, ref cost);
 		if (num <= 0)
 		{
 			return;
@@ -103,7 +103,7 @@ public class PushPlanePurchasePageLogic : PlanePurchasePageLogic
 		}
 		Cost cost = new Cost();
 		int num = 0;
-		DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPurchaseInfo(planeCode, out num, out cost);
+		DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPurchaseInfo(planeCode, ref num, ref cost);
 		if (num <= 0)
 		{
 			return;

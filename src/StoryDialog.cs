@@ -7,7 +7,8 @@ public class DialogText
     public int flag;
     public DialogText()
     { }
-    public DialogText(string text, int flag)
+    public enum TalkingSide { Me, AI }
+    public DialogText(string text, int flag = 0)
     {
         this.text = text;
         this.flag = flag;
@@ -216,7 +217,7 @@ public class StoryDialog : BasePage
         ShowDialogSmall(pageData, null);
     }
 
-    public static void ShowDialogSmall(PageData param, Action finishHandle)
+    public static void ShowDialogSmall(PageData param, Action finishHandle = null)
     {
         GameObject dialog = PageController.inst.ShowPopPage("StoryDialogSmall", param);
         StoryDialog storyDialog = dialog.GetComponent<StoryDialog>();

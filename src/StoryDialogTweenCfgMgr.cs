@@ -9,6 +9,8 @@ using MiniJSON;
 public enum FigureTextureEnum
 {
 	Null,	// 没有图片
+	None = Null,
+	Teammate_Female, Boss, Boss_Common, Boss_Rare, Boss_Epic, Challenge, ChallengeSmall, Infinite, InfiniteSmall,
 
 	// 测试图片
 	figure_jingxiongxiaowei,

@@ -153,7 +153,7 @@ public class TalkDialog : BasePage
         ShowDialog(data, null, null);
     }
 
-    public static void ShowDialog(PageData param, Action skipHandle, Action finishHandle)
+    public static void ShowDialog(PageData param, Action skipHandle = null, Action finishHandle = null)
     {
         GameObject go = MonoSingleton<PageController>.inst.ShowPopPage("TalkDialog", param);
         TalkDialog dialog = go.GetComponent<TalkDialog>();

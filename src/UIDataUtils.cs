@@ -656,7 +656,7 @@ public static class UIDataUtils
     ///     "Texture/24_Equipment/"
     /// </path>
     /// </summary>
-    public static string GetEquipmentIconPath(EquipmentType eType, int level, int effectIdx)
+    public static string GetEquipmentIconPath(EquipmentType eType, int level, int effectIdx = 0)
     {
         return EquipmentIconResPath + GetEquipmentIcon(eType, level, effectIdx);
     }

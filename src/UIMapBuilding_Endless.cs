@@ -85,6 +85,9 @@ public class UIMapBuildingModel_Endless : Context
             IsVisibleProperty.SetValue(value);
         }
     }
+
+    public Property<string> LevelStatusProperty = new Property<string>();
+    public string LevelStatus { get { return LevelStatusProperty.GetValue(); } set { LevelStatusProperty.SetValue(value); } }
 }
 
 

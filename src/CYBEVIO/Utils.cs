@@ -334,7 +334,7 @@ namespace CYBEVIO
         /// </summary>
         /// <param name="value">存储类型的值</param>
         /// <param name="t">转换的类型</param>
-        public static System.Object ReadType(System.Object value, Type t)
+        public static System.Object ReadType(this System.Object value, Type t)
         {
             if (value == null)
             {
@@ -879,7 +879,7 @@ namespace CYBEVIO
         /// </summary>
         /// <param name="sortArray">要排序的列表</param>
         /// <param name="comparison">比较方法</param>
-        public static void QuikSort<T>(IList<T> sortArray, Func<T, T, bool> comparison)
+        public static void QuikSort<T>(this IList<T> sortArray, Func<T, T, bool> comparison)
         {
             QuikSortMethod(sortArray, 0, sortArray.Count - 1, comparison);
         }

@@ -277,30 +277,6 @@ namespace XLua
 			}
 		}
 		
-		public EZData.Collection<UITeamPvpBonusItem> __Gen_Delegate_Imp49(object p0)
-		{
-			lock (luaEnv.luaEnvLock)
-			{
-				var L = luaEnv.rawL;
-				int __gen_error = LuaDLL.Lua.load_error_func(L, errorFuncRef);
-				var translator = luaEnv.translator;
-				LuaDLL.Lua.lua_getref(L, luaReference);
-				translator.PushAny(L, p0);
-				
-				int __gen_ret = LuaDLL.Lua.lua_pcall(L, 1, 1, __gen_error);
-				if(__gen_ret != 0)
-				{
-				    luaEnv.ThrowExceptionFromError(__gen_error - 1);
-				}
-				
-				
-					
-				
-				EZData.Collection<UITeamPvpBonusItem> __gen_ret2 = (EZData.Collection<UITeamPvpBonusItem>)translator.GetObject(L, __gen_error + 1, typeof(EZData.Collection<UITeamPvpBonusItem>));
-				LuaDLL.Lua.lua_settop(L, __gen_error - 1);
-				return __gen_ret2;
-			}
-		}
 		
 		public EZData.Property<UnityEngine.Color> __Gen_Delegate_Imp50(object p0)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for EZData's observable values: Property<T> (GetValue, SetValue, OnChange on a change), the typed properties and Collection<T>.
+// Stand-in for EZData's observable values: Property<T> over Variant<T> (GetValue, SetValue, OnChange on a change), the typed properties and Collection<T>.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,7 +12,9 @@ namespace EZData
 		protected void Changed() { if (OnChange != null) OnChange(); }
 	}
 
-	public class Property<T> : Property
+	public class Property<T> : Variant<T> { }
+
+	public class Variant<T> : Property
 	{
 		T m_Value;
 		internal override object Value { get { return m_Value; } }

@@ -6,10 +6,14 @@ public class UIScrollView : MonoBehaviour
 	public bool isDragging { get; private set; }
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
+	// extra room kept around the content when it is held in view: left, bottom, right, top
+	public Vector4 springBoundarySpace;
 
 	public void RestrictWithinBounds(bool instant)
 	{
 		Bounds b = NGUIMath.CalculateRelativeWidgetBounds(transform, transform);
+		b.Encapsulate(b.min - new Vector3(springBoundarySpace.x, springBoundarySpace.y, 0f));
+		b.Encapsulate(b.max + new Vector3(springBoundarySpace.z, springBoundarySpace.w, 0f));
 		Vector4 c = panel.finalClipRegion;
 		Vector3 o = new Vector3(Constrain(b.min.x, b.max.x, c.x, c.z), Constrain(b.min.y, b.max.y, c.y, c.w), 0f);
 		if (o.sqrMagnitude < 0.01f) return;

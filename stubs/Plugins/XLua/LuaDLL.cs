@@ -32,6 +32,7 @@ namespace XLua.LuaDLL
 		public static double lua_tonumber(IntPtr L, int idx) { return S(L).ToNumber(idx); }
 		public static bool lua_toboolean(IntPtr L, int idx) { return S(L).ToBoolean(idx); }
 		public static int xlua_tointeger(IntPtr L, int idx) { return (int)S(L).ToInteger(idx); }
+		public static long lua_toint64(IntPtr L, int idx) { return S(L).ToInteger(idx); }
 		public static void xlua_pushinteger(IntPtr L, int n) { S(L).PushInteger(n); }
 		public static void lua_pushnumber(IntPtr L, double n) { S(L).PushNumber(n); }
 		public static void lua_pushboolean(IntPtr L, bool b) { S(L).PushBoolean(b); }

@@ -40,11 +40,16 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip clip, string newName) { m_States[newName] = new AnimationState { m_Clip = clip }; }
 
-		public bool Play()
+		public bool Play() { return clip != null && Play(clip.name); }
+
+		public bool Play(string animation)
 		{
-			if (clip == null) return false;
-			if (this[clip.name] == null) AddClip(clip, clip.name);
-			m_Playing = this[clip.name];
+			if (this[animation] == null)
+			{
+				if (clip == null || clip.name != animation) return false;
+				AddClip(clip, animation);
+			}
+			m_Playing = this[animation];
 			m_Playing.m_StartTime = Time.time;
 			return true;
 		}

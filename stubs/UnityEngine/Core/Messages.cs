@@ -71,7 +71,7 @@ namespace UnityEngine
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 0) { noArgs = m; continue; }
-				if (hasArg && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) return m;
+				if (hasArg && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg) || ps[0].ParameterType.IsPrimitive && arg.GetType().IsPrimitive)) return m;
 				if (!hasArg && ps[0].IsOptional) return m;
 			}
 			if (noArgs != null) return noArgs;

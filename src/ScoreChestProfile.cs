@@ -1,0 +1,23 @@
+// 积分宝箱记录: 任务积分达到当前宝箱的目标即可领取
+public class ScoreChestProfile
+{
+    public ScoreChest Chest = new ScoreChest();
+    public int CurrentScore;
+
+    public int TargetScore
+    {
+        get { return Chest.score; }
+    }
+
+    public bool CanReceive
+    {
+        get { return Chest.score > 0 && CurrentScore >= Chest.score; }
+    }
+
+    public void ReceiveScoreChest()
+    {
+        CurrentScore -= Chest.score;
+        MonoSingleton<Client>.inst.Request("ReceiveScoreChest", Chest.id);
+        CostHelper.IncreaseMoney(Chest.rewards);
+    }
+}

@@ -1,0 +1,510 @@
+// Stand-in for the game's back end (JSON-RPC at the settings' URL), served in-process: it keeps every player's records in
+// <persistentDataPath>/GameServer.json, does the work of each request against them and answers with JSON-RPC replies.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using MiniJSON;
+using UnityEngine;
+
+public static class GameServer
+{
+	const string NotEnough = "-32001", NotAllowed = "-32002", NoMethod = "-32601", InternalError = "-32603";
+
+	class Refused : Exception
+	{
+		public Refused(string code) : base(code) { }
+	}
+
+	static Dictionary<string, object> store, P;
+	static HashSet<string> echo;
+	static List<object> pending;
+	static string userId;
+
+	static string StorePath { get { return Path.Combine(Application.persistentDataPath, "GameServer.json"); } }
+	static GameConfig Config { get { return MonoSingleton<GameConfigManager>.inst.Config; } }
+	static double Now { get { return (DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds; } }
+
+	// A batch (a JSON list of JSON-RPC request texts) in, the replies (a JSON list of JSON-RPC texts) out.
+	public static string Post(string batch)
+	{
+		var replies = new List<object>();
+		foreach (object text in (List<object>)Json.Deserialize(batch))
+		{
+			string json = text.ToString();
+			var req = (Dictionary<string, object>)Json.Deserialize(Config.encrypt ? DESEncryption.Decrypt(json, Config.privateKey) : json);
+			replies.AddRange(Serve(req["method"].ToString(), (List<object>)req["params"]));
+		}
+		return Json.Serialize(replies);
+	}
+
+	static List<object> Serve(string method, List<object> ps)
+	{
+		store = Json.Deserialize(File.Exists(StorePath) ? File.ReadAllText(StorePath) : null) as Dictionary<string, object> ?? new Dictionary<string, object>();
+		userId = ps[1].ToString();
+		P = Player(userId);
+		echo = new HashSet<string>();
+		pending = new List<object>();
+		MethodInfo m = typeof(Requests).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static);
+		if (m == null)
+		{
+			Reply("ProcessError", new List<object> { NoMethod, method });
+			return pending;
+		}
+		try
+		{
+			m.Invoke(null, new[] { ps[0] });
+		}
+		catch (TargetInvocationException e)
+		{
+			if (!(e.InnerException is Refused)) Debug.LogException(e.InnerException);
+			pending.Clear();
+			Reply("ProcessError", new List<object> { e.InnerException is Refused ? e.InnerException.Message : InternalError, method });
+			return pending;
+		}
+		File.WriteAllText(StorePath, Json.Serialize(store));
+		List<object> replies = pending;
+		pending = new List<object>();
+		if (echo.Count > 0) Reply("UpdateProfile", Profile(echo));
+		pending.AddRange(replies);
+		return pending;
+	}
+
+	// A new player starts with the base plane and the money the hangar guide's purchases need (HangarGuider's guide amounts).
+	static Dictionary<string, object> Player(string user)
+	{
+		var players = Table(store, "players");
+		if (!players.ContainsKey(user))
+		{
+			int id = 10001 + players.Count;
+			players[user] = new Dictionary<string, object> { { "id", id }, { "region", (int)ServerRegion.Global }, { "UserAlias", "Pilot" + id },
+				{ "UserAvatar", "1" }, { "Gold", 1800 }, { "Diamond", 20 }, { "OwnerPlanes", new List<object> { PlaneRecordMgr.basePlaneName } } };
+		}
+		return (Dictionary<string, object>)players[user];
+	}
+
+	// The userprofile table as the game reads it: records are JSON text.
+	static Dictionary<string, object> Profile(IEnumerable<string> keys, Dictionary<string, object> player = null)
+	{
+		player = player ?? P;
+		return keys.ToDictionary(k => k, k => player[k] is IDictionary || player[k] is IList ? Json.Serialize(player[k]) : player[k]);
+	}
+
+	static void Reply(string method, object ps)
+	{
+		string text = Json.Serialize(new Dictionary<string, object> { { "jsonrpc", "2.0" }, { "method", method }, { "params", ps } });
+		pending.Add(Config.encrypt ? DESEncryption.Encrypt(text, Config.privateKey) : text);
+	}
+
+	static Dictionary<string, object> Peek(Dictionary<string, object> d, string key)
+	{
+		object v;
+		return d.TryGetValue(key, out v) && v is Dictionary<string, object> ? (Dictionary<string, object>)v : new Dictionary<string, object>();
+	}
+
+	static Dictionary<string, object> Table(Dictionary<string, object> d, string key)
+	{
+		return (Dictionary<string, object>)(d[key] = Peek(d, key));
+	}
+
+	static Dictionary<string, object> Rec(string key)
+	{
+		return Table(P, key);
+	}
+
+	static List<object> List(Dictionary<string, object> d, string key)
+	{
+		object v;
+		return (List<object>)(d[key] = d.TryGetValue(key, out v) && v is List<object> ? v : new List<object>());
+	}
+
+	// What the client did not work out itself goes back to it.
+	static void Echo(params string[] keys)
+	{
+		echo.UnionWith(keys);
+	}
+
+	static int Int(Dictionary<string, object> d, string key)
+	{
+		object v;
+		return d.TryGetValue(key, out v) ? Convert.ToInt32(v) : 0;
+	}
+
+	static void Add(Dictionary<string, object> d, string key, int n)
+	{
+		d[key] = Int(d, key) + n;
+	}
+
+	static void Allow(bool ok)
+	{
+		if (!ok) throw new Refused(NotAllowed);
+	}
+
+	static string Key(CostType t)
+	{
+		return t == CostType.gold ? "Gold" : t == CostType.diamond ? "Diamond" : t.ToString();
+	}
+
+	static Dictionary<string, object> Purse(CostType t)
+	{
+		return t == CostType.gold || t == CostType.diamond ? P : Rec(t >= CostType.P1 && t <= CostType.P8 ? "Parts" : "RawMat");
+	}
+
+	static int Own(CostType t)
+	{
+		return Int(Purse(t), Key(t));
+	}
+
+	static void Give(CostType t, int n)
+	{
+		Add(Purse(t), Key(t), n);
+	}
+
+	// As the game's CostHelper.ConsumeCost: what is missing is paid in diamonds.
+	static void Pay(IEnumerable<Cost> costs)
+	{
+		int diamonds = 0;
+		foreach (Cost c in costs)
+		{
+			diamonds += CostHelper.CalDiamondForMissing(c.CostType, c.CostValue - Own(c.CostType));
+			Give(c.CostType, -Math.Min(c.CostValue, Own(c.CostType)));
+		}
+		if (diamonds > Own(CostType.diamond)) throw new Refused(NotEnough);
+		Give(CostType.diamond, -diamonds);
+	}
+
+	static void Pay(Cost cost)
+	{
+		Pay(new[] { cost });
+	}
+
+	static string S(List<object> a, int i)
+	{
+		return a[i].ToString();
+	}
+
+	static int I(List<object> a, int i)
+	{
+		return Convert.ToInt32(a[i]);
+	}
+
+	// Seasons run from the 1st and the 16th of each month, server time zone.
+	static Dictionary<string, object> Season()
+	{
+		DateTime now = DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds).Date;
+		DateTime start = new DateTime(now.Year, now.Month, now.Day < 16 ? 1 : 16);
+		DateTime end = now.Day < 16 ? start.AddDays(15) : start.AddMonths(1).AddDays(-15);
+		return new Dictionary<string, object> { { "startAt", start.ToString("yyyy-MM-dd HH:mm:ss") }, { "endAt", end.ToString("yyyy-MM-dd HH:mm:ss") } };
+	}
+
+	static Dictionary<string, object> Row(Dictionary<string, object> p, string category, int rank)
+	{
+		var cur = Peek(Peek(p, "MedalRecord"), "cur");
+		return new Dictionary<string, object> { { "id", p["id"] }, { "UserAlias", p["UserAlias"] }, { "Medal", Int(cur, category) }, { "TotalMedal", Int(cur, "T") },
+			{ "Exp", Int(p, "Exp") }, { "Rank", rank }, { "TeamId", Int(p, "TeamId") }, { "region", p["region"] } };
+	}
+
+	static class Requests
+	{
+		static void Login(List<object> a)
+		{
+			var data = Profile(P.Keys.ToList());
+			data["srvTm"] = Now;
+			data["Season"] = Season();
+			Reply("Login", data);
+		}
+
+		static void NewChangeAlias(List<object> a)
+		{
+			if (I(a, 1) != 0)
+			{
+				var rec = Rec("UserAliasRecord");
+				if (Int(rec, "changed") >= 1) Pay(new Cost(CostType.diamond, DataMgrSingleton<UtilArgs>.Inst.ChangeNameDiamond));
+				Add(rec, "changed", 1);
+			}
+			P["UserAlias"] = S(a, 0);
+		}
+
+		static void ChangeAvatar(List<object> a)
+		{
+			P["UserAvatar"] = S(a, 0);
+		}
+
+		static void BindFaceBook(List<object> a)
+		{
+			P["FacebookId"] = S(a, 0);
+		}
+
+		static void UnBindFaceBook(List<object> a)
+		{
+			P["FacebookId"] = string.Empty;
+		}
+
+		static void SharedPlaneSuccess(List<object> a)
+		{
+			Allow(Int(P, "SharedPlane") == 0);
+			P["SharedPlane"] = 1;
+			Give(CostType.diamond, DataMgrSingleton<UtilArgs>.Inst.sharePlaneReward);
+		}
+
+		static void ReceiveAchievmentReward(List<object> a)
+		{
+			var rec = Rec("Achievement");
+			Allow(Int(rec, S(a, 0)) == 0);
+			rec[S(a, 0)] = 1;
+			Give(CostType.diamond, DataMgrSingleton<AchievementDataMgr>.Inst.GetAchievement(S(a, 0)).reward);
+		}
+
+		static void CompleteTutorialStage(List<object> a)
+		{
+			Rec("Tutorial")[S(a, 0)] = 1;
+		}
+
+		static void PurchaseWeaponV2(List<object> a)
+		{
+			WeaponPrice price = DataMgrSingleton<WeaponPriceMgr>.Inst.GetWeaponPrice(S(a, 0));
+			Pay(price.Cost);
+			Add(Rec("Weapon"), S(a, 0), price.Amount);
+		}
+
+		static void UpgradeTech(List<object> a)
+		{
+			var tech = Table(Rec("Technology"), S(a, 0));
+			int lev = Int(tech, S(a, 1));
+			Allow(lev < DataMgrSingleton<TechMaxLevMgr>.Inst.GetTechMaxLev(I(a, 1)));
+			Pay(DataMgrSingleton<TechPriceMgr>.Inst.GetTechPrice(S(a, 0), I(a, 1), lev + 1).costList);
+			tech[S(a, 1)] = lev + 1;
+		}
+
+		static void UpgradePlaneLevel(List<object> a)
+		{
+			string plane = S(a, 0);
+			var up = DataMgrSingleton<PlaneUpgradeDataMgr>.Inst;
+			var levels = Rec("PlaneLevel");
+			var bp = Rec("Blueprint");
+			int lev = Math.Max(Int(levels, plane), 1), need = up.GetUpgradeBlueprint(plane, lev);
+			Allow(lev < up.GetPlaneMaxLevel(plane) && Int(bp, plane) >= need);
+			Pay(new Cost(CostType.gold, up.GetUpragdeGold(plane, lev)));
+			Add(bp, plane, -need);
+			levels[plane] = lev + 1;
+		}
+
+		static void PurchasePlane(List<object> a)
+		{
+			var planes = List(P, "OwnerPlanes");
+			Allow(!planes.Contains(S(a, 0)));
+			PlaneEtcInfo info = DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPlaneEtcInfo(S(a, 0));
+			Pay(I(a, 1) == 2 ? info.AdvCost : info.Cost);
+			planes.Add(S(a, 0));
+			if (!P.ContainsKey("PushPlane")) return;
+			var push = Rec("PushPlane");
+			List(push, info.Category.ToString()).Remove(S(a, 0));
+			if (S(a, 0).Equals(push["code"])) push["buyed"] = true;
+		}
+
+		static void PurchasePushPlane(List<object> a)
+		{
+			PurchasePlane(a);
+		}
+
+		static void PurchaseFestivalPushPlane(List<object> a)
+		{
+			PurchasePlane(a);
+		}
+
+		static void FreshPushPlane(List<object> a)
+		{
+			var push = Rec("PushPlane");
+			foreach (string category in new[] { "C", "B", "A", "S" }) List(push, category);
+			if (S(a, 2) == "1") push[S(a, 1)] = new List<object>();
+			List(push, S(a, 1)).Add(S(a, 0));
+			push["code"] = S(a, 0);
+			push["time"] = Now + TimeManager.PRCZoomOffsetSeconds;
+			push["buyed"] = false;
+			Echo("PushPlane");
+			Reply("Broadcast", "FreshPushPlaneSuc");
+		}
+
+		static void InstallEquipment(List<object> a)
+		{
+			var detail = EquipmentRecordIndexDetail.DissectToDetail(S(a, 1));
+			Allow(List(P, "SpareSlot").Remove(S(a, 1)));
+			Pay(DataMgrSingleton<EquipmentSynthesizeMgr>.Inst.GetInstallPrice(S(a, 0), detail.equipType, detail.level));
+			var active = List(Rec("ActiveEquipments"), S(a, 0));
+			active.RemoveAll(e => EquipmentRecordIndexDetail.DissectToDetail(e.ToString()).equipType == detail.equipType);
+			active.Add(S(a, 1));
+		}
+
+		static void UninstallEquipment(List<object> a)
+		{
+			var detail = EquipmentRecordIndexDetail.DissectToDetail(S(a, 1));
+			Allow(List(Rec("ActiveEquipments"), S(a, 0)).Remove(S(a, 1)));
+			Pay(DataMgrSingleton<EquipmentSynthesizeMgr>.Inst.GetUninstalPrice(S(a, 0), detail.equipType, detail.level));
+			List(P, "SpareSlot").Add(S(a, 1));
+			Rec("Timing").Remove("Equip_" + S(a, 0) + "_" + S(a, 1));
+		}
+
+		static void StrengthenEquipment(List<object> a)
+		{
+			var detail = EquipmentRecordIndexDetail.DissectToDetail(S(a, 1));
+			var synth = DataMgrSingleton<EquipmentSynthesizeMgr>.Inst;
+			Allow(List(Rec("ActiveEquipments"), S(a, 0)).Contains(S(a, 1)));
+			Pay(synth.GetStrengthenPrice(detail.equipType, detail.level));
+			Rec("Timing")["Equip_" + S(a, 0) + "_" + S(a, 1)] = new Dictionary<string, object> { { "s", a[2] }, { "t", synth.GetStrengthenSustain(detail.equipType, detail.level) } };
+		}
+
+		static void ReclaimEquipment(List<object> a)
+		{
+			var detail = EquipmentRecordIndexDetail.DissectToDetail(S(a, 0));
+			Allow(List(P, "SpareSlot").Remove(S(a, 0)));
+			Cost gain = DataMgrSingleton<EquipmentSynthesizeMgr>.Inst.GetReclaim(detail.equipType, detail.level);
+			Give(gain.CostType, gain.CostValue);
+			if (detail.level == 3) Add(Rec("BattleRecord"), "ReclEpicCnt", 1);
+		}
+
+		static void SellPart(List<object> a)
+		{
+			var parts = Rec("Parts");
+			Allow(Int(parts, S(a, 0)) >= I(a, 1));
+			Add(parts, S(a, 0), -I(a, 1));
+			Cost price = DataMgrSingleton<PartsDataMgr>.Inst.GetSellPartPrice(CostHelper.ConvertCostType(S(a, 0)));
+			Give(price.CostType, price.CostValue * I(a, 1));
+		}
+
+		static void GoldExchange(List<object> a)
+		{
+			GoldExchange exchange = DataMgrSingleton<GoldExchangeDataMgr>.Inst.GetExchangeData()[S(a, 0)];
+			Pay(new Cost(CostType.diamond, exchange.diamond));
+			Give(CostType.gold, exchange.gold);
+			Echo("Gold", "Diamond");
+		}
+
+		static void PurchasePremium(List<object> a)
+		{
+			var premiums = DataMgrSingleton<PremiumDataMgr>.Inst;
+			Premium premium = premiums.GetPremium(I(a, 0));
+			Pay(premium.price);
+			var rec = Rec("Premium");
+			string key = premiums.GetPremium(premium.type).id.ToString();
+			string[] old = (rec.ContainsKey(key) ? rec[key].ToString() : "0@0").Split('@');
+			double left = double.Parse(old[0]), start = double.Parse(old[1]);
+			rec[key] = left - (Now - start) > 0 ? (left + premium.time) + "@" + start : premium.time + "@" + Now;
+		}
+
+		static void ReceiveLoginBonus(List<object> a)
+		{
+			foreach (Dictionary<string, object> bonus in (List<object>)Json.Deserialize(S(a, 2)))
+			{
+				string hash = bonus["hash"].ToString();
+				int num = Convert.ToInt32(bonus["num"]);
+				string category = bonus["bc"].ToString();
+				if (category == "Cannon" || category == "Missile") Add(Rec("Weapon"), hash, num);
+				else Give(CostHelper.ConvertCostType(hash), num);
+			}
+			Rec("LoginBonus")["time"] = a[0];
+		}
+
+		static void RecordAttackEndless(List<object> a)
+		{
+			var endless = Table(Rec("ActivityMode"), "endless");
+			Add(endless, "tms", 1);
+			endless["cst"] = a[0];
+		}
+
+		static void ResetActivityModePeriod(List<object> a)
+		{
+			bool endless = S(a, 0) == GameModes.Endless.ToString();
+			Rec("ActivityMode")[endless ? "endless" : "dare"] = endless
+				? new Dictionary<string, object> { { "wav", 0 }, { "tms", 0 }, { "cst", 0 }, { "prd", a[1] } }
+				: new Dictionary<string, object> { { "stg", 1 }, { "prd", a[1] } };
+		}
+
+		static void EscapeDelVSPoint(List<object> a)
+		{
+			var cur = Table(Rec("MedalRecord"), "cur");
+			cur[S(a, 1)] = Math.Max(0, Int(cur, S(a, 1)) + I(a, 0));
+			Reply("Broadcast", "EscapeDelVsPointSuc");
+		}
+
+		static void RefreshMap(List<object> a)
+		{
+			Rec("MapBuilding")["refreshTime"] = Now;
+			Echo("MapBuilding");
+		}
+
+		static void MarketFresh(List<object> a)
+		{
+			Rec("Market");
+			Echo("Market");
+			Reply("Broadcast", "MarketFresh");
+		}
+
+		static void RefreshLocalInfo(List<object> a)
+		{
+			P["LocalInfo"] = a;
+		}
+
+		// Billing's purchase record is checked: the product, a purchased state and this player's payload.
+		static void InAppPurchase_GooglePlay(List<object> a)
+		{
+			var purchase = Json.Deserialize(S(a, 0)) as Dictionary<string, object>;
+			string productId = purchase["productId"].ToString();
+			IAPProduct product = DataMgrSingleton<IAPProductManager>.Inst.GetProduct(productId);
+			if (product == null || Convert.ToInt32(purchase["purchaseState"]) != 0 || purchase["developerPayload"].ToString() != userId)
+			{
+				Reply("VerificationFailed", productId);
+				return;
+			}
+			Give(CostType.gold, product.gold);
+			Give(CostType.diamond, product.diamond);
+			foreach (var weapon in product.weapons ?? new Dictionary<string, object>()) Add(Rec("Weapon"), weapon.Key, Convert.ToInt32(weapon.Value));
+			var planes = List(P, "OwnerPlanes");
+			planes.AddRange((product.planes ?? new List<object>()).Where(p => !planes.Contains(p.ToString())).Select(p => p.ToString()));
+			Echo("Gold", "Diamond", "Weapon", "OwnerPlanes");
+			Reply("VerificationSuccess", new Dictionary<string, object> { { "receiptId", S(a, 1) }, { "productId", productId }, { "test", false } });
+		}
+
+		// Nobody pays in the editor: its purchases are never granted.
+		static void InAppPurchase_Editor(List<object> a)
+		{
+			Reply("VerificationFailed", S(a, 0));
+		}
+
+		static void GetToken(List<object> a)
+		{
+			Reply("UpdateToken", "user_" + P["region"] + "_" + P["id"]);
+		}
+
+		static void ReportUser(List<object> a)
+		{
+			Table(store, "reports")[S(a, 0)] = Int(Table(store, "reports"), S(a, 0)) + 1;
+			Reply("ReportSuccess", new Dictionary<string, object> { { "ReportId", a[0] } });
+		}
+
+		static void GetPlayerInfo_Region(List<object> a)
+		{
+			var player = Table(store, "players").Values.Cast<Dictionary<string, object>>().FirstOrDefault(p => Convert.ToInt32(p["id"]) == I(a, 0));
+			Allow(player != null);
+			var shown = new[] { "id", "region", "UserAlias", "UserAvatar", "PlayerTag", "Exp", "BattleRecord", "OwnerPlanes", "MedalRecord", "TeamId" };
+			Reply("UpdatePlayerInfo", Profile(shown.Where(player.ContainsKey), player));
+		}
+
+		static void GetTopPlayersLeaderboard(List<object> a)
+		{
+			var rows = Table(store, "players").Values.Cast<Dictionary<string, object>>().OrderByDescending(p => Int(Peek(Peek(p, "MedalRecord"), "cur"), S(a, 0)))
+				.Select((p, i) => Row(p, S(a, 0), i + 1)).ToList<object>();
+			Reply("UpdateLeaderboard", new Dictionary<string, object> { { "Category", S(a, 0) }, { "TopPlayers", rows },
+				{ "RelatePlayers", rows.Where(r => ((Dictionary<string, object>)r)["id"].Equals(P["id"])).ToList() } });
+		}
+
+		static void GetFriendsLeaderboard(List<object> a)
+		{
+			var ids = (List<object>)a[0];
+			var rows = Table(store, "players").Values.Cast<Dictionary<string, object>>().Where(p => p == P || ids.Contains(p.ContainsKey("FacebookId") ? p["FacebookId"] : null))
+				.Select(p => Row(p, "T", 0)).ToList<object>();
+			Reply("UpdateLeaderboardFriend", new Dictionary<string, object> { { "FriendPlayers", rows } });
+		}
+	}
+}
