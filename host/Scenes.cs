@@ -15,6 +15,10 @@ namespace Host
 			EngineHost.RegisterScene("Level3", Level3);
 			EngineHost.RegisterScene("Level2_3D", Level2_3D);
 			EngineHost.RegisterScene("Level4", Level4);
+			foreach (string terrain in Enum.GetNames(typeof(TerrainNames)))
+			{
+				EngineHost.RegisterScene(terrain, () => { });
+			}
 		}
 
 		/// <summary>Creates a root object, inactive while its components are added, then wakes it
@@ -28,25 +32,40 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>Start-up: SDK initialisation.</summary>
+		/// <summary>Instantiates the scene objects kept as a prefab under Resources/Scenes/, under their own name.</summary>
+		static void Prefab(string path)
+		{
+			UnityEngine.Object.Instantiate(Resources.Load("Scenes/" + path)).name = path.Substring(path.LastIndexOf('/') + 1);
+		}
+
+		/// <summary>Start-up: SDK initialisation, the start-up driver (config, language, login), the NGUI root for its dialogs.</summary>
 		static void Level1()
 		{
 			Root("SDKInit", typeof(SDKInit));
+			Root("Level1", typeof(Level1));
+			Prefab("UI Root");
 		}
 
-		/// <summary>Loading screen between scenes.</summary>
+		/// <summary>Loading screen between scenes: the NGUI root, the loading view and its driver.</summary>
 		static void Level3()
 		{
+			Prefab("UI Root");
+			Prefab("Level3/Loading");
 		}
 
-		/// <summary>Hangar and menus.</summary>
+		/// <summary>Hangar and menus: the NGUI root the pages go under, the 3D hangar with its camera and gestures, the driver.</summary>
 		static void Level2_3D()
 		{
+			Prefab("UI Root");
+			Prefab("Level2_3D/Hangar");
+			Root("Level2", typeof(Level2));
 		}
 
 		/// <summary>Battle.</summary>
 		static void Level4()
 		{
+			Root("Level4", typeof(Level4));
+			Root("BattleManager", typeof(BattleManager));
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -8,18 +9,52 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Starts the game as the start command does, with its saved data in a fresh temporary folder.
+	/// Starts the game as the start command does, with its saved data in a fresh temporary folder,
+	/// and keeps the errors the game logs.
 	/// </summary>
 	public static class GameRun
 	{
+		public static readonly List<string> Errors = new List<string>();
+
+		static GameRun()
+		{
+			Application.logMessageReceived += (condition, stackTrace, type) =>
+			{
+				if (type == LogType.Error || type == LogType.Exception) Errors.Add(condition);
+			};
+		}
+
 		public static string Start()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "aircombat-test-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
 			EngineHost.Reset();
+			Errors.Clear();
 			Host.Program.Start();
 			return dir;
+		}
+
+		// The start, for a returning player (hangar guide done) whose records the server keeps, up to the hangar.
+		public static Transform ToHangar()
+		{
+			string dir = Start();
+			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId
+				+ "\":{\"id\":10001,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}}}}");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			EngineHost.RunFrames(2);
+			return GameObject.Find("MainPage").transform;
+		}
+
+		public static string Text(Transform page, string path)
+		{
+			return page.Find(path).GetComponent<UILabel>().text;
+		}
+
+		public static void Click(Transform page, string path)
+		{
+			UICamera.Notify(page.Find(path).gameObject, "OnClick", null);
+			EngineHost.RunFrames(30);
 		}
 	}
 }

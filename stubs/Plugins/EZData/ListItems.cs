@@ -1,6 +1,7 @@
 // Stand-in for EZData's lists: ItemsSourceBinding keeps one item per Collection element under its
-// GameObject (made by the ListItemTemplate beside it, each with an ItemDataContext), repositions the
-// UIGrid/UITable there and centres an item on request; ListItemContent centres an item of that list.
+// GameObject (made by the ListItemTemplate beside it, each with an ItemDataContext, named by its
+// index), repositions the UIGrid/UITable there and centres an item on request; ListItemContent
+// centres an item of that list.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,6 +46,7 @@ namespace EZData
 				else if (i < m_Models.Count && (i >= models.Count || models.IndexOf(m_Models[i], i) < 0)) Drop(i);
 				else Create(models[i], i++);
 			}
+			for (i = 0; i < m_Items.Count; i++) if (m_Items[i] != null) m_Items[i].name = i.ToString();
 			UIGrid grid = GetComponent<UIGrid>();
 			if (grid != null) grid.Reposition();
 			UITable table = GetComponent<UITable>();

@@ -9,7 +9,7 @@ using System.Reflection;
 using MiniJSON;
 using UnityEngine;
 
-public static class GameServer
+public static partial class GameServer
 {
 	const string NotEnough = "-32001", NotAllowed = "-32002", NoMethod = "-32601", InternalError = "-32603";
 
@@ -206,7 +206,7 @@ public static class GameServer
 			{ "Exp", Int(p, "Exp") }, { "Rank", rank }, { "TeamId", Int(p, "TeamId") }, { "region", p["region"] } };
 	}
 
-	static class Requests
+	static partial class Requests
 	{
 		static void Login(List<object> a)
 		{
