@@ -40,9 +40,19 @@ namespace Tests
 		{
 			string dir = Start();
 			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId
-				+ "\":{\"id\":10001,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}}}}");
+				+ "\":{\"id\":10001,\"Gold\":1800,\"Diamond\":20,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}}}}");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			EngineHost.RunFrames(2);
+			return GameObject.Find("MainPage").transform;
+		}
+
+		// The game started again on the same saved data, up to the hangar.
+		public static Transform Restart()
+		{
+			EngineHost.Reset();
+			Errors.Clear();
+			Host.Program.Start();
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			return GameObject.Find("MainPage").transform;
 		}
 
