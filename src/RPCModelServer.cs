@@ -116,6 +116,11 @@ public class RPCModelServer : MonoSingleton<RPCModelServer>
 		Messenger.Broadcast("UserProfileUpdate");
 	}
 
+	public void CreateEquipmentSuccess(object ps)
+	{
+		EquipRecordMgr.Inst.OnCreateEquipmentSuccess(ps);
+	}
+
 	public void ProcessError(List<object> error)
 	{
 		Messenger.Broadcast("DefinedResponseError");

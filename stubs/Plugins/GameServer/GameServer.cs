@@ -262,11 +262,19 @@ public static partial class GameServer
 			Rec("Tutorial")[S(a, 0)] = 1;
 		}
 
+		// The week's discount the player's record names (dtf type; dc cannon, dm missile) holds for the config's number of purchases.
 		static void PurchaseWeaponV2(List<object> a)
 		{
 			WeaponPrice price = DataMgrSingleton<WeaponPriceMgr>.Inst.GetWeaponPrice(S(a, 0));
-			Pay(price.Cost);
-			Add(Rec("Weapon"), S(a, 0), price.Amount);
+			var discounts = DataMgrSingleton<WeaponDiscountDataMgr>.Inst;
+			var rec = Peek(Rec("Weapon"), "discount");
+			bool cannon = DataMgrSingleton<WeaponPropertyMgr>.Inst.GetWeaponProperty(S(a, 0)).weaponType == WeaponType.Cannon;
+			string times = cannon ? "pct" : "pmt";
+			WeaponDiscountInfo off = discounts.IsOpen && S(a, 0).Equals(rec.GetValueOrDefault(cannon ? "dc" : "dm")) && Int(rec, times) < discounts.PurchaseLimitTimes
+				? discounts.FindWeaponDiscountInfo(rec.GetValueOrDefault("dtf") as string, S(a, 0)) : null;
+			Pay(off == null ? price.Cost : new Cost(price.Cost.CostType, off.costValue));
+			Add(Rec("Weapon"), S(a, 0), off == null ? price.Amount : off.amount);
+			if (off != null) Add(rec, times, 1);
 		}
 
 		static void UpgradeTech(List<object> a)
@@ -340,7 +348,7 @@ public static partial class GameServer
 		static void UninstallEquipment(List<object> a)
 		{
 			var detail = EquipmentRecordIndexDetail.DissectToDetail(S(a, 1));
-			Allow(List(Rec("ActiveEquipments"), S(a, 0)).Remove(S(a, 1)));
+			Allow(List(P, "SpareSlot").Count < DataMgrSingleton<UtilArgs>.Inst.EquipRepMaxVolume && List(Rec("ActiveEquipments"), S(a, 0)).Remove(S(a, 1)));
 			Pay(DataMgrSingleton<EquipmentSynthesizeMgr>.Inst.GetUninstalPrice(S(a, 0), detail.equipType, detail.level));
 			List(P, "SpareSlot").Add(S(a, 1));
 			Rec("Timing").Remove("Equip_" + S(a, 0) + "_" + S(a, 1));

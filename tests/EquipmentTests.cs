@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class EquipmentTests
+	{
+		const string LabPlayer = "\"Exp\":2800,\"Gold\":1000,\"Diamond\":0,\"RawMat\":{\"A1\":10,\"B1\":10,\"AX\":2}";
+		static readonly string[] Groups = { "Install/ScrollView/Grid/0/", "Install/ScrollView/Grid/1/" };
+
+		static Transform Lab(string record)
+		{
+			GameRun.Click(WeaponTests.Hangar(record), "Lab");
+			return GameObject.Find("EquipmentPage").transform;
+		}
+
+		static Transform Pop(string name)
+		{
+			return PageController.inst.GetActivePage(name).transform;
+		}
+
+		[Fact]
+		public void Equipment_is_made_from_parts_installed_strengthened_for_a_while_uninstalled_and_recycled()
+		{
+			Transform page = Lab(LabPlayer);
+			Assert.Equal("EquipmentPage", PageController.inst.CurrentBasePage);
+			foreach (string group in new[] { "0", "1" })
+			{
+				GameRun.Click(page, "Create/ScrollView/Grid/" + group + "/Common");
+				Transform done = Pop("CreateEquipCompletePage");
+				EngineHost.RunFrames(30);
+				Assert.StartsWith(group == "0" ? "Engine Mk I" : "Armour Mk I", GameRun.Text(done, "Name"));
+				GameRun.Click(done, "OK");
+				Assert.Null(PageController.inst.GetActivePage("CreateEquipCompletePage"));
+			}
+			Assert.Equal("2/16", GameRun.Text(page, "Repository/Status"));
+			Assert.Equal(5, RawMatRecordMgr.Inst.GetRawMatNum(CostType.A1));
+			Assert.Equal(5, RawMatRecordMgr.Inst.GetRawMatNum(CostType.B1));
+
+			GameRun.Click(page, "Tab2");
+			foreach (string group in Groups)
+			{
+				GameRun.Click(page, group + "Own/0");
+				GameRun.Click(Pop("InstallEquipPage"), "Install");
+				Assert.Equal("Installed", GameRun.Text(page, group + "Hint"));
+				GameRun.Click(page, group + "Strengthen");
+				GameRun.Click(Pop("StrengthenEquipPage"), "OK");
+				Assert.Equal("Strengthening", GameRun.Text(page, group + "Strengthen/Label"));
+				Assert.Equal("29m", GameRun.Text(page, group + "Strengthen/TimeLeft"));
+			}
+			Assert.Equal("0/16", GameRun.Text(page, "Repository/Status"));
+			Assert.Equal(2, EquipRecordMgr.Inst.GetAllActiveEquipments("C01").Count);
+			Assert.Equal("900", GameRun.Text(page, "Gold"));
+			Assert.Equal(0, RawMatRecordMgr.Inst.GetRawMatNum(CostType.AX));
+
+			TimeManager.inst.ServerTime += 30 * 60 + 1;
+			EngineHost.RunFrames(40);
+			foreach (string group in Groups)
+			{
+				Assert.Equal("Strengthen", GameRun.Text(page, group + "Strengthen/Label"));
+				GameRun.Click(page, group + "Uninstall");
+				GameRun.Click(Pop("UninstallEquipPage"), "OK");
+				Assert.Equal("None", GameRun.Text(page, group + "Active/Name"));
+			}
+			Assert.Equal("2/16", GameRun.Text(page, "Repository/Status"));
+
+			GameRun.Click(page, "Tab3");
+			for (int i = 0; i < 2; i++)
+			{
+				GameRun.Click(page, "Repository/Grid/0/Equip");
+				GameRun.Click(Pop("RecycleEquipPage"), "OK");
+				Assert.Equal("You got Gold", GameRun.Text(Pop("PromptMsgPage"), "Text"));
+			}
+			Assert.Equal("0/16", GameRun.Text(page, "Repository/Status"));
+			Assert.Equal("1060", GameRun.Text(page, "Gold"));
+			GameRun.Click(page, "Back");
+
+			var saved = WeaponTests.Saved();
+			Assert.Equal(1060L, saved["Gold"]);
+			Assert.Equal(new Dictionary<string, object> { { "A1", 5L }, { "B1", 5L }, { "AX", 0L } }, saved["RawMat"]);
+			Assert.Empty((List<object>)saved["SpareSlot"]);
+			Assert.Empty((List<object>)((Dictionary<string, object>)saved["ActiveEquipments"])["C01"]);
+			Assert.Empty((Dictionary<string, object>)saved["Timing"]);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_lab_stays_locked_below_its_level()
+		{
+			GameRun.Click(WeaponTests.Hangar("\"Exp\":2100"), "Lab");
+			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
+			Assert.NotNull(PageController.inst.GetActivePage("GameFuncLockPage"));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_full_repository_refuses_making_and_uninstalling()
+		{
+			var full = new List<string>();
+			for (int i = 0; i < 16; i++) full.Add("\"A_1_1_1_0\"");
+			Transform page = Lab(LabPlayer + ",\"SpareSlot\":[" + string.Join(",", full) + "],\"ActiveEquipments\":{\"C01\":[\"E_1_1_1_0\"]}");
+			GameRun.Click(page, "Create/ScrollView/Grid/0/Common");
+			Assert.Equal("Cannot create", GameRun.Text(Pop("EquipRepositoryFullPage"), "Title"));
+			Assert.Null(PageController.inst.GetActivePage("CreateEquipCompletePage"));
+			Assert.Equal(10, RawMatRecordMgr.Inst.GetRawMatNum(CostType.B1));
+			GameRun.Click(Pop("EquipRepositoryFullPage"), "Close");
+
+			GameRun.Click(page, "Tab2");
+			GameRun.Click(page, Groups[0] + "Uninstall");
+			Assert.Equal("Cannot uninstall", GameRun.Text(Pop("EquipRepositoryFullPage"), "Title"));
+			Assert.Null(PageController.inst.GetActivePage("UninstallEquipPage"));
+			GameRun.Click(Pop("EquipRepositoryFullPage"), "Repository");
+
+			Client.inst.Request("CreateEquipment", "A", 1);
+			EngineHost.RunFrames(2);
+			Assert.Equal("-32002", GameRun.Text(Pop("ConfirmPage"), "Message"));
+			Assert.Equal(16, ((List<object>)WeaponTests.Saved()["SpareSlot"]).Count);
+			Assert.Equal(10L, ((Dictionary<string, object>)WeaponTests.Saved()["RawMat"])["A1"]);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void Parts_are_sold_for_gold()
+		{
+			WeaponTests.Hangar("\"Gold\":0,\"Parts\":{\"P1\":3,\"P2\":2}");
+			foreach (CostType part in new[] { CostType.P1, CostType.P2 })
+			{
+				TempData.inst.Put("part", (int)part);
+				PageController.inst.ShowPopPage("SellPartPage");
+				Transform sell = Pop("SellPartPage");
+				GameRun.Click(sell, "Add");
+				Assert.Equal("2/" + PartsRecordMgr.Inst.GetPartNum(part), GameRun.Text(sell, "Status"));
+				GameRun.Click(sell, "Sell");
+			}
+			Assert.Equal(500, UserProfile.inst.Gold);
+			var saved = WeaponTests.Saved();
+			Assert.Equal(500L, saved["Gold"]);
+			Assert.Equal(new Dictionary<string, object> { { "P1", 1L }, { "P2", 0L } }, saved["Parts"]);
+			Assert.Empty(GameRun.Errors);
+		}
+	}
+}

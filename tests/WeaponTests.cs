@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using System.IO;
+using MiniJSON;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class WeaponTests
+	{
+		// The start to the hangar for a returning player whose server record also holds the given fields.
+		internal static Transform Hangar(string record)
+		{
+			string dir = GameRun.Start();
+			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId
+				+ "\":{\"id\":10001,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}," + record + "}}}");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			EngineHost.RunFrames(2);
+			return GameObject.Find("MainPage").transform;
+		}
+
+		internal static Dictionary<string, object> Saved()
+		{
+			var store = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
+			return (Dictionary<string, object>)((Dictionary<string, object>)store["players"])[Identifys.UserId];
+		}
+
+		const string Discounted = "\"Gold\":1000,\"Weapon\":{\"discount\":{\"dtf\":\"t1\",\"dm\":\"MS2\"}}";
+
+		static Transform Shop(string record, string button)
+		{
+			GameRun.Click(Hangar(record), button);
+			return GameObject.Find("WeaponPage").transform;
+		}
+
+		// Buys through the item's confirm page and closes it; returns the ammo it shows.
+		static string Buy(Transform page, string item)
+		{
+			GameRun.Click(page, "ScrollView/" + item + "/Buy");
+			Transform confirm = GameObject.Find("WeaponConfirmPage").transform;
+			GameRun.Click(confirm, "Purchase");
+			string ammo = GameRun.Text(confirm, "Ammo");
+			GameRun.Click(confirm, "Close");
+			return ammo;
+		}
+
+		[Fact]
+		public void A_cannon_and_a_discounted_missile_are_bought_made_active_and_kept()
+		{
+			Transform page = Shop(Discounted, "Cannon");
+			Assert.Equal("WeaponPage", PageController.inst.CurrentBasePage);
+			Assert.False(page.Find("ScrollView/Missile").gameObject.activeSelf);
+			Assert.Equal("Bolt cannon", GameRun.Text(page, "ScrollView/Cannon/1/Name"));
+			Assert.Equal("200", GameRun.Text(page, "ScrollView/Cannon/1/Price"));
+			Assert.False(page.Find("ScrollView/Cannon/1/Discount").gameObject.activeSelf);
+
+			Assert.Equal("500", Buy(page, "Cannon/1"));
+			Assert.Equal("800", GameRun.Text(page, "Gold"));
+			Assert.Equal("AMMO:500", GameRun.Text(page, "ScrollView/Cannon/1/Ammo"));
+			Assert.Equal("Active", GameRun.Text(page, "ScrollView/Cannon/1/State"));
+			Assert.Equal("CN2", LocalUserProfileManager.inst.GetCurrentWeapon("Cannon", null));
+
+			GameRun.Click(page, "Tab2");
+			Assert.True(page.Find("ScrollView/Missile").gameObject.activeSelf);
+			Assert.Equal("20% OFF", GameRun.Text(page, "ScrollView/Missile/1/Discount"));
+			Assert.Equal("20", GameRun.Text(page, "ScrollView/Missile/1/Price"));
+			Assert.Equal("10", Buy(page, "Missile/1"));
+			Assert.Equal("780", GameRun.Text(page, "Gold"));
+			Assert.Equal("AMMO:10", GameRun.Text(page, "ScrollView/Missile/1/Ammo"));
+			Assert.Equal("MS2", LocalUserProfileManager.inst.GetCurrentWeapon("Missile", null));
+
+			GameRun.Click(page, "Tab1");
+			GameRun.Click(page, "ScrollView/Cannon/0/Active");
+			Assert.Equal("Active", GameRun.Text(page, "ScrollView/Cannon/0/State"));
+			Assert.Equal("Equip", GameRun.Text(page, "ScrollView/Cannon/1/State"));
+			GameRun.Click(page, "Back");
+			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
+
+			var saved = Saved();
+			Assert.Equal(780, (long)saved["Gold"]);
+			var weapon = (Dictionary<string, object>)saved["Weapon"];
+			Assert.Equal(500L, weapon["CN2"]);
+			Assert.Equal(10L, weapon["MS2"]);
+
+			EngineHost.Reset();
+			Host.Program.Start();
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			Assert.Equal("CN1", CannonRecordMgr.Inst.GetActiveWeapon());
+			Assert.Equal("MS2", MissileRecordMgr.Inst.GetActiveWeapon());
+			Assert.Equal(500, CannonRecordMgr.Inst.GetAmountLeft("CN2"));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void Too_little_gold_is_refused_and_nothing_is_bought()
+		{
+			Transform page = Shop("\"Gold\":100,\"Diamond\":0", "Cannon");
+			Buy(page, "Cannon/1");
+			Assert.NotNull(PageController.inst.GetActivePage("NeedMoreMoneyPage"));
+			Assert.Equal("100", GameRun.Text(page, "Gold"));
+			Assert.Equal("", GameRun.Text(page, "ScrollView/Cannon/1/Ammo"));
+			Assert.Equal("CN1", CannonRecordMgr.Inst.GetActiveWeapon());
+			Assert.False(Saved().ContainsKey("Weapon"));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_discount_holds_for_the_configured_number_of_purchases_on_both_sides()
+		{
+			Transform page = Shop(Discounted, "Missile");
+			for (int i = 0; i < 3; i++) Buy(page, "Missile/1");
+			Assert.Equal("300", GameRun.Text(page, "ScrollView/Missile/1/Price"));
+			Assert.False(page.Find("ScrollView/Missile/1/Discount").gameObject.activeSelf);
+			Buy(page, "Missile/1");
+			Assert.Equal("640", GameRun.Text(page, "Gold"));
+			EngineHost.RunFrames(2);
+			Assert.Equal(640L, Saved()["Gold"]);
+			Assert.Equal(40L, ((Dictionary<string, object>)Saved()["Weapon"])["MS2"]);
+			Assert.Empty(GameRun.Errors);
+		}
+	}
+}
