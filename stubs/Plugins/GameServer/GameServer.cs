@@ -82,7 +82,13 @@ public static partial class GameServer
 			players[user] = new Dictionary<string, object> { { "id", id }, { "region", (int)ServerRegion.Global }, { "UserAlias", "Pilot" + id },
 				{ "UserAvatar", "1" }, { "Gold", 1800 }, { "Diamond", 20 }, { "OwnerPlanes", new List<object> { PlaneRecordMgr.basePlaneName } } };
 		}
-		return (Dictionary<string, object>)players[user];
+		var player = (Dictionary<string, object>)players[user];
+		// Columns of the userprofile table that a row lacks read as their defaults.
+		foreach (string column in new[] { "Exp", "Gold", "Diamond", "VSPoint", "TeamId", "SharedPlane", "Linked", "ADShow" })
+		{
+			if (!player.ContainsKey(column)) player[column] = 0;
+		}
+		return player;
 	}
 
 	// The userprofile table as the game reads it: records are JSON text.
