@@ -276,14 +276,25 @@ return H
 			{
 				int first = m.IsStatic ? 1 : 2;
 				ParameterInfo[] ps = m.GetParameters();
-				bool fits = top - first < ps.Length && (m.IsStatic || Assignable(L, 1, m.DeclaringType));
-				for (int i = 0; i < ps.Length && fits; i++)
+				Type rest = ps.Length > 0 && ps[ps.Length - 1].IsDefined(typeof(ParamArrayAttribute), false) ? ps[ps.Length - 1].ParameterType.GetElementType() : null;
+				int n = rest == null ? ps.Length : ps.Length - 1;
+				bool fits = (rest != null || top - first < ps.Length) && (m.IsStatic || Assignable(L, 1, m.DeclaringType));
+				for (int i = 0; i < n && fits; i++)
 					fits = first + i <= top ? Assignable(L, first + i, ps[i].ParameterType) : ps[i].HasDefaultValue;
+				for (int i = first + n; i <= top && fits && rest != null; i++)
+					fits = Assignable(L, i, rest);
 				if (!fits)
 					continue;
 				object[] args = new object[ps.Length];
-				for (int i = 0; i < ps.Length; i++)
+				for (int i = 0; i < n; i++)
 					args[i] = first + i <= top ? GetObject(L, first + i, ps[i].ParameterType) : ps[i].DefaultValue;
+				if (rest != null)
+				{
+					Array extra = Array.CreateInstance(rest, Math.Max(0, top - first - n + 1));
+					for (int i = 0; i < extra.Length; i++)
+						extra.SetValue(GetObject(L, first + n + i, rest), i);
+					args[n] = extra;
+				}
 				object ret = m.Invoke(m.IsStatic ? null : FastGetCSObj(L, 1), args);
 				if (m.ReturnType == typeof(void))
 					return 0;

@@ -492,7 +492,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			foreach (GameObject root in Roots.ToArray()) DestroyNow(root);
+			// what an OnDestroy makes while the others go (a singleton it finds gone) goes too
+			while (Roots.Exists(r => !r.m_Destroyed)) foreach (GameObject root in Roots.ToArray()) DestroyNow(root);
 			Roots.Clear();
 			s_Behaviours.Clear();
 			s_PendingStart.Clear();

@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MiniJSON;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class BattleTests
+	{
+		// The phone as the player holds it, level.
+		static readonly Vector3 Held = new Vector3(-0.63f, 0, -0.92f);
+
+		// The first career mission opened from the hangar as its chapter item opens it, and started: through Level3 into Level4.
+		static PlayerPlaneAction StartMission()
+		{
+			GameRun.ToHangar();
+			EngineHost.SetAcceleration(Held);
+			TempData.inst.Put("chapter", 1);
+			TempData.inst.Put("level", 1);
+			PageController.inst.ShowPopPage("CareerInfoPage");
+			EngineHost.RunFrames(2);
+			Transform info = GameObject.Find("CareerInfoPage").transform;
+			Assert.Equal("1_1 :Career_Defence", GameRun.Text(info, "LevelName"));
+			Assert.Equal("固定奖励", GameRun.Text(info, "BonusHint"));
+			GameRun.Click(info, "Start");
+			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.Player != null, 300));
+			Assert.Equal("Level4", EngineHost.CurrentScene);
+			return GameInfo.inst.Player.GetComponent<PlayerPlaneAction>();
+		}
+
+		static Dictionary<string, object> Saved()
+		{
+			var store = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
+			return (Dictionary<string, object>)((Dictionary<string, object>)store["players"]).Values.Single();
+		}
+
+		static Transform OverPage()
+		{
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("CareerGameOverPage") != null, 300));
+			EngineHost.RunFrames(150);
+			return GameObject.Find("CareerGameOverPage").transform;
+		}
+
+		[Fact]
+		public void A_career_mission_is_flown_and_won_and_its_reward_and_stars_are_kept()
+		{
+			PlayerPlaneAction player = StartMission();
+			int goldBefore = UserProfile.inst.Gold;
+			Transform plane = player.transform;
+			EngineHost.RunFrames(60);
+			Vector3 heading = plane.forward;
+			EngineHost.SetAcceleration(Held + new Vector3(0.3f, 0, 0));
+			EngineHost.RunFrames(30);
+			Assert.True(plane.forward.x > heading.x + 0.2f);
+
+			// The player's hands: the phone tilted toward the nearest enemy, the missile button pressed while one is locked.
+			UnitManager target = null;
+			float targetHP = 0;
+			bool hit = false;
+			for (int frame = 0; frame < 3000 && !BattleManager.IsGameOver; frame++)
+			{
+				UnitManager enemy = GameInfo.inst.enemyUnitMangerList.OrderBy(u => Vector3.Distance(u.transform.position, plane.position)).FirstOrDefault();
+				if (enemy != null)
+				{
+					Vector3 to = plane.InverseTransformPoint(enemy.transform.position).normalized;
+					EngineHost.SetAcceleration(Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
+				}
+				if (player.LockedTarget != null && frame % 10 == 0)
+				{
+					if (target == null && targetHP == 0)
+					{
+						target = player.LockedTarget.GetComponent<UnitManager>();
+						targetHP = target.unitAction.unitProperty.HP;
+					}
+					FightOperateController.Inst.LaunchMissile();
+				}
+				EngineHost.RunFrames(1);
+				hit |= target != null && target.unitAction.unitProperty.HP < targetHP;
+			}
+			Assert.True(BattleManager.IsGameOver);
+			Assert.True(hit && target == null);
+			Assert.Empty(GameInfo.inst.enemyUnitMangerList);
+			Assert.Equal(2, FightStatusDataMgr.inst.kills);
+			Assert.True(player.unitProperty.HP < player.unitProperty.OriginalHP);
+
+			int gold = FightStatusDataMgr.inst.RewardGold, stars = CareerProfileMgr.inst.GetStarNum(GameModes.Career_Defence, 1);
+			Transform over = OverPage();
+			Assert.Equal("胜利", GameRun.Text(over, "Title"));
+			Assert.Equal(3, over.Find("Tasks").childCount);
+			Assert.Equal(stars, over.Find("Tasks").Cast<Transform>().Count(t => t.Find("Star").GetComponent<UISprite>().spriteName == "Star_Career"));
+			Assert.Contains(over.Find("Grid").Cast<Transform>(), t => GameRun.Text(t, "Num") == gold.ToString());
+			Assert.True(gold > 0 && stars > 0);
+			Assert.Equal(goldBefore + gold, UserProfile.inst.Gold);
+			var saved = Saved();
+			Assert.Equal(gold, System.Convert.ToInt32(saved["Gold"]));
+			Assert.Equal(FightStatusDataMgr.inst.RewardExp, System.Convert.ToInt32(saved["Exp"]));
+			Assert.Equal(stars.ToString(), Json.Serialize(((Dictionary<string, object>)((Dictionary<string, object>)saved["CareerTask"])["201"])["1"]));
+
+			GameRun.Click(over, "Hangar");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			Assert.Equal(stars, CareerProfileMgr.inst.GetStarNum(GameModes.Career_Defence, 1));
+			PageController.inst.ShowPopPage("CareerInfoPage");
+			EngineHost.RunFrames(2);
+			Assert.Equal("随机奖励", GameRun.Text(GameObject.Find("CareerInfoPage").transform, "BonusHint"));
+			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
+		}
+
+		[Fact]
+		public void The_players_death_ends_the_mission_as_a_loss_with_no_reward_and_no_star()
+		{
+			PlayerPlaneAction player = StartMission();
+			int gold = UserProfile.inst.Gold;
+			player.GetComponent<UnitManager>().ApplyDamage("C01", 5000f, DamageSource.Missile);
+			EngineHost.RunFrames(1);
+			Assert.True(BattleManager.IsGameOver);
+			Transform over = OverPage();
+			Assert.Equal("[FF8869]失败[-]", GameRun.Text(over, "Title"));
+			Assert.Equal(0, over.Find("Grid").childCount);
+			Assert.Equal("No bonus this time", GameRun.Text(over, "RewardNothing"));
+			Assert.Equal(gold, UserProfile.inst.Gold);
+			Assert.Equal(0, CareerProfileMgr.inst.GetStarNum(GameModes.Career_Defence, 1));
+			var saved = Saved();
+			Assert.Equal(0, System.Convert.ToInt32(saved["Gold"]));
+			Assert.False(saved.ContainsKey("CareerTask"));
+		}
+
+		[Fact]
+		public void A_destroyed_enemy_leaves_the_battle_once_and_is_counted_once()
+		{
+			StartMission();
+			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.enemyUnitMangerList.Count == 2, 600));
+			UnitManager enemy = GameInfo.inst.enemyUnitMangerList[0];
+			float hp = enemy.unitAction.unitProperty.HP;
+			enemy.ApplyDamage("Player", hp - 1, DamageSource.Cannon);
+			Assert.False(enemy.IsDied);
+			Assert.Contains(enemy, GameInfo.inst.enemyUnitMangerList);
+			enemy.ApplyDamage("Player", hp, DamageSource.Missile);
+			enemy.ApplyDamage("Player", hp, DamageSource.Missile);
+			EngineHost.RunFrames(1);
+			Assert.True(enemy == null);
+			Assert.Single(GameInfo.inst.enemyUnitMangerList);
+			Assert.Equal(1, FightStatusDataMgr.inst.kills);
+			Assert.False(BattleManager.IsGameOver);
+		}
+	}
+}
