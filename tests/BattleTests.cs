@@ -94,7 +94,7 @@ namespace Tests
 			Assert.True(gold > 0 && stars > 0);
 			Assert.Equal(goldBefore + gold, UserProfile.inst.Gold);
 			var saved = Saved();
-			Assert.Equal(gold, System.Convert.ToInt32(saved["Gold"]));
+			Assert.Equal(goldBefore + gold, System.Convert.ToInt32(saved["Gold"]));
 			Assert.Equal(FightStatusDataMgr.inst.RewardExp, System.Convert.ToInt32(saved["Exp"]));
 			Assert.Equal(stars.ToString(), Json.Serialize(((Dictionary<string, object>)((Dictionary<string, object>)saved["CareerTask"])["201"])["1"]));
 
@@ -122,7 +122,7 @@ namespace Tests
 			Assert.Equal(gold, UserProfile.inst.Gold);
 			Assert.Equal(0, CareerProfileMgr.inst.GetStarNum(GameModes.Career_Defence, 1));
 			var saved = Saved();
-			Assert.Equal(0, System.Convert.ToInt32(saved["Gold"]));
+			Assert.Equal(gold, System.Convert.ToInt32(saved["Gold"]));
 			Assert.False(saved.ContainsKey("CareerTask"));
 		}
 
