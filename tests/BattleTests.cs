@@ -30,12 +30,6 @@ namespace Tests
 			return GameInfo.inst.Player.GetComponent<PlayerPlaneAction>();
 		}
 
-		static Dictionary<string, object> Saved()
-		{
-			var store = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
-			return (Dictionary<string, object>)((Dictionary<string, object>)store["players"]).Values.Single();
-		}
-
 		static Transform OverPage()
 		{
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("CareerGameOverPage") != null, 300));
@@ -93,7 +87,7 @@ namespace Tests
 			Assert.Contains(over.Find("Grid").Cast<Transform>(), t => GameRun.Text(t, "Num") == gold.ToString());
 			Assert.True(gold > 0 && stars > 0);
 			Assert.Equal(goldBefore + gold, UserProfile.inst.Gold);
-			var saved = Saved();
+			var saved = GameRun.Saved();
 			Assert.Equal(goldBefore + gold, System.Convert.ToInt32(saved["Gold"]));
 			Assert.Equal(FightStatusDataMgr.inst.RewardExp, System.Convert.ToInt32(saved["Exp"]));
 			Assert.Equal(stars.ToString(), Json.Serialize(((Dictionary<string, object>)((Dictionary<string, object>)saved["CareerTask"])["201"])["1"]));
@@ -121,7 +115,7 @@ namespace Tests
 			Assert.Equal("No bonus this time", GameRun.Text(over, "RewardNothing"));
 			Assert.Equal(gold, UserProfile.inst.Gold);
 			Assert.Equal(0, CareerProfileMgr.inst.GetStarNum(GameModes.Career_Defence, 1));
-			var saved = Saved();
+			var saved = GameRun.Saved();
 			Assert.Equal(gold, System.Convert.ToInt32(saved["Gold"]));
 			Assert.False(saved.ContainsKey("CareerTask"));
 		}

@@ -11,7 +11,7 @@ namespace Tests
 
 		static Transform Lab(string record)
 		{
-			GameRun.Click(WeaponTests.Hangar(record), "Lab");
+			GameRun.Click(GameRun.ToHangar(record), "Lab");
 			return GameObject.Find("EquipmentPage").transform;
 		}
 
@@ -76,7 +76,7 @@ namespace Tests
 			Assert.Equal("1060", GameRun.Text(page, "Gold"));
 			GameRun.Click(page, "Back");
 
-			var saved = WeaponTests.Saved();
+			var saved = GameRun.Saved();
 			Assert.Equal(1060L, saved["Gold"]);
 			Assert.Equal(new Dictionary<string, object> { { "A1", 5L }, { "B1", 5L }, { "AX", 0L } }, saved["RawMat"]);
 			Assert.Empty((List<object>)saved["SpareSlot"]);
@@ -88,7 +88,7 @@ namespace Tests
 		[Fact]
 		public void The_lab_stays_locked_below_its_level()
 		{
-			GameRun.Click(WeaponTests.Hangar("\"Exp\":2100"), "Lab");
+			GameRun.Click(GameRun.ToHangar("\"Exp\":2100"), "Lab");
 			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
 			Assert.NotNull(PageController.inst.GetActivePage("GameFuncLockPage"));
 			Assert.Empty(GameRun.Errors);
@@ -115,15 +115,15 @@ namespace Tests
 			Client.inst.Request("CreateEquipment", "A", 1);
 			EngineHost.RunFrames(2);
 			Assert.Equal("-32002", GameRun.Text(Pop("ConfirmPage"), "Message"));
-			Assert.Equal(16, ((List<object>)WeaponTests.Saved()["SpareSlot"]).Count);
-			Assert.Equal(10L, ((Dictionary<string, object>)WeaponTests.Saved()["RawMat"])["A1"]);
+			Assert.Equal(16, ((List<object>)GameRun.Saved()["SpareSlot"]).Count);
+			Assert.Equal(10L, ((Dictionary<string, object>)GameRun.Saved()["RawMat"])["A1"]);
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void Parts_are_sold_for_gold()
 		{
-			WeaponTests.Hangar("\"Gold\":0,\"Parts\":{\"P1\":3,\"P2\":2}");
+			GameRun.ToHangar("\"Gold\":0,\"Parts\":{\"P1\":3,\"P2\":2}");
 			foreach (CostType part in new[] { CostType.P1, CostType.P2 })
 			{
 				TempData.inst.Put("part", (int)part);
@@ -134,7 +134,7 @@ namespace Tests
 				GameRun.Click(sell, "Sell");
 			}
 			Assert.Equal(500, UserProfile.inst.Gold);
-			var saved = WeaponTests.Saved();
+			var saved = GameRun.Saved();
 			Assert.Equal(500L, saved["Gold"]);
 			Assert.Equal(new Dictionary<string, object> { { "P1", 1L }, { "P2", 0L } }, saved["Parts"]);
 			Assert.Empty(GameRun.Errors);

@@ -35,15 +35,24 @@ namespace Tests
 			return dir;
 		}
 
-		// The start, for a returning player (hangar guide done) whose records the server keeps, up to the hangar.
-		public static Transform ToHangar()
+		// The start, for a returning player (hangar guide done) whose records the server keeps, up to the
+		// hangar; record: more fields of the saved player (JSON members), which win over the defaults.
+		public static Transform ToHangar(string record = null)
 		{
 			string dir = Start();
 			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId
-				+ "\":{\"id\":10001,\"Gold\":1800,\"Diamond\":20,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}}}}");
+				+ "\":{\"id\":10001,\"Gold\":1800,\"Diamond\":20,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}"
+				+ (record == null ? "" : "," + record) + "}}}");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			EngineHost.RunFrames(2);
 			return GameObject.Find("MainPage").transform;
+		}
+
+		// The player's record as the server keeps it.
+		public static Dictionary<string, object> Saved()
+		{
+			var store = (Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
+			return (Dictionary<string, object>)((Dictionary<string, object>)store["players"])[Identifys.UserId];
 		}
 
 		// The game started again on the same saved data, up to the hangar.

@@ -9,27 +9,11 @@ namespace Tests
 	public class WeaponTests
 	{
 		// The start to the hangar for a returning player whose server record also holds the given fields.
-		internal static Transform Hangar(string record)
-		{
-			string dir = GameRun.Start();
-			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId
-				+ "\":{\"id\":10001,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}," + record + "}}}");
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
-			EngineHost.RunFrames(2);
-			return GameObject.Find("MainPage").transform;
-		}
-
-		internal static Dictionary<string, object> Saved()
-		{
-			var store = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
-			return (Dictionary<string, object>)((Dictionary<string, object>)store["players"])[Identifys.UserId];
-		}
-
 		const string Discounted = "\"Gold\":1000,\"Weapon\":{\"discount\":{\"dtf\":\"t1\",\"dm\":\"MS2\"}}";
 
 		static Transform Shop(string record, string button)
 		{
-			GameRun.Click(Hangar(record), button);
+			GameRun.Click(GameRun.ToHangar(record), button);
 			return GameObject.Find("WeaponPage").transform;
 		}
 
@@ -76,7 +60,7 @@ namespace Tests
 			GameRun.Click(page, "Back");
 			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
 
-			var saved = Saved();
+			var saved = GameRun.Saved();
 			Assert.Equal(780, (long)saved["Gold"]);
 			var weapon = (Dictionary<string, object>)saved["Weapon"];
 			Assert.Equal(500L, weapon["CN2"]);
@@ -100,7 +84,7 @@ namespace Tests
 			Assert.Equal("100", GameRun.Text(page, "Gold"));
 			Assert.Equal("", GameRun.Text(page, "ScrollView/Cannon/1/Ammo"));
 			Assert.Equal("CN1", CannonRecordMgr.Inst.GetActiveWeapon());
-			Assert.False(Saved().ContainsKey("Weapon"));
+			Assert.False(GameRun.Saved().ContainsKey("Weapon"));
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -114,8 +98,8 @@ namespace Tests
 			Buy(page, "Missile/1");
 			Assert.Equal("640", GameRun.Text(page, "Gold"));
 			EngineHost.RunFrames(2);
-			Assert.Equal(640L, Saved()["Gold"]);
-			Assert.Equal(40L, ((Dictionary<string, object>)Saved()["Weapon"])["MS2"]);
+			Assert.Equal(640L, GameRun.Saved()["Gold"]);
+			Assert.Equal(40L, ((Dictionary<string, object>)GameRun.Saved()["Weapon"])["MS2"]);
 			Assert.Empty(GameRun.Errors);
 		}
 	}
