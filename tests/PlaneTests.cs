@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using MiniJSON;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class PlaneTests
+	{
+		static string StorePath { get { return Path.Combine(Application.persistentDataPath, "GameServer.json"); } }
+
+		// The player's record as the server keeps it.
+		static Dictionary<string, object> Player(Dictionary<string, object> store = null)
+		{
+			store = store ?? (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(StorePath));
+			return (Dictionary<string, object>)((Dictionary<string, object>)store["players"])[Identifys.UserId];
+		}
+
+		// The hangar for a returning player whose server record also holds the given JSON members.
+		static Transform Hangar(string fields)
+		{
+			GameRun.ToHangar();
+			var store = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(StorePath));
+			foreach (var f in (Dictionary<string, object>)Json.Deserialize("{" + fields + "}")) Player(store)[f.Key] = f.Value;
+			File.WriteAllText(StorePath, Json.Serialize(store));
+			Transform page = GameRun.Restart();
+			EngineHost.RunFrames(2);
+			return page;
+		}
+
+		// Such a player's hangar, where the second plane's purchase page is opened with the button and its Buy is tapped.
+		static Transform BuySecondPlane(string fields, string button)
+		{
+			Transform main = Hangar(fields);
+			GameRun.Click(main, "Classes/B");
+			GameRun.Click(main, button);
+			GameRun.Click(Page("PlanePurchasePage"), "Buy");
+			return main;
+		}
+
+		static Transform Page(string name)
+		{
+			return GameObject.Find(name).transform;
+		}
+
+		[Fact]
+		public void The_close_up_lists_the_planes_attributes_and_a_capture_is_offered_for_sharing_but_nothing_is_shared()
+		{
+			Transform main = GameRun.ToHangar();
+			Assert.Equal("+8.3%", GameRun.Text(main, "Attrs/List/0/Value"));
+			GameRun.Click(main, "CloseUp");
+			Transform close = Page("CloseUpPage");
+			GameRun.Click(close, "ShowDetail");
+			Assert.Equal("[4c4c4c]Agility: [-][323232]65[-]", GameRun.Text(close, "Detail/DetailAttr/0"));
+			Assert.Equal("[4c4c4c]Armor: [-][323232]1000[-]", GameRun.Text(close, "Detail/DetailAttr/1"));
+			GameRun.Click(close, "Capture");
+			GameRun.Click(Page("SharePage"), "Share");
+			Assert.Equal("Posting failed.", GameRun.Text(Page("ConfirmPage"), "Message"));
+			Assert.Equal(0, UserProfile.inst.SharedPlane);
+			Assert.Equal(20L, Player()["Diamond"]);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_player_with_enough_gold_buys_the_second_plane_and_then_owns_it()
+		{
+			Transform main = Hangar("\"Gold\":6000,\"Exp\":100");
+			GameRun.Click(main, "Classes/B");
+			Assert.Equal(((int)PlaneState.CanBuy).ToString(), GameRun.Text(main, "State"));
+			GameRun.Click(main, "BuyPlane");
+			Assert.Equal("5000", GameRun.Text(Page("PlanePurchasePage"), "Price"));
+			GameRun.Click(Page("PlanePurchasePage"), "Buy");
+			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
+			Assert.Equal(1000, UserProfile.inst.Gold);
+			Assert.Contains("B08", (List<object>)Player()["OwnerPlanes"]);
+			Assert.Equal(1000, Convert.ToInt32(Player()["Gold"]));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_purchase_without_enough_money_is_refused_by_the_games_check_and_nothing_is_bought()
+		{
+			Transform main = BuySecondPlane("\"Exp\":100", "BuyPlane");
+			Transform need = Page("NeedMoreMoneyPage");
+			Assert.Equal("64", GameRun.Text(need, "NeedDiamond"));
+			GameRun.Click(need, "OK");
+			Assert.Equal("Not enough diamonds", GameRun.Text(need, "Title"));
+			Assert.Equal(((int)PlaneState.CanBuy).ToString(), GameRun.Text(main, "State"));
+			Assert.Equal(1800, UserProfile.inst.Gold);
+			Assert.Equal(new List<object> { "C01" }, Player()["OwnerPlanes"]);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void Missing_gold_is_paid_in_diamonds_and_an_early_purchase_pays_the_early_price()
+		{
+			BuySecondPlane("\"Gold\":4000,\"Diamond\":30,\"Exp\":100", "BuyPlane");
+			GameRun.Click(Page("NeedMoreMoneyPage"), "OK");
+			Assert.Equal(new[] { 0, 10 }, new[] { UserProfile.inst.Gold, UserProfile.inst.Diamond });
+			Assert.Equal(new object[] { 0L, 10L }, new[] { Player()["Gold"], Player()["Diamond"] });
+
+			Transform main = BuySecondPlane("\"Diamond\":60,\"Exp\":0", "BuyEarly");
+			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
+			Assert.Equal(new object[] { 1800L, 10L }, new[] { Player()["Gold"], Player()["Diamond"] });
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void Blueprints_and_gold_raise_the_planes_level_and_its_armor_shown()
+		{
+			Transform main = Hangar("\"Blueprint\":{\"C01\":5}");
+			Assert.Equal(1, main.Find("Attrs/List").childCount);
+			GameRun.Click(main, "Blueprint");
+			Transform bp = Page("BlueprintPage");
+			Assert.Equal("[ffffff]5/5[-]", GameRun.Text(bp, "ScrollView/Table/Grid_OwnedPlane/0/Progress"));
+			GameRun.Click(bp, "ScrollView/Table/Grid_OwnedPlane/0/Tap");
+			Transform up = Page("UpgradePlanePage");
+			Assert.Equal("500", GameRun.Text(up, "NeedGold"));
+			GameRun.Click(up, "Upgrade");
+			Assert.Equal("Lv.2", GameRun.Text(up, "LevelFrom"));
+			Assert.Equal("[8cd2e0]0/10[-]", GameRun.Text(bp, "ScrollView/Table/Grid_OwnedPlane/0/Progress"));
+			Assert.Equal("+5%", GameRun.Text(main, "Attrs/List/1/Value"));
+			GameRun.Click(up, "Upgrade");
+			Assert.Equal("Not enough blueprints.", GameRun.Text(Page("PromptMsgPage"), "Text"));
+			Assert.Equal("Lv.2", GameRun.Text(up, "LevelFrom"));
+			Assert.Equal(1300, UserProfile.inst.Gold);
+			Assert.Equal(new object[] { 2L, 0L, 1300L }, new[] { ((Dictionary<string, object>)Player()["PlaneLevel"])["C01"], ((Dictionary<string, object>)Player()["Blueprint"])["C01"], Player()["Gold"] });
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_blueprint_reward_shows_the_progress_it_brings_and_closes_only_once_opened()
+		{
+			GameRun.ToHangar();
+			PageController.inst.ShowPopPage("RewardBlueprintPackgePage", PageData.Hash("BlueprintContent", new Dictionary<string, int> { { "B08", 3 } }, "Title", "Blueprints"));
+			EngineHost.RunFrames(2);
+			Transform page = Page("RewardBlueprintPackgePage");
+			Assert.Equal("[b0b0b0]3/8[-]", GameRun.Text(page, "Blueprint/0/Progress"));
+			GameRun.Click(page, "Close");
+			Assert.True(page.gameObject.activeSelf);
+			GameRun.Click(page, "Blueprint/0");
+			Assert.True(page.Find("Blueprint/0/Amount").gameObject.activeSelf);
+			GameRun.Click(page, "Close");
+			Assert.False(page.gameObject.activeSelf);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_tech_of_the_current_plane_is_upgraded_and_its_agility_shown_rises()
+		{
+			Transform main = GameRun.ToHangar();
+			GameRun.Click(main, "Upgrade");
+			Transform tech = Page("TechPage");
+			Assert.Equal("C01 Trainer", GameRun.Text(tech, "PlaneName"));
+			Assert.Equal("Lv.0/2", GameRun.Text(tech, "Techs/0/Level"));
+			Assert.False(tech.Find("Techs/0/Locked").gameObject.activeSelf);
+			Assert.True(tech.Find("Techs/1/Locked").gameObject.activeSelf);
+			GameRun.Click(tech, "Techs/1/Upgrade");
+			GameRun.Click(tech, "Techs/0/Upgrade");
+			Assert.Equal("Lv.1/2", GameRun.Text(tech, "Techs/0/Level"));
+			Assert.Equal("Agility +5%", GameRun.Text(tech, "Techs/0/Effect"));
+			Assert.Equal("200", GameRun.Text(tech, "Techs/0/Costs/0"));
+			Assert.Equal("25%", GameRun.Text(tech, "TechProgress"));
+			GameRun.Click(tech, "Back");
+			Assert.Equal("+13.3%", GameRun.Text(main, "Attrs/List/0/Value"));
+			Assert.Equal(1700, UserProfile.inst.Gold);
+			Assert.Equal(new object[] { 1L, 1700L }, new[] { ((Dictionary<string, object>)((Dictionary<string, object>)Player()["Technology"])["C01"])["1"], Player()["Gold"] });
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_daily_offer_sells_its_plane_and_a_festival_offer_opens_only_while_the_festival_runs()
+		{
+			double now = (DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds + TimeManager.PRCZoomOffsetSeconds;
+			Transform main = Hangar("\"Gold\":6000,\"Exp\":100,\"PushPlane\":{\"code\":\"B08\",\"time\":" + now + ",\"buyed\":false,\"C\":[],\"B\":[\"B08\"],\"A\":[],\"S\":[]}");
+			DataMgrSingleton<FestivalPlaneDataMgr>.Inst.PurchasePlane("C01");
+			EngineHost.RunFrames(2);
+			Assert.Null(GameObject.Find("PushPlanePurchasePage"));
+			DataMgrSingleton<FestivalPlaneDataMgr>.Inst.PurchasePlane("B08");
+			EngineHost.RunFrames(2);
+			Transform page = Page("PushPlanePurchasePage");
+			Assert.Equal("B08 Striker", GameRun.Text(page, "PlaneName"));
+			Assert.NotEmpty(GameRun.Text(page, "ExpireTime"));
+			GameRun.Click(page, "Close");
+
+			Singleton<PushPlaneManager>.inst.PurchasePushPlane();
+			EngineHost.RunFrames(2);
+			Assert.StartsWith("23", GameRun.Text(page, "ExpireTime"));
+			GameRun.Click(page, "Buy");
+			Assert.Equal("B08", Han.inst.currentPlaneName);
+			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
+			var push = (Dictionary<string, object>)Player()["PushPlane"];
+			Assert.Equal(new object[] { true, 0 }, new[] { push["buyed"], ((List<object>)push["B"]).Count });
+			Assert.Contains("B08", (List<object>)Player()["OwnerPlanes"]);
+			Assert.Empty(GameRun.Errors);
+		}
+	}
+}
