@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using MiniJSON;
 using UnityEngine;
 using Xunit;
 
@@ -9,31 +7,10 @@ namespace Tests
 {
 	public class PlaneTests
 	{
-		static string StorePath { get { return Path.Combine(Application.persistentDataPath, "GameServer.json"); } }
-
-		// The player's record as the server keeps it.
-		static Dictionary<string, object> Player(Dictionary<string, object> store = null)
-		{
-			store = store ?? (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(StorePath));
-			return (Dictionary<string, object>)((Dictionary<string, object>)store["players"])[Identifys.UserId];
-		}
-
-		// The hangar for a returning player whose server record also holds the given JSON members.
-		static Transform Hangar(string fields)
-		{
-			GameRun.ToHangar();
-			var store = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(StorePath));
-			foreach (var f in (Dictionary<string, object>)Json.Deserialize("{" + fields + "}")) Player(store)[f.Key] = f.Value;
-			File.WriteAllText(StorePath, Json.Serialize(store));
-			Transform page = GameRun.Restart();
-			EngineHost.RunFrames(2);
-			return page;
-		}
-
 		// Such a player's hangar, where the second plane's purchase page is opened with the button and its Buy is tapped.
 		static Transform BuySecondPlane(string fields, string button)
 		{
-			Transform main = Hangar(fields);
+			Transform main = WeaponTests.Hangar(fields);
 			GameRun.Click(main, "Classes/B");
 			GameRun.Click(main, button);
 			GameRun.Click(Page("PlanePurchasePage"), "Buy");
@@ -59,14 +36,14 @@ namespace Tests
 			GameRun.Click(Page("SharePage"), "Share");
 			Assert.Equal("Posting failed.", GameRun.Text(Page("ConfirmPage"), "Message"));
 			Assert.Equal(0, UserProfile.inst.SharedPlane);
-			Assert.Equal(20L, Player()["Diamond"]);
+			Assert.Equal(20L, WeaponTests.Saved()["Diamond"]);
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void A_player_with_enough_gold_buys_the_second_plane_and_then_owns_it()
 		{
-			Transform main = Hangar("\"Gold\":6000,\"Exp\":100");
+			Transform main = WeaponTests.Hangar("\"Gold\":6000,\"Exp\":100");
 			GameRun.Click(main, "Classes/B");
 			Assert.Equal(((int)PlaneState.CanBuy).ToString(), GameRun.Text(main, "State"));
 			GameRun.Click(main, "BuyPlane");
@@ -74,22 +51,23 @@ namespace Tests
 			GameRun.Click(Page("PlanePurchasePage"), "Buy");
 			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
 			Assert.Equal(1000, UserProfile.inst.Gold);
-			Assert.Contains("B08", (List<object>)Player()["OwnerPlanes"]);
-			Assert.Equal(1000, Convert.ToInt32(Player()["Gold"]));
+			var saved = WeaponTests.Saved();
+			Assert.Contains("B08", (List<object>)saved["OwnerPlanes"]);
+			Assert.Equal(1000L, saved["Gold"]);
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void A_purchase_without_enough_money_is_refused_by_the_games_check_and_nothing_is_bought()
 		{
-			Transform main = BuySecondPlane("\"Exp\":100", "BuyPlane");
+			Transform main = BuySecondPlane("\"Gold\":1800,\"Diamond\":20,\"Exp\":100", "BuyPlane");
 			Transform need = Page("NeedMoreMoneyPage");
 			Assert.Equal("64", GameRun.Text(need, "NeedDiamond"));
 			GameRun.Click(need, "OK");
 			Assert.Equal("Not enough diamonds", GameRun.Text(need, "Title"));
 			Assert.Equal(((int)PlaneState.CanBuy).ToString(), GameRun.Text(main, "State"));
 			Assert.Equal(1800, UserProfile.inst.Gold);
-			Assert.Equal(new List<object> { "C01" }, Player()["OwnerPlanes"]);
+			Assert.Equal(new List<object> { "C01" }, WeaponTests.Saved()["OwnerPlanes"]);
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -99,18 +77,20 @@ namespace Tests
 			BuySecondPlane("\"Gold\":4000,\"Diamond\":30,\"Exp\":100", "BuyPlane");
 			GameRun.Click(Page("NeedMoreMoneyPage"), "OK");
 			Assert.Equal(new[] { 0, 10 }, new[] { UserProfile.inst.Gold, UserProfile.inst.Diamond });
-			Assert.Equal(new object[] { 0L, 10L }, new[] { Player()["Gold"], Player()["Diamond"] });
+			var saved = WeaponTests.Saved();
+			Assert.Equal(new object[] { 0L, 10L }, new[] { saved["Gold"], saved["Diamond"] });
 
-			Transform main = BuySecondPlane("\"Diamond\":60,\"Exp\":0", "BuyEarly");
+			Transform main = BuySecondPlane("\"Gold\":1800,\"Diamond\":60,\"Exp\":0", "BuyEarly");
 			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
-			Assert.Equal(new object[] { 1800L, 10L }, new[] { Player()["Gold"], Player()["Diamond"] });
+			saved = WeaponTests.Saved();
+			Assert.Equal(new object[] { 1800L, 10L }, new[] { saved["Gold"], saved["Diamond"] });
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void Blueprints_and_gold_raise_the_planes_level_and_its_armor_shown()
 		{
-			Transform main = Hangar("\"Blueprint\":{\"C01\":5}");
+			Transform main = WeaponTests.Hangar("\"Gold\":1800,\"Blueprint\":{\"C01\":5}");
 			Assert.Equal(1, main.Find("Attrs/List").childCount);
 			GameRun.Click(main, "Blueprint");
 			Transform bp = Page("BlueprintPage");
@@ -126,7 +106,8 @@ namespace Tests
 			Assert.Equal("Not enough blueprints.", GameRun.Text(Page("PromptMsgPage"), "Text"));
 			Assert.Equal("Lv.2", GameRun.Text(up, "LevelFrom"));
 			Assert.Equal(1300, UserProfile.inst.Gold);
-			Assert.Equal(new object[] { 2L, 0L, 1300L }, new[] { ((Dictionary<string, object>)Player()["PlaneLevel"])["C01"], ((Dictionary<string, object>)Player()["Blueprint"])["C01"], Player()["Gold"] });
+			var saved = WeaponTests.Saved();
+			Assert.Equal(new object[] { 2L, 0L, 1300L }, new[] { ((Dictionary<string, object>)saved["PlaneLevel"])["C01"], ((Dictionary<string, object>)saved["Blueprint"])["C01"], saved["Gold"] });
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -166,7 +147,8 @@ namespace Tests
 			GameRun.Click(tech, "Back");
 			Assert.Equal("+13.3%", GameRun.Text(main, "Attrs/List/0/Value"));
 			Assert.Equal(1700, UserProfile.inst.Gold);
-			Assert.Equal(new object[] { 1L, 1700L }, new[] { ((Dictionary<string, object>)((Dictionary<string, object>)Player()["Technology"])["C01"])["1"], Player()["Gold"] });
+			var saved = WeaponTests.Saved();
+			Assert.Equal(new object[] { 1L, 1700L }, new[] { ((Dictionary<string, object>)((Dictionary<string, object>)saved["Technology"])["C01"])["1"], saved["Gold"] });
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -174,7 +156,7 @@ namespace Tests
 		public void The_daily_offer_sells_its_plane_and_a_festival_offer_opens_only_while_the_festival_runs()
 		{
 			double now = (DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds + TimeManager.PRCZoomOffsetSeconds;
-			Transform main = Hangar("\"Gold\":6000,\"Exp\":100,\"PushPlane\":{\"code\":\"B08\",\"time\":" + now + ",\"buyed\":false,\"C\":[],\"B\":[\"B08\"],\"A\":[],\"S\":[]}");
+			Transform main = WeaponTests.Hangar("\"Gold\":6000,\"Exp\":100,\"PushPlane\":{\"code\":\"B08\",\"time\":" + now + ",\"buyed\":false,\"C\":[],\"B\":[\"B08\"],\"A\":[],\"S\":[]}");
 			DataMgrSingleton<FestivalPlaneDataMgr>.Inst.PurchasePlane("C01");
 			EngineHost.RunFrames(2);
 			Assert.Null(GameObject.Find("PushPlanePurchasePage"));
@@ -191,9 +173,10 @@ namespace Tests
 			GameRun.Click(page, "Buy");
 			Assert.Equal("B08", Han.inst.currentPlaneName);
 			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
-			var push = (Dictionary<string, object>)Player()["PushPlane"];
+			var saved = WeaponTests.Saved();
+			var push = (Dictionary<string, object>)saved["PushPlane"];
 			Assert.Equal(new object[] { true, 0 }, new[] { push["buyed"], ((List<object>)push["B"]).Count });
-			Assert.Contains("B08", (List<object>)Player()["OwnerPlanes"]);
+			Assert.Contains("B08", (List<object>)saved["OwnerPlanes"]);
 			Assert.Empty(GameRun.Errors);
 		}
 	}
