@@ -10,7 +10,7 @@ namespace Tests
 		// Such a player's hangar, where the second plane's purchase page is opened with the button and its Buy is tapped.
 		static Transform BuySecondPlane(string fields, string button)
 		{
-			Transform main = WeaponTests.Hangar(fields);
+			Transform main = GameRun.ToHangar(fields);
 			GameRun.Click(main, "Classes/B");
 			GameRun.Click(main, button);
 			GameRun.Click(Page("PlanePurchasePage"), "Buy");
@@ -36,14 +36,14 @@ namespace Tests
 			GameRun.Click(Page("SharePage"), "Share");
 			Assert.Equal("Posting failed.", GameRun.Text(Page("ConfirmPage"), "Message"));
 			Assert.Equal(0, UserProfile.inst.SharedPlane);
-			Assert.Equal(20L, WeaponTests.Saved()["Diamond"]);
+			Assert.Equal(20L, GameRun.Saved()["Diamond"]);
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void A_player_with_enough_gold_buys_the_second_plane_and_then_owns_it()
 		{
-			Transform main = WeaponTests.Hangar("\"Gold\":6000,\"Exp\":100");
+			Transform main = GameRun.ToHangar("\"Gold\":6000,\"Exp\":100");
 			GameRun.Click(main, "Classes/B");
 			Assert.Equal(((int)PlaneState.CanBuy).ToString(), GameRun.Text(main, "State"));
 			GameRun.Click(main, "BuyPlane");
@@ -51,7 +51,7 @@ namespace Tests
 			GameRun.Click(Page("PlanePurchasePage"), "Buy");
 			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
 			Assert.Equal(1000, UserProfile.inst.Gold);
-			var saved = WeaponTests.Saved();
+			var saved = GameRun.Saved();
 			Assert.Contains("B08", (List<object>)saved["OwnerPlanes"]);
 			Assert.Equal(1000L, saved["Gold"]);
 			Assert.Empty(GameRun.Errors);
@@ -67,7 +67,7 @@ namespace Tests
 			Assert.Equal("Not enough diamonds", GameRun.Text(need, "Title"));
 			Assert.Equal(((int)PlaneState.CanBuy).ToString(), GameRun.Text(main, "State"));
 			Assert.Equal(1800, UserProfile.inst.Gold);
-			Assert.Equal(new List<object> { "C01" }, WeaponTests.Saved()["OwnerPlanes"]);
+			Assert.Equal(new List<object> { "C01" }, GameRun.Saved()["OwnerPlanes"]);
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -77,12 +77,12 @@ namespace Tests
 			BuySecondPlane("\"Gold\":4000,\"Diamond\":30,\"Exp\":100", "BuyPlane");
 			GameRun.Click(Page("NeedMoreMoneyPage"), "OK");
 			Assert.Equal(new[] { 0, 10 }, new[] { UserProfile.inst.Gold, UserProfile.inst.Diamond });
-			var saved = WeaponTests.Saved();
+			var saved = GameRun.Saved();
 			Assert.Equal(new object[] { 0L, 10L }, new[] { saved["Gold"], saved["Diamond"] });
 
 			Transform main = BuySecondPlane("\"Gold\":1800,\"Diamond\":60,\"Exp\":0", "BuyEarly");
 			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
-			saved = WeaponTests.Saved();
+			saved = GameRun.Saved();
 			Assert.Equal(new object[] { 1800L, 10L }, new[] { saved["Gold"], saved["Diamond"] });
 			Assert.Empty(GameRun.Errors);
 		}
@@ -90,7 +90,7 @@ namespace Tests
 		[Fact]
 		public void Blueprints_and_gold_raise_the_planes_level_and_its_armor_shown()
 		{
-			Transform main = WeaponTests.Hangar("\"Gold\":1800,\"Blueprint\":{\"C01\":5}");
+			Transform main = GameRun.ToHangar("\"Gold\":1800,\"Blueprint\":{\"C01\":5}");
 			Assert.Equal(1, main.Find("Attrs/List").childCount);
 			GameRun.Click(main, "Blueprint");
 			Transform bp = Page("BlueprintPage");
@@ -106,7 +106,7 @@ namespace Tests
 			Assert.Equal("Not enough blueprints.", GameRun.Text(Page("PromptMsgPage"), "Text"));
 			Assert.Equal("Lv.2", GameRun.Text(up, "LevelFrom"));
 			Assert.Equal(1300, UserProfile.inst.Gold);
-			var saved = WeaponTests.Saved();
+			var saved = GameRun.Saved();
 			Assert.Equal(new object[] { 2L, 0L, 1300L }, new[] { ((Dictionary<string, object>)saved["PlaneLevel"])["C01"], ((Dictionary<string, object>)saved["Blueprint"])["C01"], saved["Gold"] });
 			Assert.Empty(GameRun.Errors);
 		}
@@ -147,7 +147,7 @@ namespace Tests
 			GameRun.Click(tech, "Back");
 			Assert.Equal("+13.3%", GameRun.Text(main, "Attrs/List/0/Value"));
 			Assert.Equal(1700, UserProfile.inst.Gold);
-			var saved = WeaponTests.Saved();
+			var saved = GameRun.Saved();
 			Assert.Equal(new object[] { 1L, 1700L }, new[] { ((Dictionary<string, object>)((Dictionary<string, object>)saved["Technology"])["C01"])["1"], saved["Gold"] });
 			Assert.Empty(GameRun.Errors);
 		}
@@ -156,7 +156,7 @@ namespace Tests
 		public void The_daily_offer_sells_its_plane_and_a_festival_offer_opens_only_while_the_festival_runs()
 		{
 			double now = (DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds + TimeManager.PRCZoomOffsetSeconds;
-			Transform main = WeaponTests.Hangar("\"Gold\":6000,\"Exp\":100,\"PushPlane\":{\"code\":\"B08\",\"time\":" + now + ",\"buyed\":false,\"C\":[],\"B\":[\"B08\"],\"A\":[],\"S\":[]}");
+			Transform main = GameRun.ToHangar("\"Gold\":6000,\"Exp\":100,\"PushPlane\":{\"code\":\"B08\",\"time\":" + now + ",\"buyed\":false,\"C\":[],\"B\":[\"B08\"],\"A\":[],\"S\":[]}");
 			DataMgrSingleton<FestivalPlaneDataMgr>.Inst.PurchasePlane("C01");
 			EngineHost.RunFrames(2);
 			Assert.Null(GameObject.Find("PushPlanePurchasePage"));
@@ -173,7 +173,7 @@ namespace Tests
 			GameRun.Click(page, "Buy");
 			Assert.Equal("B08", Han.inst.currentPlaneName);
 			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
-			var saved = WeaponTests.Saved();
+			var saved = GameRun.Saved();
 			var push = (Dictionary<string, object>)saved["PushPlane"];
 			Assert.Equal(new object[] { true, 0 }, new[] { push["buyed"], ((List<object>)push["B"]).Count });
 			Assert.Contains("B08", (List<object>)saved["OwnerPlanes"]);
