@@ -84,7 +84,7 @@ public class MapUIPageLogic : BasePage
     {
         yield return null;
         var timeStamp = Time.realtimeSinceStartup;
-        var strKilledBoss = SGData.GetString("DefeateBoss");
+        var strKilledBoss = SGData.GetString("DefeateBoss", null, SGData.DataScope.Game);
         //占领资源点
         if (!string.IsNullOrEmpty(strKilledBoss))
         {
@@ -112,7 +112,7 @@ public class MapUIPageLogic : BasePage
         }
 
         //消除缓存
-        SGData.Pop("DefeateBoss");
+        SGData.Pop("DefeateBoss", SGData.DataScope.Game);
 
         //保证在一秒后弹窗
         var timePast = Time.realtimeSinceStartup - timeStamp;

@@ -159,6 +159,14 @@ public class RPCModelServer : MonoSingleton<RPCModelServer>
 	}
 
 	/// <summary>
+	/// 地图刷新开出了新 Boss: 进地图时播它的剧情
+	/// </summary>
+	public void OpenNewBoss(object ps)
+	{
+		MapBuildingRecordMgr.Inst.NewOpenedBoss = ps.ToString();
+	}
+
+	/// <summary>
 	/// 服务器通知的事件
 	/// </summary>
 	public void Broadcast(object ps)

@@ -428,12 +428,6 @@ public static partial class GameServer
 			Reply("Broadcast", "EscapeDelVsPointSuc");
 		}
 
-		static void RefreshMap(List<object> a)
-		{
-			Rec("MapBuilding")["refreshTime"] = Now;
-			Echo("MapBuilding");
-		}
-
 		static void MarketFresh(List<object> a)
 		{
 			Rec("Market");

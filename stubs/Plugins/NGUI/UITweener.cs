@@ -133,12 +133,18 @@ public class UIPlayTween : MonoBehaviour
 	}
 }
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	readonly Callback mCallback;
 	bool mOneShot;
+	// set in a prefab instead of a callback: methodName is sent to target's object
+	public MonoBehaviour target;
+	public string methodName;
+
+	public EventDelegate() { }
 
 	public EventDelegate(Callback call) { mCallback = call; }
 
@@ -157,9 +163,10 @@ public class EventDelegate
 	{
 		foreach (EventDelegate d in list.ToArray())
 		{
-			if (d == null || d.mCallback == null) continue;
+			if (d == null) continue;
 			if (d.mOneShot) list.Remove(d);
-			d.mCallback();
+			if (d.mCallback != null) d.mCallback();
+			else if (d.target != null) d.target.SendMessage(d.methodName);
 		}
 	}
 }

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using MiniJSON;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class MapTests
+	{
+		readonly double now = (DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds;
+		string dir;
+
+		// The start, for a returning player with these records on the server, up to the hangar.
+		void ToHangar(string records)
+		{
+			dir = GameRun.Start();
+			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId
+				+ "\":{\"id\":10001,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}," + records + "}}}");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+		}
+
+		static Transform OpenMap()
+		{
+			GameRun.Click(GameObject.Find("MainPage").transform, "GameMode");
+			return GameObject.Find("MapUIPage").transform;
+		}
+
+		object ServerRecord(string key)
+		{
+			var players = (Dictionary<string, object>)((Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(dir, "GameServer.json"))))["players"];
+			return ((Dictionary<string, object>)players[Identifys.UserId])[key];
+		}
+
+		// Attacks the building from its dialog, fights until the result (the enemies or the player shot down), returns to the map.
+		static string Fight(Transform map, string posId, bool win)
+		{
+			GameRun.Click(map, "MapRoot/Map/Buildings/" + posId);
+			GameRun.Click(GameObject.Find("MapDialog_Common").transform, "Bg/Attack");
+			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level4" && GameInfo.inst.Player != null, 600));
+			for (int i = 0; i < 100 && GameObject.Find("MapCommonModeOverPage") == null; i++)
+			{
+				GameObject player = GameInfo.inst.Player;
+				var targets = win ? GameInfo.inst.enemyUnitMangerList.ToArray() : new[] { player == null ? null : player.GetComponent<UnitManager>() };
+				foreach (UnitManager unit in targets)
+				{
+					if (unit != null) unit.ApplyDamage("Test", 1e6f, DamageSource.Missile);
+				}
+				EngineHost.RunFrames(15);
+			}
+			Transform over = GameObject.Find("MapCommonModeOverPage").transform;
+			string title = GameRun.Text(over, "Title");
+			GameRun.Click(over, "Return");
+			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level2_3D" && GameObject.Find("MapUIPage") != null, 600));
+			EngineHost.RunFrames(90);
+			return title;
+		}
+
+		[Fact]
+		public void A_map_building_is_won_and_goes_another_is_lost_and_stays_and_the_way_back_lands_on_the_map()
+		{
+			ToHangar("\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"n1\":{\"bt\":2,\"code\":\"1_1\"},\"n2\":{\"bt\":2,\"code\":\"2_1\"}}}");
+			Transform map = OpenMap();
+			Assert.Equal("Defence", GameRun.Text(map, "MapRoot/Map/Buildings/n1/Name"));
+			Assert.Equal("1", GameRun.Text(map, "MapRoot/Map/Buildings/n1/LevelFrame/Level"));
+			GameRun.Click(map, "MapRoot/Map/Buildings/n2");
+			Assert.Equal("Duel", GameRun.Text(GameObject.Find("MapDialog_Common").transform, "Bg/Title"));
+
+			int gold = UserProfile.inst.Gold;
+			Assert.Equal("[c1ef72]Mission complete[-]", Fight(map, "n1", true));
+			map = GameObject.Find("MapUIPage").transform;
+			Assert.Null(map.Find("MapRoot/Map/Buildings/n1"));
+			Assert.Null(MapBuildingRecordMgr.Inst.GetMapBuilding("n1"));
+			Assert.True(UserProfile.inst.Gold >= gold + 100);
+			Assert.True(CollectResAnimMgr.IsMissionCompleteAnimFinished);
+
+			Assert.True(map.Find("MapRoot/Map/Buildings/n2/New").gameObject.activeSelf);
+			Assert.Equal("[FF8869]Mission failed[-]", Fight(map, "n2", false));
+			map = GameObject.Find("MapUIPage").transform;
+			Assert.NotNull(MapBuildingRecordMgr.Inst.GetMapBuilding("n2"));
+			Assert.False(map.Find("MapRoot/Map/Buildings/n2/New").gameObject.activeSelf);
+
+			GameRun.Click(map, "Back");
+			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_won_boss_becomes_the_players_resource_base()
+		{
+			ToHangar("\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"b1\":{\"bt\":3,\"code\":\"9_1\",\"state\":1}}}");
+			Assert.Equal("[c1ef72]Mission complete[-]", Fight(OpenMap(), "b1", true));
+			Transform map = GameObject.Find("MapUIPage").transform;
+			Assert.True(((MapBuilding_Boss)MapBuildingRecordMgr.Inst.GetMapBuilding("b1")).IsCaptured);
+			Assert.NotNull(map.Find("MapRoot/Map/Buildings/b1").GetComponent<UIMapBuilding_Resource>());
+			EngineHost.RunFrames(30);
+			Assert.Equal("You captured the Gold Mine!", GameRun.Text(GameObject.Find("PromptMsgPage").transform, "Text"));
+			GameRun.Click(map, "Back");
+			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_resource_base_gives_what_it_made_up_to_its_capacity_and_a_bonus_package_is_received()
+		{
+			ToHangar("\"Gold\":0,\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"b1\":{\"bt\":3,\"code\":\"9_2\",\"state\":2,\"res\":\"gold\",\"t2\":" + (now - 100 * 7200)
+				+ "}}},\"RndBonusPkg\":{\"bonus\":{\"r1\":1}}");
+			Transform map = OpenMap();
+			EngineHost.RunFrames(60);
+			Transform b1 = map.Find("MapRoot/Map/Buildings/b1");
+			Assert.True(b1.Find("Prompt").gameObject.activeSelf);
+			int gold = UserProfile.inst.Gold, serverGold = Convert.ToInt32(ServerRecord("Gold"));
+			GameRun.Click(b1, "");
+			Assert.Equal(gold + 200, UserProfile.inst.Gold);
+			Assert.False(b1.Find("Prompt").gameObject.activeSelf);
+
+			GameRun.Click(map, "MapRoot/Map/BonusPkgs/r1");
+			Assert.Equal(gold + 400, UserProfile.inst.Gold);
+			Assert.Null(map.Find("MapRoot/Map/BonusPkgs/r1"));
+			Assert.Equal(serverGold + 400, Convert.ToInt32(ServerRecord("Gold")));
+			Assert.Empty((Dictionary<string, object>)((Dictionary<string, object>)ServerRecord("RndBonusPkg"))["bonus"]);
+
+			GameRun.Click(b1, "");
+			Transform dialog = GameObject.Find("MapDialog_Resource").transform;
+			Assert.Equal("0/200", GameRun.Text(dialog, "Bg/Amount"));
+			GameRun.Click(dialog, "Bg/Info");
+			Assert.Equal("200", GameRun.Text(GameObject.Find("ResourceBaseInfoPage").transform, "Storage"));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_map_refresh_opens_a_boss_whose_story_plays_on_the_map_before_its_first_fight()
+		{
+			ToHangar("\"MapBuilding\":{\"refreshTime\":" + (now - 1000) + "}");
+			Assert.True(EngineHost.RunUntil(() => !string.IsNullOrEmpty(MapBuildingRecordMgr.Inst.NewOpenedBoss), 600));
+			Assert.Equal(7, MapBuildingRecordMgr.Inst.BuildingList.Count);
+			OpenMap();
+			EngineHost.RunFrames(60);
+			Transform story = GameObject.Find("StoryDialog").transform;
+			Assert.Equal("Commander, an enemy ace has landed on our map.", GameRun.Text(story, "Left/Dialog/Msg"));
+			for (int i = 0; i < 5 && story.gameObject.activeSelf; i++) GameRun.Click(story, "Continue");
+			Assert.False(story.gameObject.activeSelf);
+			Assert.Equal("bx1", SGData.Get("FocusBuilding", SGData.DataScope.Game));
+			Assert.Empty(GameRun.Errors);
+		}
+	}
+}
