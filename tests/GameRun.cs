@@ -30,6 +30,8 @@ namespace Tests
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
 			EngineHost.Reset();
+			// A new process: the game-scope data that lives across scenes starts empty.
+			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 			Errors.Clear();
 			Host.Program.Start();
 			return dir;
