@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// 聊天子界面基类: 显示时和有新消息时重建消息列表, 复用消息条目
-public abstract class ChatPage : SubPage
+// 聊天子界面基类: 显示时和有新消息时重建消息列表, 复用消息条目; 点消息弹出玩家操作
+public abstract class ChatPage : ItemListPage
 {
     public UITable table;
-    public UIScrollView scrollView;
     public GameObject chatItemPrefab;
     public List<UIChatMsgItem> msgItems = new List<UIChatMsgItem>();
     public Color chatItemBKGColor = Color.white;
@@ -24,13 +23,10 @@ public abstract class ChatPage : SubPage
     {
     }
 
-    public virtual void OnEnable()
+    public override void OnEnable()
     {
+        base.OnEnable();
         UpdatePage();
-    }
-
-    public virtual void OnDisable()
-    {
     }
 
     protected void UpdateMsg(int newMsgCount, bool forceRefresh)

@@ -69,7 +69,6 @@ using System;using System.Collections.Generic;using System.Linq; namespace XLua 
 [HotfixDelegateAttribute]public delegate void __Gen_Hotfix_Delegate337(object p0, int p1, int p2, int p3);
 [HotfixDelegateAttribute]public delegate PartsRecordMgr __Gen_Hotfix_Delegate338();
 [HotfixDelegateAttribute]public delegate bool __Gen_Hotfix_Delegate339(object p0, CostType p1, int p2);
-[HotfixDelegateAttribute]public delegate EZData.Collection<UITeamPvpBonusItem> __Gen_Hotfix_Delegate34(object p0);
 [HotfixDelegateAttribute]public delegate RawMatRecordMgr __Gen_Hotfix_Delegate340();
 [HotfixDelegateAttribute]public delegate float __Gen_Hotfix_Delegate341(object p0, object p1, int p2);
 [HotfixDelegateAttribute]public delegate IAPState __Gen_Hotfix_Delegate342(object p0);

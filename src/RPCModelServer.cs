@@ -6,7 +6,7 @@ using System.Reflection;
 /// <summary>
 /// 服务器回应: JsonRPC 按方法名调用这里的方法. 登录时导入玩家的档案(userprofile 表)与各记录, 之后按回应更新
 /// </summary>
-public class RPCModelServer : MonoSingleton<RPCModelServer>
+public partial class RPCModelServer : MonoSingleton<RPCModelServer>
 {
 	// userprofile 表中的记录字段(JSON 文本) -> 读取它的记录管理器; 按依赖的先后
 	static readonly Dictionary<string, Action<string>> records = new Dictionary<string, Action<string>>
@@ -84,6 +84,12 @@ public class RPCModelServer : MonoSingleton<RPCModelServer>
 			}
 		}
 		UpdateProfile(data);
+		DontDestroyOnLoad(MonoSingleton<TeamManager>.inst);
+		MonoSingleton<AVChatManager>.inst.Login();
+		if (data.ContainsKey("TeamId") && UserProfile.inst.TeamId != 0)
+		{
+			MonoSingleton<Client>.inst.RequestWithoutMask("GetTeamInfo_Region", UserProfile.inst.TeamId, (int)UserProfile.inst.region);
+		}
 		yield return null;
 		MonoSingleton<LocalUserProfileManager>.inst.ImportLocalUserData();
 		Singleton<InboxManager>.inst.LoadLocalInbox();

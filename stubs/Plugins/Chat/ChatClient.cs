@@ -23,8 +23,9 @@ public class ChatClient<C, M> where C : ChatClient<C, M>, new()
 	}
 
 	internal static void AddMember(string conversation, string id) { Get(s_Members, conversation).Add(id); }
+	internal static void RemoveMember(string conversation, string id) { Get(s_Members, conversation).Remove(id); }
 	internal void Join(string conversation) { AddMember(conversation, Id); }
-	internal void Leave(string conversation) { Get(s_Members, conversation).Remove(Id); }
+	internal void Leave(string conversation) { RemoveMember(conversation, Id); }
 
 	internal List<M> History(string conversation)
 	{

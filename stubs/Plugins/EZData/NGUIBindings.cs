@@ -1,5 +1,6 @@
 // Stand-in for EZData's NGUI bindings: each shows its property on the widget or transform of its
-// GameObject; NGUIOnClickBinding calls the model's method (the path) when NGUI sends it "OnClick".
+// GameObject; NGUIOnClickBinding calls the model's method (the path) when NGUI sends it "OnClick";
+// NGUIInputBinding also sets the property from what is typed in its UIInput.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -78,4 +79,21 @@ public class NGUIOnClickBinding : EZData.Binding
 		MethodInfo m = owner == null ? null : owner.GetType().GetMethod(Name, Type.EmptyTypes);
 		if (m != null) m.Invoke(owner, BindingFlags.DoNotWrapExceptions, null, null, null);
 	}
+}
+
+public class NGUIInputBinding : EZData.Binding
+{
+	EZData.Property<string> m_Property;
+
+	void Awake() { EventDelegate.Add(GetComponent<UIInput>().onChange, Typed); }
+
+	void Typed() { if (m_Property != null) m_Property.SetValue(GetComponent<UIInput>().value); }
+
+	protected override void Bind(object member)
+	{
+		m_Property = member as EZData.Property<string>;
+		base.Bind(member);
+	}
+
+	protected override void Apply(object value) { GetComponent<UIInput>().value = Text(value); }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the game's LeanCloud IM plug-in (namespace AVOS): AVBinding's calls and AVManager's events over the
 // in-process chat service (ChatClient); they act on AVIMClient.Current. A message's from is the sender's user id
-// (its client id after the last '_'), its timestamp the time in ms.
+// (its client id after the last '_'), its timestamp the time in ms, later than the one before.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -26,7 +26,7 @@ namespace AVOS
 
 	public static class AVBinding
 	{
-		static long s_LastId;
+		static long s_LastId, s_LastTime;
 
 		static AVIMClient Me { get { return AVIMClient.Current; } }
 
@@ -69,7 +69,7 @@ namespace AVOS
 				AVIMClient.Raise(me, me.onSendMessageFailed, string.Empty);
 				return;
 			}
-			AVIMTextMessage m = new AVIMTextMessage { messageId = (++s_LastId).ToString(), conversationId = conversationId, sender = me.Id, from = me.Id.Substring(me.Id.LastIndexOf('_') + 1), text = text, attrs = attrs, timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), status = AVIMMessageStatus.AVIMMessageStatusSent };
+			AVIMTextMessage m = new AVIMTextMessage { messageId = (++s_LastId).ToString(), conversationId = conversationId, sender = me.Id, from = me.Id.Substring(me.Id.LastIndexOf('_') + 1), text = text, attrs = attrs, timestamp = s_LastTime = Math.Max(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), s_LastTime + 1), status = AVIMMessageStatus.AVIMMessageStatusSent };
 			me.Join(conversationId);
 			AVIMClient.Raise(me, me.onSendMessageSuccess, m.Copy(me));
 			me.Send(conversationId, m, !transient, c => AVIMClient.Raise(c, c.onReceived, m.Copy(c)));

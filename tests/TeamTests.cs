@@ -1,0 +1,337 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using AVOS;
+using MiniJSON;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	// The player runs the game; the second player (Bee, 10002) is a second chat client and his requests go to the server as its own.
+	public class TeamTests : IDisposable
+	{
+		const string Bee = "bee";
+		readonly List<AVIMTextMessage> beeGot = new List<AVIMTextMessage>();
+		AVIMClient bee;
+
+		static string Player(int id, string alias, int team = 0, int exp = 600)
+		{
+			return "{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"UserAvatar\":\"2\",\"Exp\":" + exp + ",\"Gold\":5000,\"Diamond\":100,\"TeamId\":" + team
+				+ ",\"TeamEtc\":{\"jt\":0},\"MedalRecord\":{\"cur\":{\"T\":" + id % 100 * 10 + "}},\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}}";
+		}
+
+		// Ace (commander, a season reward of 50) and Bee in Aces, whose chest of last week (12 and 3 kills) is not opened yet; Cee alone in Cees.
+		const string TwoTeams = ",\"teams\":{\"1\":{\"id\":1,\"TeamName\":\"Aces\",\"TeamTag\":\"1\",\"TeamAvatar\":\"11\",\"TeamType\":0,\"TeamCount\":10,\"region\":2,\"ConvId\":\"{0}\",\"SeasonRank\":2,"
+			+ "\"Members\":{\"10001\":{\"T\":3,\"R\":50},\"10002\":{\"T\":1}},\"PvpBonus\":{\"tag\":2,\"bId\":1,\"bonus\":\"gold:300\",\"players\":{\"10001\":12,\"10002\":3}}},"
+			+ "\"2\":{\"id\":2,\"TeamName\":\"Cees\",\"TeamTag\":\"2\",\"TeamAvatar\":\"12\",\"TeamType\":0,\"TeamCount\":10,\"region\":2,\"ConvId\":\"{1}\",\"Members\":{\"10099\":{\"T\":3}}}}";
+
+		// The start with a fresh chat client of the game (the last one logged out), then Bee's client logged in (reading his team's chat, as his game does).
+		Transform Hangar(bool teams = false, int exp = 600)
+		{
+			AVBinding.Logout();
+			AVIMClient.Current = new AVIMClient();
+			string dir = GameRun.Start();
+			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId + "\":" + Player(10001, "Ace", teams ? 1 : 0, exp) + ",\"" + Bee + "\":" + Player(10002, "Bee", teams ? 1 : 0)
+				+ (teams ? ",\"cee\":" + Player(10099, "Cee", 2) + "}" + TwoTeams.Replace("{0}", Guid.NewGuid().ToString()).Replace("{1}", Guid.NewGuid().ToString()) : "}") + "}");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			EngineHost.RunFrames(2);
+			bee = new AVIMClient();
+			As(bee, () =>
+			{
+				AVManager.onReceivedEvent += beeGot.Add;
+				AVBinding.Login(AVChatManager.GetClientId(10002));
+				if (teams) AVBinding.GetHistoryMessages(TeamManager.inst.TeamConvId, 20);
+			});
+			return GameObject.Find("MainPage").transform;
+		}
+
+		// The profile the game keeps in memory goes back to a new one's, for the tests that follow.
+		public void Dispose()
+		{
+			foreach (FieldInfo f in typeof(UserProfile).GetFields()) f.SetValue(UserProfile.inst, f.GetValue(new UserProfile()));
+		}
+
+		static void As(AVIMClient client, Action action)
+		{
+			AVIMClient me = AVIMClient.Current;
+			AVIMClient.Current = client;
+			try { action(); } finally { AVIMClient.Current = me; }
+		}
+
+		// Bee's request as the server takes it; its replies.
+		static string Rpc(string method, params object[] values)
+		{
+			var req = new Dictionary<string, object> { { "jsonrpc", "2.0" }, { "method", method }, { "params", new List<object> { values, Bee, "", 0 } } };
+			return GameServer.Post(Json.Serialize(new List<object> { Json.Serialize(req) }));
+		}
+
+		void BeeSays(string conversation, string type, string text)
+		{
+			var extra = new Dictionary<string, object> { { "id", "10002" }, { "name", "Bee" }, { "avatar", "2" } };
+			As(bee, () => AVBinding.SendTextMessage(conversation, text, new Dictionary<string, object> { { "type", type }, { "extra", Json.Serialize(extra) } }, false));
+		}
+
+		// The team as the last UPDATE_GROUP Bee got shows it.
+		Dictionary<string, object> BeeSeesTeam()
+		{
+			AVIMTextMessage m = beeGot.Last(g => g.attrs.ContainsKey("cmd") && (string)g.attrs["cmd"] == "UPDATE_GROUP");
+			return (Dictionary<string, object>)Json.Deserialize((string)m.attrs["data"]);
+		}
+
+		static Transform Page(string name)
+		{
+			return GameObject.Find(name).transform;
+		}
+
+		static Transform Sub(string page, string sub)
+		{
+			return Page(page).Find(sub + "(Clone)");
+		}
+
+		// What no page of the game opens for a player (the tabs of TeamPage and LeaderboardPage).
+		static Transform Open(string page, string sub)
+		{
+			PageController.inst.ShowPopPage(page, PageData.Hash("SubPage", sub));
+			EngineHost.RunFrames(30);
+			return Sub(page, sub);
+		}
+
+		static List<string> Shown(Transform chatPage)
+		{
+			return chatPage.Find("Scroll/Table").GetComponentsInChildren<UIChatMsgItem>().Select(i => i.SenderAlias + ": " + i.Msg).ToList();
+		}
+
+		static void Confirm()
+		{
+			GameRun.Click(Page("ConfirmPage"), "RightButton(Clone)");
+		}
+
+		[Fact]
+		public void Two_players_form_a_team_chat_in_it_and_its_commander_edits_and_leaves_it()
+		{
+			GameRun.Click(Hangar(), "Chat");
+			Assert.Equal("NotInTeam", Page("ChatAndPVPRoomPage").GetComponent<BasePage>().currentSubPageName);
+			Open("TeamPage", "EditTeam").Find("Name").GetComponent<UIInput>().value = "Aces";
+			GameRun.Click(Sub("TeamPage", "EditTeam"), "Create");
+			Assert.True(TeamManager.inst.IsInTeam);
+			Assert.Equal(4000, UserProfile.inst.Gold);
+			Assert.Equal("Aces", GameRun.Text(Sub("TeamPage", "Team"), "TeamName"));
+			Assert.Equal("Commander", GameRun.Text(Sub("TeamPage", "Team"), "Scroll/Table/0/Title"));
+			GameRun.Click(Page("TeamPage"), "Back");
+			Assert.Equal("TeamChat", Page("ChatAndPVPRoomPage").GetComponent<BasePage>().currentSubPageName);
+
+			Rpc("RequestJoinTeam", TeamManager.inst.TeamId, "");
+			EngineHost.RunFrames(2);
+			Transform chat = Sub("ChatAndPVPRoomPage", "TeamChat");
+			Assert.Equal("Bee", GameRun.Text(chat, "Scroll/Table/-1000000/Name"));
+			GameRun.Click(chat, "Scroll/Table/-1000000/Agree");
+			Assert.Equal(2, TeamManager.inst.TeamMemberCount);
+			Assert.Equal(TeamManager.inst.TeamId, Convert.ToInt32(BeeSeesTeam()["id"]));
+			Assert.Contains("Bee: Bee joined the team.", Shown(chat));
+
+			chat.Find("Input").GetComponent<UIInput>().value = "hello Bee";
+			GameRun.Click(chat, "Send");
+			Assert.Equal("hello Bee", beeGot.Last().text);
+			BeeSays(TeamManager.inst.TeamConvId, "Group", "hi Ace");
+			EngineHost.RunFrames(2);
+			Assert.Equal(new[] { "Bee: hi Ace", "You: hello Bee" }, Shown(chat).Take(2));
+
+			GameRun.Click(chat, "Team");
+			GameRun.Click(Sub("TeamPage", "Team"), "Left");
+			Sub("TeamPage", "EditTeam").Find("Desc").GetComponent<UIInput>().value = "Top guns";
+			GameRun.Click(Sub("TeamPage", "EditTeam"), "Save");
+			Confirm();
+			Assert.Equal("Top guns", GameRun.Text(Sub("TeamPage", "Team"), "TeamDesc"));
+			Assert.Equal("Top guns", BeeSeesTeam()["TeamDesc"]);
+
+			GameRun.Click(Sub("TeamPage", "Team"), "Right");
+			Confirm();
+			Assert.False(TeamManager.inst.IsInTeam);
+			Assert.Equal(0, UserProfile.inst.TeamId);
+			Assert.Equal("EditTeam", Page("TeamPage").GetComponent<BasePage>().currentSubPageName);
+			Assert.Equal("NotInTeam", Page("ChatAndPVPRoomPage").GetComponent<BasePage>().currentSubPageName);
+			var left = (List<object>)BeeSeesTeam()["TeamMembers"];
+			Assert.Equal(3, Convert.ToInt32(((Dictionary<string, object>)left.Single())["T"]));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_team_name_the_game_refuses_is_refused()
+		{
+			GameRun.Click(Hangar(), "Chat");
+			Open("TeamPage", "EditTeam").Find("Name").GetComponent<UIInput>().value = "\uD83D\uDE00\n";
+			GameRun.Click(Sub("TeamPage", "EditTeam"), "Create");
+			Assert.Equal("Enter a team name.", GameRun.Text(Page("ConfirmPage"), "Message"));
+			Assert.False(TeamManager.inst.IsInTeam);
+			Assert.Equal(5000, UserProfile.inst.Gold);
+			Assert.DoesNotContain("teams", File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
+		}
+
+		[Fact]
+		public void A_player_finds_a_team_asks_to_join_it_and_is_let_in()
+		{
+			Hangar();
+			Rpc("CreateTeam", "Bee Squad", "23", 0, 0, "Bees");
+			Open("TeamPage", "SearchTeam").Find("Input").GetComponent<UIInput>().value = "squad";
+			GameRun.Click(Sub("TeamPage", "SearchTeam"), "Search");
+			Assert.Equal("Bee Squad", GameRun.Text(Sub("TeamPage", "SearchTeam"), "Scroll/Grid/0/Name"));
+			GameRun.Click(Sub("TeamPage", "SearchTeam"), "Scroll/Grid/0");
+			Assert.Equal("Bees", GameRun.Text(Sub("TeamPage", "Team"), "TeamDesc"));
+			Assert.Equal("Join", GameRun.Text(Sub("TeamPage", "Team"), "Right/Label"));
+			GameRun.Click(Sub("TeamPage", "Team"), "Right");
+			Confirm();
+			Assert.Equal("Your request was sent.", GameRun.Text(Page("ConfirmPage"), "Message"));
+			Assert.Contains("10001", (string)BeeSeesTeam()["PendingList"]);
+
+			Rpc("HandleRequestJoinTeam", 1, 10001, "Ace");
+			EngineHost.RunFrames(2);
+			Assert.True(TeamManager.inst.IsInTeam);
+			Assert.Equal("Bee Squad", TeamManager.inst.TeamName);
+			Assert.Equal(TeamTitleEnum.TITLE_TEAMMATE, TeamManager.inst.TeamTitle);
+			Assert.Equal("Leave", GameRun.Text(Sub("TeamPage", "Team"), "Right/Label"));
+			Assert.Equal("2/10", GameRun.Text(Sub("TeamPage", "Team"), "MemberCount"));
+			Assert.Empty(GameRun.Errors.Where(e => !e.StartsWith("消息接收者不再此群组,但是")));
+		}
+
+		[Fact]
+		public void World_chat_reaches_the_other_player_and_a_blocked_players_messages_are_hidden()
+		{
+			GameRun.Click(Hangar(), "Chat");
+			GameRun.Click(Page("ChatAndPVPRoomPage"), "Global");
+			Transform chat = Sub("ChatAndPVPRoomPage", "GlobalChat");
+			BeeSays(string.Empty, "ChatRoom", "hello world");
+			EngineHost.RunFrames(2);
+			Assert.Equal("Bee: hello world", Shown(chat).First());
+			chat.Find("Input").GetComponent<UIInput>().value = "hi all";
+			GameRun.Click(chat, "Send");
+			Assert.Equal("hi all", beeGot.Last().text);
+			Assert.Equal(new[] { "You: hi all", "Bee: hello world" }, Shown(chat).Take(2));
+
+			UIChatMsgItem item = chat.GetComponentsInChildren<UIChatMsgItem>().First(i => i.Msg == "hello world");
+			GameRun.Click(chat, "Scroll/Table/" + item.name + "/Avatar");
+			GameRun.Click(Page("ChatAndPVPRoomPage"), "PlayerTeamItemPopup(Clone)/Anchor/Buttons/Block");
+			Confirm();
+			BeeSays(string.Empty, "ChatRoom", "still here");
+			EngineHost.RunFrames(2);
+			Assert.Equal(new[] { "You: hi all" }, Shown(chat));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		static Dictionary<string, object> Stored(string user)
+		{
+			var store = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
+			return (Dictionary<string, object>)((Dictionary<string, object>)store["players"])[user];
+		}
+
+		[Fact]
+		public void The_team_leaderboard_ranks_the_teams_and_the_season_reward_and_the_pvp_chest_are_received_once()
+		{
+			Hangar(true);
+			Assert.Equal("Aces", TeamManager.inst.TeamName);
+			Transform board = Open("LeaderboardPage", "TeamLeaderboard");
+			Assert.Equal(new[] { "Cees", "Aces" }, new[] { GameRun.Text(board, "Scroll/Grid/0/Name"), GameRun.Text(board, "Scroll/Grid/1/Name") });
+			Assert.Equal("990", GameRun.Text(board, "Scroll/Grid/0/Point"));
+			GameRun.Click(board, "Reward");
+			GameRun.Click(Page("ReceiveTeamAwardPage"), "OK");
+			Assert.Equal(150, UserProfile.inst.Diamond);
+			Assert.Equal(150, Convert.ToInt32(Stored(Identifys.UserId)["Diamond"]));
+			Assert.False(board.Find("Reward").gameObject.activeSelf);
+			GameRun.Click(Page("LeaderboardPage"), "Back");
+
+			Transform chest = Open("TeamPage", "TeamBounds");
+			Assert.Equal("15", GameRun.Text(chest, "Kills"));
+			Assert.Equal("2/2", GameRun.Text(chest, "Stage"));
+			Assert.Equal(new[] { "Ace 12", "Bee 3" }, new[] { "0", "1" }.Select(i => GameRun.Text(chest, "Table/In/" + i + "/Name") + " " + GameRun.Text(chest, "Table/In/" + i + "/Kills")));
+			GameRun.Click(Page("TeamPage"), "Back");
+			GameRun.Click(GameObject.Find("MainPage").transform, "Chat");
+			Transform chat = Sub("ChatAndPVPRoomPage", "TeamChat");
+			Assert.Equal(((int)TeamChatModel.TeamPvpChestState.WaitForRecieve).ToString(), GameRun.Text(chat, "Chest/State"));
+			GameRun.Click(chat, "Chest");
+			Assert.Equal("2", GameRun.Text(Page("TeamPvpBonusPage"), "Level"));
+			GameRun.Click(Page("TeamPvpBonusPage"), "Receive");
+			Assert.Equal(5300, UserProfile.inst.Gold);
+			Assert.Equal(5300, Convert.ToInt32(Stored(Identifys.UserId)["Gold"]));
+			Assert.NotEqual(((int)TeamChatModel.TeamPvpChestState.WaitForRecieve).ToString(), GameRun.Text(chat, "Chest/State"));
+			Assert.Equal("[]", Rpc("ReceiveTeamPvpBonus"));
+			Assert.Contains("-32002", Rpc("ReceiveTeamPvpBonus"));
+			Assert.Equal(5300, Convert.ToInt32(Stored(Bee)["Gold"]));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_team_battle_is_offered_in_the_team_chat_and_called_off()
+		{
+			Hangar(true);
+			GameRun.Click(GameObject.Find("MainPage").transform, "Chat");
+			Transform chat = Sub("ChatAndPVPRoomPage", "TeamChat");
+			GameRun.Click(chat, "Battle");
+			Assert.Equal("Battle with me!", Page("TeamBattleConfirmPage").Find("Input").GetComponent<UIInput>().value);
+			GameRun.Click(Page("TeamBattleConfirmPage"), "LeftButton(Clone)");
+			EngineHost.RunFrames(30);
+			Assert.True(PhotonNetwork.inRoom);
+			Assert.Equal("1/2", GameRun.Text(chat, "Room/Count"));
+			AVIMTextMessage offer = beeGot.Last();
+			Assert.Equal("BATTLE", offer.attrs["cmd"]);
+			var battle = (Dictionary<string, object>)Json.Deserialize((string)offer.attrs["data"]);
+			Assert.StartsWith(battle["roomName"] + "-", PhotonNetwork.room.name);
+			Assert.Equal(GameModes.PHOTON_VER_1V1.ToString(), battle["gameMode"]);
+			Assert.Equal("Battle with me!", GameRun.Text(chat, "Scroll/Table/0/Msg"));
+			Assert.False(chat.Find("Scroll/Table/0/Start").gameObject.activeSelf);
+
+			GameRun.Click(chat, "Room/Cancel");
+			Assert.Equal("DELETE_MSG", beeGot.Last().attrs["cmd"]);
+			Assert.Equal(battle["battleId"], beeGot.Last().attrs["data"]);
+			Assert.False(PhotonNetwork.inRoom);
+			Assert.False(chat.Find("Scroll/Table/0").gameObject.activeSelf);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void Below_the_team_level_the_chat_page_shows_the_team_lock()
+		{
+			GameRun.Click(Hangar(false, 300), "Chat");
+			Assert.Equal("TeamLock", Page("ChatAndPVPRoomPage").GetComponent<BasePage>().currentSubPageName);
+			Assert.Equal("Teams unlock at player level 4.", GameRun.Text(Sub("ChatAndPVPRoomPage", "TeamLock"), "Title"));
+		}
+
+		[Fact]
+		public void Only_the_commander_or_a_deputy_handles_members_and_one_kicked_out_may_not_ask_again()
+		{
+			GameRun.Click(Hangar(true), "Chat");
+			Assert.Contains("-32002", Rpc("HandleRequestJoinTeam", 1, 10099, "Cee"));
+			GameRun.Click(Sub("ChatAndPVPRoomPage", "TeamChat"), "Team");
+			Transform team = Sub("TeamPage", "Team");
+			Assert.Equal("Bee", GameRun.Text(team, "Scroll/Table/0/Name"));
+			GameRun.Click(team, "Scroll/Table/0");
+			Assert.False(team.Find("Popup/Buttons/Demote").gameObject.activeSelf);
+			GameRun.Click(team, "Popup/Buttons/Promote");
+			Confirm();
+			Assert.Equal("Deputy", GameRun.Text(team, "Scroll/Table/0/Title"));
+			Assert.Equal(TeamTitleEnum.TITLE_DEPUTYCOMMANDER, TeamManager.inst.GetTeamTitle(10002));
+
+			GameRun.Click(team, "Scroll/Table/0");
+			GameRun.Click(team, "Popup/Buttons/Kickout");
+			Confirm();
+			Assert.Equal("1/10", GameRun.Text(team, "MemberCount"));
+			Assert.Single((List<object>)BeeSeesTeam()["TeamMembers"]);
+			Assert.Contains("-32002", Rpc("RequestJoinTeam", 1, ""));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_last_one_out_dismisses_the_team_and_it_is_no_longer_found()
+		{
+			Hangar();
+			Rpc("CreateTeam", "Bee Squad", "23", 0, 0, "Bees");
+			Assert.Contains("DismissTeamSuccess", Rpc("LeftTeam"));
+			Transform search = Open("TeamPage", "SearchTeam");
+			search.Find("Input").GetComponent<UIInput>().value = "squad";
+			GameRun.Click(search, "Search");
+			Assert.True(search.Find("NoResult").gameObject.activeSelf);
+			Assert.Contains("-32002", Rpc("RequestJoinTeam", 1, ""));
+		}
+	}
+}
