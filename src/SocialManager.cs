@@ -6,7 +6,7 @@ public class SocialManager : Singleton<SocialManager> {
     private ISocial social;
 
     public void InitSocial() {
-        #if ((UNITY_EDITOR) || (UNITY_ANDROID && !UNITY_EDITOR))
+        #if !UNITY_IOS
         social = MonoSingleton<GooglePlaySocialManager>.inst;
         #endif
         #if UNITY_IOS && !UNITY_EDITOR

@@ -15,6 +15,7 @@ namespace EZData
 		{
 			if (Template == null) return null;
 			GameObject go = Instantiate(Template);
+			go.SetActive(true);
 			go.AddComponent<ItemDataContext>().SetContext(itemContext, index);
 			return go;
 		}
@@ -56,11 +57,7 @@ namespace EZData
 		void Create(object model, int index)
 		{
 			GameObject go = GetComponent<ListItemTemplate>().Instantiate(model as Context, index);
-			if (go != null)
-			{
-				go.transform.SetParent(transform, false);
-				go.SetActive(true);
-			}
+			if (go != null) go.transform.SetParent(transform, false);
 			m_Items.Insert(index, go);
 			m_Models.Insert(index, model);
 		}

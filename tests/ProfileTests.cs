@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class ProfileTests
+	{
+		static readonly string Season = SeasonStart();
+
+		static string SeasonStart()
+		{
+			DateTime now = DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds);
+			return new DateTime(now.Year, now.Month, now.Day < 16 ? 1 : 16).ToString("yyyy-MM-dd HH:mm:ss");
+		}
+
+		// The start up to the hangar for a returning player (festival gift received) with these records (JSON members), other players beside.
+		static Transform Hangar(string records, string others = "")
+		{
+			string dir = GameRun.Start();
+			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{" + others + "\"" + Identifys.UserId + "\":{\"id\":10001,\"region\":2,\"UserAlias\":\"Maverick\","
+				+ "\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1},\"FestivalGift\":{\"1\":1700000000}," + records + "}}}");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			EngineHost.RunFrames(2);
+			return GameObject.Find("MainPage").transform;
+		}
+
+		static string Medals(int total)
+		{
+			return "\"MedalRecord\":{\"cur\":{\"T\":" + total + ",\"C\":" + total + ",\"max\":" + total + ",\"startAt\":\"" + Season + "\"}}";
+		}
+
+		static string Pilot(int id, string alias, int medals)
+		{
+			return "\"user" + id + "\":{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"Exp\":400,\"OwnerPlanes\":[\"C01\",\"B08\"]," + Medals(medals) + "},";
+		}
+
+		// The settings open on what the player has not seen yet (news, customer service) first; closed and opened again, on the next.
+		static Transform Settings(Transform main, string sub = "Setting")
+		{
+			GameRun.Click(main, "Setting");
+			BasePage pop = GameObject.Find("SettingPage").GetComponent<BasePage>();
+			for (int i = 0; i < 3 && pop.currentSubPageName != sub; i++)
+			{
+				GameRun.Click(pop.transform, "Back");
+				GameRun.Click(main, "Setting");
+			}
+			Assert.Equal(sub, pop.currentSubPageName);
+			return pop.transform.Find(sub + "(Clone)");
+		}
+
+		static string Saved()
+		{
+			return File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json"));
+		}
+
+		static Transform Page(string path)
+		{
+			int i = path.IndexOf('/');
+			return GameObject.Find(path.Substring(0, i)).transform.Find(path.Substring(i + 1));
+		}
+
+		[Fact]
+		public void The_profile_shows_level_money_planes_and_medals_and_keeps_a_new_avatar()
+		{
+			Transform main = Hangar("\"UserAvatar\":\"3\",\"Exp\":150,\"Gold\":5000,\"Diamond\":70,\"OwnerPlanes\":[\"C01\",\"B08\"],"
+				+ "\"MedalRecord\":{\"cur\":{\"T\":120,\"C\":120,\"max\":130,\"startAt\":\"" + Season + "\"},\"best\":{\"T\":300,\"rank\":7,\"startAt\":\"2020-01-16 00:00:00\"},"
+				+ "\"last\":{\"T\":90,\"rank\":150,\"startAt\":\"2020-02-01 00:00:00\"},\"medal\":5,\"open\":1}");
+			Assert.Equal("2", GameRun.Text(main, "Level"));
+			Assert.Equal("5000", GameRun.Text(main, "Gold"));
+			Assert.Equal("70", GameRun.Text(main, "Diamond"));
+			MonoSingleton<LocalUserProfileManager>.inst.SetCurrentPlane(PlaneCategory.B, "B08"); // flown last in class B
+			GameRun.Click(main, "Avatar");
+			Transform profile = Page("ProfilePage/Profile(Clone)");
+			Assert.Equal("Maverick", GameRun.Text(profile, "Alias"));
+			Assert.Equal("2", GameRun.Text(profile, "Level"));
+			Assert.Equal("120", GameRun.Text(profile, "GeneralMedal(Clone)/Current"));
+			Assert.Equal("5", GameRun.Text(profile, "GeneralMedal(Clone)/Medal"));
+			GameRun.Click(profile, "Tabs/Info");
+			Assert.Equal("120", GameRun.Text(profile, "PlayerInfo(Clone)/Medal"));
+			Assert.Equal("2", GameRun.Text(profile, "PlayerInfo(Clone)/Planes"));
+			GameRun.Click(profile, "Tabs/Plane");
+			Assert.Equal("Striker", GameRun.Text(profile, "CommonPlane(Clone)/Table/0/Name"));
+			Assert.False(profile.Find("CommonPlane(Clone)/Table/1").gameObject.activeSelf);
+
+			GameRun.Click(profile, "Avatar");
+			Transform avatars = Page("ProfilePage/Avatar(Clone)/ScrollView/Table");
+			Assert.True(avatars.Find("2/Selected").gameObject.activeSelf);
+			GameRun.Click(avatars, "4");
+			Assert.True(avatars.Find("4/Selected").gameObject.activeSelf);
+			Assert.False(avatars.Find("2/Selected").gameObject.activeSelf);
+			Assert.Contains("\"UserAvatar\":\"5\"", Saved());
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_new_name_is_kept_and_an_empty_or_filtered_one_is_refused()
+		{
+			Transform main = Hangar("\"Diamond\":20");
+			GameRun.Click(Settings(main), "ChangeName");
+			InputPageLogic input = GameObject.Find("InputPage").GetComponent<InputPageLogic>();
+			foreach (string name in new[] { "", "ShitHead", "Iceman" })
+			{
+				Assert.True(input.gameObject.activeSelf);
+				Assert.Equal("Maverick", GameRun.Text(main, "Alias"));
+				input.UserAlias = name;
+				GameRun.Click(input.transform, "RightButton(Clone)");
+			}
+			Assert.False(input.gameObject.activeSelf);
+			Assert.Equal("Iceman", GameRun.Text(main, "Alias"));
+			Assert.Contains("\"UserAlias\":\"Iceman\"", Saved());
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_second_rename_costs_diamonds_and_without_enough_the_name_stays()
+		{
+			Transform main = Hangar("\"Diamond\":250,\"UserAliasRecord\":{\"changed\":1}");
+			Transform setting = Settings(main);
+			foreach (string name in new[] { "Iceman", "Goose" })
+			{
+				GameRun.Click(setting, "ChangeName");
+				GameObject.Find("InputPage").GetComponent<InputPageLogic>().UserAlias = name;
+				GameRun.Click(GameObject.Find("InputPage").transform, "RightButton(Clone)");
+			}
+			Assert.NotNull(GameObject.Find("NeedMoreMoneyPage"));
+			Assert.Equal("Iceman", GameRun.Text(main, "Alias"));
+			Assert.Equal("50", GameRun.Text(main, "Diamond"));
+			Assert.Contains("\"UserAlias\":\"Iceman\"", Saved());
+			Assert.Contains("\"Diamond\":50", Saved());
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_settings_switch_sound_and_music_off_and_restart_in_the_chosen_language()
+		{
+			Transform setting = Settings(Hangar("\"Gold\":0"));
+			Assert.Equal("English", GameRun.Text(setting, "Language"));
+			GameRun.Click(setting, "Sound");
+			GameRun.Click(setting, "Music");
+			Assert.Equal("Off", GameRun.Text(setting, "Sound/State"));
+			Assert.Equal("Off", GameRun.Text(setting, "Music/State"));
+			GameRun.Click(setting, "ChangeLanguage");
+			Transform languages = Page("SettingPage/ChooseLanguage(Clone)/ScrollView/Table");
+			Assert.Equal("简体中文", languages.Find("1").GetComponent<UILabel>().text);
+			Assert.True(languages.Find("0/Selected").gameObject.activeSelf);
+			GameRun.Click(languages, "1");
+			GameRun.Click(GameObject.Find("ConfirmPage").transform, "RightButton(Clone)");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null && GameRun.Text(GameObject.Find("MainPage").transform, "Name") == "教练机", 600));
+			setting = Settings(GameObject.Find("MainPage").transform);
+			Assert.Equal("简体中文", GameRun.Text(setting, "Language"));
+			Assert.Equal("关", GameRun.Text(setting, "Music/State"));
+			Assert.False(MonoSingleton<LocalSettingManager>.inst.SoundOn);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_settings_open_customer_service_and_the_credits_and_a_device_link_asks_for_the_sign_in()
+		{
+			var opened = new List<string>();
+			Application.LogCallback log = (message, stack, type) => { if (message.StartsWith("Application.OpenURL: ")) opened.Add(message.Substring(21)); };
+			Application.logMessageReceived += log;
+			try
+			{
+				Transform main = Hangar("\"Exp\":100");
+				Transform more = Settings(main, "More");
+				Assert.False(more.Find("Grid/QQ").gameObject.activeSelf);
+				GameRun.Click(more, "Grid/Facebook");
+				GameRun.Click(more, "Grid/Questionnaire");
+				Assert.Equal(new[] { "http://127.0.0.1:8080/service/facebook", "http://127.0.0.1:8080/questionnaire" }, opened);
+
+				Transform setting = Settings(main);
+				GameRun.Click(setting, "Credit");
+				Transform credit = GameObject.Find("CreditPage").transform;
+				Assert.StartsWith("Version 1.5.2", GameRun.Text(credit, "Message"));
+				GameRun.Click(credit, "Close");
+				Assert.False(credit.gameObject.activeSelf);
+
+				GameRun.Click(setting, "ClickAccount");
+				Transform link = Page("SettingPage/DeviceLink(Clone)");
+				Assert.Equal("Not signed in", GameRun.Text(link, "Title"));
+				GameRun.Click(link, "Button");
+				Assert.Equal("Sign-in failed.", GameRun.Text(GameObject.Find("ConfirmPage").transform, "Message"));
+				Assert.Empty(GameRun.Errors);
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
+			}
+		}
+
+		[Fact]
+		public void The_leaderboard_shows_my_season_and_rank_among_the_players_and_another_players_profile()
+		{
+			Transform main = Hangar(Medals(120), Pilot(10002, "Goose", 300) + Pilot(10003, "Iceman", 250) + Pilot(10004, "Viper", 200) + Pilot(10005, "Jester", 50));
+			GameRun.Click(main, "Leaderboard");
+			Transform board = GameObject.Find("LeaderboardPage").transform;
+			Transform season = board.Find("Season(Clone)/MySeason(Clone)");
+			Assert.Equal("Lieutenant", GameRun.Text(season, "Rank"));
+			Assert.Equal("120", GameRun.Text(season, "Total"));
+			GameRun.Click(board, "Season(Clone)/Tabs/Rank");
+			Transform ranks = board.Find("Season(Clone)/Rank(Clone)");
+			Assert.Equal("Lieutenant", GameRun.Text(ranks, "ScrollView/Table/1/Name"));
+			Assert.Equal(RankPageLogic.myColor, ranks.Find("ScrollView/Table/1").GetComponent<UISprite>().color);
+			Assert.Equal("x2", GameRun.Text(ranks, "PvpChest"));
+			GameRun.Click(ranks, "ChestHint");
+			Transform chests = GameObject.Find("LeagueBpIntroPage").transform;
+			Assert.Equal("Cadet, Lieutenant", GameRun.Text(chests, "BigPop/ScrollView/Grid/Item1/Name"));
+			GameRun.Click(chests, "Close");
+			GameRun.Click(board, "Back");
+
+			GameRun.Click(main, "Leaderboard");
+			Transform top = board.Find("TopPlayers(Clone)");
+			Assert.StartsWith("Season " + Season.Substring(0, 4), GameRun.Text(top, "Season"));
+			Transform rows = top.Find("ScrollView/Table");
+			string[] names = { "Goose", "Iceman", "Viper", "Maverick", "Jester" };
+			for (int i = 0; i < names.Length; i++) Assert.Equal(names[i], GameRun.Text(rows, i + "/Name"));
+			Assert.False(rows.Find("5").gameObject.activeSelf);
+			Assert.Equal("Maverick", GameRun.Text(rows, "6/Name"));
+			Assert.Equal("4", GameRun.Text(rows, "6/Rank"));
+
+			GameRun.Click(rows, "0");
+			GameRun.Click(board, "PlayerTeamItemPopup(Clone)/Anchor/Buttons/PlayerInfo");
+			Transform profile = board.Find("Profile(Clone)");
+			Assert.Equal("Goose", GameRun.Text(profile, "Alias"));
+			Assert.Equal("3", GameRun.Text(profile, "Level"));
+			Assert.Equal("300", GameRun.Text(profile, "PlayerInfo(Clone)/Medal"));
+			Assert.Equal("2", GameRun.Text(profile, "PlayerInfo(Clone)/Planes"));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_switched_account_starts_as_a_new_pilot_without_the_old_ones_level()
+		{
+			Transform main = Hangar("\"Exp\":150,\"Gold\":5000");
+			Assert.Equal("2", GameRun.Text(main, "Level"));
+			CYBEVIO.Utils.SwitchAccount();
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null && GameRun.Text(GameObject.Find("MainPage").transform, "Alias") == "Pilot10002", 600));
+			main = GameObject.Find("MainPage").transform;
+			Assert.Equal("1", GameRun.Text(main, "Level"));
+			Assert.Equal("1800", GameRun.Text(main, "Gold"));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_pause_page_in_battle_stops_the_flight_and_keeps_its_control_settings()
+		{
+			GameRun.ToHangar();
+			TempData.inst.Put("chapter", 1);
+			TempData.inst.Put("level", 1);
+			PageController.inst.ShowPopPage("CareerInfoPage");
+			EngineHost.RunFrames(2);
+			GameRun.Click(GameObject.Find("CareerInfoPage").transform, "Start");
+			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.Player != null, 300));
+			Transform plane = GameInfo.inst.Player.transform;
+
+			PageController.inst.ShowPausePage(true); // the battle's pause button
+			Transform pause = GameObject.Find("PausePage").transform;
+			Vector3 at = plane.position;
+			EngineHost.RunFrames(10);
+			Assert.Equal(at, plane.position);
+			GameRun.Click(pause, "Pause/Setting");
+			Assert.True(pause.Find("Back").gameObject.activeSelf);
+			GameRun.Click(pause, "Setting/RevertY");
+			Assert.Equal(1f, pause.Find("Setting/RevertY").GetComponent<UISprite>().alpha);
+			Assert.True(MonoSingleton<LocalUserProfileManager>.inst.IsRevertY);
+			GameRun.Click(pause, "Back");
+			GameRun.Click(pause, "Pause/Resume");
+			Assert.False(pause.gameObject.activeSelf);
+			Assert.NotEqual(at, plane.position);
+			Assert.DoesNotContain(GameRun.Errors, e => e.Contains("Exception"));
+		}
+	}
+}
