@@ -1,6 +1,6 @@
 using System.Collections;
 
-// 战斗结束: 看完最后的爆炸后弹出该模式的结算页; 弹出之前 IsBlocked
+// 战斗结束: 看完最后的爆炸后弹出该模式的结算页 (升级时其上再弹出升级页); 弹出之前 IsBlocked
 public class FightFinishPageController
 {
 	public static readonly FightFinishPageController Inst = new FightFinishPageController();
@@ -22,6 +22,10 @@ public class FightFinishPageController
 		else
 		{
 			MonoSingleton<PageController>.inst.ShowPopPage(GetOverPageName(MonoSingleton<BeforeGameInfo>.inst.GameMode), PageData.Hash("block", true, "alpha", 0.67f));
+		}
+		if (MonoSingleton<FightStatusDataMgr>.inst.IsLevelUp)
+		{
+			MonoSingleton<PageController>.inst.ShowPopPage("LevelUpPage", PageData.Hash("block", true, "alpha", 0.67f));
 		}
 		BattleManager.Inst.SetOverPageReady(true);
 		IsBlocked = false;

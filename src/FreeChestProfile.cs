@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MiniJSON;
 
 // 每日免费宝箱记录: 宝箱依次计时, 领取一个后下一个开始计时
 public class FreeChestProfile
@@ -16,6 +17,19 @@ public class FreeChestProfile
     public bool open;
     public double start;
     public readonly List<FreeChest> chests = new List<FreeChest>();
+
+    // {day, open, start, chests: [{score, type, amount, wait, rcv}]}
+    public void LoadRecord(string json)
+    {
+        var rec = Json.Deserialize(json) as Dictionary<string, object> ?? new Dictionary<string, object>();
+        day = DataUtil.TryGetString(rec, "day");
+        open = true.Equals(rec.GetValueOrDefault("open"));
+        start = DataUtil.TryGetDouble(rec, "start");
+        chests.Clear();
+        foreach (Dictionary<string, object> c in rec.GetValueOrDefault("chests") as List<object> ?? new List<object>())
+            chests.Add(new FreeChest { score = DataUtil.TryGetInt(c, "score"), rewardType = DataUtil.TryGetString(c, "type"), rewardAmount = DataUtil.TryGetInt(c, "amount"),
+                wait = DataUtil.TryGetDouble(c, "wait"), received = DataUtil.TryGetInt(c, "rcv") == 1 });
+    }
 
     public int MaxChestId
     {

@@ -35,7 +35,7 @@ public class RPCModelServer : MonoSingleton<RPCModelServer>
 		{ "ActivityMode", s => Singleton<ActivityModeRecordMgr>.inst.LoadRecord(s) },
 		{ "MapBuilding", s => MapBuildingRecordMgr.Inst.LoadRecord(s) },
 		{ "DailyBonus", s => BonusRecordMgr.Inst.LoadDailyRecordData(s) },
-		{ "LoginBonus", s => LoginBonusRecordMgr.Inst.LoadRecord(s) },
+		{ "LoginBonus", s => { LoginBonusRecordMgr.Inst.LoadRecord(s); LoginBonusRecordMgr.Inst.TryGenerateLoginBonus(); } },
 		{ "FestivalGift", s => Singleton<FestivalGiftRecordMgr>.inst.LoadRecord(s) },
 		{ "Monthly", s => Singleton<MonthlyManager>.inst.Init(s) },
 		{ "Premium", s => PremiumRecordMgr.Inst.LoadPremiumRecord(s) },
@@ -45,7 +45,11 @@ public class RPCModelServer : MonoSingleton<RPCModelServer>
 		{ "RndBonusPkg", s => Singleton<RndBonusPkgRecordMgr>.inst.LoadRecord(s) },
 		{ "SupplyBox", s => SupplyBoxRecMgr.Inst.ParseSupplyBoxRecData(s) },
 		{ "Market", s => Singleton<MarketRecordMgr>.inst.ParseRecMarketItem(s) },
+		{ "Inbox", s => Singleton<InboxManager>.inst.UpdateInbox(MiniJSON.Json.Deserialize(s), MonoBehaviourSingleton<TimeManager>.inst.ServerTime) },
 		{ "InboxReward", s => Singleton<InboxManager>.inst.LoadReceivedInboxRewardReocrd(s) },
+		{ "CommonTask", ProfileMgr.CommonTaskProfile.LoadRecord },
+		{ "ScoreChest", ProfileMgr.ScoreChestProfile.LoadRecord },
+		{ "FreeChest", ProfileMgr.FreeChestProfile.LoadRecord },
 	};
 
 	void Awake()
@@ -83,10 +87,10 @@ public class RPCModelServer : MonoSingleton<RPCModelServer>
 				data[key] = null;
 			}
 		}
+		Singleton<InboxManager>.inst.LoadLocalInbox();
 		UpdateProfile(data);
 		yield return null;
 		MonoSingleton<LocalUserProfileManager>.inst.ImportLocalUserData();
-		Singleton<InboxManager>.inst.LoadLocalInbox();
 		NavalBattleRewardTimeMgr.Inst.LoadRewardResetTime();
 		NavalBattlePlaneRecordMgr.Inst.LoadNavalBattleChoosePlane();
 		yield return null;
@@ -146,6 +150,11 @@ public class RPCModelServer : MonoSingleton<RPCModelServer>
 	public void UpdateLeaderboardFriend(object ps)
 	{
 		Singleton<LeaderboardManager>.inst.UpdateLeaderboardFriend((Dictionary<string, object>)ps);
+	}
+
+	public void ReceiveGiftSuccess(object ps)
+	{
+		MonoSingleton<PageController>.inst.ShowPopPage("ReceiveGiftAwardPage", PageData.Hash("GiftType", ps.ToString()));
 	}
 
 	public void UpdateToken(object ps)
