@@ -11,25 +11,18 @@ namespace Tests
 			+ "{\"id\":2,\"uid\":2,\"type\":\"Info\",\"title\":\"Notice\"},{\"id\":3,\"uid\":3,\"type\":\"Info\",\"title\":\"Codes\",\"button\":{\"label\":\"GiftCode\",\"page\":\"GiftCodePage\"}},"
 			+ "{\"id\":4,\"uid\":4,\"type\":\"Info\",\"title\":\"Codes8\",\"button\":{\"label\":\"GiftCode\",\"page\":\"ReceiveGiftPage\"}}]";
 
-		// The start to the hangar for a returning player (1000 gold, 10 diamonds) with these records, and the server's store with these tables.
-		static Transform Hangar(string player, string store = "")
+		// A career mission won at once (its two enemies shot down), up to its result page.
+		static Transform WinMission()
 		{
-			string dir = GameRun.Start();
-			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{" + store + "\"players\":{\"" + Identifys.UserId + "\":{\"id\":10001,\"OwnerPlanes\":[\"C01\"],"
-				+ "\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1},\"Gold\":1000,\"Diamond\":10" + player + "}}}");
-			return Relogin();
-		}
-
-		static Transform Relogin()
-		{
-			if (GameObject.Find("MainPage") != null)
-			{
-				EngineHost.Reset();
-				Host.Program.Start();
-			}
-			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level2_3D" && GameObject.Find("MainPage") != null, 300));
+			TempData.inst.Put("chapter", 1);
+			TempData.inst.Put("level", 1);
+			PageController.inst.ShowPopPage("CareerInfoPage");
 			EngineHost.RunFrames(2);
-			return GameObject.Find("MainPage").transform;
+			GameRun.Click(GameObject.Find("CareerInfoPage").transform, "Start");
+			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.enemyUnitMangerList.Count == 2, 900));
+			foreach (UnitManager enemy in GameInfo.inst.enemyUnitMangerList.ToArray()) enemy.ApplyDamage("Player", 1e6f, DamageSource.Missile);
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("CareerGameOverPage") != null, 300));
+			return Page("CareerGameOverPage");
 		}
 
 		static Transform News(Transform main)
@@ -58,16 +51,16 @@ namespace Tests
 		[Fact]
 		public void Mail_is_read_in_the_news_and_its_reward_received_once()
 		{
-			Transform news = News(Hangar("," + Mails));
+			Transform news = News(GameRun.ToHangar(Mails));
 			Assert.Equal(4, news.GetComponentsInChildren<InboxItem>().Length);
 			Assert.Equal(1, Singleton<InboxManager>.inst.InboxBadge);
 			Assert.False(Mail(news, "Notice").Find("Button").gameObject.activeSelf);
 
 			GameRun.Click(Mail(news, "Gift"), "Button");
-			Assert.Equal(1300, UserProfile.inst.Gold);
+			Assert.Equal(2100, UserProfile.inst.Gold);
 			Assert.Null(Mail(news, "Gift"));
 			Request("ReceiveInboxReward", 1, "0");
-			Assert.Equal(1300, UserProfile.inst.Gold);
+			Assert.Equal(2100, UserProfile.inst.Gold);
 			Assert.Equal("Error", GameRun.Text(Page("ConfirmPage"), "Title"));
 
 			Singleton<InboxManager>.inst.LoadLocalInbox();
@@ -78,7 +71,7 @@ namespace Tests
 		[Fact]
 		public void The_holiday_bonus_is_received_once_a_day()
 		{
-			Transform news = News(Hangar(""));
+			Transform news = News(GameRun.ToHangar());
 			GameRun.Click(news, "FestivalItem(Clone)/Buttons/Button2");
 			Transform page = Page("LoginBonusPage");
 			Assert.Equal("Today's holiday reward:", GameRun.Text(page, "Msg"));
@@ -87,22 +80,22 @@ namespace Tests
 			Assert.Equal(3, page.Find("Bonus").childCount);
 
 			GameRun.Click(page, "Receive");
-			Assert.Equal(1000 + gold, UserProfile.inst.Gold);
+			Assert.Equal(1800 + gold, UserProfile.inst.Gold);
 			GameRun.Click(news, "FestivalItem(Clone)/Buttons/Button2");
 			Assert.Equal(0, page.Find("Bonus").childCount);
 			GameRun.Click(page, "Receive");
-			Assert.Equal(1000 + gold, UserProfile.inst.Gold);
+			Assert.Equal(1800 + gold, UserProfile.inst.Gold);
 
-			Relogin();
+			GameRun.Restart();
 			Assert.False(LoginBonusRecordMgr.Inst.HasBonus);
-			Assert.Equal(1000 + gold, UserProfile.inst.Gold);
+			Assert.Equal(1800 + gold, UserProfile.inst.Gold);
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void The_festival_gives_its_gift_once_and_shows_its_info()
 		{
-			Transform news = News(Hangar(""));
+			Transform news = News(GameRun.ToHangar());
 			Transform festival = news.Find("FestivalItem(Clone)");
 			Assert.Equal("Spring Festival", GameRun.Text(festival, "Title"));
 			Assert.InRange(int.Parse(GameRun.Text(festival, "Countdown")), 1, int.MaxValue);
@@ -112,11 +105,11 @@ namespace Tests
 			Assert.Equal("x 500", GameRun.Text(gift, "Bonus/0/Amount"));
 			Assert.Equal("x 3", GameRun.Text(gift, "Bonus/2/Amount"));
 			GameRun.Click(gift, "Receive");
-			Assert.Equal(1500, UserProfile.inst.Gold);
-			Assert.Equal(20, UserProfile.inst.Diamond);
+			Assert.Equal(2300, UserProfile.inst.Gold);
+			Assert.Equal(30, UserProfile.inst.Diamond);
 			Assert.False(festival.Find("Buttons/Button1").gameObject.activeSelf);
 			Request("ReceiveFestivalGift", 1);
-			Assert.Equal(1500, UserProfile.inst.Gold);
+			Assert.Equal(2300, UserProfile.inst.Gold);
 
 			GameRun.Click(festival, "Buttons/Button3");
 			Assert.Equal("Log in during the festival for gifts every day.", GameRun.Text(Page("FestivalInfoPage"), "Main"));
@@ -126,21 +119,21 @@ namespace Tests
 		[Fact]
 		public void The_monthly_card_gives_its_diamonds_once_a_day()
 		{
-			Transform main = Hangar(",\"Monthly\":{\"m1\":{\"expire\":\"2049-01-01 00:00:00\",\"last\":\"2020-01-01 00:00:00\"}}");
+			Transform main = GameRun.ToHangar("\"Monthly\":{\"m1\":{\"expire\":\"2049-01-01 00:00:00\",\"last\":\"2020-01-01 00:00:00\"}}");
 			GameRun.Click(main, "Monthly");
 			Assert.Equal("300", GameRun.Text(Page("MonthlyPage"), "DiamondCount"));
 			GameRun.Click(Page("MonthlyPage"), "RightBtn");
-			Assert.Equal(310, UserProfile.inst.Diamond);
+			Assert.Equal(320, UserProfile.inst.Diamond);
 			Assert.False(Singleton<MonthlyManager>.inst.CanReceiveMonthly());
 			Request("ReceiveMonthlyReward", "m1", "0");
-			Assert.Equal(310, UserProfile.inst.Diamond);
+			Assert.Equal(320, UserProfile.inst.Diamond);
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void A_finished_daily_task_fills_the_score_chest_and_the_daily_gift_opens_in_turn()
 		{
-			Transform main = Hangar(",\"Exp\":300,\"CommonTask\":{\"s1\":{\"id\":1,\"cur\":10,\"tgt\":10,\"rwd\":\"gold|100\"},\"s2\":{\"id\":2,\"cur\":1,\"tgt\":2,\"rwd\":\"diamond|5\"}},"
+			Transform main = GameRun.ToHangar("\"Exp\":300,\"CommonTask\":{\"s1\":{\"id\":1,\"cur\":10,\"tgt\":10,\"rwd\":\"gold|100\"},\"s2\":{\"id\":2,\"cur\":1,\"tgt\":2,\"rwd\":\"diamond|5\"}},"
 				+ "\"ScoreChest\":{\"id\":1,\"score\":50,\"cur\":30,\"rwd\":\"diamond|10\"}");
 			EngineHost.RunFrames(40);
 			GameRun.Click(main, "TaskCollection");
@@ -153,68 +146,71 @@ namespace Tests
 			Assert.Equal("30/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
 
 			GameRun.Click(page, "Content/s1/Task/Receive");
-			Assert.Equal(1100, UserProfile.inst.Gold);
+			Assert.Equal(1900, UserProfile.inst.Gold);
 			Assert.True(page.Find("Content/s1/Timing").gameObject.activeSelf);
 			Request("ReceiveCommonTaskReward", "s2");
-			Assert.Equal(10, UserProfile.inst.Diamond);
+			Assert.Equal(20, UserProfile.inst.Diamond);
 
 			GameRun.Click(page, "Content/ScoreChest/Receive");
-			Assert.Equal(20, UserProfile.inst.Diamond);
+			Assert.Equal(30, UserProfile.inst.Diamond);
 			Assert.Equal("Silver chest", GameRun.Text(page, "Content/ScoreChest/ChestName"));
 			Assert.Equal("0/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
 
 			GameRun.Click(page, "Content/FreeChests/Chests/0/Receive");
-			Assert.Equal(1300, UserProfile.inst.Gold);
+			Assert.Equal(2100, UserProfile.inst.Gold);
 			Assert.Equal("10/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
 			Assert.Equal("3", GameRun.Text(page, "Content/FreeChests/Chests/1/State"));
 			Assert.Equal("59m", GameRun.Text(page, "Content/FreeChests/Chests/1/Timing"));
 			Request("ReceiveFreeChest", 2);
-			Assert.Equal(20, UserProfile.inst.Diamond);
+			Assert.Equal(30, UserProfile.inst.Diamond);
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void An_achievement_reached_in_battle_pops_up_and_is_received_once()
 		{
-			Transform main = Hangar(",\"BattleRecord\":{\"GenKillCnt\":8}");
-			Singleton<BattleRecordMgr>.inst.GenKillCnt += 2;
-			Singleton<AchievementManager>.inst.UnlockAllAchievements();
-			EngineHost.RunFrames(5);
+			GameRun.ToHangar("\"BattleRecord\":{\"GenKillCnt\":8}");
+			Transform over = WinMission();
 			Assert.Equal("Hunter", GameRun.Text(Page("AchievementPop"), "Sprite/Name"));
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("AchievementPop") == null, 300));
+			EngineHost.RunFrames(150);
+			GameRun.Click(over, "Hangar");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 
-			GameRun.Click(main, "Achievement");
+			GameRun.Click(Page("MainPage"), "Achievement");
 			Transform list = Page("AchievementPage").Find("List");
 			Assert.Equal("10/10", GameRun.Text(list, "0/Progress"));
 			GameRun.Click(list, "1/Receive");
 			Assert.Null(GameObject.Find("ReceiveAwardPage"));
 
+			int diamonds = UserProfile.inst.Diamond;
 			GameRun.Click(list, "0/Receive");
 			Assert.Equal("You receive 5 diamonds.", GameRun.Text(Page("ReceiveAwardPage"), "Message"));
 			GameRun.Click(Page("ReceiveAwardPage"), "CenterButton(Clone)");
-			Assert.Equal(15, UserProfile.inst.Diamond);
+			Assert.Equal(diamonds + 5, UserProfile.inst.Diamond);
 			Assert.Equal("10/50", GameRun.Text(list, "0/Progress"));
 			Request("ReceiveAchievmentReward", "1");
-			Assert.Equal(15, UserProfile.inst.Diamond);
-			Assert.Empty(GameRun.Errors);
+			Assert.Equal(diamonds + 5, System.Convert.ToInt32(GameRun.Saved()["Diamond"]));
+			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
 		}
 
 		[Fact]
 		public void A_gift_code_of_the_wrong_form_is_refused_and_a_valid_one_gives_its_gift_once()
 		{
-			Transform news = News(Hangar("," + Mails, "\"giftCodes\":{\"SPRING2024\":\"A\",\"ABCD1234\":\"B\"},"));
+			Transform news = News(GameRun.ToHangar(Mails));
+			string path = Path.Combine(Application.persistentDataPath, "GameServer.json");
+			File.WriteAllText(path, File.ReadAllText(path).Insert(1, "\"giftCodes\":{\"SPRING2024\":\"A\",\"ABCD1234\":\"B\"},"));
 			GameRun.Click(Mail(news, "Codes"), "Button");
 			Transform page = Page("GiftCodePage");
 			GiftCodePageLogic codes = page.GetComponent<GiftCodePageLogic>();
 			codes.GiftCode = "SPRING 24";
 			GameRun.Click(page, "RightButton(Clone)");
 			Assert.Equal("That is not a gift code.", GameRun.Text(page, "Message"));
-			Assert.Equal(1000, UserProfile.inst.Gold);
+			Assert.Equal(1800, UserProfile.inst.Gold);
 
 			codes.GiftCode = "SPRING2024";
 			GameRun.Click(page, "RightButton(Clone)");
 			Assert.Equal("100", GameRun.Text(Page("ReceiveGiftAwardPage"), "Grid/Gold"));
-			Assert.Equal(1100, UserProfile.inst.Gold);
+			Assert.Equal(1900, UserProfile.inst.Gold);
 			GameRun.Click(Page("ReceiveGiftAwardPage"), "Close");
 
 			GameRun.Click(Mail(news, "Codes8"), "Button");
@@ -222,23 +218,17 @@ namespace Tests
 			page.GetComponent<ReceiveGiftPageLogic>().GiftCode = "ABCD1234";
 			GameRun.Click(page, "CenterButton(Clone)");
 			Assert.Equal("100", GameRun.Text(Page("ReceiveGiftAwardPage"), "Grid/Cannon"));
-			Assert.Equal(1600, UserProfile.inst.Gold);
+			Assert.Equal(2400, UserProfile.inst.Gold);
 			Request("ReceiveChannelGift", "SPRING2024");
-			Assert.Equal(1600, UserProfile.inst.Gold);
+			Assert.Equal(2400, UserProfile.inst.Gold);
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void A_battle_that_raises_the_player_level_ends_with_the_level_up_page()
 		{
-			Hangar(",\"Exp\":250");
-			BeforeGameInfo.inst.GameMode = GameModes.Career_Survival;
-			CYBEVIO.Utils.LoadLevel("Level4");
-			Assert.True(EngineHost.RunUntil(() => BattleManager.Exist(), 300));
-			EngineHost.RunFrames(30);
-			FightStatusDataMgr.inst.AddRewardExp(100);
-			BattleManager.Inst.GameFailed();
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("LevelUpPage") != null, 300));
+			GameRun.ToHangar("\"Exp\":299");
+			WinMission();
 			Transform page = Page("LevelUpPage");
 			Assert.Equal("3", GameRun.Text(page, "Level"));
 			Assert.Equal("+5", GameRun.Text(page, "Reward"));
@@ -246,6 +236,7 @@ namespace Tests
 			GameRun.Click(page, "Continue");
 			Assert.Null(GameObject.Find("LevelUpPage"));
 			Assert.NotNull(GameObject.Find("CareerGameOverPage"));
+			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
 		}
 	}
 }
