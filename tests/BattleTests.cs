@@ -93,7 +93,7 @@ namespace Tests
 			Assert.Equal(stars.ToString(), Json.Serialize(((Dictionary<string, object>)((Dictionary<string, object>)saved["CareerTask"])["201"])["1"]));
 
 			GameRun.Click(over, "Hangar");
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MapUIPage") != null, 300));
 			Assert.Equal(stars, CareerProfileMgr.inst.GetStarNum(GameModes.Career_Defence, 1));
 			PageController.inst.ShowPopPage("CareerInfoPage");
 			EngineHost.RunFrames(2);
