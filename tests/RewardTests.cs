@@ -174,7 +174,8 @@ namespace Tests
 			Assert.Equal("Hunter", GameRun.Text(Page("AchievementPop"), "Sprite/Name"));
 			EngineHost.RunFrames(150);
 			GameRun.Click(over, "Hangar");
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MapUIPage") != null, 300));
+			GameRun.Click(Page("MapUIPage"), "Back");
 
 			GameRun.Click(Page("MainPage"), "Achievement");
 			Transform list = Page("AchievementPage").Find("List");
