@@ -18,6 +18,7 @@ public class Level1 : MonoBehaviour
             ConfigDataHelper.ReloadAllConfig();
             configLoaded = true;
         }
+        Singleton<IAPManager>.inst.IAPEnable = true;
         DontDestroyOnLoad(MonoBehaviourSingleton<LanguageManager>.inst);
         DontDestroyOnLoad(MonoSingleton<PoolManager>.inst);
         DontDestroyOnLoad(MonoSingleton<ResourcePool>.inst);

@@ -40,11 +40,13 @@ public class RPCModelServer : MonoSingleton<RPCModelServer>
 		{ "Monthly", s => Singleton<MonthlyManager>.inst.Init(s) },
 		{ "Premium", s => PremiumRecordMgr.Inst.LoadPremiumRecord(s) },
 		{ "PushPlane", s => Singleton<PushPlaneManager>.inst.ParsePushPlaneData(s) },
+		{ "PushPackOffer", s => Singleton<PushPackManager>.inst.Init(MiniJSON.Json.Deserialize(s)) },
 		{ "PushPack", s => Singleton<PushPackManager>.inst.LoadRecord(s) },
 		{ "PvpBonusPkg", s => Singleton<PvpBonusPkgRecordMgr>.inst.LoadRecord(s) },
 		{ "RndBonusPkg", s => Singleton<RndBonusPkgRecordMgr>.inst.LoadRecord(s) },
 		{ "SupplyBox", s => SupplyBoxRecMgr.Inst.ParseSupplyBoxRecData(s) },
 		{ "Market", s => Singleton<MarketRecordMgr>.inst.ParseRecMarketItem(s) },
+		{ "MarketID", s => Singleton<MarketRecordMgr>.inst.MarketCurID = Convert.ToDouble(s) },
 		{ "InboxReward", s => Singleton<InboxManager>.inst.LoadReceivedInboxRewardReocrd(s) },
 	};
 
@@ -81,6 +83,14 @@ public class RPCModelServer : MonoSingleton<RPCModelServer>
 			if (!data.ContainsKey(key))
 			{
 				data[key] = null;
+			}
+		}
+		UserProfile fresh = new UserProfile();
+		foreach (FieldInfo field in typeof(UserProfile).GetFields())
+		{
+			if (!data.ContainsKey(field.Name))
+			{
+				field.SetValue(UserProfile.inst, field.GetValue(fresh));
 			}
 		}
 		UpdateProfile(data);

@@ -385,7 +385,7 @@ public static partial class GameServer
 		{
 			GoldExchange exchange = DataMgrSingleton<GoldExchangeDataMgr>.Inst.GetExchangeData()[S(a, 0)];
 			Pay(new Cost(CostType.diamond, exchange.diamond));
-			Give(CostType.gold, exchange.gold);
+			Give(CostType.gold, exchange.gold + DataMgrSingleton<FestivalShopAddDataMgr>.Inst.GetShopAddition().goldAdd[exchange.index]);
 			Echo("Gold", "Diamond");
 		}
 
@@ -442,36 +442,9 @@ public static partial class GameServer
 			Echo("MapBuilding");
 		}
 
-		static void MarketFresh(List<object> a)
-		{
-			Rec("Market");
-			Echo("Market");
-			Reply("Broadcast", "MarketFresh");
-		}
-
 		static void RefreshLocalInfo(List<object> a)
 		{
 			P["LocalInfo"] = a;
-		}
-
-		// Billing's purchase record is checked: the product, a purchased state and this player's payload.
-		static void InAppPurchase_GooglePlay(List<object> a)
-		{
-			var purchase = Json.Deserialize(S(a, 0)) as Dictionary<string, object>;
-			string productId = purchase["productId"].ToString();
-			IAPProduct product = DataMgrSingleton<IAPProductManager>.Inst.GetProduct(productId);
-			if (product == null || Convert.ToInt32(purchase["purchaseState"]) != 0 || purchase["developerPayload"].ToString() != userId)
-			{
-				Reply("VerificationFailed", productId);
-				return;
-			}
-			Give(CostType.gold, product.gold);
-			Give(CostType.diamond, product.diamond);
-			foreach (var weapon in product.weapons ?? new Dictionary<string, object>()) Add(Rec("Weapon"), weapon.Key, Convert.ToInt32(weapon.Value));
-			var planes = List(P, "OwnerPlanes");
-			planes.AddRange((product.planes ?? new List<object>()).Where(p => !planes.Contains(p.ToString())).Select(p => p.ToString()));
-			Echo("Gold", "Diamond", "Weapon", "OwnerPlanes");
-			Reply("VerificationSuccess", new Dictionary<string, object> { { "receiptId", S(a, 1) }, { "productId", productId }, { "test", false } });
 		}
 
 		// Nobody pays in the editor: its purchases are never granted.
