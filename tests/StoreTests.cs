@@ -10,7 +10,7 @@ namespace Tests
 		// The start for a returning player (at level 2 the store is open) with 1000 gold and 100 diamonds and the given records.
 		static Transform ToHangar(string records = "", int exp = 100)
 		{
-			return WeaponTests.Hangar("\"Exp\":" + exp + ",\"Gold\":1000,\"Diamond\":100" + records);
+			return GameRun.ToHangar("\"Exp\":" + exp + ",\"Gold\":1000,\"Diamond\":100" + records);
 		}
 
 		static Transform ToStore(string records = "")
@@ -117,7 +117,7 @@ namespace Tests
 			BuyUnpaid(store, "Scroll/Table/Diamond/Items/0");
 			Assert.False(store.Find("Scroll/Table/Diamond").GetComponent<DiamondPageLogic>().purchaseInProgress);
 			Assert.Equal(100, UserProfile.inst.Diamond);
-			Assert.Equal(100L, WeaponTests.Saved()["Diamond"]);
+			Assert.Equal(100L, GameRun.Saved()["Diamond"]);
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -163,7 +163,7 @@ namespace Tests
 			GameRun.Click(Page("PremiumConfirmPage"), "Purchase");
 			Assert.Equal(3, CostHelper.GetOwnVal(CostType.P1));
 			Assert.InRange(PremiumRecordMgr.Inst.GetTimeLeft(PremiumType.Attack), 86000, 86400);
-			Assert.Equal(3L, ((Dictionary<string, object>)WeaponTests.Saved()["Parts"])["P1"]);
+			Assert.Equal(3L, ((Dictionary<string, object>)GameRun.Saved()["Parts"])["P1"]);
 			Assert.Empty(GameRun.Errors);
 		}
 
