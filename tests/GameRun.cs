@@ -30,8 +30,12 @@ namespace Tests
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
 			EngineHost.Reset();
-			// A new process: the game-scope data that lives across scenes starts empty.
+			// A new process: the game-scope data that lives across scenes starts empty, the profile in
+			// memory is a new one's and the chat plug-in has a new client.
 			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+			foreach (System.Reflection.FieldInfo f in typeof(UserProfile).GetFields()) f.SetValue(UserProfile.inst, f.GetValue(new UserProfile()));
+			AVOS.AVBinding.Logout();
+			AVOS.AVIMClient.Current = new AVOS.AVIMClient();
 			Errors.Clear();
 			Host.Program.Start();
 			return dir;
