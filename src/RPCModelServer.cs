@@ -85,14 +85,6 @@ public partial class RPCModelServer : MonoSingleton<RPCModelServer>
 				data[key] = null;
 			}
 		}
-		UserProfile fresh = new UserProfile();
-		foreach (FieldInfo field in typeof(UserProfile).GetFields())
-		{
-			if (!data.ContainsKey(field.Name))
-			{
-				field.SetValue(UserProfile.inst, field.GetValue(fresh));
-			}
-		}
 		UpdateProfile(data);
 		DontDestroyOnLoad(MonoSingleton<TeamManager>.inst);
 		MonoSingleton<AVChatManager>.inst.Login();
