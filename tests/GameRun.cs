@@ -30,15 +30,33 @@ namespace Tests
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
 			EngineHost.Reset();
-			// A new process: the game-scope data that lives across scenes starts empty, the profile in
-			// memory is a new one's and the chat plug-in has a new client.
-			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-			foreach (System.Reflection.FieldInfo f in typeof(UserProfile).GetFields()) f.SetValue(UserProfile.inst, f.GetValue(new UserProfile()));
-			AVOS.AVBinding.Logout();
-			AVOS.AVIMClient.Current = new AVOS.AVIMClient();
+			NewProcess();
 			Errors.Clear();
 			Host.Program.Start();
 			return dir;
+		}
+
+		// What a new process starts without: the game's singletons (each a static field of its own
+		// type), static event handlers and message listeners, the game-scope data that lives across
+		// scenes, the chat plug-in's logged-in client.
+		static void NewProcess()
+		{
+			AVOS.AVBinding.Logout();
+			const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public
+				| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+			foreach (Type t in typeof(UserProfile).Assembly.GetTypes())
+			{
+				for (Type d = t; d != null && !t.ContainsGenericParameters && d != typeof(object); d = d.BaseType)
+				{
+					foreach (System.Reflection.FieldInfo f in d.GetFields(all))
+					{
+						if ((f.FieldType == t || typeof(Delegate).IsAssignableFrom(f.FieldType)) && !f.IsInitOnly && !f.IsLiteral) f.SetValue(null, null);
+					}
+				}
+			}
+			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", all).GetValue(null)).Clear();
+			((System.Collections.IDictionary)typeof(Messenger).Assembly.GetType("MessengerTable").GetField("s_Listeners", all).GetValue(null)).Clear();
+			AVOS.AVIMClient.Current = new AVOS.AVIMClient();
 		}
 
 		// The start, for a returning player (hangar guide done) whose records the server keeps, up to the
@@ -65,6 +83,7 @@ namespace Tests
 		public static Transform Restart()
 		{
 			EngineHost.Reset();
+			NewProcess();
 			Errors.Clear();
 			Host.Program.Start();
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));

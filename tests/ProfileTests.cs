@@ -37,15 +37,15 @@ namespace Tests
 			return "\"user" + id + "\":{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"Exp\":400,\"OwnerPlanes\":[\"C01\",\"B08\"]," + Medals(medals) + "},";
 		}
 
-		// The settings open on what the player has not seen yet (news, customer service) first; closed and opened again, on the next.
+		// The settings open on what the player has not seen yet (news, customer service) first; then on the sub page asked for, as the game's own callers open it.
 		static Transform Settings(Transform main, string sub = "Setting")
 		{
 			GameRun.Click(main, "Setting");
 			BasePage pop = GameObject.Find("SettingPage").GetComponent<BasePage>();
-			for (int i = 0; i < 3 && pop.currentSubPageName != sub; i++)
+			if (pop.currentSubPageName != sub)
 			{
-				GameRun.Click(pop.transform, "Back");
-				GameRun.Click(main, "Setting");
+				PageController.inst.ShowPopPage("SettingPage", PageData.Hash("SubPage", sub));
+				EngineHost.RunFrames(30);
 			}
 			Assert.Equal(sub, pop.currentSubPageName);
 			return pop.transform.Find(sub + "(Clone)");

@@ -119,13 +119,13 @@ namespace Tests
 		[Fact]
 		public void The_monthly_card_gives_its_diamonds_once_a_day()
 		{
-			Transform main = GameRun.ToHangar("\"Monthly\":{\"m1\":{\"expire\":\"2049-01-01 00:00:00\",\"last\":\"2020-01-01 00:00:00\"}}");
+			Transform main = GameRun.ToHangar("\"Monthly\":{\"8\":{\"expire\":\"2049-01-01 00:00:00\",\"last\":\"2020-01-01 00:00:00\"}}");
 			GameRun.Click(main, "Monthly");
 			Assert.Equal("300", GameRun.Text(Page("MonthlyPage"), "DiamondCount"));
 			GameRun.Click(Page("MonthlyPage"), "RightBtn");
 			Assert.Equal(320, UserProfile.inst.Diamond);
 			Assert.False(Singleton<MonthlyManager>.inst.CanReceiveMonthly());
-			Request("ReceiveMonthlyReward", "m1", "0");
+			Request("ReceiveMonthlyReward", "8", "0");
 			Assert.Equal(320, UserProfile.inst.Diamond);
 			Assert.Empty(GameRun.Errors);
 		}

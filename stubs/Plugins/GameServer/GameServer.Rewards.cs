@@ -171,15 +171,5 @@ public static partial class GameServer
 			Echo("FestivalGift");
 			Reply("Broadcast", "UpdateInbox");
 		}
-
-		// A card bought and not expired gives its diamonds once a day.
-		static void ReceiveMonthlyReward(List<object> a)
-		{
-			var card = Peek(Rec("Monthly"), S(a, 0));
-			Allow(card.ContainsKey("expire") && DateTime.Parse(card["expire"].ToString()) > ZoomNow && DateTime.Parse(card["last"].ToString()).Date != ZoomNow.Date);
-			card["last"] = ZoomNow.ToString("yyyy-MM-dd HH:mm:ss");
-			Give(CostType.diamond, DataMgrSingleton<IAPProductManager>.Inst.productOfMonthly.First(p => p.id == S(a, 0)).diamond);
-			Echo("Monthly", "Diamond");
-		}
 	}
 }
