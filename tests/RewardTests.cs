@@ -239,5 +239,22 @@ namespace Tests
 			Assert.NotNull(GameObject.Find("CareerGameOverPage"));
 			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
 		}
+
+		[Fact]
+		public void The_login_announcement_shows_before_the_records_load_and_the_hangar_follows_it()
+		{
+			string dir = GameRun.Start();
+			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"LoginAnnouncement\":{\"content\":\"{\\\"title\\\":\\\"Notice\\\",\\\"message\\\":\\\"Servers restart at noon.\\\"}\"},"
+				+ "\"Announcement\":{\"1\":\"Old news\",\"2\":\"New season\"}}");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("ConfirmPage") != null, 300));
+			Transform dialog = Page("ConfirmPage");
+			Assert.Equal("Notice", GameRun.Text(dialog, "Title"));
+			Assert.Equal("Servers restart at noon.", GameRun.Text(dialog, "Message"));
+			Assert.Equal("Level1", EngineHost.CurrentScene);
+			GameRun.Click(dialog, "CenterButton(Clone)");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			Assert.StartsWith("New season\n", Singleton<AnnouncementManager>.inst.AnnouncementText);
+			Assert.EndsWith("Old news", Singleton<AnnouncementManager>.inst.AnnouncementText.TrimEnd());
+		}
 	}
 }

@@ -219,6 +219,11 @@ public static partial class GameServer
 			var data = Profile(P.Keys.ToList());
 			data["srvTm"] = Now;
 			data["Season"] = Season();
+			// The announcements the operators posted (tables of the store, for every player).
+			foreach (string k in new[] { "Announcement", "LoginAnnouncement" })
+			{
+				if (store.ContainsKey(k)) data[k] = store[k];
+			}
 			Reply("Login", data);
 		}
 
