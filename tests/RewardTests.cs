@@ -167,6 +167,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void A_won_mission_counts_its_kills_and_its_victory_toward_the_daily_tasks()
+		{
+			GameRun.ToHangar("\"Exp\":300,\"CommonTask\":{\"s1\":{\"id\":1,\"cur\":7,\"tgt\":10},\"s2\":{\"id\":2,\"cur\":0,\"tgt\":2}}");
+			WinMission();
+			EngineHost.RunFrames(150);
+			var tasks = (System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["CommonTask"];
+			Assert.Equal(9L, ((System.Collections.Generic.Dictionary<string, object>)tasks["s1"])["cur"]);
+			Assert.Equal(1L, ((System.Collections.Generic.Dictionary<string, object>)tasks["s2"])["cur"]);
+		}
+
+		[Fact]
 		public void An_achievement_reached_in_battle_pops_up_and_is_received_once()
 		{
 			GameRun.ToHangar("\"BattleRecord\":{\"GenKillCnt\":8}");

@@ -52,6 +52,7 @@ public static partial class GameServer
 			if (!GameEnumHelper.IsPvpMode(mode)) Add(battle, "GenKillCnt", Int(r, "kills"));
 			if (mode >= GameModes.Career_Defence && mode <= GameModes.Career_Boss && (bool)a[1]) CareerStars(mode, Int(r, "missionID"), Int(r, "kills"), Int(r, "gameTime"));
 			MapFightResult(r);
+			CountTasks(Int(r, "kills"), (bool)a[1]);
 		}
 	}
 }

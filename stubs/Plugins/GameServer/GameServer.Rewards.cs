@@ -46,6 +46,18 @@ public static partial class GameServer
 		return chest;
 	}
 
+	// A fight's kills count toward the Kill tasks, a won fight toward the Win tasks.
+	static void CountTasks(int kills, bool won)
+	{
+		var cfg = Cfg("commonTaskCfg");
+		foreach (var slot in Rec("CommonTask").Values.OfType<Dictionary<string, object>>().Where(t => Int(t, "id") > 0))
+		{
+			string name = ((Dictionary<string, object>)cfg[Int(slot, "id").ToString()])["name"].ToString();
+			slot["cur"] = Math.Min(Int(slot, "tgt"), Int(slot, "cur") + (name == "Kill" ? kills : name == "Win" && won ? 1 : 0));
+		}
+		Echo("CommonTask");
+	}
+
 	static void NewTask(Dictionary<string, object> slot)
 	{
 		var cfg = Cfg("commonTaskCfg");
