@@ -13,6 +13,17 @@ public class HUDPageLogic : MonoSingleton<HUDPageLogic>
 		context.gameMode = MonoSingleton<BeforeGameInfo>.inst.GameMode;
 		context.IsPvpMode = MonoSingleton<BeforeGameInfo>.inst.PvpMode;
 		GetComponent<NguiRootContext>().SetContext(context);
+		Messenger<int, int>.AddListener("RefreshFightScore", OnRefreshFightScore);
+	}
+
+	private void OnDestroy()
+	{
+		Messenger<int, int>.RemoveListener("RefreshFightScore", OnRefreshFightScore);
+	}
+
+	private void OnRefreshFightScore(int score, int opponentScore)
+	{
+		UpdateFightStatus(score + ":" + opponentScore);
 	}
 
 	public void InitFightStatus(string icon, string status)

@@ -47,6 +47,6 @@ namespace EZData
 	{
 		public Collection(bool autoSelect = false) { }
 		public void Add(T item) { m_Items.Add(item); Changed(); }
-		public T GetItem(int index) { return (T)m_Items[index]; }
+		public T GetItem(int index) { return index >= 0 && index < m_Items.Count ? (T)m_Items[index] : default(T); }
 	}
 }

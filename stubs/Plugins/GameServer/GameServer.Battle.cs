@@ -36,6 +36,7 @@ public static partial class GameServer
 		{
 			var r = (Dictionary<string, object>)Json.Deserialize(S(a, 0));
 			var mode = (GameModes)Int(r, "gmId");
+			if (GameEnumHelper.IsPvpMode(mode)) PvpFight(r, mode);
 			BattleRewardScaleCfgItem brs = DataMgrSingleton<BattleRewardScaleDataMgr>.Inst.GetActiveItem(Now + TimeManager.PRCZoomOffsetSeconds, mode, r["planeName"].ToString());
 			Add(P, "Exp", Mathf.FloorToInt(Int(r, "rewardExp") * (brs != null && brs.IsRelativeToExp() ? brs.scale : 1f)));
 			foreach (var res in Counts(r, "rewardRes"))

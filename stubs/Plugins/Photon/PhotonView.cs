@@ -1,6 +1,7 @@
 // Stand-in for Photon PUN's PhotonView and Photon.MonoBehaviour: a view belongs to the client that registered it
 // (on setting viewID, or on Awake when a scene or prefab gave it viewIdField); an RPC runs the [RPC] methods of the
-// same view (same viewID) on the target clients, at once on the sender's own.
+// same view (same viewID) on the target clients, at once on the sender's own; as in PUN, a view no client registered
+// (a scene view left with ID 0) is looked up among the objects.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -59,7 +60,7 @@ public class PhotonView : MonoBehaviour
 		to.Post(() =>
 		{
 			PhotonView view;
-			if (to.views.TryGetValue(id, out view)) view.Execute(methodName, args);
+			if (to.views.TryGetValue(id, out view) || (view = Array.Find(FindObjectsOfType<PhotonView>(), v => v.viewIdField == id && v.peer == null)) != null) view.Execute(methodName, args);
 			else Debug.LogWarning("Received RPC " + methodName + " for view ID " + id + " but this PhotonView does not exist");
 		});
 	}
