@@ -38,10 +38,11 @@ namespace Tests
 
 		// What a new process starts without: the game's singletons (each a static field of its own
 		// type), static event handlers and message listeners, the game-scope data that lives across
-		// scenes, the chat plug-in's logged-in client.
+		// scenes, the chat and Photon plug-ins' clients.
 		static void NewProcess()
 		{
 			AVOS.AVBinding.Logout();
+			PhotonNetwork.Disconnect();
 			const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public
 				| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
 			foreach (Type t in typeof(UserProfile).Assembly.GetTypes())
@@ -57,6 +58,7 @@ namespace Tests
 			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", all).GetValue(null)).Clear();
 			((System.Collections.IDictionary)typeof(Messenger).Assembly.GetType("MessengerTable").GetField("s_Listeners", all).GetValue(null)).Clear();
 			AVOS.AVIMClient.Current = new AVOS.AVIMClient();
+			PhotonNetwork.networkingPeer = new NetworkingPeer();
 		}
 
 		// The start, for a returning player (hangar guide done) whose records the server keeps, up to the
