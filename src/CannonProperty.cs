@@ -14,7 +14,7 @@ public class CannonProperty : SerializePropertyBase
 	public float nowHotTime;
 	public float nowColdTime;
 	public bool isHot;
-	public bool isReloaded;
+	public bool isReloaded = true;
 	public int count;
 
 	public CannonProperty()

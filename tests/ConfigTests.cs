@@ -23,7 +23,7 @@ namespace Tests
 		public void Managers_of_each_format_answer_from_their_files()
 		{
 			GameRun.ToHangar();
-			Assert.Equal(new[] { "MS1", "MS2" }, DataMgrSingleton<WeaponPropertyMgr>.Inst.GetWeaponCodeList(WeaponType.Missile));
+			Assert.Equal(new[] { "MS1", "MS2", "M3" }, DataMgrSingleton<WeaponPropertyMgr>.Inst.GetWeaponCodeList(WeaponType.Missile));
 			Assert.Equal(PlaneCategory.B, DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPlaneCategory("B08"));
 			Assert.Equal(4, DataMgrSingleton<OnlineRobotParaMgr>.Inst.GetRobotNameCnt());
 		}

@@ -72,7 +72,7 @@ public static partial class GameServer
 		return pending;
 	}
 
-	// A new player starts with the base plane and the money the hangar guide's purchases need (HangarGuider's guide amounts).
+	// A new player starts with the base plane, the money the hangar guide's purchases need (HangarGuider's guide amounts) and a map due for its first refresh.
 	static Dictionary<string, object> Player(string user)
 	{
 		var players = Table(store, "players");
@@ -80,7 +80,8 @@ public static partial class GameServer
 		{
 			int id = 10001 + players.Count;
 			players[user] = new Dictionary<string, object> { { "id", id }, { "region", (int)ServerRegion.Global }, { "UserAlias", "Pilot" + id },
-				{ "UserAvatar", "1" }, { "Gold", 1800 }, { "Diamond", 20 }, { "OwnerPlanes", new List<object> { PlaneRecordMgr.basePlaneName } } };
+				{ "UserAvatar", "1" }, { "Gold", 1800 }, { "Diamond", 20 }, { "OwnerPlanes", new List<object> { PlaneRecordMgr.basePlaneName } },
+				{ "MapBuilding", new Dictionary<string, object> { { "refreshTime", 0 } } } };
 		}
 		var player = (Dictionary<string, object>)players[user];
 		// Columns of the userprofile table that a row lacks read as their defaults.
