@@ -13,7 +13,7 @@ public class AiUnitMgr_T7 : DataMgrSingleton<AiUnitMgr_T7>
     {
         unitsDataDic.Clear();
 
-        string conentString = ConfigDataHelper.ReadFileContent("missionAI_T8");
+        string conentString = ConfigDataHelper.ReadFileContent("missionAI_T7");
         var dict = Json.Deserialize(conentString) as Dictionary<string, object>;
         foreach (var item in dict)
         {

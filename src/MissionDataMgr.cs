@@ -147,6 +147,7 @@ public class MissionDataMgr : DataMgrSingleton<MissionDataMgr>
         {
             var dataDict = item.Value as Dictionary<string, object>;
             MissionItem dat = new MissionItem();
+            dat.missionIdx = int.Parse(item.Key);
             dat.levelCnt = int.Parse(dataDict["levelCnt"].ToString());
             dat.inteligenceKey = CYBEVIO.Utils.ReadType(dataDict["ik"], typeof(List<int>)) as List<int>;
             dat.inteligenceValue = CYBEVIO.Utils.ReadType(dataDict["iv"], typeof(List<int>)) as List<int>;
