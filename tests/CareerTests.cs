@@ -8,16 +8,9 @@ using Xunit;
 
 namespace Tests
 {
-	public class CareerTests : IDisposable
+	public class CareerTests
 	{
 		static readonly Vector3 Held = new Vector3(-0.63f, 0, -0.92f);
-
-		// The AI's and the tilt filter's static state as a new process has it: the next test's fight follows from it.
-		public void Dispose()
-		{
-			typeof(SearchTargetState).GetField("lastWaitTimeIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-			typeof(FlightAcceleration).GetField("_currentAcceleration", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Vector3.zero);
-		}
 
 		// The career page has no opener in this version (its back button names GameModePage, which is not in the game): shown as a base page.
 		static Transform CareerPage()
@@ -58,10 +51,11 @@ namespace Tests
 			return GameObject.Find(overPage).transform;
 		}
 
+		// Back from a fight that is not PvP, the hangar opens on the world map.
 		static void ToHangar(Transform over)
 		{
 			GameRun.Click(over, "Hangar");
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MapUIPage") != null, 300));
 		}
 
 		static Dictionary<string, object> Record(string key)

@@ -37,8 +37,8 @@ namespace Tests
 		}
 
 		// What a new process starts without: the game's singletons (each a static field of its own
-		// type), static event handlers and message listeners, the game-scope data that lives across
-		// scenes, the chat and Photon plug-ins' clients.
+		// type), static event handlers and message listeners, the AI's and the tilt filter's state,
+		// the game-scope data that lives across scenes, the chat and Photon plug-ins' clients.
 		static void NewProcess()
 		{
 			AVOS.AVBinding.Logout();
@@ -55,6 +55,8 @@ namespace Tests
 					}
 				}
 			}
+			typeof(SearchTargetState).GetField("lastWaitTimeIndex", all).SetValue(null, 0);
+			typeof(FlightAcceleration).GetField("_currentAcceleration", all).SetValue(null, Vector3.zero);
 			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", all).GetValue(null)).Clear();
 			((System.Collections.IDictionary)typeof(Messenger).Assembly.GetType("MessengerTable").GetField("s_Listeners", all).GetValue(null)).Clear();
 			AVOS.AVIMClient.Current = new AVOS.AVIMClient();
