@@ -95,8 +95,15 @@ public abstract class BasePage : EZData.MonoBehaviourContext
         }
         else
         {
-            FinishBringIn(data);
+            StartCoroutine(FinishBringInNextFrame(data));
         }
+    }
+
+    // 和界面的进场动画一样, 进场在下一帧结束, 以便调用者先设好参数
+    System.Collections.IEnumerator FinishBringInNextFrame(PageData data)
+    {
+        yield return null;
+        FinishBringIn(data);
     }
 
     void FinishBringIn(PageData data)
