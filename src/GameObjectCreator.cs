@@ -9,7 +9,7 @@ public static class GameObjectCreator
 	}
 
 	// 本机玩家: 玩家飞机骨架 + 机型模型; 远端玩家: 同步飞机
-	public static GameObject CreatePlayerPlane(ref PlayerInfo info, bool isLocal = false)
+	public static GameObject CreatePlayerPlane(ref PlayerInfo info, bool isLocal = true)
 	{
 		string planeName = DataMgrSingleton<PlaneCodeMgr>.Inst.GetPlaneName(info.plane1);
 		GameObject model = Object.Instantiate(MonoSingleton<ResourcePool>.inst.LoadPlaneObject(UnitCreatorFactory.GetGeneralPrefabName(planeName))) as GameObject;

@@ -22,10 +22,12 @@ public class PoolManager : MonoSingleton<PoolManager>
         LoadPrefabs("TargetRectPool", "Prefabs/MenuPrefabs_HD/TargetRect");
         LoadPrefabs("MissileArrowRadarPool", "Prefabs/MenuPrefabs_HD/MissileArrowRadar");
         LoadPrefabs("ArrowRadarPool", "Prefabs/MenuPrefabs_HD/ArrowRadar");
+        LoadPrefabs("ShipTargetRectPool", "Prefabs/MenuPrefabs_HD/ShipTargetRect");
 
         CreateObjectPool("TargetRectPool", 12, 10, false);
         CreateObjectPool("ArrowRadarPool", 12, 10, false);
         CreateObjectPool("MissileArrowRadarPool", 16, 8, false);
+        CreateObjectPool("ShipTargetRectPool", 4, 0, false);
     }
 
     public void ReleasePoolInBattle()

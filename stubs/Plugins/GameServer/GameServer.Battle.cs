@@ -51,6 +51,7 @@ public static partial class GameServer
 			Add(battle, "TotalTime", Int(r, "gameTime"));
 			if (!GameEnumHelper.IsPvpMode(mode)) Add(battle, "GenKillCnt", Int(r, "kills"));
 			if (mode >= GameModes.Career_Defence && mode <= GameModes.Career_Boss && (bool)a[1]) CareerStars(mode, Int(r, "missionID"), Int(r, "kills"), Int(r, "gameTime"));
+			ModeRecords(mode, r, (bool)a[1]);
 		}
 	}
 }
