@@ -56,6 +56,7 @@ namespace Tests
 				}
 			}
 			typeof(SearchTargetState).GetField("lastWaitTimeIndex", all).SetValue(null, 0);
+			((System.Collections.IList)typeof(AIMs_mid).GetField("ignoreStateList", all).GetValue(null)).Clear();
 			typeof(FlightAcceleration).GetField("_currentAcceleration", all).SetValue(null, Vector3.zero);
 			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", all).GetValue(null)).Clear();
 			((System.Collections.IDictionary)typeof(Messenger).Assembly.GetType("MessengerTable").GetField("s_Listeners", all).GetValue(null)).Clear();
