@@ -9,14 +9,11 @@ namespace Tests
 {
 	public class BattleTests
 	{
-		// The phone as the player holds it, level.
-		static readonly Vector3 Held = new Vector3(-0.63f, 0, -0.92f);
-
 		// The first career mission opened from the hangar as its chapter item opens it, and started: through Level3 into Level4.
 		static PlayerPlaneAction StartMission()
 		{
 			GameRun.ToHangar();
-			EngineHost.SetAcceleration(Held);
+			EngineHost.SetAcceleration(GameRun.Held);
 			TempData.inst.Put("chapter", 1);
 			TempData.inst.Put("level", 1);
 			PageController.inst.ShowPopPage("CareerInfoPage");
@@ -30,13 +27,6 @@ namespace Tests
 			return GameInfo.inst.Player.GetComponent<PlayerPlaneAction>();
 		}
 
-		static Transform OverPage()
-		{
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("CareerGameOverPage") != null, 300));
-			EngineHost.RunFrames(150);
-			return GameObject.Find("CareerGameOverPage").transform;
-		}
-
 		[Fact]
 		public void A_career_mission_is_flown_and_won_and_its_reward_and_stars_are_kept()
 		{
@@ -45,7 +35,7 @@ namespace Tests
 			Transform plane = player.transform;
 			EngineHost.RunFrames(60);
 			Vector3 heading = plane.forward;
-			EngineHost.SetAcceleration(Held + new Vector3(0.3f, 0, 0));
+			EngineHost.SetAcceleration(GameRun.Held + new Vector3(0.3f, 0, 0));
 			EngineHost.RunFrames(30);
 			Assert.True(plane.forward.x > heading.x + 0.2f);
 
@@ -59,7 +49,7 @@ namespace Tests
 				if (enemy != null)
 				{
 					Vector3 to = plane.InverseTransformPoint(enemy.transform.position).normalized;
-					EngineHost.SetAcceleration(Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
+					EngineHost.SetAcceleration(GameRun.Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
 				}
 				if (player.LockedTarget != null && frame % 10 == 0)
 				{
@@ -80,7 +70,7 @@ namespace Tests
 			Assert.True(player.unitProperty.HP < player.unitProperty.OriginalHP);
 
 			int gold = FightStatusDataMgr.inst.RewardGold, stars = CareerProfileMgr.inst.GetStarNum(GameModes.Career_Defence, 1);
-			Transform over = OverPage();
+			Transform over = GameRun.OverPage("CareerGameOverPage");
 			Assert.Equal("胜利", GameRun.Text(over, "Title"));
 			Assert.Equal(3, over.Find("Tasks").childCount);
 			Assert.Equal(stars, over.Find("Tasks").Cast<Transform>().Count(t => t.Find("Star").GetComponent<UISprite>().spriteName == "Star_Career"));
@@ -109,7 +99,7 @@ namespace Tests
 			player.GetComponent<UnitManager>().ApplyDamage("C01", 5000f, DamageSource.Missile);
 			EngineHost.RunFrames(1);
 			Assert.True(BattleManager.IsGameOver);
-			Transform over = OverPage();
+			Transform over = GameRun.OverPage("CareerGameOverPage");
 			Assert.Equal("[FF8869]失败[-]", GameRun.Text(over, "Title"));
 			Assert.Equal(0, over.Find("Grid").childCount);
 			Assert.Equal("No bonus this time", GameRun.Text(over, "RewardNothing"));

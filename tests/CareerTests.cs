@@ -10,12 +10,10 @@ namespace Tests
 {
 	public class CareerTests
 	{
-		static readonly Vector3 Held = new Vector3(-0.63f, 0, -0.92f);
-
 		// The career page has no opener in this version (its back button names GameModePage, which is not in the game): shown as a base page.
 		static Transform CareerPage()
 		{
-			EngineHost.SetAcceleration(Held);
+			EngineHost.SetAcceleration(GameRun.Held);
 			PageController.inst.ShowBasePage("CareerPage");
 			EngineHost.RunFrames(2);
 			return GameObject.Find("CareerPage").transform;
@@ -28,27 +26,13 @@ namespace Tests
 			return info == null ? null : info.transform;
 		}
 
-		// The player's hands until the battle ends: the phone tilted toward the nearest enemy, a missile fired while one is locked.
+		// Fought until the battle ends (see GameRun.Fight), won, then its result page.
 		static Transform Fight(string overPage)
 		{
 			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.Player != null, 300));
-			for (int frame = 0; frame < 6000 && !BattleManager.IsGameOver; frame++)
-			{
-				GameObject p = GameInfo.inst.Player;
-				PlayerPlaneAction player = p == null ? null : p.GetComponent<PlayerPlaneAction>();
-				UnitManager enemy = player == null ? null : GameInfo.inst.enemyUnitMangerList.OrderBy(u => Vector3.Distance(u.transform.position, p.transform.position)).FirstOrDefault();
-				if (enemy != null)
-				{
-					Vector3 to = p.transform.InverseTransformPoint(enemy.transform.position).normalized;
-					EngineHost.SetAcceleration(Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
-				}
-				if (player != null && player.LockedTarget != null && frame % 10 == 0) FightOperateController.Inst.LaunchMissile();
-				EngineHost.RunFrames(1);
-			}
+			GameRun.Fight();
 			Assert.True(FightStatusDataMgr.inst.IsComplete);
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find(overPage) != null, 300));
-			EngineHost.RunFrames(150);
-			return GameObject.Find(overPage).transform;
+			return GameRun.OverPage(overPage);
 		}
 
 		// Back from a fight that is not PvP, the hangar opens on the world map.
@@ -105,7 +89,7 @@ namespace Tests
 			{
 				// No page of this version starts mission mode: set as the mode pages set theirs, from the level's data, then Level4.
 				MissionLevelItem level = mission.GetMissionLevelItem(idx);
-				EngineHost.SetAcceleration(Held);
+				EngineHost.SetAcceleration(GameRun.Held);
 				BeforeGameInfo.inst.GameMode = GameModes.MISSION;
 				BeforeGameInfo.inst.MissionIndex = mission.missionIdx;
 				BeforeGameInfo.inst.missionCategoryCode = level.categoryGroup[0];

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,9 @@ namespace Tests
 	/// </summary>
 	public static class GameRun
 	{
+		// The phone as the player holds it, level.
+		public static readonly Vector3 Held = new Vector3(-0.63f, 0, -0.92f);
+
 		public static readonly List<string> Errors = new List<string>();
 
 		static GameRun()
@@ -93,6 +97,40 @@ namespace Tests
 			Host.Program.Start();
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			return GameObject.Find("MainPage").transform;
+		}
+
+		// A fight's result page, once it has finished coming in.
+		public static Transform OverPage(string name)
+		{
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find(name) != null, 300));
+			EngineHost.RunFrames(150);
+			return GameObject.Find(name).transform;
+		}
+
+		// The player's hands until the battle is over: the phone tilted toward the enemy plane nearest the nose (circling while there is
+		// none), the cannon fired while it is ahead and near, a missile launched while one is locked.
+		public static void Fight()
+		{
+			bool firing = false;
+			for (int frame = 0; frame < 9000 && !BattleManager.IsGameOver; frame++)
+			{
+				EngineHost.RunFrames(1);
+				if (GameInfo.inst.Player == null) continue;
+				Transform plane = GameInfo.inst.Player.transform;
+				UnitManager enemy = GameInfo.inst.enemyUnitMangerList.Where(u => u != null && u.unitAction.unitType == UnitType.AIPlane)
+					.OrderBy(u => Vector3.Angle(plane.forward, u.transform.position - plane.position) * 20 + Vector3.Distance(u.transform.position, plane.position)).FirstOrDefault();
+				Vector3 to = enemy == null ? Vector3.right : plane.InverseTransformPoint(enemy.transform.position);
+				EngineHost.SetAcceleration(Held + new Vector3(Mathf.Clamp(to.normalized.x, -0.4f, 0.4f), Mathf.Clamp(-to.normalized.y, -0.4f, 0.4f), 0));
+				bool ahead = to.normalized.z > 0.97f && to.magnitude < 900;
+				if (ahead != firing)
+				{
+					if (ahead) FightOperateController.Inst.ShootingCannon();
+					else FightOperateController.Inst.CancelShootingCannon();
+					firing = ahead;
+				}
+				if (frame % 10 == 0 && GameInfo.inst.Player.GetComponent<PlayerPlaneAction>().LockedTarget != null) FightOperateController.Inst.LaunchMissile();
+			}
+			Assert.True(BattleManager.IsGameOver);
 		}
 
 		public static string Text(Transform page, string path)

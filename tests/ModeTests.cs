@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -9,9 +8,6 @@ namespace Tests
 {
 	public class ModeTests
 	{
-		// The phone as the player holds it, level.
-		static readonly Vector3 Held = new Vector3(-0.63f, 0, -0.92f);
-
 		// The saved activity modes of a returning player: this week's (seed 7) and this period's (the config opens one from Monday,
 		// one from Friday), with more fields of Endless and Dare.
 		static string Activity(string endless = "", string dare = "", string week = null)
@@ -31,7 +27,7 @@ namespace Tests
 		// terrain in BeforeGameInfo, then Level4.
 		static void Start(GameModes mode, int mission, TerrainNames terrain)
 		{
-			EngineHost.SetAcceleration(Held);
+			EngineHost.SetAcceleration(GameRun.Held);
 			BeforeGameInfo info = MonoSingleton<BeforeGameInfo>.inst;
 			info.GameMode = mode;
 			info.IsTeamBattle = false;
@@ -46,52 +42,19 @@ namespace Tests
 		// Started from its building on the world map, by the attack button of the building's dialog.
 		static void Attack(string posId, string dialog)
 		{
-			EngineHost.SetAcceleration(Held);
+			EngineHost.SetAcceleration(GameRun.Held);
 			GameRun.Click(GameObject.Find("MainPage").transform, "GameMode");
 			GameRun.Click(GameObject.Find("MapUIPage").transform, "MapRoot/Map/Buildings/" + posId);
 			GameRun.Click(GameObject.Find(dialog).transform, "Bg/Attack");
 			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level4" && GameInfo.inst.Player != null, 600));
 		}
 
-		// The player's hands until the battle is over: the phone tilted toward the enemy plane nearest the nose (circling while there is
-		// none), the cannon fired while it is ahead and near, a missile launched while one is locked.
-		static void Fight()
-		{
-			bool firing = false;
-			for (int frame = 0; frame < 9000 && !BattleManager.IsGameOver; frame++)
-			{
-				EngineHost.RunFrames(1);
-				if (GameInfo.inst.Player == null) continue;
-				Transform plane = GameInfo.inst.Player.transform;
-				UnitManager enemy = GameInfo.inst.enemyUnitMangerList.Where(u => u != null && u.unitAction.unitType == UnitType.AIPlane)
-					.OrderBy(u => Vector3.Angle(plane.forward, u.transform.position - plane.position) * 20 + Vector3.Distance(u.transform.position, plane.position)).FirstOrDefault();
-				Vector3 to = enemy == null ? Vector3.right : plane.InverseTransformPoint(enemy.transform.position);
-				EngineHost.SetAcceleration(Held + new Vector3(Mathf.Clamp(to.normalized.x, -0.4f, 0.4f), Mathf.Clamp(-to.normalized.y, -0.4f, 0.4f), 0));
-				bool ahead = to.normalized.z > 0.97f && to.magnitude < 900;
-				if (ahead != firing)
-				{
-					if (ahead) FightOperateController.Inst.ShootingCannon();
-					else FightOperateController.Inst.CancelShootingCannon();
-					firing = ahead;
-				}
-				if (frame % 10 == 0 && GameInfo.inst.Player.GetComponent<PlayerPlaneAction>().LockedTarget != null) FightOperateController.Inst.LaunchMissile();
-			}
-			Assert.True(BattleManager.IsGameOver);
-		}
-
 		static void Win(GameModes mode)
 		{
 			GameRun.ToHangar();
 			Start(mode, 1, TerrainNames.HL);
-			Fight();
+			GameRun.Fight();
 			Assert.True(FightStatusDataMgr.inst.IsComplete);
-		}
-
-		static Transform OverPage(string name)
-		{
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find(name) != null, 300));
-			EngineHost.RunFrames(150);
-			return GameObject.Find(name).transform;
 		}
 
 		static void BackToMap()
@@ -104,7 +67,7 @@ namespace Tests
 		static void SurvivalReward()
 		{
 			FightStatusDataMgr fight = FightStatusDataMgr.inst;
-			Transform page = OverPage("SurvivalRewardPage");
+			Transform page = GameRun.OverPage("SurvivalRewardPage");
 			Assert.Equal("GAME OVER", GameRun.Text(page, "Title"));
 			Assert.Equal(fight.RewardExp.ToString(), GameRun.Text(page, "Grid/Exp/Num"));
 			Assert.Equal(fight.RewardGold.ToString(), GameRun.Text(page, "Grid/Gold/Num"));
@@ -125,11 +88,11 @@ namespace Tests
 			Assert.Equal(3, endless.GetRestAttackTimes());
 			Attack("v1", "MapDialog_Endless");
 			Assert.Equal(2, endless.GetRestAttackTimes());
-			Fight();
+			GameRun.Fight();
 			Assert.True(FightStatusDataMgr.inst.IsComplete);
 			Assert.Equal(2, FightStatusDataMgr.inst.MaxWave);
 
-			Transform over = OverPage("ActivityModeOverPage");
+			Transform over = GameRun.OverPage("ActivityModeOverPage");
 			Assert.Equal("[c1ef72]Mission complete[-]", GameRun.Text(over, "Title"));
 			Assert.Equal("Dr. Ghost", GameRun.Text(over, "GameModeName"));
 			Assert.Equal("Waves completed: 2", GameRun.Text(over, "WaveComplete"));
@@ -162,7 +125,7 @@ namespace Tests
 			Assert.False(Singleton<DareModeRecordMgr>.inst.IsModeVisible());
 			Start(GameModes.SURVIVAL, 1, TerrainNames.HL);
 			GameInfo.inst.Player.GetComponent<UnitManager>().ApplyDamage("C01", 5000f, DamageSource.Missile);
-			OverPage("SurvivalRewardPage");
+			GameRun.OverPage("SurvivalRewardPage");
 			Assert.True(Singleton<ActivityModeRecordMgr>.inst.IsUpdated);
 			Assert.True(Singleton<EndlessModeRecordMgr>.inst.IsModeVisible());
 			Assert.True(Singleton<DareModeRecordMgr>.inst.IsModeVisible());
@@ -177,10 +140,10 @@ namespace Tests
 			Assert.True(dare.IsModeVisible());
 			Assert.Equal(1, dare.GetCurrentLevel());
 			Attack("v2", "MapDialog_Common");
-			Fight();
+			GameRun.Fight();
 			Assert.True(FightStatusDataMgr.inst.IsComplete);
 
-			Transform over = OverPage("ActivityModeOverPage");
+			Transform over = GameRun.OverPage("ActivityModeOverPage");
 			Assert.Equal("[c1ef72]Mission complete[-]", GameRun.Text(over, "Title"));
 			Assert.Equal("Stage 1", GameRun.Text(over, "GameModeName"));
 			Assert.Equal(2, Convert.ToInt32(Saved("ActivityMode", "dare")["stg"]));
@@ -193,7 +156,7 @@ namespace Tests
 		public void Survival_is_flown_through_its_waves_and_its_reward_page_plays_it_again()
 		{
 			Win(GameModes.SURVIVAL);
-			Transform page = OverPage("SurvivalRewardPage");
+			Transform page = GameRun.OverPage("SurvivalRewardPage");
 			Assert.Equal(FightStatusDataMgr.inst.RewardExp, Convert.ToInt32(Saved()["Exp"]));
 			page.GetComponent<SurvivalRewardPage>().OnTapPlayAgain();
 			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.Player != null && GameObject.Find("SurvivalRewardPage") == null, 300));
@@ -247,10 +210,10 @@ namespace Tests
 			int level = NavalBattleRecordMgr.Inst.GetMissionLevel(1);
 			Start(GameModes.LABS_NAVAL_BATTLE, 1, DataMgrSingleton<NavalBattleDataMgr>.Inst.GetTerrainName(1, level));
 			Assert.NotNull(GameObject.Find("Fubuki(Clone)"));
-			Fight();
+			GameRun.Fight();
 			Assert.True(FightStatusDataMgr.inst.IsComplete);
 
-			Transform page = OverPage("NavalBattleRewardPage");
+			Transform page = GameRun.OverPage("NavalBattleRewardPage");
 			Assert.Equal("Mission complete", GameRun.Text(page, "Title"));
 			Assert.Equal("Operation Fubuki: Step 1/1", GameRun.Text(page, "BattleName"));
 			Assert.Equal(new[] { "Star_object_active", "Star_object_active" }, page.Find("Subtasks").Cast<Transform>().Select(t => t.Find("Star").GetComponent<UISprite>().spriteName));

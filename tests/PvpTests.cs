@@ -142,8 +142,6 @@ namespace Tests
 
 	public class PvpTests
 	{
-		static readonly Vector3 Held = new Vector3(-0.63f, 0, -0.92f);
-
 		// A player who has PvP 1v1 and 2v2 (level 8); medals: this season's, or none yet.
 		static string Record(int medal)
 		{
@@ -163,7 +161,7 @@ namespace Tests
 			PhotonNetwork.Disconnect();
 			PhotonNetwork.networkingPeer = new NetworkingPeer();
 			Transform main = GameRun.ToHangar(record);
-			EngineHost.SetAcceleration(Held);
+			EngineHost.SetAcceleration(GameRun.Held);
 			GameRun.Click(main, "Pvp");
 			GameRun.Click(Page("ChoosePvpPage"), mode);
 			Assert.True(EngineHost.RunUntil(() => PhotonNetwork.inRoom, 100));
@@ -180,13 +178,6 @@ namespace Tests
 			float mine = 0, theirs = 0;
 			PvpController.Inst.CalcAvgMedal(ref mine, ref theirs);
 			return DataMgrSingleton<LuaScriptMgr>.Inst.FuncMgr.CalcMedal(PlaneCategory.C, result, mine, theirs);
-		}
-
-		static Transform OverPage()
-		{
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("PVPGameOverPage") != null, 300));
-			EngineHost.RunFrames(150);
-			return Page("PVPGameOverPage");
 		}
 
 		[Fact]
@@ -218,7 +209,7 @@ namespace Tests
 				if (player != null && enemy != null)
 				{
 					Vector3 to = player.transform.InverseTransformPoint(enemy.transform.position).normalized;
-					EngineHost.SetAcceleration(Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
+					EngineHost.SetAcceleration(GameRun.Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
 					if (player.LockedTarget != null && frame % 10 == 0) FightOperateController.Inst.LaunchMissile();
 				}
 				EngineHost.RunFrames(1);
@@ -239,7 +230,7 @@ namespace Tests
 			Assert.Equal(medal, FightStatusDataMgr.inst.VsPoint);
 			Assert.True(medal > 0);
 
-			Transform over = OverPage();
+			Transform over = GameRun.OverPage("PVPGameOverPage");
 			Assert.Equal(Lang("Result_Win"), GameRun.Text(over, "Title"));
 			Assert.Equal("3 : 0", GameRun.Text(over, "Score"));
 			Assert.Equal("3:0", GameRun.Text(over, "Detail/Title"));
@@ -310,7 +301,7 @@ namespace Tests
 			Assert.Equal(PvpResult.Lose, FightStatusDataMgr.inst.PvpResult);
 			int medal = ExpectedMedal(PvpResult.Lose);
 			Assert.True(medal < 0);
-			Transform over = OverPage();
+			Transform over = GameRun.OverPage("PVPGameOverPage");
 			Assert.Equal(Lang("Result_Lose"), GameRun.Text(over, "Title"));
 			Assert.EndsWith(": 3", GameRun.Text(over, "Score"));
 			Assert.Equal(200 + medal, Medal(GameRun.Saved()));

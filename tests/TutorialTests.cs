@@ -6,9 +6,6 @@ namespace Tests
 {
 	public class TutorialTests
 	{
-		// The phone as the player holds it, level.
-		static readonly Vector3 Held = new Vector3(-0.63f, 0, -0.92f);
-
 		static bool Shown(string page)
 		{
 			return GameObject.Find(page) != null;
@@ -46,7 +43,7 @@ namespace Tests
 
 		static void LearnToFight()
 		{
-			EngineHost.SetAcceleration(Held);
+			EngineHost.SetAcceleration(GameRun.Held);
 			PageController.inst.ShowPopPage("SettingPage", PageData.Hash("SubPage", "Setting"));
 			GameRun.Click(GameObject.Find("SettingPage").transform, "Setting(Clone)/Tutorial");
 			Assert.True(EngineHost.RunUntil(() => TutorialController.Inst != null, 300));
@@ -126,11 +123,11 @@ namespace Tests
 			Assert.True(EngineHost.RunUntil(() => Shown("CalibratePage"), 300));
 			Assert.True(Until(FightTutorialState.c04_LeftTilt));
 			Assert.True(Active("HUDTutorialPage", "Tilt"));
-			EngineHost.SetAcceleration(Held + new Vector3(-0.3f, 0, 0));
+			EngineHost.SetAcceleration(GameRun.Held + new Vector3(-0.3f, 0, 0));
 			Assert.True(Until(FightTutorialState.c05_RightTilt));
-			EngineHost.SetAcceleration(Held + new Vector3(0.3f, 0, 0));
+			EngineHost.SetAcceleration(GameRun.Held + new Vector3(0.3f, 0, 0));
 			Assert.True(Until(FightTutorialState.e02_LeftRoll));
-			EngineHost.SetAcceleration(Held);
+			EngineHost.SetAcceleration(GameRun.Held);
 			Swipe(FingerGestures.SwipeDirection.Left);
 			Assert.True(Until(FightTutorialState.e03_RightRoll));
 			EngineHost.RunFrames(60);
@@ -156,7 +153,7 @@ namespace Tests
 				if (enemy != null)
 				{
 					Vector3 to = plane.InverseTransformPoint(enemy.transform.position).normalized;
-					EngineHost.SetAcceleration(Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
+					EngineHost.SetAcceleration(GameRun.Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
 				}
 				if (player.LockedTarget != null && frame % 10 == 0) FightOperateController.Inst.LaunchMissile();
 				EngineHost.RunFrames(1);

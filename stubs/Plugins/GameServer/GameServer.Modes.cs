@@ -53,7 +53,8 @@ public static partial class GameServer
 		{
 			var naval = Rec("NavalBattle");
 			var mission = Peek(naval, "M" + S(a, 0));
-			Allow(Levels(I(a, 0)).Any() && Levels(I(a, 0)).All(l => Int(mission, l.level.ToString()) == AllSubtasks(l)));
+			var levels = Levels(I(a, 0)).ToList();
+			Allow(levels.Any() && levels.All(l => Int(mission, l.level.ToString()) == AllSubtasks(l)));
 			naval["M" + S(a, 0)] = new Dictionary<string, object> { { "-1", 1 } };
 			Echo("NavalBattle");
 		}
