@@ -41,7 +41,7 @@ namespace Tests
 		}
 
 		// What a new process starts without: the game's singletons (each a static field of its own
-		// type), static event handlers and message listeners, the AI's and the tilt filter's state,
+		// type), static event handlers, hotfixes and message listeners, the AI's and the tilt filter's state,
 		// the game-scope data that lives across scenes, the chat and Photon plug-ins' clients.
 		static void NewProcess()
 		{
@@ -55,7 +55,7 @@ namespace Tests
 				{
 					foreach (System.Reflection.FieldInfo f in d.GetFields(all))
 					{
-						if ((f.FieldType == t || typeof(Delegate).IsAssignableFrom(f.FieldType)) && !f.IsInitOnly && !f.IsLiteral) f.SetValue(null, null);
+						if ((f.FieldType == t || typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(XLua.DelegateBridge)) && !f.IsInitOnly && !f.IsLiteral) f.SetValue(null, null);
 					}
 				}
 			}

@@ -1,6 +1,7 @@
 // Stand-in for xLua's ObjectTranslator and ObjectTranslatorPool: a C# object in Lua is a userdata holding its slot
 // in a list, with its type's metatable; a type's metatable and class table (CS.<full name>) come from its generated
-// wrap, and what no wrap covers is reached by reflection.
+// wrap, and what no wrap covers is reached by reflection. xlua.hotfix(CS.<class>, 'Method', f) sets the class's
+// __Hotfix0_Method field (nil clears it) and opens its private members to Lua.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,14 +16,16 @@ namespace XLua
 	public partial class ObjectTranslator
 	{
 		const string Boot = @"
-local E, oget, oset, sget, sset, gc, eq, str, find, loadcs = ...
+local E, oget, oset, sget, sset, gc, eq, str, find, loadcs, hotfix = ...
 local function chk(s, ...)
 	if s == E then error((...), 2) end
 	return s, ...
 end
 local function wrap(f) return function(...) return chk(f(...)) end end
-oget, oset, sget, sset, gc, eq, str, find, loadcs = wrap(oget), wrap(oset), wrap(sget), wrap(sset), wrap(gc), wrap(eq), wrap(str), wrap(find), wrap(loadcs)
+oget, oset, sget, sset, gc, eq, str, find, loadcs, hotfix = wrap(oget), wrap(oset), wrap(sget), wrap(sset), wrap(gc), wrap(eq), wrap(str), wrap(find), wrap(loadcs), wrap(hotfix)
 local H = {wrap = wrap}
+local types = setmetatable({}, {__mode = 'k'})
+xlua = {hotfix = function(cs, name, f) hotfix(types[cs], name, f) end}
 function H.obj(m, methods, getters, setters)
 	m.__index = function(o, k)
 		local f = methods[k]
@@ -52,6 +55,7 @@ function H.cls(c, m, T, getters, setters)
 		if f ~= nil then f(v) else sset(T, k, v) end
 	end
 	setmetatable(c, m)
+	types[c] = T
 end
 local function ns(path)
 	return setmetatable({}, {__index = function(t, k)
@@ -78,6 +82,7 @@ return H
 		readonly Dictionary<Type, Action<IntPtr>> loaders = new Dictionary<Type, Action<IntPtr>>();
 		readonly HashSet<Type> loaded = new HashSet<Type>();
 		internal readonly Dictionary<Type, int> classRefs = new Dictionary<Type, int>();
+		readonly HashSet<Type> privateAccessible = new HashSet<Type>();
 
 		// The generated registration of the wraps (XLuaGenAutoRegister).
 		partial void InitGenWraps();
@@ -91,9 +96,9 @@ return H
 			s.LoadString(Boot, "xlua");
 			s.PushLightUserData(LuaAPI.ErrorTag);
 			foreach (lua_CSFunction f in new lua_CSFunction[] { l => Access(l, false, false), l => Access(l, false, true),
-				l => Access(l, true, false), l => Access(l, true, true), Gc, Eq, ToStr, FindType, LoadCustom })
+				l => Access(l, true, false), l => Access(l, true, true), Gc, Eq, ToStr, FindType, LoadCustom, Hotfix })
 				PushRaw(L, f);
-			s.Call(10, 1);
+			s.Call(11, 1);
 			helpersRef = s.Ref(LuaRegistry.Index);
 		}
 
@@ -236,8 +241,9 @@ return H
 			object target = FastGetCSObj(L, 1);
 			object obj = isStatic ? null : target;
 			string name = LuaAPI.lua_tostring(L, 2);
-			MemberInfo[] members = (isStatic ? (Type)target : target.GetType()).GetMember(name,
-				BindingFlags.Public | BindingFlags.FlattenHierarchy | (isStatic ? BindingFlags.Static : BindingFlags.Instance));
+			Type type = isStatic ? (Type)target : target.GetType();
+			MemberInfo[] members = type.GetMember(name, BindingFlags.Public | BindingFlags.FlattenHierarchy
+				| (isStatic ? BindingFlags.Static : BindingFlags.Instance) | (privateAccessible.Contains(type) ? BindingFlags.NonPublic : 0));
 			foreach (MemberInfo m in members)
 			{
 				if (m is Type nested && !set)
@@ -302,6 +308,25 @@ return H
 				return 1;
 			}
 			return LuaAPI.luaL_error(L, "invalid arguments to " + methods[0].DeclaringType + "." + methods[0].Name);
+		}
+
+		int Hotfix(IntPtr L)
+		{
+			Type type = (Type)GetObject(L, 1, typeof(Type));
+			string name = LuaAPI.lua_tostring(L, 2);
+			FieldInfo field = type == null ? null : type.GetField("__Hotfix0_" + name, BindingFlags.NonPublic | BindingFlags.Static);
+			if (field == null)
+				return LuaAPI.luaL_error(L, "no hotfix field for " + name);
+			KeraLua.Lua s = LuaAPI.S(L);
+			DelegateBridge bridge = null;
+			if (s.Type(3) == LuaType.Function)
+			{
+				s.PushCopy(3);
+				bridge = new DelegateBridge(s.Ref(LuaRegistry.Index), luaEnv);
+			}
+			field.SetValue(null, bridge);
+			privateAccessible.Add(type);
+			return 0;
 		}
 
 		int Gc(IntPtr L)
