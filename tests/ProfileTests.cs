@@ -100,13 +100,14 @@ namespace Tests
 		{
 			Transform main = Hangar("\"Diamond\":20");
 			GameRun.Click(Settings(main), "ChangeName");
-			InputPageLogic input = GameObject.Find("InputPage").GetComponent<InputPageLogic>();
+			Transform input = GameObject.Find("InputPage").transform;
+			Assert.False(input.Find("Diamond").gameObject.activeSelf);
 			foreach (string name in new[] { "", "ShitHead", "Iceman" })
 			{
 				Assert.True(input.gameObject.activeSelf);
 				Assert.Equal("Maverick", GameRun.Text(main, "Alias"));
-				input.UserAlias = name;
-				GameRun.Click(input.transform, "RightButton(Clone)");
+				input.Find("Input").GetComponent<UIInput>().value = name;
+				GameRun.Click(input, "RightButton(Clone)");
 			}
 			Assert.False(input.gameObject.activeSelf);
 			Assert.Equal("Iceman", GameRun.Text(main, "Alias"));
@@ -122,8 +123,11 @@ namespace Tests
 			foreach (string name in new[] { "Iceman", "Goose" })
 			{
 				GameRun.Click(setting, "ChangeName");
-				GameObject.Find("InputPage").GetComponent<InputPageLogic>().UserAlias = name;
-				GameRun.Click(GameObject.Find("InputPage").transform, "RightButton(Clone)");
+				Transform input = GameObject.Find("InputPage").transform;
+				Assert.True(input.Find("Diamond").gameObject.activeSelf);
+				Assert.Equal("200", GameRun.Text(input, "Diamond"));
+				input.Find("Input").GetComponent<UIInput>().value = name;
+				GameRun.Click(input, "RightButton(Clone)");
 			}
 			Assert.NotNull(GameObject.Find("NeedMoreMoneyPage"));
 			Assert.Equal("Iceman", GameRun.Text(main, "Alias"));

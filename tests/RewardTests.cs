@@ -205,33 +205,48 @@ namespace Tests
 			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
 		}
 
+		// The code typed into the gift code page that the mail opens, and its OK tapped.
+		static Transform EnterCode(Transform news, string mail, string code)
+		{
+			GameRun.Click(Mail(news, mail), "Button");
+			Transform page = Page(mail == "Codes" ? "GiftCodePage" : "ReceiveGiftPage");
+			page.Find("Input").GetComponent<UIInput>().value = code;
+			GameRun.Click(page, mail == "Codes" ? "RightButton(Clone)" : "CenterButton(Clone)");
+			return page;
+		}
+
 		[Fact]
 		public void A_gift_code_of_the_wrong_form_is_refused_and_a_valid_one_gives_its_gift_once()
 		{
 			Transform news = News(GameRun.ToHangar(Mails));
 			string path = Path.Combine(Application.persistentDataPath, "GameServer.json");
 			File.WriteAllText(path, File.ReadAllText(path).Insert(1, "\"giftCodes\":{\"SPRING2024\":\"A\",\"ABCD1234\":\"B\"},"));
-			GameRun.Click(Mail(news, "Codes"), "Button");
-			Transform page = Page("GiftCodePage");
-			GiftCodePageLogic codes = page.GetComponent<GiftCodePageLogic>();
-			codes.GiftCode = "SPRING 24";
-			GameRun.Click(page, "RightButton(Clone)");
+			Transform page = EnterCode(news, "Codes", "SPRING 24");
 			Assert.Equal("That is not a gift code.", GameRun.Text(page, "Message"));
 			Assert.Equal(1800, UserProfile.inst.Gold);
 
-			codes.GiftCode = "SPRING2024";
+			page.Find("Input").GetComponent<UIInput>().value = "SPRING2024";
 			GameRun.Click(page, "RightButton(Clone)");
 			Assert.Equal("100", GameRun.Text(Page("ReceiveGiftAwardPage"), "Grid/Gold"));
 			Assert.Equal(1900, UserProfile.inst.Gold);
 			GameRun.Click(Page("ReceiveGiftAwardPage"), "Close");
 
-			GameRun.Click(Mail(news, "Codes8"), "Button");
-			page = Page("ReceiveGiftPage");
-			page.GetComponent<ReceiveGiftPageLogic>().GiftCode = "ABCD1234";
+			page = EnterCode(news, "Codes8", "ABCD");
+			Assert.Equal("A code has 8 letters.", GameRun.Text(page, "Tip"));
+			GameRun.Click(page, "Input");
+			Assert.Equal("Enter your 8-letter code.", GameRun.Text(page, "Tip"));
+			page.Find("Input").GetComponent<UIInput>().value = "ABCD1234";
 			GameRun.Click(page, "CenterButton(Clone)");
 			Assert.Equal("100", GameRun.Text(Page("ReceiveGiftAwardPage"), "Grid/Cannon"));
 			Assert.Equal(2400, UserProfile.inst.Gold);
-			Request("ReceiveChannelGift", "SPRING2024");
+			GameRun.Click(Page("ReceiveGiftAwardPage"), "Close");
+
+			foreach (string[] code in new[] { new[] { "Codes", "SPRING2024" }, new[] { "Codes8", "ABCD1234" }, new[] { "Codes", "SUMMER2024" } })
+			{
+				EnterCode(news, code[0], code[1]);
+				Assert.Equal("Error", GameRun.Text(Page("ConfirmPage"), "Title"));
+				GameRun.Click(Page("ConfirmPage"), "CenterButton(Clone)");
+			}
 			Assert.Equal(2400, UserProfile.inst.Gold);
 			Assert.Empty(GameRun.Errors);
 		}

@@ -151,11 +151,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void A_team_name_the_game_refuses_is_refused()
+		public void A_team_name_the_game_refuses_is_refused_and_without_a_name_Create_is_off()
 		{
 			GameRun.Click(Hangar(), "Chat");
-			Open("TeamPage", "EditTeam").Find("Name").GetComponent<UIInput>().value = "\uD83D\uDE00\n";
-			GameRun.Click(Sub("TeamPage", "EditTeam"), "Create");
+			Transform edit = Open("TeamPage", "EditTeam");
+			foreach (string name in new[] { "Aces", "", "\uD83D\uDE00\n" })
+			{
+				edit.Find("Name").GetComponent<UIInput>().value = name;
+				EngineHost.RunFrames(10);
+				Assert.Equal(name == "Aces" ? "H_BTN_Green_S" : "H_BTN_Gray_S", edit.Find("Create").GetComponent<UISprite>().spriteName);
+			}
+			GameRun.Click(edit, "Create");
 			Assert.Equal("Enter a team name.", GameRun.Text(Page("ConfirmPage"), "Message"));
 			Assert.False(TeamManager.inst.IsInTeam);
 			Assert.Equal(5000, UserProfile.inst.Gold);

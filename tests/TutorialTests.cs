@@ -60,9 +60,10 @@ namespace Tests
 			ReadStory();
 			Assert.True(EngineHost.RunUntil(() => Shown("InputPage"), 300));
 			InputPageLogic input = GameObject.Find("InputPage").GetComponent<InputPageLogic>();
-			Assert.Equal("Your name", input.Title);
-			input.UserAlias = "Iceman";
+			Assert.Equal("Your name", GameRun.Text(input.transform, "Title"));
+			input.transform.Find("Input").GetComponent<UIInput>().value = "Iceman";
 			GameRun.Click(input.transform, "RightButton(Clone)");
+			Assert.Equal("Iceman", GameRun.Text(main, "Alias"));
 			ReadStory();
 			Assert.True(EngineHost.RunUntil(() => HangarGuider.Inst.CurHGState == HangarGuideState.EF5_A01_WaitEnterMap, 300));
 			Assert.True(main.Find("GameMode/GuideArrow").gameObject.activeSelf);
