@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -204,6 +205,8 @@ namespace Tests
 			Transform season = board.Find("Season(Clone)/MySeason(Clone)");
 			Assert.Equal("Lieutenant", GameRun.Text(season, "Rank"));
 			Assert.Equal("120", GameRun.Text(season, "Total"));
+			GameRun.Click(season, "C");
+			Assert.Equal(LanguageManager.inst.GetValue("MedalIntroRatio", "C", "50%"), GameRun.Text(GameObject.Find("GeneralMsgDialog").transform, "Msg"));
 			GameRun.Click(board, "Season(Clone)/Tabs/Rank");
 			Transform ranks = board.Find("Season(Clone)/Rank(Clone)");
 			Assert.Equal("Lieutenant", GameRun.Text(ranks, "ScrollView/Table/1/Name"));
@@ -224,6 +227,7 @@ namespace Tests
 			Assert.False(rows.Find("5").gameObject.activeSelf);
 			Assert.Equal("Maverick", GameRun.Text(rows, "6/Name"));
 			Assert.Equal("4", GameRun.Text(rows, "6/Rank"));
+			Assert.Equal(new[] { false, false, false, true, false, false, true }, rows.Cast<Transform>().Take(7).Select(r => r.GetComponent<UISprite>().spriteName == UIDataUtils.GetMyItemBKGSprite()));
 
 			GameRun.Click(rows, "0");
 			GameRun.Click(board, "PlayerTeamItemPopup(Clone)/Anchor/Buttons/PlayerInfo");

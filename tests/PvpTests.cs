@@ -251,11 +251,11 @@ namespace Tests
 			over.GetComponent<PVPGameOverPage>().OnTapMenu();
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			GameRun.Click(Page("MainPage"), "Pvp");
-			Page("ChoosePvpPage").GetComponent<ChoosePvpPage>().OnTapBonusBox();
-			EngineHost.RunFrames(2);
+			GameRun.Click(Page("ChoosePvpPage"), "BonusBox");
 			Assert.Equal(Lang("PvpSupplyPkgUnlocked"), GameRun.Text(Page("PvpBonusMsgDialog"), "Msg"));
-			PageController.inst.ShowPopPage("PvpBonusPackgePage");
-			EngineHost.RunFrames(2);
+			GameRun.Click(Page("ChoosePvpPage"), "Close");
+			GameRun.Click(Page("MainPage"), "TaskCollection");
+			GameRun.Click(Page("TaskCollectionPage"), "Content/PvpChest/Open/Receive");
 			Transform chest = Page("PvpBonusPackgePage");
 			Assert.Equal(new[] { "x 300", "x 20", "x 10" }, chest.Find("Bonus").Cast<Transform>().Select(t => GameRun.Text(t, "Amount")));
 			int gold = UserProfile.inst.Gold;

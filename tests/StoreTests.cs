@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -203,6 +204,41 @@ namespace Tests
 			BuyUnpaid(pack, "Buy");
 			Assert.True(Singleton<PushPackManager>.inst.CanBuyPushPack());
 			Assert.Equal(1000, UserProfile.inst.Gold);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_days_push_plane_and_the_festival_plane_are_shown_in_the_store_and_bought_on_the_purchase_page()
+		{
+			double now = (System.DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds + TimeManager.PRCZoomOffsetSeconds;
+			Transform main = ToHangar(",\"Gold\":6000,\"PushPlane\":{\"code\":\"B08\",\"time\":" + now + ",\"buyed\":false,\"C\":[],\"B\":[\"B08\"],\"A\":[],\"S\":[]}");
+			GameRun.Click(main, "Store");
+			Transform store = Page("StorePage");
+			Transform push = store.Find("Scroll/Table/PushPlane"), festival = store.Find("Scroll/Table/FestivalPushPlane");
+			Assert.True(push.gameObject.activeSelf);
+			Assert.Equal(new[] { "B08", "Striker", "5000", "20% OFF" }, new[] { "PlaneName", "PlaneName2", "Price", "Discount" }.Select(p => GameRun.Text(push, p)));
+			Assert.StartsWith(LanguageManager.inst.GetValue("SupplyBoxLeftTime") + "23", GameRun.Text(push, "LeftTime"));
+			Assert.True(festival.gameObject.activeSelf);
+			Assert.Equal("Spring Festival offer", GameRun.Text(festival, "FestivalMsg"));
+			Assert.Equal("B08", GameRun.Text(festival, "PlaneName"));
+
+			GameRun.Click(festival, "Buy");
+			Transform page = Page("PushPlanePurchasePage");
+			Assert.Equal("B08 Striker", GameRun.Text(page, "PlaneName"));
+			Assert.NotEmpty(GameRun.Text(page, "ExpireTime"));
+			GameRun.Click(page, "Close");
+
+			GameRun.Click(push, "Buy");
+			Assert.StartsWith("23", GameRun.Text(page, "ExpireTime"));
+			GameRun.Click(page, "Buy");
+			Assert.Equal("B08", Han.inst.currentPlaneName);
+			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
+			Assert.Equal(1000, UserProfile.inst.Gold);
+			Assert.False(festival.gameObject.activeSelf);
+			var saved = GameRun.Saved();
+			var offer = (Dictionary<string, object>)saved["PushPlane"];
+			Assert.Equal(new object[] { true, 0 }, new[] { offer["buyed"], ((List<object>)offer["B"]).Count });
+			Assert.Contains("B08", (List<object>)saved["OwnerPlanes"]);
 			Assert.Empty(GameRun.Errors);
 		}
 

@@ -265,6 +265,7 @@ namespace Tests
 			Hangar(true);
 			GameRun.Click(GameObject.Find("MainPage").transform, "Chat");
 			Transform chat = Sub("ChatAndPVPRoomPage", "TeamChat");
+			Assert.Equal("Team_B_1", chat.Find("Avatar/B").GetComponent<UISprite>().spriteName);
 			GameRun.Click(chat, "Battle");
 			Assert.Equal("Battle with me!", Page("TeamBattleConfirmPage").Find("Input").GetComponent<UIInput>().value);
 			GameRun.Click(Page("TeamBattleConfirmPage"), "LeftButton(Clone)");
@@ -284,6 +285,24 @@ namespace Tests
 			Assert.Equal(battle["battleId"], beeGot.Last().attrs["data"]);
 			Assert.False(PhotonNetwork.inRoom);
 			Assert.False(chat.Find("Scroll/Table/0").gameObject.activeSelf);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_profile_shows_the_team_and_its_rank_tag_and_team_open_their_notes()
+		{
+			GameRun.Click(Hangar(true), "Avatar");
+			Transform profile = Sub("ProfilePage", "Profile");
+			Assert.Equal("Aces", GameRun.Text(profile, "Team/Name"));
+			Assert.Equal("Team_F_1", profile.Find("Team/Avatar/F").GetComponent<UISprite>().spriteName);
+			GameRun.Click(profile, "Rank");
+			Assert.Equal("Your rank rises with the medals you win in PvP this season.", GameRun.Text(Page("ConfirmPage"), "Message"));
+			GameRun.Click(Page("ConfirmPage"), "CenterButton(Clone)");
+			GameRun.Click(profile, "PlayerTag");
+			Assert.Equal("Other pilots know you by your tag.", GameRun.Text(Page("ConfirmPage"), "Message"));
+			GameRun.Click(Page("ConfirmPage"), "CenterButton(Clone)");
+			GameRun.Click(profile, "Team");
+			Assert.Equal(new[] { "You are in the team:", "Aces" }, new[] { "Message", "TeamName" }.Select(p => GameRun.Text(Page("InTeamConfirmPage"), p)));
 			Assert.Empty(GameRun.Errors);
 		}
 
