@@ -157,7 +157,10 @@ public abstract class BasePage : EZData.MonoBehaviourContext
         }
         if (!String.IsNullOrEmpty(fromPage))
         {
-            PageController.inst.ShowPopPage(fromPage, PageData.Hash(PageData.SubPageKey, this.data["FromSubPage"]).MergeStringKeysWithExclude(data));
+            // 来源子界面再带上它当初被打开时的来源
+            SubPage from;
+            PageData openedWith = fromPage == pageName && subPageMaps != null && subPageMaps.TryGetValue(this.data["FromSubPage"] as string ?? string.Empty, out from) ? from.data : new PageData();
+            PageController.inst.ShowPopPage(fromPage, PageData.Hash(PageData.SubPageKey, this.data["FromSubPage"], "FromPage", openedWith["FromPage"], "FromSubPage", openedWith["FromSubPage"]).MergeStringKeysWithExclude(data));
         }
     }
 

@@ -92,7 +92,7 @@ public class ChooseLanguagePageLogic : SubPage
             }
             else if (item.SupportedLanguage == SupportedLanguage.English)
             { //英文。
-                if (LanguageManager.inst.Language == SupportedLanguage.Simplified_Chinese)
+                if (!LanguageManager.inst.languageSorted.ContainsKey(LanguageManager.inst.Language))
                 {
                     item.Selected = true;
                     firstSelectedItemIdx = posIdx;

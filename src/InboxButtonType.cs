@@ -3,5 +3,5 @@ public enum InboxButtonType
 	OpenUrl,
 	JsonRPC,
 	Page,
-	URL
+	URL = OpenUrl
 }

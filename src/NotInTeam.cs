@@ -13,4 +13,9 @@ public class NotInTeam : SubPage
     public override void OnBringIn(PageData data)
     {
     }
+
+    public void ClickTeamButtton()
+    {
+        MonoSingleton<PageController>.inst.ShowPopPage("TeamPage", PageData.Hash("SubPage", "EditTeam"));
+    }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -37,17 +38,15 @@ namespace Tests
 			return "\"user" + id + "\":{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"Exp\":400,\"OwnerPlanes\":[\"C01\",\"B08\"]," + Medals(medals) + "},";
 		}
 
-		// The settings open on what the player has not seen yet (news, customer service) first; then on the sub page asked for, as the game's own callers open it.
+		// The settings open on what the player has not seen yet (news, customer service) first; then the tab of the sub page asked for.
 		static Transform Settings(Transform main, string sub = "Setting")
 		{
 			GameRun.Click(main, "Setting");
 			BasePage pop = GameObject.Find("SettingPage").GetComponent<BasePage>();
-			if (pop.currentSubPageName != sub)
-			{
-				PageController.inst.ShowPopPage("SettingPage", PageData.Hash("SubPage", sub));
-				EngineHost.RunFrames(30);
-			}
+			string tab = "Tabs/" + Array.IndexOf(new[] { "News", "More", "Setting" }, sub);
+			GameRun.Click(pop.transform, tab);
 			Assert.Equal(sub, pop.currentSubPageName);
+			Assert.True(pop.transform.Find(tab + "/Selected").gameObject.activeSelf);
 			return pop.transform.Find(sub + "(Clone)");
 		}
 
@@ -92,6 +91,9 @@ namespace Tests
 			Assert.True(avatars.Find("4/Selected").gameObject.activeSelf);
 			Assert.False(avatars.Find("2/Selected").gameObject.activeSelf);
 			Assert.Contains("\"UserAvatar\":\"5\"", Saved());
+			Assert.Equal(new[] { "Profile", "Avatar" }, new[] { "0", "1" }.Select(i => GameRun.Text(Page("ProfilePage/Tabs"), i + "/Title")));
+			GameRun.Click(Page("ProfilePage/Tabs"), "0");
+			Assert.Equal(UIDataUtils.GetAvatarSprite(5), profile.Find("Avatar").GetComponent<UISprite>().spriteName);
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -153,6 +155,17 @@ namespace Tests
 			Assert.Equal("简体中文", GameRun.Text(setting, "Language"));
 			Assert.Equal("关", GameRun.Text(setting, "Music/State"));
 			Assert.False(MonoSingleton<LocalSettingManager>.inst.SoundOn);
+			GameRun.Click(setting, "ChangeLanguage");
+			languages = Page("SettingPage/ChooseLanguage(Clone)/ScrollView/Table");
+			Assert.False(languages.Find("0/Selected").gameObject.activeSelf);
+			Assert.True(languages.Find("1/Selected").gameObject.activeSelf);
+
+			Transform more = Settings(GameObject.Find("MainPage").transform, "More");
+			Assert.Equal("更多", GameRun.Text(Page("SettingPage/Tabs"), "1/Title"));
+			GameRun.Click(more, "Grid/QQ");
+			Assert.Equal("QQ群", GameRun.Text(Page("SettingPage/HowTo(Clone)"), "Title"));
+			GameRun.Click(GameObject.Find("SettingPage").transform, "Back");
+			Assert.Equal("More", GameObject.Find("SettingPage").GetComponent<BasePage>().currentSubPageName);
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -209,9 +222,7 @@ namespace Tests
 			Transform chests = GameObject.Find("LeagueBpIntroPage").transform;
 			Assert.Equal("Cadet, Lieutenant", GameRun.Text(chests, "BigPop/ScrollView/Grid/Item1/Name"));
 			GameRun.Click(chests, "Close");
-			GameRun.Click(board, "Back");
-
-			GameRun.Click(main, "Leaderboard");
+			GameRun.Click(board, "Tabs/1");
 			Transform top = board.Find("TopPlayers(Clone)");
 			Assert.StartsWith("Season " + Season.Substring(0, 4), GameRun.Text(top, "Season"));
 			Transform rows = top.Find("ScrollView/Table");

@@ -9,7 +9,8 @@ namespace Tests
 	{
 		const string Mails = "\"Inbox\":[{\"id\":1,\"uid\":1,\"type\":\"Reward\",\"title\":\"Gift\",\"button\":{\"label\":\"Receive\",\"method\":\"ReceiveInboxReward\"},\"reward\":{\"gold\":300}},"
 			+ "{\"id\":2,\"uid\":2,\"type\":\"Info\",\"title\":\"Notice\"},{\"id\":3,\"uid\":3,\"type\":\"Info\",\"title\":\"Codes\",\"button\":{\"label\":\"GiftCode\",\"page\":\"GiftCodePage\"}},"
-			+ "{\"id\":4,\"uid\":4,\"type\":\"Info\",\"title\":\"Codes8\",\"button\":{\"label\":\"GiftCode\",\"page\":\"ReceiveGiftPage\"}}]";
+			+ "{\"id\":4,\"uid\":4,\"type\":\"Info\",\"title\":\"Codes8\",\"button\":{\"label\":\"GiftCode\",\"page\":\"ReceiveGiftPage\"}},"
+			+ "{\"id\":5,\"uid\":5,\"type\":\"Info\",\"title\":\"Link\",\"button\":{\"label\":\"View\",\"url\":\"http://127.0.0.1:8080/news\"}}]";
 
 		// A career mission won at once (its two enemies shot down), up to its result page.
 		static Transform WinMission()
@@ -52,9 +53,15 @@ namespace Tests
 		public void Mail_is_read_in_the_news_and_its_reward_received_once()
 		{
 			Transform news = News(GameRun.ToHangar(Mails));
-			Assert.Equal(4, news.GetComponentsInChildren<InboxItem>().Length);
+			Assert.Equal(5, news.GetComponentsInChildren<InboxItem>().Length);
 			Assert.Equal(1, Singleton<InboxManager>.inst.InboxBadge);
 			Assert.False(Mail(news, "Notice").Find("Button").gameObject.activeSelf);
+			string opened = null;
+			Application.LogCallback log = (message, stack, type) => { if (message.StartsWith("Application.OpenURL: ")) opened = message.Substring(21); };
+			Application.logMessageReceived += log;
+			GameRun.Click(Mail(news, "Link"), "Button");
+			Application.logMessageReceived -= log;
+			Assert.Equal("http://127.0.0.1:8080/news", opened);
 
 			GameRun.Click(Mail(news, "Gift"), "Button");
 			Assert.Equal(2100, UserProfile.inst.Gold);

@@ -17,9 +17,9 @@ namespace Tests
 		readonly List<AVIMTextMessage> beeGot = new List<AVIMTextMessage>();
 		AVIMClient bee;
 
-		static string Player(int id, string alias, int team = 0, int exp = 600)
+		static string Player(int id, string alias, int team = 0, int exp = 600, int gold = 5000)
 		{
-			return "{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"UserAvatar\":\"2\",\"Exp\":" + exp + ",\"Gold\":5000,\"Diamond\":100,\"TeamId\":" + team
+			return "{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"UserAvatar\":\"2\",\"Exp\":" + exp + ",\"Gold\":" + gold + ",\"Diamond\":100,\"TeamId\":" + team
 				+ ",\"TeamEtc\":{\"jt\":0},\"MedalRecord\":{\"cur\":{\"T\":" + id % 100 * 10 + "}},\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}}";
 		}
 
@@ -29,10 +29,10 @@ namespace Tests
 			+ "\"2\":{\"id\":2,\"TeamName\":\"Cees\",\"TeamTag\":\"2\",\"TeamAvatar\":\"12\",\"TeamType\":0,\"TeamCount\":10,\"region\":2,\"ConvId\":\"{1}\",\"Members\":{\"10099\":{\"T\":3}}}}";
 
 		// The start with a fresh chat client of the game (the last one logged out), then Bee's client logged in (reading his team's chat, as his game does).
-		Transform Hangar(bool teams = false, int exp = 600)
+		Transform Hangar(bool teams = false, int exp = 600, int gold = 5000)
 		{
 			string dir = GameRun.Start();
-			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId + "\":" + Player(10001, "Ace", teams ? 1 : 0, exp) + ",\"" + Bee + "\":" + Player(10002, "Bee", teams ? 1 : 0)
+			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId + "\":" + Player(10001, "Ace", teams ? 1 : 0, exp, gold) + ",\"" + Bee + "\":" + Player(10002, "Bee", teams ? 1 : 0)
 				+ (teams ? ",\"cee\":" + Player(10099, "Cee", 2) + "}" + TwoTeams.Replace("{0}", Guid.NewGuid().ToString()).Replace("{1}", Guid.NewGuid().ToString()) : "}") + "}");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			EngineHost.RunFrames(2);
@@ -83,12 +83,19 @@ namespace Tests
 			return Page(page).Find(sub + "(Clone)");
 		}
 
-		// What no page of the game opens for a player (the tabs of TeamPage and LeaderboardPage).
-		static Transform Open(string page, string sub)
+		// The team page as a player in no team opens it from the chat room (on Create team).
+		static Transform TeamPage(Transform main)
 		{
-			PageController.inst.ShowPopPage(page, PageData.Hash("SubPage", sub));
-			EngineHost.RunFrames(30);
-			return Sub(page, sub);
+			GameRun.Click(main, "Chat");
+			Assert.Equal("NotInTeam", Page("ChatAndPVPRoomPage").GetComponent<BasePage>().currentSubPageName);
+			GameRun.Click(Sub("ChatAndPVPRoomPage", "NotInTeam"), "Team");
+			return Page("TeamPage");
+		}
+
+		// The tabs of a page, each title with a * where it is selected.
+		static string[] Tabs(string page)
+		{
+			return Page(page).Find("Tabs").Cast<Transform>().Select(t => GameRun.Text(t, "Title") + (t.Find("Selected").gameObject.activeSelf ? "*" : "")).ToArray();
 		}
 
 		static List<string> Shown(Transform chatPage)
@@ -104,12 +111,19 @@ namespace Tests
 		[Fact]
 		public void Two_players_form_a_team_chat_in_it_and_its_commander_edits_and_leaves_it()
 		{
-			GameRun.Click(Hangar(), "Chat");
-			Assert.Equal("NotInTeam", Page("ChatAndPVPRoomPage").GetComponent<BasePage>().currentSubPageName);
-			Open("TeamPage", "EditTeam").Find("Name").GetComponent<UIInput>().value = "Aces";
-			GameRun.Click(Sub("TeamPage", "EditTeam"), "Create");
+			TeamPage(Hangar());
+			Assert.Equal(new[] { "Create team*", "Search" }, Tabs("TeamPage"));
+			Transform edit = Sub("TeamPage", "EditTeam");
+			edit.Find("Name").GetComponent<UIInput>().value = "\uD83D\uDE00\n";
+			GameRun.Click(edit, "Create");
+			Assert.Equal("Enter a team name.", GameRun.Text(Page("ConfirmPage"), "Message"));
+			GameRun.Click(Page("ConfirmPage"), "CenterButton(Clone)");
+			Assert.Equal(5000, UserProfile.inst.Gold);
+			edit.Find("Name").GetComponent<UIInput>().value = "Aces";
+			GameRun.Click(edit, "Create");
 			Assert.True(TeamManager.inst.IsInTeam);
 			Assert.Equal(4000, UserProfile.inst.Gold);
+			Assert.Equal(new[] { "Team*", "Search", "Team chest" }, Tabs("TeamPage"));
 			Assert.Equal("Aces", GameRun.Text(Sub("TeamPage", "Team"), "TeamName"));
 			Assert.Equal("Commander", GameRun.Text(Sub("TeamPage", "Team"), "Scroll/Table/0/Title"));
 			GameRun.Click(Page("TeamPage"), "Back");
@@ -133,11 +147,17 @@ namespace Tests
 
 			GameRun.Click(chat, "Team");
 			GameRun.Click(Sub("TeamPage", "Team"), "Left");
-			Sub("TeamPage", "EditTeam").Find("Desc").GetComponent<UIInput>().value = "Top guns";
-			GameRun.Click(Sub("TeamPage", "EditTeam"), "Save");
+			GameRun.Click(edit, "Avatar/Edit");
+			GameRun.Click(Sub("TeamPage", "TeamAvatar"), "ForeNext");
+			GameRun.Click(Sub("TeamPage", "TeamAvatar"), "Ok");
+			edit.Find("Desc").GetComponent<UIInput>().value = "Top guns";
+			GameRun.Click(edit, "Save");
+			Assert.False(Page("ConfirmPage").Find("CenterButton(Clone)").gameObject.activeSelf);
 			Confirm();
+			Assert.Equal("Team", Page("TeamPage").GetComponent<BasePage>().currentSubPageName);
 			Assert.Equal("Top guns", GameRun.Text(Sub("TeamPage", "Team"), "TeamDesc"));
 			Assert.Equal("Top guns", BeeSeesTeam()["TeamDesc"]);
+			Assert.Equal("12", BeeSeesTeam()["TeamAvatar"]);
 
 			GameRun.Click(Sub("TeamPage", "Team"), "Right");
 			Confirm();
@@ -151,23 +171,25 @@ namespace Tests
 		}
 
 		[Fact]
-		public void A_team_name_the_game_refuses_is_refused()
+		public void A_team_is_refused_without_the_gold_for_it()
 		{
-			GameRun.Click(Hangar(), "Chat");
-			Open("TeamPage", "EditTeam").Find("Name").GetComponent<UIInput>().value = "\uD83D\uDE00\n";
+			TeamPage(Hangar(gold: 500));
+			Sub("TeamPage", "EditTeam").Find("Name").GetComponent<UIInput>().value = "Aces";
 			GameRun.Click(Sub("TeamPage", "EditTeam"), "Create");
-			Assert.Equal("Enter a team name.", GameRun.Text(Page("ConfirmPage"), "Message"));
+			Assert.True(Page("NeedMoreMoneyPage").gameObject.activeSelf);
 			Assert.False(TeamManager.inst.IsInTeam);
-			Assert.Equal(5000, UserProfile.inst.Gold);
+			Assert.Equal(500, UserProfile.inst.Gold);
 			Assert.DoesNotContain("teams", File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
 		}
 
 		[Fact]
 		public void A_player_finds_a_team_asks_to_join_it_and_is_let_in()
 		{
-			Hangar();
+			Transform main = Hangar();
 			Rpc("CreateTeam", "Bee Squad", "23", 0, 0, "Bees");
-			Open("TeamPage", "SearchTeam").Find("Input").GetComponent<UIInput>().value = "squad";
+			GameRun.Click(TeamPage(main), "Tabs/1");
+			Assert.Equal(new[] { "Create team", "Search*" }, Tabs("TeamPage"));
+			Sub("TeamPage", "SearchTeam").Find("Input").GetComponent<UIInput>().value = "squad";
 			GameRun.Click(Sub("TeamPage", "SearchTeam"), "Search");
 			Assert.Equal("Bee Squad", GameRun.Text(Sub("TeamPage", "SearchTeam"), "Scroll/Grid/0/Name"));
 			GameRun.Click(Sub("TeamPage", "SearchTeam"), "Scroll/Grid/0");
@@ -223,7 +245,10 @@ namespace Tests
 		{
 			Hangar(true);
 			Assert.Equal("Aces", TeamManager.inst.TeamName);
-			Transform board = Open("LeaderboardPage", "TeamLeaderboard");
+			GameRun.Click(GameObject.Find("MainPage").transform, "Leaderboard");
+			GameRun.Click(Page("LeaderboardPage"), "Tabs/2");
+			Assert.Equal(new[] { "Season", "Top players", "Teams*" }, Tabs("LeaderboardPage"));
+			Transform board = Sub("LeaderboardPage", "TeamLeaderboard");
 			Assert.Equal(new[] { "Cees", "Aces" }, new[] { GameRun.Text(board, "Scroll/Grid/0/Name"), GameRun.Text(board, "Scroll/Grid/1/Name") });
 			Assert.Equal("990", GameRun.Text(board, "Scroll/Grid/0/Point"));
 			GameRun.Click(board, "Reward");
@@ -233,7 +258,10 @@ namespace Tests
 			Assert.False(board.Find("Reward").gameObject.activeSelf);
 			GameRun.Click(Page("LeaderboardPage"), "Back");
 
-			Transform chest = Open("TeamPage", "TeamBounds");
+			GameRun.Click(GameObject.Find("MainPage").transform, "Chat");
+			GameRun.Click(Sub("ChatAndPVPRoomPage", "TeamChat"), "Team");
+			GameRun.Click(Page("TeamPage"), "Tabs/2");
+			Transform chest = Sub("TeamPage", "TeamBounds");
 			Assert.Equal("15", GameRun.Text(chest, "Kills"));
 			Assert.Equal("2/2", GameRun.Text(chest, "Stage"));
 			Assert.Equal(new[] { "Ace 12", "Bee 3" }, new[] { "0", "1" }.Select(i => GameRun.Text(chest, "Table/In/" + i + "/Name") + " " + GameRun.Text(chest, "Table/In/" + i + "/Kills")));
@@ -316,10 +344,11 @@ namespace Tests
 		[Fact]
 		public void The_last_one_out_dismisses_the_team_and_it_is_no_longer_found()
 		{
-			Hangar();
+			Transform main = Hangar();
 			Rpc("CreateTeam", "Bee Squad", "23", 0, 0, "Bees");
 			Assert.Contains("DismissTeamSuccess", Rpc("LeftTeam"));
-			Transform search = Open("TeamPage", "SearchTeam");
+			GameRun.Click(TeamPage(main), "Tabs/1");
+			Transform search = Sub("TeamPage", "SearchTeam");
 			search.Find("Input").GetComponent<UIInput>().value = "squad";
 			GameRun.Click(search, "Search");
 			Assert.True(search.Find("NoResult").gameObject.activeSelf);

@@ -44,7 +44,8 @@ namespace Tests
 		static void LearnToFight()
 		{
 			EngineHost.SetAcceleration(GameRun.Held);
-			PageController.inst.ShowPopPage("SettingPage", PageData.Hash("SubPage", "Setting"));
+			GameRun.Click(GameObject.Find("MainPage").transform, "Setting");
+			GameRun.Click(GameObject.Find("SettingPage").transform, "Tabs/2");
 			GameRun.Click(GameObject.Find("SettingPage").transform, "Setting(Clone)/Tutorial");
 			Assert.True(EngineHost.RunUntil(() => TutorialController.Inst != null, 300));
 			Assert.Equal(GameModes.TUTORIAL, BeforeGameInfo.inst.GameMode);
