@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,30 @@ namespace Tests
 			Assert.Equal(new[] { "MS1", "MS2", "M3" }, DataMgrSingleton<WeaponPropertyMgr>.Inst.GetWeaponCodeList(WeaponType.Missile));
 			Assert.Equal(PlaneCategory.B, DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPlaneCategory("B08"));
 			Assert.Equal(4, DataMgrSingleton<OnlineRobotParaMgr>.Inst.GetRobotNameCnt());
+		}
+
+		// Pages reached from the start by taps show the language file's texts, no key completed from the data's ids:
+		// the close-up's attributes, the achievements, the store's market, gold and supply boxes.
+		[Fact]
+		public void Pages_reached_from_the_start_show_no_language_key()
+		{
+			Transform main = GameRun.ToHangar("\"Exp\":100");
+			GameRun.Click(main, "CloseUp");
+			GameRun.Click(GameObject.Find("CloseUpPage").transform, "ShowDetail");
+			NoKey("CloseUpPage");
+			GameRun.Click(GameObject.Find("CloseUpPage").transform, "Back");
+			GameRun.Click(main, "Achievement");
+			NoKey("AchievementPage");
+			GameRun.Click(main, "Store");
+			NoKey("StorePage");
+		}
+
+		static void NoKey(string page)
+		{
+			foreach (UILabel label in GameObject.Find(page).GetComponentsInChildren<UILabel>())
+			{
+				Assert.DoesNotMatch(@"[A-Za-z]_[A-Za-z0-9]", Regex.Replace(label.text ?? "", @"\[[0-9a-fA-F]{6}\]|\[-\]", ""));
+			}
 		}
 	}
 }
