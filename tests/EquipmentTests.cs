@@ -39,6 +39,8 @@ namespace Tests
 			Assert.Equal(5, RawMatRecordMgr.Inst.GetRawMatNum(CostType.B1));
 
 			GameRun.Click(page, "Tab2");
+			Assert.False(page.Find("Create").gameObject.activeSelf);
+			Assert.True(page.Find("Install").gameObject.activeSelf);
 			foreach (string group in Groups)
 			{
 				GameRun.Click(page, group + "Own/0");
@@ -86,6 +88,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void The_labs_info_page_and_a_materials_tip_open_by_taps()
+		{
+			Transform page = Lab(LabPlayer);
+			Assert.False(page.Find("Repository").gameObject.activeSelf);
+			GameRun.Click(page, "Create/Parts/0");
+			Transform tip = Pop("GeneralMsgDialog");
+			Assert.Equal(LanguageManager.inst.GetValue("CostName_A1"), GameRun.Text(tip, "Layout1/Bg/Title"));
+			Assert.Equal(LanguageManager.inst.GetValue("CostDesc_A1"), GameRun.Text(tip, "Layout1/Bg/Msg"));
+			GameRun.Click(page, "Tab3");
+			Assert.False(tip.gameObject.activeSelf);
+			Assert.True(page.Find("Repository").gameObject.activeSelf);
+
+			GameRun.Click(page, "Info");
+			Transform info = Pop("EquipmentIntroPage");
+			Assert.Equal(LanguageManager.inst.GetValue("EquipIntro_Engine"), GameRun.Text(info, "Engine"));
+			GameRun.Click(info, "OK");
+			Assert.Null(PageController.inst.GetActivePage("EquipmentIntroPage"));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
 		public void The_lab_stays_locked_below_its_level()
 		{
 			GameRun.Click(GameRun.ToHangar("\"Exp\":2100"), "Lab");
@@ -111,6 +134,8 @@ namespace Tests
 			Assert.Equal("Cannot uninstall", GameRun.Text(Pop("EquipRepositoryFullPage"), "Title"));
 			Assert.Null(PageController.inst.GetActivePage("UninstallEquipPage"));
 			GameRun.Click(Pop("EquipRepositoryFullPage"), "Repository");
+			Assert.True(page.Find("Repository").gameObject.activeSelf);
+			Assert.False(page.Find("Install").gameObject.activeSelf);
 
 			Client.inst.Request("CreateEquipment", "A", 1);
 			EngineHost.RunFrames(2);

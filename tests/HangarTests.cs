@@ -6,6 +6,11 @@ namespace Tests
 {
 	public class HangarTests
 	{
+		static void Shown(Transform page, bool shown, params string[] paths)
+		{
+			foreach (string path in paths) Assert.True(page.Find(path).gameObject.activeSelf == shown, path);
+		}
+
 		[Fact]
 		public void The_start_lands_in_the_hangar_on_the_first_plane_and_browsing_changes_the_plane()
 		{
@@ -22,7 +27,11 @@ namespace Tests
 			Assert.Equal("Striker", GameRun.Text(page, "Name"));
 			Assert.StartsWith("Class:B", GameRun.Text(page, "ClassAndType"));
 			Assert.Equal(((int)PlaneState.CanBuyEarly).ToString(), GameRun.Text(page, "State"));
-			Assert.Equal("Player level 2", GameRun.Text(page, "LockCondition"));
+			Assert.Equal("Player level 2", GameRun.Text(page, "Lock/LockCondition"));
+			Shown(page, true, "BuyEarly", "Lock/LockCondition");
+			Shown(page, false, "Upgrade", "UpgradePlane", "BuyPlane", "Cost", "UnlockTip", "PlaneLocked");
+			GameRun.Click(page, "Upgrade");
+			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
 			GameRun.Click(page, "Dots/0");
 			Assert.Equal("B08", Han.inst.currentPlaneName);
 
@@ -35,6 +44,43 @@ namespace Tests
 			EngineHost.RunFrames(2);
 			Assert.Equal("C01", Han.inst.currentPlaneName);
 			Assert.Equal("Trainer", GameRun.Text(page, "Name"));
+			Shown(page, true, "Upgrade", "UpgradePlane");
+			Shown(page, false, "BuyEarly", "Lock", "IAPPack");
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_hangar_plays_the_main_menu_music_lowered_on_the_map()
+		{
+			Transform page = GameRun.ToHangar();
+			AudioSource music = BGMController.inst.GetComponent<AudioSource>();
+			Assert.True(music.isPlaying);
+			Assert.NotNull(music.clip);
+			GameRun.Click(page, "GameMode");
+			Assert.Equal(0.6f, music.volume, 3);
+			GameRun.Click(GameObject.Find("MapUIPage").transform, "Back");
+			Assert.Equal(1f, music.volume, 3);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_tap_on_the_gold_or_an_attribute_shows_its_tip_until_a_tap_elsewhere()
+		{
+			Transform page = GameRun.ToHangar();
+			GameRun.Click(page, "Gold");
+			Transform tip = GameObject.Find("GeneralMsgDialog").transform;
+			Shown(tip, false, "Layout1", "Layout2");
+			Assert.Equal("Gold", GameRun.Text(tip, "Layout3/Bg/Title"));
+			Assert.Equal("Gold buys planes, weapons and upgrades.", GameRun.Text(tip, "Layout3/Bg/Msg"));
+			EngineHost.SetMouse(new Vector3(640, 360, 0), true);
+			EngineHost.RunFrames(1);
+			EngineHost.SetMouse(new Vector3(640, 360, 0), false);
+			EngineHost.RunFrames(30);
+			Assert.False(tip.gameObject.activeSelf);
+
+			GameRun.Click(page, "Attrs/List/0");
+			Shown(tip, true, "Layout2");
+			Assert.Equal("Agility +8.3%", GameRun.Text(tip, "Layout2/Bg/Msg"));
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -48,7 +94,16 @@ namespace Tests
 			Assert.Equal("CloseUpPage", PageController.inst.CurrentBasePage);
 			Assert.Equal("C01 Trainer", GameRun.Text(GameObject.Find("CloseUpPage").transform, "Detail/PlaneName"));
 			Assert.True(flame.emit);
-			GameRun.Click(GameObject.Find("CloseUpPage").transform, "Back");
+			Transform close = GameObject.Find("CloseUpPage").transform;
+			Assert.Equal("[4c4c4c]Agility: [-][323232]+8.3%[-]", GameRun.Text(close, "Detail/MainAttr/0"));
+			GameRun.Click(close, "HideUI");
+			Shown(close, false, "Back", "Detail", "Capture");
+			EngineHost.SetMouse(new Vector3(640, 360, 0), true);
+			EngineHost.RunFrames(1);
+			EngineHost.SetMouse(new Vector3(640, 360, 0), false);
+			EngineHost.RunFrames(30);
+			Shown(close, true, "Back", "Detail", "Capture");
+			GameRun.Click(close, "Back");
 			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
 			Assert.False(flame.emit);
 			Assert.Empty(GameRun.Errors);

@@ -112,6 +112,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void At_the_max_level_the_upgrade_page_shows_no_cost_and_no_upgrade()
+		{
+			Transform main = GameRun.ToHangar("\"PlaneLevel\":{\"C01\":3}");
+			GameRun.Click(main, "UpgradePlane");
+			Transform up = Page("UpgradePlanePage");
+			Assert.Equal("Lv.3", GameRun.Text(up, "LevelFrom"));
+			Assert.Equal("Max level", GameRun.Text(up, "MaxLevel"));
+			foreach (string path in new[] { "NeedGold", "Blueprint", "Upgrade", "LevelTo" }) Assert.False(up.Find(path).gameObject.activeSelf, path);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
 		public void A_blueprint_reward_shows_the_progress_it_brings_and_closes_only_once_opened()
 		{
 			GameRun.ToHangar();

@@ -37,11 +37,14 @@ namespace Tests
 			Assert.Equal("Bolt cannon", GameRun.Text(page, "ScrollView/Cannon/1/Name"));
 			Assert.Equal("200", GameRun.Text(page, "ScrollView/Cannon/1/Price"));
 			Assert.False(page.Find("ScrollView/Cannon/1/Discount").gameObject.activeSelf);
+			Assert.False(page.Find("ScrollView/Cannon/1/Equip").gameObject.activeSelf);
+			Assert.False(page.Find("ScrollView/Cannon/1/Active").gameObject.activeSelf);
+			Assert.True(page.Find("ScrollView/Cannon/0/Active").gameObject.activeSelf);
 
 			Assert.Equal("500", Buy(page, "Cannon/1"));
 			Assert.Equal("800", GameRun.Text(page, "Gold"));
 			Assert.Equal("AMMO:500", GameRun.Text(page, "ScrollView/Cannon/1/Ammo"));
-			Assert.Equal("Active", GameRun.Text(page, "ScrollView/Cannon/1/State"));
+			Assert.Equal("Active", GameRun.Text(page, "ScrollView/Cannon/1/Equip/State"));
 			Assert.Equal("CN2", LocalUserProfileManager.inst.GetCurrentWeapon("Cannon", null));
 
 			GameRun.Click(page, "Tab2");
@@ -55,10 +58,15 @@ namespace Tests
 
 			GameRun.Click(page, "Tab1");
 			GameRun.Click(page, "ScrollView/Cannon/0/Active");
-			Assert.Equal("Active", GameRun.Text(page, "ScrollView/Cannon/0/State"));
-			Assert.Equal("Equip", GameRun.Text(page, "ScrollView/Cannon/1/State"));
+			Assert.Equal("Active", GameRun.Text(page, "ScrollView/Cannon/0/Active/State"));
+			Assert.Equal("Equip", GameRun.Text(page, "ScrollView/Cannon/1/Equip/State"));
 			GameRun.Click(page, "Back");
 			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
+			Transform main = GameObject.Find("MainPage").transform;
+			Assert.Equal("Machine gun", GameRun.Text(main, "Weapons/Cannon/Name"));
+			Assert.False(main.Find("Weapons/Cannon/Amount").gameObject.activeSelf);
+			Assert.Equal("10", GameRun.Text(main, "Weapons/Missile/Amount"));
+			Assert.True(main.Find("Weapons/Missile/Amount").gameObject.activeSelf);
 
 			var saved = GameRun.Saved();
 			Assert.Equal(780, (long)saved["Gold"]);

@@ -48,10 +48,20 @@ public class NGUISliderBinding : NGUIWidgetBinding<UISlider>
 	protected override void Show(UISlider widget, object value) { widget.value = (float)value; }
 }
 
+// Shows its GameObject while the value is true, or (CheckType) equal to or greater than Reference.
 public class NGUIVisibilityBinding : EZData.Binding
 {
+	public enum CHECK_TYPE { BOOLEAN, EQUAL_TO_REFERENCE, GREATER_THAN_REFERENCE }
+	public CHECK_TYPE CheckType;
+	public double Reference;
 	public bool Invert;
-	protected override void Apply(object value) { gameObject.SetActive(Equals(value, true) != Invert); }
+
+	protected override void Apply(object value)
+	{
+		bool shown = CheckType == CHECK_TYPE.BOOLEAN ? Equals(value, true)
+			: CheckType == CHECK_TYPE.EQUAL_TO_REFERENCE ? Convert.ToDouble(value) == Reference : Convert.ToDouble(value) > Reference;
+		gameObject.SetActive(shown != Invert);
+	}
 }
 
 public class NGUITransformBinding : EZData.Binding
