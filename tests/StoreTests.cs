@@ -219,7 +219,7 @@ namespace Tests
 			Assert.Equal(new[] { "B08", "Striker", "5000", "20% OFF" }, new[] { "PlaneName", "PlaneName2", "Price", "Discount" }.Select(p => GameRun.Text(push, p)));
 			Assert.StartsWith(LanguageManager.inst.GetValue("SupplyBoxLeftTime") + "23", GameRun.Text(push, "LeftTime"));
 			Assert.True(festival.gameObject.activeSelf);
-			Assert.Equal("Spring Festival offer", GameRun.Text(festival, "FestivalMsg"));
+			Assert.Equal("A festival plane, for a short time only.", GameRun.Text(festival, "FestivalMsg"));
 			Assert.Equal("B08", GameRun.Text(festival, "PlaneName"));
 
 			GameRun.Click(festival, "Buy");
