@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -82,6 +83,24 @@ namespace Tests
 			Assert.Empty((List<object>)saved["SpareSlot"]);
 			Assert.Empty((List<object>)((Dictionary<string, object>)saved["ActiveEquipments"])["C01"]);
 			Assert.Empty((Dictionary<string, object>)saved["Timing"]);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void Every_item_the_lab_makes_has_its_price_and_an_epic_one_is_made_for_diamonds_with_a_nature()
+		{
+			Transform page = Lab("\"Exp\":2800,\"Gold\":1000,\"Diamond\":60");
+			for (int group = 0; group < 4; group++)
+			{
+				Assert.Equal(new[] { "5", "20", "50" }, new[] { "Common", "Rare", "Epic" }.Select(item => GameRun.Text(page, "Create/ScrollView/Grid/" + group + "/" + item + "/Price")));
+			}
+			GameRun.Click(page, "Create/ScrollView/Grid/2/Epic");
+			EngineHost.RunFrames(30);
+			GameRun.Click(Pop("CreateEquipCompletePage"), "OK");
+			var equip = EquipmentRecordIndexDetail.DissectToDetail(((List<object>)GameRun.Saved()["SpareSlot"]).Single().ToString());
+			Assert.Equal(new object[] { EquipmentType.radar, 3, true }, new object[] { equip.equipType, equip.level, equip.nature != EquipmentNature.none });
+			Assert.Equal(10, UserProfile.inst.Diamond);
+			Assert.Equal(10L, GameRun.Saved()["Diamond"]);
 			Assert.Empty(GameRun.Errors);
 		}
 

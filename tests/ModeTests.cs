@@ -108,6 +108,25 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Endless_on_every_terrain_ends_with_the_terrains_reward()
+		{
+			GameRun.ToHangar("\"Exp\":2800," + Activity());
+			foreach (TerrainNames terrain in Enum.GetValues(typeof(TerrainNames)))
+			{
+				Start(GameModes.Endless, 1, terrain);
+				for (int frame = 0; frame < 3000 && !BattleManager.IsGameOver; frame++)
+				{
+					foreach (UnitManager enemy in GameInfo.inst.enemyUnitMangerList.ToArray()) enemy.ApplyDamage("Player", 1e6f, DamageSource.Missile);
+					EngineHost.RunFrames(1);
+				}
+				GameRun.OverPage("ActivityModeOverPage").GetComponent<ActivityModeOverPage>().OnTapHangar();
+				Assert.True(FightStatusDataMgr.inst.GetRewardRes(DataMgrSingleton<EtcRewardDataMgr>.Inst.GetTerrainRelativeRewardType(terrain)) > 0);
+				BackToMap();
+			}
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
 		public void Endless_attacks_run_out_and_come_back_one_per_cooling_interval()
 		{
 			double now = (DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds;
