@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// 日常任务槽位: taskId 为 0 时等待下一个任务 (nextTime)
+// 日常任务槽位: taskId 为 0 或未到 nextTime 时等待下一个任务
 public class CommonTaskRecordDetail
 {
 	public int taskId;
@@ -18,7 +18,7 @@ public class CommonTaskRecordDetail
 
 	public CommonTaskState GetCommonTaskState()
 	{
-		if (taskId <= 0)
+		if (taskId <= 0 || GetTimeToNext() > 0)
 			return CommonTaskState.Timing;
 		return current >= target ? CommonTaskState.WaitReceive : CommonTaskState.Doing;
 	}

@@ -86,8 +86,8 @@ public class FreeChestProfile
         ProfileMgr.ScoreChestProfile.CurrentScore += chest.score;
         MonoSingleton<Client>.inst.Request("ReceiveFreeChest", id);
         if (chest.rewardType.StartsWith("BP-"))
-            Singleton<BlueprintRecordMgr>.inst.AddBlueprint(chest.rewardType.Substring(3), chest.rewardAmount);
-        else if (chest.rewardType != "trunk")
+            return; // the server's record brings them; RewardBlueprintPackgePage shows them as added to those owned
+        if (chest.rewardType != "trunk")
         {
             CostHelper.IncreaseMoney(DataUtil.ParseCostType(chest.rewardType), chest.rewardAmount);
             return;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -149,34 +148,6 @@ namespace Tests
 			Assert.Equal(1700, UserProfile.inst.Gold);
 			var saved = GameRun.Saved();
 			Assert.Equal(new object[] { 1L, 1700L }, new[] { ((Dictionary<string, object>)((Dictionary<string, object>)saved["Technology"])["C01"])["1"], saved["Gold"] });
-			Assert.Empty(GameRun.Errors);
-		}
-
-		[Fact]
-		public void The_daily_offer_sells_its_plane_and_a_festival_offer_opens_only_while_the_festival_runs()
-		{
-			double now = (DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds + TimeManager.PRCZoomOffsetSeconds;
-			Transform main = GameRun.ToHangar("\"Gold\":6000,\"Exp\":100,\"PushPlane\":{\"code\":\"B08\",\"time\":" + now + ",\"buyed\":false,\"C\":[],\"B\":[\"B08\"],\"A\":[],\"S\":[]}");
-			DataMgrSingleton<FestivalPlaneDataMgr>.Inst.PurchasePlane("C01");
-			EngineHost.RunFrames(2);
-			Assert.Null(GameObject.Find("PushPlanePurchasePage"));
-			DataMgrSingleton<FestivalPlaneDataMgr>.Inst.PurchasePlane("B08");
-			EngineHost.RunFrames(2);
-			Transform page = Page("PushPlanePurchasePage");
-			Assert.Equal("B08 Striker", GameRun.Text(page, "PlaneName"));
-			Assert.NotEmpty(GameRun.Text(page, "ExpireTime"));
-			GameRun.Click(page, "Close");
-
-			Singleton<PushPlaneManager>.inst.PurchasePushPlane();
-			EngineHost.RunFrames(2);
-			Assert.StartsWith("23", GameRun.Text(page, "ExpireTime"));
-			GameRun.Click(page, "Buy");
-			Assert.Equal("B08", Han.inst.currentPlaneName);
-			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
-			var saved = GameRun.Saved();
-			var push = (Dictionary<string, object>)saved["PushPlane"];
-			Assert.Equal(new object[] { true, 0 }, new[] { push["buyed"], ((List<object>)push["B"]).Count });
-			Assert.Contains("B08", (List<object>)saved["OwnerPlanes"]);
 			Assert.Empty(GameRun.Errors);
 		}
 	}

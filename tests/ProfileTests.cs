@@ -8,11 +8,11 @@ namespace Tests
 {
 	public class ProfileTests
 	{
-		static readonly string Season = SeasonStart();
+		static readonly string Season = SeasonStart(DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds));
+		static readonly string LastSeason = SeasonStart(DateTime.Parse(Season).AddDays(-1));
 
-		static string SeasonStart()
+		static string SeasonStart(DateTime now)
 		{
-			DateTime now = DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds);
 			return new DateTime(now.Year, now.Month, now.Day < 16 ? 1 : 16).ToString("yyyy-MM-dd HH:mm:ss");
 		}
 
@@ -76,6 +76,7 @@ namespace Tests
 			Transform profile = Page("ProfilePage/Profile(Clone)");
 			Assert.Equal("Maverick", GameRun.Text(profile, "Alias"));
 			Assert.Equal("2", GameRun.Text(profile, "Level"));
+			Assert.Equal("Lieutenant", GameRun.Text(profile, "Rank"));
 			Assert.Equal("120", GameRun.Text(profile, "GeneralMedal(Clone)/Current"));
 			Assert.Equal("5", GameRun.Text(profile, "GeneralMedal(Clone)/Medal"));
 			GameRun.Click(profile, "Tabs/Info");
@@ -194,7 +195,8 @@ namespace Tests
 		[Fact]
 		public void The_leaderboard_shows_my_season_and_rank_among_the_players_and_another_players_profile()
 		{
-			Transform main = Hangar(Medals(120), Pilot(10002, "Goose", 300) + Pilot(10003, "Iceman", 250) + Pilot(10004, "Viper", 200) + Pilot(10005, "Jester", 50));
+			string ghost = "\"user10006\":{\"id\":10006,\"region\":2,\"UserAlias\":\"Ghost\",\"MedalRecord\":{\"cur\":{\"T\":500,\"C\":500,\"startAt\":\"" + LastSeason + "\"}}},";
+			Transform main = Hangar(Medals(120), Pilot(10002, "Goose", 300) + Pilot(10003, "Iceman", 250) + Pilot(10004, "Viper", 200) + Pilot(10005, "Jester", 50) + ghost);
 			GameRun.Click(main, "Leaderboard");
 			Transform board = GameObject.Find("LeaderboardPage").transform;
 			Transform season = board.Find("Season(Clone)/MySeason(Clone)");
@@ -220,6 +222,8 @@ namespace Tests
 			Assert.False(rows.Find("5").gameObject.activeSelf);
 			Assert.Equal("Maverick", GameRun.Text(rows, "6/Name"));
 			Assert.Equal("4", GameRun.Text(rows, "6/Rank"));
+			Assert.Equal("1.Ghost", GameRun.Text(top, "LastSeason/0"));
+			Assert.Equal(1, top.Find("LastSeason").childCount);
 
 			GameRun.Click(rows, "0");
 			GameRun.Click(board, "PlayerTeamItemPopup(Clone)/Anchor/Buttons/PlayerInfo");

@@ -9,21 +9,21 @@ namespace Tests
 		public void A_request_reaches_its_handler_and_what_it_changed_is_kept_across_a_restart()
 		{
 			GameRun.ToHangar();
-			int gold = UserProfile.inst.Gold;
+			int diamond = UserProfile.inst.Diamond;
 			string bought = null;
 			Callback<string> onSuccess = code => bought = code;
 			Messenger<string>.AddListener("PurchaseWeaponSuccess", onSuccess);
-			MissileRecordMgr.Inst.PurchaseWeapon("MS2", null);
+			MissileRecordMgr.Inst.PurchaseWeapon("M3", null);
 			new AvatarItemModel { Index = "7" }.Click();
 			EngineHost.RunFrames(3);
 			Messenger<string>.RemoveListener("PurchaseWeaponSuccess", onSuccess);
-			Assert.Equal("MS2", bought);
-			Assert.Equal(10, MissileRecordMgr.Inst.GetAmountLeft("MS2"));
+			Assert.Equal("M3", bought);
+			Assert.Equal(10, MissileRecordMgr.Inst.GetAmountLeft("M3"));
 
 			GameRun.Restart();
-			Assert.Equal(gold - 300, UserProfile.inst.Gold);
+			Assert.Equal(diamond - 10, UserProfile.inst.Diamond);
 			Assert.Equal("7", UserProfile.inst.UserAvatar);
-			Assert.Equal(10, MissileRecordMgr.Inst.GetAmountLeft("MS2"));
+			Assert.Equal(10, MissileRecordMgr.Inst.GetAmountLeft("M3"));
 			Assert.Empty(GameRun.Errors);
 		}
 

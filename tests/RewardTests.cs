@@ -52,7 +52,7 @@ namespace Tests
 		public void Mail_is_read_in_the_news_and_its_reward_received_once()
 		{
 			Transform news = News(GameRun.ToHangar(Mails));
-			Assert.Equal(4, news.GetComponentsInChildren<InboxItem>().Length);
+			Assert.Equal(5, news.GetComponentsInChildren<InboxItem>().Length); // the week's weapon discount among them
 			Assert.Equal(1, Singleton<InboxManager>.inst.InboxBadge);
 			Assert.False(Mail(news, "Notice").Find("Button").gameObject.activeSelf);
 
@@ -148,6 +148,7 @@ namespace Tests
 			GameRun.Click(page, "Content/s1/Task/Receive");
 			Assert.Equal(1900, UserProfile.inst.Gold);
 			Assert.True(page.Find("Content/s1/Timing").gameObject.activeSelf);
+			Assert.NotEqual("DTN_", GameRun.Text(page, "Content/s1/TaskName"));
 			Request("ReceiveCommonTaskReward", "s2");
 			Assert.Equal(20, UserProfile.inst.Diamond);
 
@@ -156,13 +157,17 @@ namespace Tests
 			Assert.Equal("Silver chest", GameRun.Text(page, "Content/ScoreChest/ChestName"));
 			Assert.Equal("0/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
 
+			var chests = (System.Collections.Generic.List<object>)((System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["FreeChest"])["chests"];
+			string plane = ((System.Collections.Generic.Dictionary<string, object>)chests[0])["type"].ToString().Substring(3);
 			GameRun.Click(page, "Content/FreeChests/Chests/0/Receive");
-			Assert.Equal(2100, UserProfile.inst.Gold);
+			Assert.Matches(@"\]3/\d+\[-\]$", GameRun.Text(Page("RewardBlueprintPackgePage"), "Blueprint/0/Progress"));
+			Assert.Equal(3, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint(plane));
+			Assert.Equal(3L, ((System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["Blueprint"])[plane]);
 			Assert.Equal("10/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
 			Assert.Equal("3", GameRun.Text(page, "Content/FreeChests/Chests/1/State"));
 			Assert.Equal("59m", GameRun.Text(page, "Content/FreeChests/Chests/1/Timing"));
 			Request("ReceiveFreeChest", 2);
-			Assert.Equal(30, UserProfile.inst.Diamond);
+			Assert.Equal(1900, UserProfile.inst.Gold);
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -201,6 +206,31 @@ namespace Tests
 			Assert.Equal(diamonds + 5, UserProfile.inst.Diamond);
 			Assert.Equal("10/50", GameRun.Text(list, "0/Progress"));
 			Request("ReceiveAchievmentReward", "1");
+			Assert.Equal(diamonds + 5, System.Convert.ToInt32(GameRun.Saved()["Diamond"]));
+			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
+		}
+
+		[Fact]
+		public void A_map_bonus_package_a_fight_brings_counts_toward_its_achievement_which_survives_a_restart_and_is_received()
+		{
+			GameRun.ToHangar("\"BattleRecord\":{\"FreeBonusPkgCnt\":9}");
+			Transform over = WinMission();
+			EngineHost.RunFrames(150);
+			GameRun.Click(over, "Hangar");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MapUIPage") != null, 300));
+			EngineHost.RunFrames(30);
+			Transform packages = Page("MapUIPage").Find("MapRoot/Map/BonusPkgs");
+			Assert.Equal(1, packages.childCount);
+			GameRun.Click(packages.GetChild(0), "");
+			Assert.Equal(0, packages.childCount);
+			Assert.Equal(10L, ((System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["BattleRecord"])["FreeBonusPkgCnt"]);
+
+			GameRun.Click(GameRun.Restart(), "Achievement");
+			Transform list = Page("AchievementPage").Find("List");
+			Assert.Equal("10/10", GameRun.Text(list, "2/Progress"));
+			int diamonds = UserProfile.inst.Diamond;
+			GameRun.Click(list, "2/Receive");
+			GameRun.Click(Page("ReceiveAwardPage"), "CenterButton(Clone)");
 			Assert.Equal(diamonds + 5, System.Convert.ToInt32(GameRun.Saved()["Diamond"]));
 			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
 		}

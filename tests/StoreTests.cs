@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -35,46 +36,65 @@ namespace Tests
 			Assert.Equal(new[] { IAPPurchaseState.PurchaseStarted, IAPPurchaseState.PurchaseFailed }, states);
 		}
 
-		[Fact]
-		public void Market_items_are_bought_at_a_rising_price_and_a_sold_out_one_says_it_cannot_be()
+		// The market item of that name.
+		static Transform Item(Transform items, string name)
 		{
-			Transform store = ToStore(",\"MarketID\":\"4102444800\",\"Market\":{\"Missile-MS2\":{\"stock\":3,\"amout\":10,\"costType\":\"gold\",\"cost\":250,\"rec\":0},"
-				+ "\"CAD-B08\":{\"stock\":2,\"amout\":1,\"costType\":\"diamond\",\"cost\":5,\"rec\":1},\"P-P1\":{\"stock\":5,\"amout\":1,\"costType\":\"gold\",\"cost\":200,\"rec\":5}}");
-			Transform items = store.Find("Scroll/Table/Market/Items");
-			Assert.Equal(LocalizeUtils.GetWeaponName("MS2"), GameRun.Text(items, "0/Name"));
-			Assert.Equal("3", GameRun.Text(items, "0/Stock"));
-			int missiles = WeaponRecordHelper.GetAmountLeft("MS2");
+			return items.Cast<Transform>().First(i => GameRun.Text(i, "Name") == name);
+		}
 
-			GameRun.Click(items, "0");
+		[Fact]
+		public void Market_items_are_bought_at_a_rising_price_until_sold_out_and_its_equipment_goes_to_the_repository()
+		{
+			Transform items = ToStore().Find("Scroll/Table/Market/Items");
+			Assert.Equal(7, items.childCount);
+			Transform missile = Item(items, LocalizeUtils.GetWeaponName("MS2"));
+			Assert.Equal("3", GameRun.Text(missile, "Stock"));
+			int missiles = WeaponRecordHelper.GetAmountLeft("MS2");
+			GameRun.Click(missile, "");
 			GameRun.Click(Page("MarketConfirmPage"), "Purchase");
 			Assert.Equal(750, UserProfile.inst.Gold);
 			Assert.Equal(missiles + 10, WeaponRecordHelper.GetAmountLeft("MS2"));
-			Assert.Equal("2", GameRun.Text(items, "0/Stock"));
-			Assert.Equal("500", GameRun.Text(items, "0/Cost"));
+			Assert.Equal("2", GameRun.Text(missile, "Stock"));
+			Assert.Equal("500", GameRun.Text(missile, "Cost"));
 			GameRun.Click(Page("MarketConfirmPage"), "Close");
 
-			GameRun.Click(items, "1");
-			Assert.Equal("10", GameRun.Text(Page("MarketBluePrintConfirmPage"), "CostVal"));
-			GameRun.Click(Page("MarketBluePrintConfirmPage"), "Purchase");
-			Assert.Equal(90, UserProfile.inst.Diamond);
-			Assert.Equal(1, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint("B08"));
-			Assert.Equal("0", GameRun.Text(items, "1/Stock"));
-
-			GameRun.Click(items, "2");
-			Assert.Null(PageController.inst.GetActivePage("MarketConfirmPage"));
+			Transform blueprint = Item(items, "B08");
+			foreach (string cost in new[] { "5", "10" })
+			{
+				GameRun.Click(blueprint, "");
+				Assert.Equal(cost, GameRun.Text(Page("MarketBluePrintConfirmPage"), "CostVal"));
+				GameRun.Click(Page("MarketBluePrintConfirmPage"), "Purchase");
+			}
+			Assert.Equal(85, UserProfile.inst.Diamond);
+			Assert.Equal(2, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint("B08"));
+			Assert.Equal("0", GameRun.Text(blueprint, "Stock"));
+			GameRun.Click(blueprint, "");
+			Assert.Null(PageController.inst.GetActivePage("MarketBluePrintConfirmPage"));
 			Assert.Equal("This item is sold out.", GameRun.Text(Page("ConfirmPage"), "Message"));
-			Assert.Equal(750, UserProfile.inst.Gold);
-			Assert.Equal(0, CostHelper.GetOwnVal(CostType.P1));
+			Assert.Equal(85L, GameRun.Saved()["Diamond"]);
+
+			// The equipment item's confirm page is not there yet: its purchase as the page requests it.
+			Assert.Equal("1", GameRun.Text(Item(items, "Armour Mk I"), "Stock"));
+			MonoSingleton<Client>.inst.Request("MarketPurchase", "E-A_1");
+			EngineHost.RunFrames(5);
+			var spare = (List<object>)GameRun.Saved()["SpareSlot"];
+			Assert.Single(spare);
+			Assert.StartsWith("A_1_1_", spare[0].ToString());
+			Assert.Equal(spare[0], UserProfile.inst.MarketPurchaseEquip);
+			Assert.Equal(spare[0], EquipRecordMgr.Inst.SpareEquipList.Single());
+			Assert.Equal(450L, GameRun.Saved()["Gold"]);
+			MonoSingleton<Client>.inst.Request("MarketPurchase", "E-A_1");
+			EngineHost.RunFrames(5);
+			Assert.Single((List<object>)GameRun.Saved()["SpareSlot"]);
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
 		public void A_new_day_brings_a_market_of_the_data_items_in_full_stock()
 		{
-			Transform items = ToStore().Find("Scroll/Table/Market/Items");
+			ToStore();
 			List<MarketRecItem> market = MarketRecordMgr.inst.getRecItemList();
-			Assert.Equal(4, market.Count);
-			Assert.Equal(4, items.childCount);
+			Assert.Equal(7, market.Count);
 			Assert.All(market, item => Assert.Equal(0, item.rec));
 			Assert.True(MarketRecordMgr.inst.MarketCurID > TimeManager.inst.ServerTimeZoomNow - 86400);
 			Assert.Empty(GameRun.Errors);
@@ -140,15 +160,16 @@ namespace Tests
 			Transform bonus = Page("SupplyBonusPage");
 			Dictionary<string, int> got = new Dictionary<string, int>();
 			foreach (SupplyBoxObject item in SupplyBoxRecMgr.Inst.GetSupplyBoxBonus()) got[item.mainClass + "-" + item.objectID] = item.amout;
-			Assert.Equal(4, bonus.Find("Bonus").childCount);
+			Assert.Equal(5, bonus.Find("Bonus").childCount);
 			Assert.InRange(got["Pay-Gold"], 100, 200);
 			Assert.Equal(900 + got["Pay-Gold"], UserProfile.inst.Gold);
 			Assert.Equal(100 + got["Pay-Diammond"], UserProfile.inst.Diamond);
 			Assert.Equal(3, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint("B08"));
 			Assert.Equal(4, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint("C01"));
+			Assert.Equal(2, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint("A03"));
 
 			Assert.False(bonus.Find("Close").gameObject.activeSelf);
-			for (int i = 0; i < 4; i++) GameRun.Click(bonus, "Bonus/" + i);
+			for (int i = 0; i < 5; i++) GameRun.Click(bonus, "Bonus/" + i);
 			GameRun.Click(bonus, "Close");
 			Assert.Null(PageController.inst.GetActivePage("SupplyBonusPage"));
 			Assert.Empty(GameRun.Errors);
@@ -193,16 +214,53 @@ namespace Tests
 		}
 
 		[Fact]
-		public void An_offered_push_pack_is_shown_and_its_purchase_fails_unpaid()
+		public void The_days_push_pack_is_offered_and_fails_unpaid_and_once_paid_is_granted_and_offered_no_more()
 		{
-			Transform hangar = ToHangar(",\"PushPackOffer\":{\"id\":\"7\",\"expireAt\":4102444800}");
+			Transform hangar = ToHangar();
 			GameRun.Click(hangar, "IAPPack");
 			Transform pack = Page("PushPackPurchasePage");
 			Assert.Equal("5000", GameRun.Text(pack, "Money/Gold"));
 			Assert.Equal("10", GameRun.Text(pack, "Weapons/0/Count"));
+			Assert.InRange(Singleton<PushPackManager>.inst.PushPackLeftTime, 1, 86400);
 			BuyUnpaid(pack, "Buy");
 			Assert.True(Singleton<PushPackManager>.inst.CanBuyPushPack());
 			Assert.Equal(1000, UserProfile.inst.Gold);
+
+			GameRun.Click(hangar, "IAPPack");
+			GoogleIAB.payNextPurchase();
+			GameRun.Click(pack, "Buy");
+			Assert.Equal(6000, UserProfile.inst.Gold);
+			Assert.Contains("B08", (List<object>)GameRun.Saved()["OwnerPlanes"]);
+			GameRun.Restart();
+			Assert.False(Singleton<PushPackManager>.inst.CanBuyPushPack());
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_store_sells_the_days_push_plane_and_the_running_festivals_plane()
+		{
+			Transform store = ToStore(",\"Gold\":12000");
+			Transform push = store.Find("Scroll/Table/PushPlane"), festival = store.Find("Scroll/Table/FestivalPushPlane");
+			Assert.True(push.gameObject.activeSelf);
+			Assert.Equal("Hawk", GameRun.Text(push, "FullName"));
+			Assert.Equal("6000", GameRun.Text(push, "Price"));
+			Assert.Equal("20% OFF", GameRun.Text(push, "Discount"));
+			Assert.Equal("B08", GameRun.Text(festival, "Name"));
+
+			GameRun.Click(push, "Buy");
+			Transform page = Page("PushPlanePurchasePage");
+			Assert.Equal("A03 Hawk", GameRun.Text(page, "PlaneName"));
+			Assert.StartsWith("23", GameRun.Text(page, "ExpireTime"));
+			GameRun.Click(page, "Buy");
+			Assert.Equal("A03", Han.inst.currentPlaneName);
+			var pushed = (Dictionary<string, object>)GameRun.Saved()["PushPlane"];
+			Assert.Equal(new object[] { "A03", true, 0 }, new[] { pushed["code"], pushed["buyed"], ((List<object>)pushed["A"]).Count });
+
+			GameRun.Click(festival, "Buy");
+			Assert.Equal("B08 Striker", GameRun.Text(Page("PushPlanePurchasePage"), "PlaneName"));
+			GameRun.Click(Page("PushPlanePurchasePage"), "Buy");
+			Assert.Equal(1000, UserProfile.inst.Gold);
+			Assert.Equal(new List<object> { "C01", "A03", "B08" }, GameRun.Saved()["OwnerPlanes"]);
 			Assert.Empty(GameRun.Errors);
 		}
 

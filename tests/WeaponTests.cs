@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using MiniJSON;
@@ -9,8 +10,6 @@ namespace Tests
 	public class WeaponTests
 	{
 		// The start to the hangar for a returning player whose server record also holds the given fields.
-		const string Discounted = "\"Gold\":1000,\"Weapon\":{\"discount\":{\"dtf\":\"t1\",\"dm\":\"MS2\"}}";
-
 		static Transform Shop(string record, string button)
 		{
 			GameRun.Click(GameRun.ToHangar(record), button);
@@ -29,17 +28,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void A_cannon_and_a_discounted_missile_are_bought_made_active_and_kept()
+		public void The_weeks_discounted_cannon_and_missile_are_bought_made_active_and_kept()
 		{
-			Transform page = Shop(Discounted, "Cannon");
+			Transform page = Shop("\"Gold\":1000", "Cannon");
 			Assert.Equal("WeaponPage", PageController.inst.CurrentBasePage);
 			Assert.False(page.Find("ScrollView/Missile").gameObject.activeSelf);
 			Assert.Equal("Bolt cannon", GameRun.Text(page, "ScrollView/Cannon/1/Name"));
-			Assert.Equal("200", GameRun.Text(page, "ScrollView/Cannon/1/Price"));
-			Assert.False(page.Find("ScrollView/Cannon/1/Discount").gameObject.activeSelf);
+			Assert.Equal("20% OFF", GameRun.Text(page, "ScrollView/Cannon/1/Discount"));
+			Assert.Equal("160", GameRun.Text(page, "ScrollView/Cannon/1/Price"));
 
 			Assert.Equal("500", Buy(page, "Cannon/1"));
-			Assert.Equal("800", GameRun.Text(page, "Gold"));
+			Assert.Equal("840", GameRun.Text(page, "Gold"));
 			Assert.Equal("AMMO:500", GameRun.Text(page, "ScrollView/Cannon/1/Ammo"));
 			Assert.Equal("Active", GameRun.Text(page, "ScrollView/Cannon/1/State"));
 			Assert.Equal("CN2", LocalUserProfileManager.inst.GetCurrentWeapon("Cannon", null));
@@ -47,9 +46,9 @@ namespace Tests
 			GameRun.Click(page, "Tab2");
 			Assert.True(page.Find("ScrollView/Missile").gameObject.activeSelf);
 			Assert.Equal("20% OFF", GameRun.Text(page, "ScrollView/Missile/1/Discount"));
-			Assert.Equal("20", GameRun.Text(page, "ScrollView/Missile/1/Price"));
+			Assert.Equal("240", GameRun.Text(page, "ScrollView/Missile/1/Price"));
 			Assert.Equal("10", Buy(page, "Missile/1"));
-			Assert.Equal("780", GameRun.Text(page, "Gold"));
+			Assert.Equal("600", GameRun.Text(page, "Gold"));
 			Assert.Equal("AMMO:10", GameRun.Text(page, "ScrollView/Missile/1/Ammo"));
 			Assert.Equal("MS2", LocalUserProfileManager.inst.GetCurrentWeapon("Missile", null));
 
@@ -61,7 +60,7 @@ namespace Tests
 			Assert.Equal("MainPage", PageController.inst.CurrentBasePage);
 
 			var saved = GameRun.Saved();
-			Assert.Equal(780, (long)saved["Gold"]);
+			Assert.Equal(600, (long)saved["Gold"]);
 			var weapon = (Dictionary<string, object>)saved["Weapon"];
 			Assert.Equal(500L, weapon["CN2"]);
 			Assert.Equal(10L, weapon["MS2"]);
@@ -84,22 +83,29 @@ namespace Tests
 			Assert.Equal("100", GameRun.Text(page, "Gold"));
 			Assert.Equal("", GameRun.Text(page, "ScrollView/Cannon/1/Ammo"));
 			Assert.Equal("CN1", CannonRecordMgr.Inst.GetActiveWeapon());
-			Assert.False(GameRun.Saved().ContainsKey("Weapon"));
+			Assert.False(((Dictionary<string, object>)GameRun.Saved()["Weapon"]).ContainsKey("CN2"));
 			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
-		public void The_discount_holds_for_the_configured_number_of_purchases_on_both_sides()
+		public void The_discount_holds_for_the_configured_number_of_purchases_on_both_sides_and_again_in_a_new_week()
 		{
-			Transform page = Shop(Discounted, "Missile");
+			Transform page = Shop("\"Gold\":2000", "Missile");
 			for (int i = 0; i < 3; i++) Buy(page, "Missile/1");
 			Assert.Equal("300", GameRun.Text(page, "ScrollView/Missile/1/Price"));
 			Assert.False(page.Find("ScrollView/Missile/1/Discount").gameObject.activeSelf);
 			Buy(page, "Missile/1");
-			Assert.Equal("640", GameRun.Text(page, "Gold"));
+			Assert.Equal("980", GameRun.Text(page, "Gold"));
 			EngineHost.RunFrames(2);
-			Assert.Equal(640L, GameRun.Saved()["Gold"]);
+			Assert.Equal(980L, GameRun.Saved()["Gold"]);
 			Assert.Equal(40L, ((Dictionary<string, object>)GameRun.Saved()["Weapon"])["MS2"]);
+
+			string path = Path.Combine(Application.persistentDataPath, "GameServer.json");
+			File.WriteAllText(path, File.ReadAllText(path).Replace(TimeManager.GetWeekFirstDay(DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds)).ToString("yyyy-MM-dd"), "2000-01-03"));
+			GameRun.Click(GameRun.Restart(), "Missile");
+			page = GameObject.Find("WeaponPage").transform;
+			Assert.Equal("240", GameRun.Text(page, "ScrollView/Missile/1/Price"));
+			Assert.True(page.Find("ScrollView/Missile/1/Discount").gameObject.activeSelf);
 			Assert.Empty(GameRun.Errors);
 		}
 	}

@@ -54,6 +54,7 @@ public static partial class GameServer
 			if (mode >= GameModes.Career_Defence && mode <= GameModes.Career_Boss) CareerReplay(mode, Int(r, "missionID"));
 			if (mode >= GameModes.Career_Defence && mode <= GameModes.Career_Boss && (bool)a[1]) CareerStars(mode, Int(r, "missionID"), Int(r, "kills"), Int(r, "gameTime"));
 			MapFightResult(r);
+			BonusPackage(r);
 			CountTasks(Int(r, "kills"), (bool)a[1]);
 			ModeRecords(mode, r, (bool)a[1]);
 		}

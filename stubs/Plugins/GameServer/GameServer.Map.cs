@@ -1,6 +1,6 @@
 // Stand-in for the game's back end, the world map: a refresh puts a new mission at each mission position of mapPosCfg
 // ("scene,building type") and opens a boss where there is none; a won map fight clears its building or captures the boss,
-// whose resources are then collected; bonus packages are received.
+// whose resources are then collected; bonus packages come after fights at the bonus positions of mapPosCfg (building type None) and are received.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,6 +31,25 @@ public static partial class GameServer
 		boss["state"] = MapBuilding_Boss.BOSS_STATE_CAPTURE;
 		boss["res"] = result["resType"];
 		boss["t1"] = boss["t2"] = Now;
+	}
+
+	// A fight whose client finds a bonus package due (TGRB, as RndBonusPkgRecordMgr.IsNeedTryToGenerate) brings one of the data's bonuses
+	// to a free bonus position, when rndBonusPkg's interval, count of the day and limit allow.
+	static void BonusPackage(Dictionary<string, object> result)
+	{
+		var cfg = DataMgrSingleton<RndBonusPkgCfgMgr>.Inst;
+		var pkg = Rec("RndBonusPkg");
+		var bonus = Table(pkg, "bonus");
+		double last = Convert.ToDouble(pkg.GetValueOrDefault("last", 0));
+		if (Math.Floor((last + TimeManager.PRCZoomOffsetSeconds) / Day) != Math.Floor((Now + TimeManager.PRCZoomOffsetSeconds) / Day)) pkg["times"] = 0;
+		var free = ((Dictionary<string, object>)Json.Deserialize(ConfigDataHelper.ReadFileContent("mapPosCfg")))
+			.Where(p => p.Value.ToString().Split(',')[1] == ((int)MapBuildingType.None).ToString() && !bonus.ContainsKey(p.Key)).Select(p => p.Key).ToList();
+		if (!"1".Equals(result.GetValueOrDefault("TGRB")) || Now - last < cfg.Interval || Int(pkg, "times") >= cfg.MaxCnt || bonus.Count >= cfg.LimitCnt || free.Count == 0) return;
+		var ids = ((Dictionary<string, object>)Data("rndBonusPkg")["bonus"]).Keys.ToList();
+		bonus[free[dice.Next(free.Count)]] = int.Parse(ids[dice.Next(ids.Count)]);
+		pkg["last"] = Now;
+		Add(pkg, "times", 1);
+		Echo("RndBonusPkg");
 	}
 
 	static partial class Requests
@@ -77,6 +96,7 @@ public static partial class GameServer
 			Cost cost = DataMgrSingleton<RndBonusPkgCfgMgr>.Inst.GetBonus(Convert.ToInt32(bonus[S(a, 0)]));
 			Give(cost.CostType, cost.CostValue);
 			bonus.Remove(S(a, 0));
+			Add(Rec("BattleRecord"), "FreeBonusPkgCnt", 1);
 		}
 	}
 }

@@ -7,21 +7,42 @@ using MiniJSON;
 
 public static partial class GameServer
 {
-	static void PvpFight(Dictionary<string, object> r, GameModes mode)
+	// The current season's medals; a past season's are kept as the last (with the player's place on its board) and as the best if higher.
+	static Dictionary<string, object> SeasonNow()
 	{
-		var cur = Table(Rec("MedalRecord"), "cur");
+		var medals = Rec("MedalRecord");
+		var cur = Table(medals, "cur");
 		object start = Season()["startAt"];
 		if (!start.Equals(cur.GetValueOrDefault("startAt")))
 		{
+			if (cur.ContainsKey("startAt"))
+			{
+				var last = new Dictionary<string, object>(cur) { ["rank"] = Board(cur["startAt"], "T").Cast<Dictionary<string, object>>().First(x => x["id"].Equals(P["id"]))["Rank"] };
+				medals["last"] = last;
+				if (Int(last, "T") > Int(Peek(medals, "best"), "T")) medals["best"] = last;
+			}
 			cur.Clear();
 			cur["startAt"] = start;
 			foreach (string c in new[] { "C", "B", "A", "S" }) cur[c] = 0;
 		}
-		string cat = r["BL"].ToString();
-		cur[cat] = Math.Max(0, Int(cur, cat) + Int(r, "vsPoint"));
+		return cur;
+	}
+
+	// The season's total as the game counts it, its highest, and the profile's medal total.
+	static void Total(Dictionary<string, object> cur)
+	{
 		cur["T"] = DataMgrSingleton<MedalCfgMgr>.Inst.CalculateTotolePoint(MedalRecordMgr.ParseSeason(cur));
 		cur["max"] = Math.Max(Int(cur, "max"), Int(cur, "T"));
-		Echo("MedalRecord");
+		P["VSPoint"] = cur["T"];
+		Echo("MedalRecord", "VSPoint");
+	}
+
+	static void PvpFight(Dictionary<string, object> r, GameModes mode)
+	{
+		var cur = SeasonNow();
+		string cat = r["BL"].ToString();
+		cur[cat] = Math.Max(0, Int(cur, cat) + Int(r, "vsPoint"));
+		Total(cur);
 
 		bool win = r["pvpResult"].ToString() == PvpResult.Win.ToString();
 		var battle = Rec("BattleRecord");

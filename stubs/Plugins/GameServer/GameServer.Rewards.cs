@@ -46,11 +46,17 @@ public static partial class GameServer
 		return chest;
 	}
 
+	// A slot waits for its next task until its time ("next").
+	static bool Waiting(Dictionary<string, object> slot)
+	{
+		return Convert.ToDouble(slot.GetValueOrDefault("next", 0)) > Now;
+	}
+
 	// A fight's kills count toward the Kill tasks, a won fight toward the Win tasks.
 	static void CountTasks(int kills, bool won)
 	{
 		var cfg = Cfg("commonTaskCfg");
-		foreach (var slot in Rec("CommonTask").Values.OfType<Dictionary<string, object>>().Where(t => Int(t, "id") > 0))
+		foreach (var slot in Rec("CommonTask").Values.OfType<Dictionary<string, object>>().Where(t => Int(t, "id") > 0 && !Waiting(t)))
 		{
 			string name = ((Dictionary<string, object>)cfg[Int(slot, "id").ToString()])["name"].ToString();
 			slot["cur"] = Math.Min(Int(slot, "tgt"), Int(slot, "cur") + (name == "Kill" ? kills : name == "Win" && won ? 1 : 0));
@@ -64,6 +70,7 @@ public static partial class GameServer
 		var task = cfg.ElementAt(new Random().Next(cfg.Count));
 		var item = (Dictionary<string, object>)task.Value;
 		slot["id"] = int.Parse(task.Key);
+		slot["next"] = 0;
 		slot["cur"] = 0;
 		slot["tgt"] = item["tgtNum"];
 		slot["rwd"] = item["reward"];
@@ -79,12 +86,12 @@ public static partial class GameServer
 			Echo("CommonTask");
 		}
 
-		// Once a day a slot waiting for its next task gets one at once.
+		// Once a day a slot waiting for its next task gets a task at once.
 		static void ManualReplaceCommonTask(List<object> a)
 		{
 			var tasks = Rec("CommonTask");
 			var slot = Table(tasks, S(a, 0));
-			Allow(!Today.Equals(tasks.GetValueOrDefault("rep")) && Int(slot, "id") == 0);
+			Allow(!Today.Equals(tasks.GetValueOrDefault("rep")) && (Int(slot, "id") == 0 || Waiting(slot)));
 			tasks["rep"] = Today;
 			NewTask(slot);
 			Echo("CommonTask");
@@ -93,10 +100,10 @@ public static partial class GameServer
 		static void ReceiveCommonTaskReward(List<object> a)
 		{
 			var slot = Table(Rec("CommonTask"), S(a, 0));
-			Allow(Int(slot, "id") > 0 && Int(slot, "cur") >= Int(slot, "tgt"));
+			Allow(Int(slot, "id") > 0 && !Waiting(slot) && Int(slot, "cur") >= Int(slot, "tgt"));
 			Give(slot["rwd"]);
 			Add(ScoreChest(), "cur", CfgDataCollection.GetCommonTaskCfgData(true).GetCommonTaskCfgDetail(Int(slot, "id")).score);
-			slot["id"] = 0;
+			NewTask(slot);
 			slot["next"] = Now + TaskCooldown;
 			Echo("CommonTask");
 		}
@@ -110,7 +117,8 @@ public static partial class GameServer
 			Give(chest["rwd"]);
 		}
 
-		// A new day's free chests, open on the days of freeChestCfg (days from Monday): one at once, the next an hour after.
+		// A new day's free chests, open on the days of freeChestCfg (days from Monday): blueprints of a plane of the data at once, then
+		// gold and diamonds, each an hour after the last.
 		static void RefreshFreeChest(List<object> a)
 		{
 			var rec = Rec("FreeChest");
@@ -121,8 +129,10 @@ public static partial class GameServer
 			rec["day"] = Today;
 			rec["open"] = cfg.Keys.Any(k => ActivityModeLimitDataMgr.ReadTime(k, cfg) / 86400 == day);
 			rec["start"] = Now;
+			string[] planes = DataMgrSingleton<PlaneEtcInfoMgr>.Inst.PlaneIDs;
 			rec["chests"] = new List<object> {
-				new Dictionary<string, object> { { "score", 10 }, { "type", "gold" }, { "amount", 200 }, { "wait", 0 } },
+				new Dictionary<string, object> { { "score", 10 }, { "type", "BP-" + planes[dice.Next(planes.Length)] }, { "amount", 3 }, { "wait", 0 } },
+				new Dictionary<string, object> { { "score", 10 }, { "type", "gold" }, { "amount", 200 }, { "wait", 3600 } },
 				new Dictionary<string, object> { { "score", 10 }, { "type", "diamond" }, { "amount", 5 }, { "wait", 3600 } } };
 		}
 
@@ -137,7 +147,9 @@ public static partial class GameServer
 			var chest = chests[id - 1];
 			chest["rcv"] = 1;
 			rec["start"] = Now;
-			Give(DataUtil.ParseCostType(chest["type"].ToString()), Int(chest, "amount"));
+			string type = chest["type"].ToString();
+			if (type.StartsWith("BP-")) Grant("CAD-" + type.Substring(3), Int(chest, "amount"));
+			else Give(DataUtil.ParseCostType(type), Int(chest, "amount"));
 			Add(ScoreChest(), "cur", Int(chest, "score"));
 			Echo("FreeChest");
 		}

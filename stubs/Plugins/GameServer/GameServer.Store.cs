@@ -1,4 +1,5 @@
-// The back end's store: the market of the day, supply boxes, in-app purchases checked against billing's record, monthly cards.
+// The back end's store: the market of the day, supply boxes, in-app purchases checked against billing's record, monthly cards, the
+// push pack of the day and the week's weapon discount.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,11 +20,39 @@ public static partial class GameServer
 		return (Dictionary<string, object>)Json.Deserialize(ConfigDataHelper.ReadFileContent(file));
 	}
 
+	// Renewed at login: the push pack offer (the first of the data's push packs the player has not bought) until the day's end, and
+	// the week's weapon discount (the data's discount types in turn, week by week: a cannon and a missile of the type) with its
+	// purchases counted anew.
+	static void Offers()
+	{
+		double dayEnd = Math.Floor((Now + TimeManager.PRCZoomOffsetSeconds) / Day) * Day + Day - TimeManager.PRCZoomOffsetSeconds;
+		IAPProduct pack = DataMgrSingleton<IAPProductManager>.Inst.productsOfPush.FirstOrDefault(p => !Peek(P, "PushPack").ContainsKey(p.id));
+		if (pack == null) P.Remove("PushPackOffer");
+		else if (Convert.ToDouble(Peek(P, "PushPackOffer").GetValueOrDefault("expireAt", 0)) <= Now)
+			P["PushPackOffer"] = new Dictionary<string, object> { { "id", pack.id }, { "expireAt", dayEnd } };
+
+		DateTime week = TimeManager.GetWeekFirstDay(ZoomNow);
+		var discount = Peek(Rec("Weapon"), "discount");
+		if (week.ToString("yyyy-MM-dd").Equals(discount.GetValueOrDefault("wk"))) return;
+		var types = (Dictionary<string, object>)Data("weaponDiscount")["discount"];
+		var type = types.ElementAt((int)((week - TimeManager.UNIX_START).TotalDays / 7) % types.Count);
+		var weapons = DataMgrSingleton<WeaponPropertyMgr>.Inst;
+		Func<WeaponType, string> pick = t => ((Dictionary<string, object>)type.Value).Keys.FirstOrDefault(w => weapons.GetWeaponProperty(w).weaponType == t) ?? string.Empty;
+		Rec("Weapon")["discount"] = new Dictionary<string, object> { { "wk", week.ToString("yyyy-MM-dd") }, { "dtf", type.Key },
+			{ "dc", pick(WeaponType.Cannon) }, { "dm", pick(WeaponType.Missile) }, { "pct", 0 }, { "pmt", 0 } };
+	}
+
 	// "Class-id" as the market and the supply boxes name what they give: a weapon, blueprints ("CAD"), gold or diamonds ("Pay"),
-	// parts or raw materials.
+	// parts or raw materials, or a new piece of equipment of a code and level ("E-A_1").
 	static void Grant(string key, int n)
 	{
 		string[] k = key.Split('-');
+		if (k[0] == "E")
+		{
+			P["MarketPurchaseEquip"] = NewEquipment(k[1].Split('_')[0], k[1].Split('_')[1]);
+			Echo("MarketPurchaseEquip");
+			return;
+		}
 		if (k[0] == "Cannon" || k[0] == "Missile" || k[0] == "CAD")
 		{
 			string rec = k[0] == "CAD" ? "Blueprint" : "Weapon";
@@ -66,6 +95,7 @@ public static partial class GameServer
 			Grant(S(a, 0), Int(item, "amout"));
 			Echo("Market", "Gold", "Diamond");
 			Reply("Broadcast", "MarketFresh");
+			Reply("Broadcast", "MarketPurchaseSuccess");
 		}
 
 		// A box gives each of its fixed items in an amount between the data's bounds, and for each class (S, A, B, C) the data

@@ -197,26 +197,57 @@ public static partial class GameServer
 		return Convert.ToInt32(a[i]);
 	}
 
-	// Seasons run from the 1st and the 16th of each month, server time zone.
-	static Dictionary<string, object> Season()
+	// Seasons run from the 1st and the 16th of each month, server time zone; back 1: the last season.
+	static Dictionary<string, object> Season(int back = 0)
 	{
-		DateTime now = DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds).Date;
-		DateTime start = new DateTime(now.Year, now.Month, now.Day < 16 ? 1 : 16);
-		DateTime end = now.Day < 16 ? start.AddDays(15) : start.AddMonths(1).AddDays(-15);
+		DateTime day = DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds).Date, start = day;
+		for (int i = 0; i <= back; i++, day = start.AddDays(-1)) start = new DateTime(day.Year, day.Month, day.Day < 16 ? 1 : 16);
+		DateTime end = start.Day == 1 ? start.AddDays(15) : start.AddMonths(1).AddDays(-15);
 		return new Dictionary<string, object> { { "startAt", start.ToString("yyyy-MM-dd HH:mm:ss") }, { "endAt", end.ToString("yyyy-MM-dd HH:mm:ss") } };
 	}
 
-	static Dictionary<string, object> Row(Dictionary<string, object> p, string category, int rank)
+	// A player's medals of the season that started then: the current record, or the last once a new season began (null: none).
+	static Dictionary<string, object> SeasonMedals(Dictionary<string, object> p, object startAt)
 	{
-		var cur = Peek(Peek(p, "MedalRecord"), "cur");
-		return new Dictionary<string, object> { { "id", p["id"] }, { "UserAlias", p["UserAlias"] }, { "Medal", Int(cur, category) }, { "TotalMedal", Int(cur, "T") },
+		var medals = Peek(p, "MedalRecord");
+		return new[] { Peek(medals, "cur"), Peek(medals, "last") }.FirstOrDefault(s => startAt.Equals(s.GetValueOrDefault("startAt")));
+	}
+
+	// The season's board of a category (C, B, A, S or T): the players with medals of the season, most first.
+	static List<object> Board(object startAt, string category)
+	{
+		return Table(store, "players").Values.Cast<Dictionary<string, object>>().Select(p => new { p, s = SeasonMedals(p, startAt) }).Where(x => x.s != null)
+			.OrderByDescending(x => Int(x.s, category)).Select((x, i) => Row(x.p, x.s, category, i + 1)).ToList<object>();
+	}
+
+	static Dictionary<string, object> Row(Dictionary<string, object> p, Dictionary<string, object> season, string category, int rank)
+	{
+		return new Dictionary<string, object> { { "id", p["id"] }, { "UserAlias", p["UserAlias"] }, { "Medal", Int(season, category) }, { "TotalMedal", Int(season, "T") },
 			{ "Exp", Int(p, "Exp") }, { "Rank", rank }, { "TeamId", Int(p, "TeamId") }, { "region", p["region"] } };
+	}
+
+	// Achievements whose count the battle record keeps (achievementData's type is its field) are kept as reached (0) once the count
+	// reaches their condition, until received (1), as AchievementManager reads them.
+	static void Achievements()
+	{
+		var battle = Peek(P, "BattleRecord");
+		foreach (var a in (Dictionary<string, object>)Json.Deserialize(ConfigDataHelper.ReadFileContent("achievementData")))
+		{
+			var item = (Dictionary<string, object>)a.Value;
+			string type = item["type"].ToString();
+			if (battle.ContainsKey(type) && Int(battle, type) >= Int(item, "condition") && !Peek(P, "Achievement").ContainsKey(a.Key)) Rec("Achievement")[a.Key] = 0;
+		}
 	}
 
 	static partial class Requests
 	{
+		// The profile's medal total is the current season's, the achievements its counts reached are kept; the day's and the week's
+		// offers are renewed.
 		static void Login(List<object> a)
 		{
+			P["VSPoint"] = Int(SeasonMedals(P, Season()["startAt"]) ?? new Dictionary<string, object>(), "T");
+			Achievements();
+			Offers();
 			var data = Profile(P.Keys.ToList());
 			data["srvTm"] = Now;
 			data["Season"] = Season();
@@ -443,8 +474,9 @@ public static partial class GameServer
 
 		static void EscapeDelVSPoint(List<object> a)
 		{
-			var cur = Table(Rec("MedalRecord"), "cur");
+			var cur = SeasonNow();
 			cur[S(a, 1)] = Math.Max(0, Int(cur, S(a, 1)) + I(a, 0));
+			Total(cur);
 			Reply("Broadcast", "EscapeDelVsPointSuc");
 		}
 
@@ -478,19 +510,20 @@ public static partial class GameServer
 			Reply("UpdatePlayerInfo", Profile(shown.Where(player.ContainsKey), player));
 		}
 
+		// This season's board and the top three of the last season's.
 		static void GetTopPlayersLeaderboard(List<object> a)
 		{
-			var rows = Table(store, "players").Values.Cast<Dictionary<string, object>>().OrderByDescending(p => Int(Peek(Peek(p, "MedalRecord"), "cur"), S(a, 0)))
-				.Select((p, i) => Row(p, S(a, 0), i + 1)).ToList<object>();
+			var rows = Board(Season()["startAt"], S(a, 0));
 			Reply("UpdateLeaderboard", new Dictionary<string, object> { { "Category", S(a, 0) }, { "TopPlayers", rows },
-				{ "RelatePlayers", rows.Where(r => ((Dictionary<string, object>)r)["id"].Equals(P["id"])).ToList() } });
+				{ "RelatePlayers", rows.Where(r => ((Dictionary<string, object>)r)["id"].Equals(P["id"])).ToList() },
+				{ "LastTopPlayers", Board(Season(1)["startAt"], S(a, 0)).Take(3).ToList() } });
 		}
 
 		static void GetFriendsLeaderboard(List<object> a)
 		{
 			var ids = (List<object>)a[0];
 			var rows = Table(store, "players").Values.Cast<Dictionary<string, object>>().Where(p => p == P || ids.Contains(p.ContainsKey("FacebookId") ? p["FacebookId"] : null))
-				.Select(p => Row(p, "T", 0)).ToList<object>();
+				.Select(p => Row(p, SeasonMedals(p, Season()["startAt"]) ?? new Dictionary<string, object>(), "T", 0)).ToList<object>();
 			Reply("UpdateLeaderboardFriend", new Dictionary<string, object> { { "FriendPlayers", rows } });
 		}
 	}
