@@ -61,11 +61,12 @@ namespace Host
 			Root("Level2", typeof(Level2));
 		}
 
-		/// <summary>Battle.</summary>
+		/// <summary>Battle, with the swipe recognizer that hands the player's swipes to FightOperateController.FingerSwipe.</summary>
 		static void Level4()
 		{
 			Root("Level4", typeof(Level4));
 			Root("BattleManager", typeof(BattleManager));
+			FightOperateController.Inst.gameObject.AddComponent<PresentSwipeRecognizer>().EventMessageName = "FingerSwipe";
 		}
 	}
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 战斗 HUD: 战局状态(图标与计数)、战斗时间, 摇杆; 显示经 HUDPageContext 绑定
+// 战斗 HUD: 战局状态(图标与计数)、战斗时间, 摇杆, 操作按键; 显示经 HUDPageContext 绑定
 public class HUDPageLogic : MonoSingleton<HUDPageLogic>
 {
 	public JoyStickEF3 joystickControl;
@@ -107,6 +107,52 @@ public class HUDPageLogic : MonoSingleton<HUDPageLogic>
 	public void BringOut()
 	{
 		Messenger.Broadcast("HUDPartZoomOut");
+	}
+
+	// 操作按键 (NGUI 的按下/松开与点击): 机炮与加减速按住生效, 导弹, 机动, 暂停
+	public void OnPressCannon()
+	{
+		FightOperateController.Inst.ShootingCannon();
+	}
+
+	public void OnReleaseCannon()
+	{
+		FightOperateController.Inst.CancelShootingCannon();
+	}
+
+	public void OnTapMissile()
+	{
+		FightOperateController.Inst.LaunchMissile();
+	}
+
+	public void OnPressSpeedUp()
+	{
+		FightOperateController.Inst.SpeedingUp();
+	}
+
+	public void OnReleaseSpeedUp()
+	{
+		FightOperateController.Inst.CanncelSpeedingUp();
+	}
+
+	public void OnPressSpeedDown()
+	{
+		FightOperateController.Inst.SpeedingDown();
+	}
+
+	public void OnReleaseSpeedDown()
+	{
+		FightOperateController.Inst.CancelSpeedingDown();
+	}
+
+	public void OnTapDfm()
+	{
+		FightOperateController.Inst.Dfm();
+	}
+
+	public void OnTapPause()
+	{
+		MonoSingleton<PageController>.inst.ShowPausePage(true);
 	}
 
 	public override void Release()

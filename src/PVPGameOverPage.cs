@@ -98,6 +98,7 @@ public class PVPGameOverPage : BaseGameOverPage
     public override void OnCreate(PageData data)
     {
         RefreshPage();
+        PvpResultDetailPage.inst.OnBringInPvpResultDetailPage(true);
         StartCoroutine(RefreshGrid(rootDataModel));
         StartCoroutine(CantRematchCountTime());
     }

@@ -39,7 +39,8 @@ namespace Tests
 			EngineHost.RunFrames(30);
 			Assert.True(plane.forward.x > heading.x + 0.2f);
 
-			// The player's hands: the phone tilted toward the nearest enemy, the missile button pressed while one is locked.
+			// The player's hands: the phone tilted toward the nearest enemy, the HUD's missile button tapped while one is locked.
+			Transform hud = GameObject.Find("HUDPage").transform;
 			UnitManager target = null;
 			float targetHP = 0;
 			bool hit = false;
@@ -58,7 +59,7 @@ namespace Tests
 						target = player.LockedTarget.GetComponent<UnitManager>();
 						targetHP = target.unitAction.unitProperty.HP;
 					}
-					FightOperateController.Inst.LaunchMissile();
+					UICamera.Notify(hud.Find("Controls/Missile").gameObject, "OnClick", null);
 				}
 				EngineHost.RunFrames(1);
 				hit |= target != null && target.unitAction.unitProperty.HP < targetHP;
@@ -108,6 +109,23 @@ namespace Tests
 			var saved = GameRun.Saved();
 			Assert.Equal(gold, System.Convert.ToInt32(saved["Gold"]));
 			Assert.False(saved.ContainsKey("CareerTask"));
+		}
+
+		[Fact]
+		public void The_HUDs_speed_buttons_take_the_plane_to_its_top_and_its_low_speed_while_held()
+		{
+			StartMission();
+			SpeedControl speed = GameInfo.inst.Player.GetComponent<SpeedControl>();
+			Assert.True(EngineHost.RunUntil(() => speed.GetComponent<PlayerEnterAnimTrigger>().IsFinished, 600));
+			Transform hud = GameObject.Find("HUDPage").transform;
+			float cruise = speed.playerSpeed;
+			foreach (var (button, held) in new[] { ("SpeedUp", speed.maxSpeed), ("SpeedDown", speed.minSpeed) })
+			{
+				UICamera.Notify(hud.Find("Controls/" + button).gameObject, "OnPress", true);
+				Assert.True(EngineHost.RunUntil(() => Mathf.Abs(speed.playerSpeed - held) < 1, 300));
+				UICamera.Notify(hud.Find("Controls/" + button).gameObject, "OnPress", false);
+				Assert.True(EngineHost.RunUntil(() => Mathf.Abs(speed.playerSpeed - cruise) < 1, 300));
+			}
 		}
 
 		[Fact]

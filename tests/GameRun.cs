@@ -108,9 +108,10 @@ namespace Tests
 		}
 
 		// The player's hands until the battle is over: the phone tilted toward the enemy plane nearest the nose (circling while there is
-		// none), the cannon fired while it is ahead and near, a missile launched while one is locked.
+		// none), the HUD's cannon held down while it is ahead and near, its missile tapped while one is locked.
 		public static void Fight()
 		{
+			Transform hud = GameObject.Find("HUDPage").transform;
 			bool firing = false;
 			for (int frame = 0; frame < 9000 && !BattleManager.IsGameOver; frame++)
 			{
@@ -122,13 +123,8 @@ namespace Tests
 				Vector3 to = enemy == null ? Vector3.right : plane.InverseTransformPoint(enemy.transform.position);
 				EngineHost.SetAcceleration(Held + new Vector3(Mathf.Clamp(to.normalized.x, -0.4f, 0.4f), Mathf.Clamp(-to.normalized.y, -0.4f, 0.4f), 0));
 				bool ahead = to.normalized.z > 0.97f && to.magnitude < 900;
-				if (ahead != firing)
-				{
-					if (ahead) FightOperateController.Inst.ShootingCannon();
-					else FightOperateController.Inst.CancelShootingCannon();
-					firing = ahead;
-				}
-				if (frame % 10 == 0 && GameInfo.inst.Player.GetComponent<PlayerPlaneAction>().LockedTarget != null) FightOperateController.Inst.LaunchMissile();
+				if (ahead != firing) UICamera.Notify(hud.Find("Controls/Cannon").gameObject, "OnPress", firing = ahead);
+				if (frame % 10 == 0 && GameInfo.inst.Player.GetComponent<PlayerPlaneAction>().LockedTarget != null) UICamera.Notify(hud.Find("Controls/Missile").gameObject, "OnClick", null);
 			}
 			Assert.True(BattleManager.IsGameOver);
 		}

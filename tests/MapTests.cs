@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using MiniJSON;
 using UnityEngine;
 using Xunit;
@@ -33,23 +34,25 @@ namespace Tests
 			return ((Dictionary<string, object>)players[Identifys.UserId])[key];
 		}
 
-		// Attacks the building from its dialog, fights until the result (the enemies or the player shot down), returns to the map.
-		static string Fight(Transform map, string posId, bool win)
+		// Attacks the building from its dialog and pauses the fight by the HUD's pause button; then resumes it and wins it (battle) or
+		// surrenders (no battle); the result page lists the rewards of a win and its button returns to the map.
+		static string Fight(Transform map, string posId, Action battle)
 		{
+			EngineHost.SetAcceleration(GameRun.Held);
 			GameRun.Click(map, "MapRoot/Map/Buildings/" + posId);
 			GameRun.Click(GameObject.Find("MapDialog_Common").transform, "Bg/Attack");
 			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level4" && GameInfo.inst.Player != null, 600));
-			for (int i = 0; i < 100 && GameObject.Find("MapCommonModeOverPage") == null; i++)
-			{
-				GameObject player = GameInfo.inst.Player;
-				var targets = win ? GameInfo.inst.enemyUnitMangerList.ToArray() : new[] { player == null ? null : player.GetComponent<UnitManager>() };
-				foreach (UnitManager unit in targets)
-				{
-					if (unit != null) unit.ApplyDamage("Test", 1e6f, DamageSource.Missile);
-				}
-				EngineHost.RunFrames(15);
-			}
-			Transform over = GameObject.Find("MapCommonModeOverPage").transform;
+			Vector3 at = GameInfo.inst.Player.transform.position;
+			GameRun.Click(GameObject.Find("HUDPage").transform, "Controls/Pause");
+			Assert.True(TimeEx.IsPaused);
+			Assert.Equal(at, GameInfo.inst.Player.transform.position);
+			GameRun.Click(GameObject.Find("PausePage").transform, battle != null ? "Pause/Resume" : "Pause/Surrender");
+			Assert.False(TimeEx.IsPaused);
+			if (battle != null) battle();
+			Transform over = GameRun.OverPage("MapCommonModeOverPage");
+			FightStatusDataMgr fight = FightStatusDataMgr.inst;
+			Assert.Equal(fight.IsComplete, over.Find("Grid").Cast<Transform>().Any(t => GameRun.Text(t, "Num") == fight.RewardGold.ToString()));
+			Assert.Equal(fight.IsComplete, over.Find("Grid").Cast<Transform>().Any(t => t.Find("Icon").GetComponent<UISprite>().spriteName == "Icon_xp"));
 			string title = GameRun.Text(over, "Title");
 			GameRun.Click(over, "Return");
 			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level2_3D" && GameObject.Find("MapUIPage") != null, 600));
@@ -57,8 +60,18 @@ namespace Tests
 			return title;
 		}
 
+		// The enemies shot down at once, for a fight that is not about the fighting.
+		static void ShootDown()
+		{
+			for (int i = 0; i < 100 && !BattleManager.IsGameOver; i++)
+			{
+				foreach (UnitManager unit in GameInfo.inst.enemyUnitMangerList.ToArray()) unit.ApplyDamage("Test", 1e6f, DamageSource.Missile);
+				EngineHost.RunFrames(15);
+			}
+		}
+
 		[Fact]
-		public void A_map_building_is_won_and_goes_another_is_lost_and_stays_and_the_way_back_lands_on_the_map()
+		public void A_map_building_won_by_the_HUDs_controls_goes_another_surrendered_from_the_pause_page_stays_and_the_way_back_lands_on_the_map()
 		{
 			ToHangar("\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"n1\":{\"bt\":2,\"code\":\"1_1\"},\"n2\":{\"bt\":2,\"code\":\"2_1\"}}}");
 			Transform map = OpenMap();
@@ -68,7 +81,7 @@ namespace Tests
 			Assert.Equal("Duel", GameRun.Text(GameObject.Find("MapDialog_Common").transform, "Bg/Title"));
 
 			int gold = UserProfile.inst.Gold;
-			Assert.Equal("[c1ef72]Mission complete[-]", Fight(map, "n1", true));
+			Assert.Equal("[c1ef72]Mission complete[-]", Fight(map, "n1", GameRun.Fight));
 			map = GameObject.Find("MapUIPage").transform;
 			Assert.Null(map.Find("MapRoot/Map/Buildings/n1"));
 			Assert.Null(MapBuildingRecordMgr.Inst.GetMapBuilding("n1"));
@@ -76,7 +89,7 @@ namespace Tests
 			Assert.True(CollectResAnimMgr.IsMissionCompleteAnimFinished);
 
 			Assert.True(map.Find("MapRoot/Map/Buildings/n2/New").gameObject.activeSelf);
-			Assert.Equal("[FF8869]Mission failed[-]", Fight(map, "n2", false));
+			Assert.Equal("[FF8869]Mission failed[-]", Fight(map, "n2", null));
 			map = GameObject.Find("MapUIPage").transform;
 			Assert.NotNull(MapBuildingRecordMgr.Inst.GetMapBuilding("n2"));
 			Assert.False(map.Find("MapRoot/Map/Buildings/n2/New").gameObject.activeSelf);
@@ -90,7 +103,7 @@ namespace Tests
 		public void A_won_boss_becomes_the_players_resource_base()
 		{
 			ToHangar("\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"b1\":{\"bt\":3,\"code\":\"9_1\",\"state\":1}}}");
-			Assert.Equal("[c1ef72]Mission complete[-]", Fight(OpenMap(), "b1", true));
+			Assert.Equal("[c1ef72]Mission complete[-]", Fight(OpenMap(), "b1", ShootDown));
 			Transform map = GameObject.Find("MapUIPage").transform;
 			Assert.True(((MapBuilding_Boss)MapBuildingRecordMgr.Inst.GetMapBuilding("b1")).IsCaptured);
 			Assert.NotNull(map.Find("MapRoot/Map/Buildings/b1").GetComponent<UIMapBuilding_Resource>());

@@ -101,7 +101,7 @@ namespace Tests
 			Assert.Equal(1, Convert.ToInt32(saved["tms"]));
 			Assert.Equal(2, Convert.ToInt32(saved["wav"]));
 			Assert.Equal(UserProfile.inst.Gold, Convert.ToInt32(Saved()["Gold"]));
-			over.GetComponent<ActivityModeOverPage>().OnTapHangar();
+			GameRun.Click(over, "Hangar");
 			BackToMap();
 			Assert.Equal(2, endless.GetMaxWave());
 			Assert.Equal(2, endless.GetRestAttackTimes());
@@ -148,7 +148,7 @@ namespace Tests
 			Assert.Equal("Stage 1", GameRun.Text(over, "GameModeName"));
 			Assert.Equal(2, Convert.ToInt32(Saved("ActivityMode", "dare")["stg"]));
 			Assert.Equal(2, dare.GetCurrentLevel());
-			over.GetComponent<ActivityModeOverPage>().OnTapHangar();
+			GameRun.Click(over, "Hangar");
 			BackToMap();
 		}
 

@@ -210,7 +210,7 @@ namespace Tests
 				{
 					Vector3 to = player.transform.InverseTransformPoint(enemy.transform.position).normalized;
 					EngineHost.SetAcceleration(GameRun.Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
-					if (player.LockedTarget != null && frame % 10 == 0) FightOperateController.Inst.LaunchMissile();
+					if (player.LockedTarget != null && frame % 10 == 0) UICamera.Notify(hud.Find("Controls/Missile").gameObject, "OnClick", null);
 				}
 				EngineHost.RunFrames(1);
 				if (!scored && robot.deadNum == 1)
@@ -234,6 +234,7 @@ namespace Tests
 			Assert.Equal(Lang("Result_Win"), GameRun.Text(over, "Title"));
 			Assert.Equal("3 : 0", GameRun.Text(over, "Score"));
 			Assert.Equal("3:0", GameRun.Text(over, "Detail/Title"));
+			Assert.Equal("3", GameRun.Text(over, "Detail/Friends/0/Score"));
 			Assert.Equal(new[] { "Falcon", robot.alias }, over.Find("Players").Cast<Transform>().Select(t => GameRun.Text(t, "Name")));
 			Assert.Contains(over.Find("Grid").Cast<Transform>(), t => t.Find("Icon").GetComponent<UISprite>().spriteName == "Medal_C" && GameRun.Text(t, "Num") == medal.ToString());
 			Assert.False(over.Find("Rematch").gameObject.activeSelf);
@@ -248,7 +249,7 @@ namespace Tests
 			Assert.Equal(medal, Singleton<MedalRecordMgr>.inst.GetCurSeasonSubClassMedal(PlaneCategory.C));
 			Assert.Equal(PvpBonusPkgState.WaitReceive, Singleton<PvpBonusPkgRecordMgr>.inst.GetCurrentBonusState);
 
-			over.GetComponent<PVPGameOverPage>().OnTapMenu();
+			GameRun.Click(over, "Menu");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			GameRun.Click(Page("MainPage"), "Pvp");
 			Page("ChoosePvpPage").GetComponent<ChoosePvpPage>().OnTapBonusBox();
@@ -308,7 +309,7 @@ namespace Tests
 			Assert.Equal(1, Convert.ToInt32(((Dictionary<string, object>)GameRun.Saved()["BattleRecord"])["PVP2Count"]));
 			Assert.False(GameRun.Saved().ContainsKey("PvpBonusPkg"));
 
-			over.GetComponent<PVPGameOverPage>().OnTapMenu();
+			GameRun.Click(over, "Menu");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			remote.As(() => Assert.Equal(1, PhotonNetwork.room.playerCount));
 			remote.As(PhotonNetwork.Disconnect);

@@ -33,12 +33,20 @@ namespace Tests
 			return GameObject.Find(page).transform.Find(path).gameObject.activeSelf;
 		}
 
-		// A swipe as the battle's swipe recognizer reports it.
-		static void Swipe(FingerGestures.SwipeDirection direction)
+		// A finger swiped across the screen by (x, y) pixels in a few frames, then lifted.
+		static void Swipe(float x, float y)
 		{
-			var gesture = new PresentSwipeGesture();
-			typeof(SwipeGesture).GetProperty("Direction").SetValue(gesture, direction);
-			FightOperateController.Inst.FingerSwipe(gesture);
+			for (int i = 0; i <= 4; i++)
+			{
+				EngineHost.SetTouches(new Touch { position = new Vector2(640 + x * i / 4, 360 + y * i / 4) });
+				EngineHost.RunFrames(1);
+			}
+			EngineHost.SetTouches();
+		}
+
+		static GameObject Hud(string control)
+		{
+			return GameObject.Find("HUDPage").transform.Find("Controls/" + control).gameObject;
 		}
 
 		static void LearnToFight()
@@ -128,20 +136,23 @@ namespace Tests
 			EngineHost.SetAcceleration(GameRun.Held + new Vector3(0.3f, 0, 0));
 			Assert.True(Until(FightTutorialState.e02_LeftRoll));
 			EngineHost.SetAcceleration(GameRun.Held);
-			Swipe(FingerGestures.SwipeDirection.Left);
+			Swipe(-300, 0);
 			Assert.True(Until(FightTutorialState.e03_RightRoll));
 			EngineHost.RunFrames(60);
-			Swipe(FingerGestures.SwipeDirection.Right);
+			Swipe(300, 0);
 			Assert.True(Until(FightTutorialState.e05_FlipFlop));
 			EngineHost.RunFrames(60);
-			Swipe(FingerGestures.SwipeDirection.Down);
+			Swipe(0, -300);
 			Assert.True(Until(FightTutorialState.e07_FireMissile));
 			Assert.True(Active("HUDTutorialPage", "Missile"));
-			FightOperateController.Inst.LaunchMissile();
+			Assert.True(Hud("Missile/Hint").activeSelf);
+			UICamera.Notify(Hud("Missile"), "OnClick", null);
 			Assert.True(Until(FightTutorialState.e08_FireCannon));
-			FightOperateController.Inst.ShootingCannon();
+			Assert.True(Hud("Cannon/Hint").activeSelf);
+			UICamera.Notify(Hud("Cannon"), "OnPress", true);
 			Assert.True(Until(FightTutorialState.e10_FindEnemy));
-			FightOperateController.Inst.CancelShootingCannon();
+			UICamera.Notify(Hud("Cannon"), "OnPress", false);
+			Assert.False(Hud("Cannon/Hint").activeSelf);
 
 			EngineHost.RunFrames(30);
 			PlayerPlaneAction player = GameInfo.inst.Player.GetComponent<PlayerPlaneAction>();
@@ -155,7 +166,7 @@ namespace Tests
 					Vector3 to = plane.InverseTransformPoint(enemy.transform.position).normalized;
 					EngineHost.SetAcceleration(GameRun.Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
 				}
-				if (player.LockedTarget != null && frame % 10 == 0) FightOperateController.Inst.LaunchMissile();
+				if (player.LockedTarget != null && frame % 10 == 0) UICamera.Notify(Hud("Missile"), "OnClick", null);
 				EngineHost.RunFrames(1);
 			}
 			Assert.True(Until(FightTutorialState.e12_ComeBackToHangar));
