@@ -158,7 +158,7 @@ namespace Tests
 
 			Client.inst.Request("CreateEquipment", "A", 1);
 			EngineHost.RunFrames(2);
-			Assert.Equal("-32002", GameRun.Text(Pop("ConfirmPage"), "Message"));
+			Assert.Equal("That cannot be done now.", GameRun.Text(Pop("ConfirmPage"), "Message"));
 			Assert.Equal(16, ((List<object>)GameRun.Saved()["SpareSlot"]).Count);
 			Assert.Equal(10L, ((Dictionary<string, object>)GameRun.Saved()["RawMat"])["A1"]);
 			Assert.Empty(GameRun.Errors);
