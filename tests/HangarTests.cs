@@ -44,8 +44,8 @@ namespace Tests
 			EngineHost.RunFrames(2);
 			Assert.Equal("C01", Han.inst.currentPlaneName);
 			Assert.Equal("Trainer", GameRun.Text(page, "Name"));
-			Shown(page, true, "Upgrade", "UpgradePlane");
-			Shown(page, false, "BuyEarly", "Lock", "IAPPack");
+			Shown(page, true, "Upgrade", "UpgradePlane", "IAPPack");
+			Shown(page, false, "BuyEarly", "Lock");
 			Assert.Empty(GameRun.Errors);
 		}
 

@@ -101,10 +101,29 @@ namespace Tests
 			Assert.Equal(1, Convert.ToInt32(saved["tms"]));
 			Assert.Equal(2, Convert.ToInt32(saved["wav"]));
 			Assert.Equal(UserProfile.inst.Gold, Convert.ToInt32(Saved()["Gold"]));
-			over.GetComponent<ActivityModeOverPage>().OnTapHangar();
+			GameRun.Click(over, "Hangar");
 			BackToMap();
 			Assert.Equal(2, endless.GetMaxWave());
 			Assert.Equal(2, endless.GetRestAttackTimes());
+		}
+
+		[Fact]
+		public void Endless_on_every_terrain_ends_with_the_terrains_reward()
+		{
+			GameRun.ToHangar("\"Exp\":2800," + Activity());
+			foreach (TerrainNames terrain in Enum.GetValues(typeof(TerrainNames)))
+			{
+				Start(GameModes.Endless, 1, terrain);
+				for (int frame = 0; frame < 3000 && !BattleManager.IsGameOver; frame++)
+				{
+					foreach (UnitManager enemy in GameInfo.inst.enemyUnitMangerList.ToArray()) enemy.ApplyDamage("Player", 1e6f, DamageSource.Missile);
+					EngineHost.RunFrames(1);
+				}
+				GameRun.OverPage("ActivityModeOverPage").GetComponent<ActivityModeOverPage>().OnTapHangar();
+				Assert.True(FightStatusDataMgr.inst.GetRewardRes(DataMgrSingleton<EtcRewardDataMgr>.Inst.GetTerrainRelativeRewardType(terrain)) > 0);
+				BackToMap();
+			}
+			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
@@ -148,7 +167,7 @@ namespace Tests
 			Assert.Equal("Stage 1", GameRun.Text(over, "GameModeName"));
 			Assert.Equal(2, Convert.ToInt32(Saved("ActivityMode", "dare")["stg"]));
 			Assert.Equal(2, dare.GetCurrentLevel());
-			over.GetComponent<ActivityModeOverPage>().OnTapHangar();
+			GameRun.Click(over, "Hangar");
 			BackToMap();
 		}
 
