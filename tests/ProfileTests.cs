@@ -219,6 +219,8 @@ namespace Tests
 			Transform season = board.Find("Season(Clone)/MySeason(Clone)");
 			Assert.Equal("Lieutenant", GameRun.Text(season, "Rank"));
 			Assert.Equal("120", GameRun.Text(season, "Total"));
+			GameRun.Click(season, "C");
+			Assert.Equal(LanguageManager.inst.GetValue("MedalIntroRatio", "C", "50%"), GameRun.Text(GameObject.Find("GeneralMsgDialog").transform, "Layout3/Bg/Msg"));
 			GameRun.Click(board, "Season(Clone)/Tabs/Rank");
 			Transform ranks = board.Find("Season(Clone)/Rank(Clone)");
 			Assert.Equal("Lieutenant", GameRun.Text(ranks, "ScrollView/Table/1/Name"));
@@ -237,6 +239,7 @@ namespace Tests
 			Assert.False(rows.Find("5").gameObject.activeSelf);
 			Assert.Equal("Maverick", GameRun.Text(rows, "6/Name"));
 			Assert.Equal("4", GameRun.Text(rows, "6/Rank"));
+			Assert.Equal(new[] { false, false, false, true, false, false, true }, rows.Cast<Transform>().Take(7).Select(r => r.GetComponent<UISprite>().spriteName == UIDataUtils.GetMyItemBKGSprite()));
 			Assert.Equal("1.Ghost", GameRun.Text(top, "LastSeason/0"));
 			Assert.Equal(1, top.Find("LastSeason").childCount);
 

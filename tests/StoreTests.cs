@@ -45,7 +45,9 @@ namespace Tests
 		[Fact]
 		public void Market_items_are_bought_at_a_rising_price_until_sold_out_and_its_equipment_goes_to_the_repository()
 		{
-			Transform items = ToStore().Find("Scroll/Table/Market/Items");
+			Transform main = ToHangar("", 2800);
+			GameRun.Click(main, "Store");
+			Transform items = Page("StorePage").Find("Scroll/Table/Market/Items");
 			Assert.Equal(7, items.childCount);
 			Transform missile = Item(items, LocalizeUtils.GetWeaponName("MS2"));
 			Assert.Equal("3", GameRun.Text(missile, "Stock"));
@@ -73,19 +75,32 @@ namespace Tests
 			Assert.Equal("This item is sold out.", GameRun.Text(Page("ConfirmPage"), "Message"));
 			Assert.Equal(85L, GameRun.Saved()["Diamond"]);
 
-			// The equipment item's confirm page is not there yet: its purchase as the page requests it.
-			Assert.Equal("1", GameRun.Text(Item(items, "Armour Mk I"), "Stock"));
-			MonoSingleton<Client>.inst.Request("MarketPurchase", "E-A_1");
-			EngineHost.RunFrames(5);
+			// The equipment item shows what it made once bought, and the equipment is in the lab's repository.
+			Transform armour = Item(items, "Armour Mk I");
+			Assert.Equal("1", GameRun.Text(armour, "Stock"));
+			GameRun.Click(armour, "");
+			Transform equip = Page("MarketEquipConfirmPage");
+			Assert.Equal("300", GameRun.Text(equip, "Cost/Val"));
+			Assert.False(equip.Find("Equip").gameObject.activeSelf);
+			GameRun.Click(equip, "Purchase");
+			EngineHost.RunFrames(60);
 			var spare = (List<object>)GameRun.Saved()["SpareSlot"];
 			Assert.Single(spare);
 			Assert.StartsWith("A_1_1_", spare[0].ToString());
-			Assert.Equal(spare[0], UserProfile.inst.MarketPurchaseEquip);
 			Assert.Equal(spare[0], EquipRecordMgr.Inst.SpareEquipList.Single());
 			Assert.Equal(450L, GameRun.Saved()["Gold"]);
-			MonoSingleton<Client>.inst.Request("MarketPurchase", "E-A_1");
-			EngineHost.RunFrames(5);
-			Assert.Single((List<object>)GameRun.Saved()["SpareSlot"]);
+			string name = GameRun.Text(equip, "Equip/Name");
+			Assert.StartsWith("Armour Mk I", name);
+			Assert.True(equip.Find("Equip").gameObject.activeSelf);
+			Assert.False(equip.Find("Purchase").gameObject.activeSelf);
+			GameRun.Click(equip, "Close");
+			Assert.Null(PageController.inst.GetActivePage("MarketEquipConfirmPage"));
+			Assert.Equal("0", GameRun.Text(armour, "Stock"));
+			GameRun.Click(Page("StorePage"), "Close");
+			GameRun.Click(main, "Lab");
+			Transform lab = GameObject.Find("EquipmentPage").transform;
+			GameRun.Click(lab, "Tab3");
+			Assert.Equal(name, GameRun.Text(lab, "Repository/Grid/0/Equip/Name"));
 			Assert.Empty(GameRun.Errors);
 		}
 
