@@ -119,8 +119,9 @@ namespace Tests
 					foreach (UnitManager enemy in GameInfo.inst.enemyUnitMangerList.ToArray()) enemy.ApplyDamage("Player", 1e6f, DamageSource.Missile);
 					EngineHost.RunFrames(1);
 				}
-				GameRun.OverPage("ActivityModeOverPage").GetComponent<ActivityModeOverPage>().OnTapHangar();
+				Transform over = GameRun.OverPage("ActivityModeOverPage");
 				Assert.True(FightStatusDataMgr.inst.GetRewardRes(DataMgrSingleton<EtcRewardDataMgr>.Inst.GetTerrainRelativeRewardType(terrain)) > 0);
+				GameRun.Click(over, "Hangar");
 				BackToMap();
 			}
 			Assert.Empty(GameRun.Errors);
