@@ -93,28 +93,28 @@ namespace Tests
 		}
 
 		[Fact]
-		public void The_players_death_ends_the_mission_as_a_loss_with_no_reward_and_no_star()
+		public void The_players_death_ends_the_fight_as_a_loss_with_no_reward_and_the_building_stays()
 		{
-			PlayerPlaneAction player = StartMission();
+			GameRun.ToMapFight();
 			int gold = UserProfile.inst.Gold;
-			player.GetComponent<UnitManager>().ApplyDamage("C01", 5000f, DamageSource.Missile);
+			GameInfo.inst.Player.GetComponent<UnitManager>().ApplyDamage("C01", 5000f, DamageSource.Missile);
 			EngineHost.RunFrames(1);
 			Assert.True(BattleManager.IsGameOver);
-			Transform over = GameRun.OverPage("CareerGameOverPage");
-			Assert.Equal("[FF8869]失败[-]", GameRun.Text(over, "Title"));
+			Transform over = GameRun.OverPage("MapCommonModeOverPage");
+			Assert.Equal("[FF8869]Mission failed[-]", GameRun.Text(over, "Title"));
 			Assert.Equal(0, over.Find("Grid").childCount);
 			Assert.Equal("No bonus this time", GameRun.Text(over, "RewardNothing"));
 			Assert.Equal(gold, UserProfile.inst.Gold);
-			Assert.Equal(0, CareerProfileMgr.inst.GetStarNum(GameModes.Career_Defence, 1));
+			Assert.NotNull(MapBuildingRecordMgr.Inst.GetMapBuilding("n1"));
 			var saved = GameRun.Saved();
 			Assert.Equal(gold, System.Convert.ToInt32(saved["Gold"]));
-			Assert.False(saved.ContainsKey("CareerTask"));
+			Assert.True(((Dictionary<string, object>)((Dictionary<string, object>)saved["MapBuilding"])["pos"]).ContainsKey("n1"));
 		}
 
 		[Fact]
 		public void The_HUDs_speed_buttons_take_the_plane_to_its_top_and_its_low_speed_while_held()
 		{
-			StartMission();
+			GameRun.ToMapFight();
 			SpeedControl speed = GameInfo.inst.Player.GetComponent<SpeedControl>();
 			Assert.True(EngineHost.RunUntil(() => speed.GetComponent<PlayerEnterAnimTrigger>().IsFinished, 600));
 			Transform hud = GameObject.Find("HUDPage").transform;
@@ -131,8 +131,8 @@ namespace Tests
 		[Fact]
 		public void A_destroyed_enemy_leaves_the_battle_once_and_is_counted_once()
 		{
-			StartMission();
-			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.enemyUnitMangerList.Count == 2, 600));
+			GameRun.ToMapFight();
+			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.enemyUnitMangerList.Count == 3, 600));
 			UnitManager enemy = GameInfo.inst.enemyUnitMangerList[0];
 			float hp = enemy.unitAction.unitProperty.HP;
 			enemy.ApplyDamage("Player", hp - 1, DamageSource.Cannon);
@@ -142,7 +142,7 @@ namespace Tests
 			enemy.ApplyDamage("Player", hp, DamageSource.Missile);
 			EngineHost.RunFrames(1);
 			Assert.True(enemy == null);
-			Assert.Single(GameInfo.inst.enemyUnitMangerList);
+			Assert.Equal(2, GameInfo.inst.enemyUnitMangerList.Count);
 			Assert.Equal(1, FightStatusDataMgr.inst.kills);
 			Assert.False(BattleManager.IsGameOver);
 		}

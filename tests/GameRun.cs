@@ -62,6 +62,8 @@ namespace Tests
 			typeof(SearchTargetState).GetField("lastWaitTimeIndex", all).SetValue(null, 0);
 			((System.Collections.IList)typeof(AIMs_mid).GetField("ignoreStateList", all).GetValue(null)).Clear();
 			typeof(FlightAcceleration).GetField("_currentAcceleration", all).SetValue(null, Vector3.zero);
+			typeof(CollectResAnimMgr).GetField("isMissionCompleteAnimFinished", all).SetValue(null, true);
+			typeof(UIMapBuilding_Resource).GetField("isAppearTweenFinished", all).SetValue(null, true);
 			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", all).GetValue(null)).Clear();
 			((System.Collections.IDictionary)typeof(Messenger).Assembly.GetType("MessengerTable").GetField("s_Listeners", all).GetValue(null)).Clear();
 			AVOS.AVIMClient.Current = new AVOS.AVIMClient();
@@ -97,6 +99,23 @@ namespace Tests
 			Host.Program.Start();
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			return GameObject.Find("MainPage").transform;
+		}
+
+		// The start up to a fight the player starts from the hangar's map: its one building, a Defence of level 1, attacked; record as ToHangar's.
+		public static void ToMapFight(string record = null)
+		{
+			double now = (DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds;
+			Click(ToHangar("\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"n1\":{\"bt\":2,\"code\":\"1_1\"}}}" + (record == null ? "" : "," + record)), "GameMode");
+			Attack(GameObject.Find("MapUIPage").transform, "n1");
+		}
+
+		// The map building's fight, as its dialog's Attack starts it, up to the player's plane in Level4.
+		public static void Attack(Transform map, string posId)
+		{
+			EngineHost.SetAcceleration(Held);
+			Click(map, "MapRoot/Map/Buildings/" + posId);
+			Click(GameObject.Find("MapDialog_Common").transform, "Bg/Attack");
+			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level4" && GameInfo.inst.Player != null, 600));
 		}
 
 		// A fight's result page, once it has finished coming in.

@@ -35,19 +35,28 @@ namespace Tests
 		}
 
 		// Attacks the building from its dialog and pauses the fight by the HUD's pause button; then resumes it and wins it (battle) or
-		// surrenders (no battle); the result page lists the rewards of a win and its button returns to the map.
+		// surrenders (no battle) after turning the control settings' inverted pitch on; the result page lists the rewards of a win and
+		// its button returns to the map.
 		static string Fight(Transform map, string posId, Action battle)
 		{
-			EngineHost.SetAcceleration(GameRun.Held);
-			GameRun.Click(map, "MapRoot/Map/Buildings/" + posId);
-			GameRun.Click(GameObject.Find("MapDialog_Common").transform, "Bg/Attack");
-			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level4" && GameInfo.inst.Player != null, 600));
+			GameRun.Attack(map, posId);
 			Vector3 at = GameInfo.inst.Player.transform.position;
 			GameRun.Click(GameObject.Find("HUDPage").transform, "Controls/Pause");
 			Assert.True(TimeEx.IsPaused);
 			Assert.Equal(at, GameInfo.inst.Player.transform.position);
-			GameRun.Click(GameObject.Find("PausePage").transform, battle != null ? "Pause/Resume" : "Pause/Surrender");
+			Transform pause = GameObject.Find("PausePage").transform;
+			if (battle == null)
+			{
+				GameRun.Click(pause, "Pause/Setting");
+				Assert.True(pause.Find("Back").gameObject.activeSelf);
+				GameRun.Click(pause, "Setting/RevertY");
+				Assert.Equal(1f, pause.Find("Setting/RevertY").GetComponent<UISprite>().alpha);
+				Assert.True(MonoSingleton<LocalUserProfileManager>.inst.IsRevertY);
+				GameRun.Click(pause, "Back");
+			}
+			GameRun.Click(pause, battle != null ? "Pause/Resume" : "Pause/Surrender");
 			Assert.False(TimeEx.IsPaused);
+			Assert.False(pause.gameObject.activeSelf);
 			if (battle != null) battle();
 			Transform over = GameRun.OverPage("MapCommonModeOverPage");
 			FightStatusDataMgr fight = FightStatusDataMgr.inst;

@@ -123,23 +123,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void A_blueprint_reward_shows_the_progress_it_brings_and_closes_only_once_opened()
-		{
-			GameRun.ToHangar();
-			PageController.inst.ShowPopPage("RewardBlueprintPackgePage", PageData.Hash("BlueprintContent", new Dictionary<string, int> { { "B08", 3 } }, "Title", "Blueprints"));
-			EngineHost.RunFrames(2);
-			Transform page = Page("RewardBlueprintPackgePage");
-			Assert.Equal("[b0b0b0]3/8[-]", GameRun.Text(page, "Blueprint/0/Progress"));
-			GameRun.Click(page, "Close");
-			Assert.True(page.gameObject.activeSelf);
-			GameRun.Click(page, "Blueprint/0");
-			Assert.True(page.Find("Blueprint/0/Amount").gameObject.activeSelf);
-			GameRun.Click(page, "Close");
-			Assert.False(page.gameObject.activeSelf);
-			Assert.Empty(GameRun.Errors);
-		}
-
-		[Fact]
 		public void A_tech_of_the_current_plane_is_upgraded_and_its_agility_shown_rises()
 		{
 			Transform main = GameRun.ToHangar();

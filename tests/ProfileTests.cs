@@ -265,34 +265,5 @@ namespace Tests
 			Assert.Equal("1800", GameRun.Text(main, "Gold"));
 			Assert.Empty(GameRun.Errors);
 		}
-
-		[Fact]
-		public void The_pause_page_in_battle_stops_the_flight_and_keeps_its_control_settings()
-		{
-			GameRun.ToHangar();
-			TempData.inst.Put("chapter", 1);
-			TempData.inst.Put("level", 1);
-			PageController.inst.ShowPopPage("CareerInfoPage");
-			EngineHost.RunFrames(2);
-			GameRun.Click(GameObject.Find("CareerInfoPage").transform, "Start");
-			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.Player != null, 300));
-			Transform plane = GameInfo.inst.Player.transform;
-
-			PageController.inst.ShowPausePage(true); // the battle's pause button
-			Transform pause = GameObject.Find("PausePage").transform;
-			Vector3 at = plane.position;
-			EngineHost.RunFrames(10);
-			Assert.Equal(at, plane.position);
-			GameRun.Click(pause, "Pause/Setting");
-			Assert.True(pause.Find("Back").gameObject.activeSelf);
-			GameRun.Click(pause, "Setting/RevertY");
-			Assert.Equal(1f, pause.Find("Setting/RevertY").GetComponent<UISprite>().alpha);
-			Assert.True(MonoSingleton<LocalUserProfileManager>.inst.IsRevertY);
-			GameRun.Click(pause, "Back");
-			GameRun.Click(pause, "Pause/Resume");
-			Assert.False(pause.gameObject.activeSelf);
-			Assert.NotEqual(at, plane.position);
-			Assert.DoesNotContain(GameRun.Errors, e => e.Contains("Exception"));
-		}
 	}
 }

@@ -12,18 +12,14 @@ namespace Tests
 			+ "{\"id\":4,\"uid\":4,\"type\":\"Info\",\"title\":\"Codes8\",\"button\":{\"label\":\"GiftCode\",\"page\":\"ReceiveGiftPage\"}},"
 			+ "{\"id\":5,\"uid\":5,\"type\":\"Info\",\"title\":\"Link\",\"button\":{\"label\":\"View\",\"url\":\"http://127.0.0.1:8080/news\"}}]";
 
-		// A career mission won at once (its two enemies shot down), up to its result page.
-		static Transform WinMission()
+		// A map fight started from the hangar by a player with these records, won by the player's hands, up to its result page.
+		static Transform WinFight(string record)
 		{
-			TempData.inst.Put("chapter", 1);
-			TempData.inst.Put("level", 1);
-			PageController.inst.ShowPopPage("CareerInfoPage");
-			EngineHost.RunFrames(2);
-			GameRun.Click(GameObject.Find("CareerInfoPage").transform, "Start");
-			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.enemyUnitMangerList.Count == 2, 900));
-			foreach (UnitManager enemy in GameInfo.inst.enemyUnitMangerList.ToArray()) enemy.ApplyDamage("Player", 1e6f, DamageSource.Missile);
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("CareerGameOverPage") != null, 300));
-			return Page("CareerGameOverPage");
+			GameRun.ToMapFight(record);
+			GameRun.Fight();
+			Assert.True(FightStatusDataMgr.inst.IsComplete);
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MapCommonModeOverPage") != null, 300));
+			return Page("MapCommonModeOverPage");
 		}
 
 		static Transform News(Transform main)
@@ -167,7 +163,14 @@ namespace Tests
 			var chests = (System.Collections.Generic.List<object>)((System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["FreeChest"])["chests"];
 			string plane = ((System.Collections.Generic.Dictionary<string, object>)chests[0])["type"].ToString().Substring(3);
 			GameRun.Click(page, "Content/FreeChests/Chests/0/Receive");
-			Assert.Matches(@"\]3/\d+\[-\]$", GameRun.Text(Page("RewardBlueprintPackgePage"), "Blueprint/0/Progress"));
+			Transform bp = Page("RewardBlueprintPackgePage");
+			Assert.Matches((plane == "C01" ? "8cd2e0" : "b0b0b0") + @"\]3/\d+\[-\]$", GameRun.Text(bp, "Blueprint/0/Progress"));
+			GameRun.Click(bp, "Close");
+			Assert.True(bp.gameObject.activeSelf);
+			GameRun.Click(bp, "Blueprint/0");
+			Assert.True(bp.Find("Blueprint/0/Amount").gameObject.activeSelf);
+			GameRun.Click(bp, "Close");
+			Assert.False(bp.gameObject.activeSelf);
 			Assert.Equal(3, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint(plane));
 			Assert.Equal(3L, ((System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["Blueprint"])[plane]);
 			Assert.Equal("10/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
@@ -179,30 +182,29 @@ namespace Tests
 		}
 
 		[Fact]
-		public void A_won_mission_counts_its_kills_and_its_victory_toward_the_daily_tasks()
+		public void A_won_fight_counts_its_kills_and_its_victory_toward_the_daily_tasks()
 		{
-			GameRun.ToHangar("\"Exp\":300,\"CommonTask\":{\"s1\":{\"id\":1,\"cur\":7,\"tgt\":10},\"s2\":{\"id\":2,\"cur\":0,\"tgt\":2}}");
-			WinMission();
+			WinFight("\"Exp\":300,\"CommonTask\":{\"s1\":{\"id\":1,\"cur\":2,\"tgt\":10},\"s2\":{\"id\":2,\"cur\":0,\"tgt\":2}}");
 			EngineHost.RunFrames(150);
 			var tasks = (System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["CommonTask"];
-			Assert.Equal(9L, ((System.Collections.Generic.Dictionary<string, object>)tasks["s1"])["cur"]);
+			Assert.Equal(2L + FightStatusDataMgr.inst.kills, ((System.Collections.Generic.Dictionary<string, object>)tasks["s1"])["cur"]);
 			Assert.Equal(1L, ((System.Collections.Generic.Dictionary<string, object>)tasks["s2"])["cur"]);
 		}
 
 		[Fact]
 		public void An_achievement_reached_in_battle_pops_up_and_is_received_once()
 		{
-			GameRun.ToHangar("\"BattleRecord\":{\"GenKillCnt\":8}");
-			Transform over = WinMission();
+			Transform over = WinFight("\"BattleRecord\":{\"GenKillCnt\":8}");
 			Assert.Equal("Hunter", GameRun.Text(Page("AchievementPop"), "Sprite/Name"));
+			int kills = 8 + FightStatusDataMgr.inst.kills;
 			EngineHost.RunFrames(150);
-			GameRun.Click(over, "Hangar");
+			GameRun.Click(over, "Return");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MapUIPage") != null, 300));
 			GameRun.Click(Page("MapUIPage"), "Back");
 
 			GameRun.Click(Page("MainPage"), "Achievement");
 			Transform list = Page("AchievementPage").Find("List");
-			Assert.Equal("10/10", GameRun.Text(list, "0/Progress"));
+			Assert.Equal(kills + "/10", GameRun.Text(list, "0/Progress"));
 			GameRun.Click(list, "1/Receive");
 			Assert.Null(GameObject.Find("ReceiveAwardPage"));
 
@@ -211,7 +213,7 @@ namespace Tests
 			Assert.Equal("You receive 5 diamonds.", GameRun.Text(Page("ReceiveAwardPage"), "Message"));
 			GameRun.Click(Page("ReceiveAwardPage"), "CenterButton(Clone)");
 			Assert.Equal(diamonds + 5, UserProfile.inst.Diamond);
-			Assert.Equal("10/50", GameRun.Text(list, "0/Progress"));
+			Assert.Equal(kills + "/50", GameRun.Text(list, "0/Progress"));
 			Request("ReceiveAchievmentReward", "1");
 			Assert.Equal(diamonds + 5, System.Convert.ToInt32(GameRun.Saved()["Diamond"]));
 			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
@@ -230,10 +232,9 @@ namespace Tests
 		[Fact]
 		public void A_map_bonus_package_a_fight_brings_counts_toward_its_achievement_which_survives_a_restart_and_is_received()
 		{
-			GameRun.ToHangar("\"BattleRecord\":{\"FreeBonusPkgCnt\":9}");
-			Transform over = WinMission();
+			Transform over = WinFight("\"BattleRecord\":{\"FreeBonusPkgCnt\":9}");
 			EngineHost.RunFrames(150);
-			GameRun.Click(over, "Hangar");
+			GameRun.Click(over, "Return");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MapUIPage") != null, 300));
 			EngineHost.RunFrames(30);
 			Transform packages = Page("MapUIPage").Find("MapRoot/Map/BonusPkgs");
@@ -291,15 +292,14 @@ namespace Tests
 		[Fact]
 		public void A_battle_that_raises_the_player_level_ends_with_the_level_up_page()
 		{
-			GameRun.ToHangar("\"Exp\":299");
-			WinMission();
+			WinFight("\"Exp\":299");
 			Transform page = Page("LevelUpPage");
 			Assert.Equal("3", GameRun.Text(page, "Level"));
 			Assert.Equal("+5", GameRun.Text(page, "Reward"));
 			Assert.Equal("Daily tasks unlocked", GameRun.Text(page, "Unlocks/0"));
 			GameRun.Click(page, "Continue");
 			Assert.Null(GameObject.Find("LevelUpPage"));
-			Assert.NotNull(GameObject.Find("CareerGameOverPage"));
+			Assert.NotNull(GameObject.Find("MapCommonModeOverPage"));
 			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
 		}
 
