@@ -65,6 +65,9 @@ namespace Tests
 			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", all).GetValue(null)).Clear();
 			((System.Collections.IDictionary)typeof(Messenger).Assembly.GetType("MessengerTable").GetField("s_Listeners", all).GetValue(null)).Clear();
 			AVOS.AVIMClient.Current = new AVOS.AVIMClient();
+			// The last process's Photon clients are gone with it, and what waited for them; the cloud closes their rooms.
+			((System.Collections.IList)typeof(NetworkingPeer).GetField("s_Peers", all).GetValue(null)).Clear();
+			((System.Collections.IList)typeof(NetworkingPeer).GetField("s_Rooms", all).GetValue(null)).Clear();
 			PhotonNetwork.networkingPeer = new NetworkingPeer();
 		}
 
