@@ -111,14 +111,18 @@ namespace Tests
 		}
 
 		// The player's hands until the battle is over: the phone tilted toward the enemy plane nearest the nose (circling while there is
-		// none), the HUD's cannon held down while it is ahead and near, its missile tapped while one is locked.
-		public static void Fight()
+		// none), the HUD's cannon held down while it is ahead and near, its missile tapped while one is locked; meanwhile: what the
+		// test looks at after each frame.
+		public static void Fight() { Fight(null); }
+
+		public static void Fight(Action meanwhile)
 		{
 			Transform hud = GameObject.Find("HUDPage").transform;
 			bool firing = false;
 			for (int frame = 0; frame < 9000 && !BattleManager.IsGameOver; frame++)
 			{
 				EngineHost.RunFrames(1);
+				if (meanwhile != null) meanwhile();
 				if (GameInfo.inst.Player == null) continue;
 				Transform plane = GameInfo.inst.Player.transform;
 				UnitManager enemy = GameInfo.inst.enemyUnitMangerList.Where(u => u != null && u.unitAction.unitType == UnitType.AIPlane)

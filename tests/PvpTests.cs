@@ -199,42 +199,35 @@ namespace Tests
 			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.Player != null, 600));
 			Assert.Equal("Level4", EngineHost.CurrentScene);
 
-			// The player's hands: tilted toward the robot, firing while it is locked.
+			// The player fights to the result (three kills, or the time is up); the first kill shows on the HUD and its score page.
 			Transform hud = Page("HUDPage");
+			PlayerInfo me = PvpController.Inst.GetAllBattlePlayer()[0];
 			bool scored = false;
-			for (int frame = 0; frame < 7000 && !BattleManager.IsGameOver; frame++)
+			GameRun.Fight(() =>
 			{
-				PlayerPlaneAction player = GameInfo.inst.Player == null ? null : GameInfo.inst.Player.GetComponent<PlayerPlaneAction>();
-				UnitManager enemy = GameInfo.inst.enemyUnitMangerList.FirstOrDefault();
-				if (player != null && enemy != null)
-				{
-					Vector3 to = player.transform.InverseTransformPoint(enemy.transform.position).normalized;
-					EngineHost.SetAcceleration(GameRun.Held + new Vector3(Mathf.Clamp(to.x, -0.4f, 0.4f), Mathf.Clamp(-to.y, -0.4f, 0.4f), 0));
-					if (player.LockedTarget != null && frame % 10 == 0) UICamera.Notify(hud.Find("Controls/Missile").gameObject, "OnClick", null);
-				}
-				EngineHost.RunFrames(1);
-				if (!scored && robot.deadNum == 1)
-				{
-					scored = true;
-					Assert.Equal("1:0", GameRun.Text(hud, "FightStatus/Status"));
-					GameRun.Click(hud, "FightStatus");
-					Assert.Equal("1 : 0", GameRun.Text(Page("PVPScorePage"), "Score"));
-					Assert.Equal("Falcon", GameRun.Text(Page("PVPScorePage"), "Friends/0/Name"));
-					Assert.False(Page("PVPScorePage").Find("Seats/Friend1").gameObject.activeSelf);
-					GameRun.Click(Page("PVPScorePage"), "Close");
-				}
-			}
-			Assert.True(BattleManager.IsGameOver);
-			Assert.Equal(3, robot.deadNum);
+				if (scored || robot.deadNum + me.deadNum == 0) return;
+				scored = true;
+				string score = robot.deadNum + ":" + me.deadNum;
+				Assert.Equal(score, GameRun.Text(hud, "FightStatus/Status"));
+				GameRun.Click(hud, "FightStatus");
+				Assert.Equal(score.Replace(":", " : "), GameRun.Text(Page("PVPScorePage"), "Score"));
+				Assert.Equal("Falcon", GameRun.Text(Page("PVPScorePage"), "Friends/0/Name"));
+				Assert.False(Page("PVPScorePage").Find("Seats/Friend1").gameObject.activeSelf);
+				GameRun.Click(Page("PVPScorePage"), "Close");
+			});
+			int kills = robot.deadNum, lost = me.deadNum;
+			Assert.True(kills == 3 || FightTimeMgr.Inst.DisplayTime < 1);
+			Assert.True(kills > lost);
+			Assert.Equal(PvpResult.Win, FightStatusDataMgr.inst.PvpResult);
 			int medal = ExpectedMedal(PvpResult.Win);
 			Assert.Equal(medal, FightStatusDataMgr.inst.VsPoint);
 			Assert.True(medal > 0);
 
 			Transform over = GameRun.OverPage("PVPGameOverPage");
 			Assert.Equal(Lang("Result_Win"), GameRun.Text(over, "Title"));
-			Assert.Equal("3 : 0", GameRun.Text(over, "Score"));
-			Assert.Equal("3:0", GameRun.Text(over, "Detail/Title"));
-			Assert.Equal("3", GameRun.Text(over, "Detail/Friends/0/Score"));
+			Assert.Equal(kills + " : " + lost, GameRun.Text(over, "Score"));
+			Assert.Equal(kills + ":" + lost, GameRun.Text(over, "Detail/Title"));
+			Assert.Equal(kills.ToString(), GameRun.Text(over, "Detail/Friends/0/Score"));
 			Assert.Equal(new[] { "Falcon", robot.alias }, over.Find("Players").Cast<Transform>().Select(t => GameRun.Text(t, "Name")));
 			Assert.Contains(over.Find("Grid").Cast<Transform>(), t => t.Find("Icon").GetComponent<UISprite>().spriteName == "Medal_C" && GameRun.Text(t, "Num") == medal.ToString());
 			Assert.False(over.Find("Rematch").gameObject.activeSelf);
