@@ -113,11 +113,11 @@ namespace Tests
 		}
 
 		// The map building's fight, as its dialog's Attack starts it, up to the player's plane in Level4.
-		public static void Attack(Transform map, string posId)
+		public static void Attack(Transform map, string posId, string dialog = "MapDialog_Common")
 		{
 			EngineHost.SetAcceleration(Held);
 			Click(map, "MapRoot/Map/Buildings/" + posId);
-			Click(GameObject.Find("MapDialog_Common").transform, "Bg/Attack");
+			Click(GameObject.Find(dialog).transform, "Bg/Attack");
 			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level4" && GameInfo.inst.Player != null, 600));
 		}
 

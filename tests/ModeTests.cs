@@ -42,11 +42,8 @@ namespace Tests
 		// Started from its building on the world map, by the attack button of the building's dialog.
 		static void Attack(string posId, string dialog)
 		{
-			EngineHost.SetAcceleration(GameRun.Held);
 			GameRun.Click(GameObject.Find("MainPage").transform, "GameMode");
-			GameRun.Click(GameObject.Find("MapUIPage").transform, "MapRoot/Map/Buildings/" + posId);
-			GameRun.Click(GameObject.Find(dialog).transform, "Bg/Attack");
-			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level4" && GameInfo.inst.Player != null, 600));
+			GameRun.Attack(GameObject.Find("MapUIPage").transform, posId, dialog);
 		}
 
 		static void Win(GameModes mode)
