@@ -187,11 +187,11 @@ public class InboxPageLogic : SubPage
         {
             if (discountMissile.display == discountCannon.display)
             {
-                weaponOnSaleMsg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("WeaponOnSaleMsg_3", LocalizeUtils.GetWeaponName(discountMissile.weaponCode), LocalizeUtils.GetWeaponName(discountCannon.weaponCode), (1 - discountMissile.display) * 100 + "%");
+                weaponOnSaleMsg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("WeaponOnSaleMsg_3", LocalizeUtils.GetWeaponName(discountMissile.weaponCode), LocalizeUtils.GetWeaponName(discountCannon.weaponCode), Mathf.RoundToInt((1 - discountMissile.display) * 100) + "%");
             }
             else
             {
-                weaponOnSaleMsg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("WeaponOnSaleMsg_2", LocalizeUtils.GetWeaponName(discountMissile.weaponCode), (1 - discountMissile.display) * 100 + "%", LocalizeUtils.GetWeaponName(discountCannon.weaponCode), (1 - discountCannon.display) * 100 + "%");
+                weaponOnSaleMsg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("WeaponOnSaleMsg_2", LocalizeUtils.GetWeaponName(discountMissile.weaponCode), Mathf.RoundToInt((1 - discountMissile.display) * 100) + "%", LocalizeUtils.GetWeaponName(discountCannon.weaponCode), Mathf.RoundToInt((1 - discountCannon.display) * 100) + "%");
             }
         }
         else

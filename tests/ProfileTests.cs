@@ -171,6 +171,8 @@ namespace Tests
 			Assert.Equal("QQ群", GameRun.Text(Page("SettingPage/HowTo(Clone)"), "Title"));
 			GameRun.Click(GameObject.Find("SettingPage").transform, "Back");
 			Assert.Equal("More", GameObject.Find("SettingPage").GetComponent<BasePage>().currentSubPageName);
+			GameRun.Click(more, "Grid/Weixin");
+			Assert.Equal("微信公众号", GameRun.Text(Page("SettingPage/HowTo(Clone)"), "Title"));
 			Assert.Empty(GameRun.Errors);
 		}
 

@@ -50,6 +50,7 @@ namespace Tests
 		{
 			Transform news = News(GameRun.ToHangar(Mails));
 			Assert.Equal(6, news.GetComponentsInChildren<InboxItem>().Length); // the week's weapon discount among them
+			Assert.Equal("Thunder missile and Bolt cannon are 20% off.", GameRun.Text(Mail(news, "Weapons on sale"), "Message"));
 			Assert.Equal(1, Singleton<InboxManager>.inst.InboxBadge);
 			Assert.False(Mail(news, "Notice").Find("Button").gameObject.activeSelf);
 			string opened = null;

@@ -171,6 +171,7 @@ namespace Tests
 		{
 			Transform store = ToStore();
 			GameRun.Click(store, "Scroll/Table/SupplyBox/Items/0");
+			Assert.Equal("2 class A blueprints\n3 class B blueprints\n4 class C blueprints", GameRun.Text(Page("SupplyPurchasePage"), "BoxInfo"));
 			GameRun.Click(Page("SupplyPurchasePage"), "Purchase");
 			Transform bonus = Page("SupplyBonusPage");
 			Dictionary<string, int> got = new Dictionary<string, int>();
