@@ -365,6 +365,71 @@ namespace Tests
 			Assert.Empty(GameRun.Errors);
 		}
 
+		// Dees (Bee's, 23) asks 500 medals, more than the player's 10: found only with "only teams I can join" off; 20 medals and 1 member.
+		[Fact]
+		public void The_search_options_find_a_team_the_player_cannot_join_yet_and_its_ranges_narrow_the_results()
+		{
+			Transform main = Hangar();
+			Rpc("CreateTeam", "Dees", "23", 0, 500, "Bees");
+			GameRun.Click(TeamPage(main), "Tabs/1");
+			Transform search = Sub("TeamPage", "SearchTeam");
+			search.Find("Input").GetComponent<UIInput>().value = "ees";
+			GameRun.Click(search, "Search");
+			Assert.True(search.Find("NoResult").gameObject.activeSelf);
+			GameRun.Click(search, "Options");
+			Assert.Equal(new[] { "None", "1", "30", "Open teams only" }, new[] { "Medal", "MemberMin", "MemberMax", "CanJoinOnly/Label" }.Select(p => GameRun.Text(search, "Advanced/" + p)));
+			GameRun.Click(search, "Advanced/CanJoinOnly");
+			Assert.Equal("All teams", GameRun.Text(search, "Advanced/CanJoinOnly/Label"));
+			Assert.False(search.Find("Advanced/CanJoinOnly/On").gameObject.activeSelf);
+			GameRun.Click(search, "Search");
+			Assert.False(search.Find("Advanced").gameObject.activeSelf);
+			Assert.Equal("Dees", GameRun.Text(search, "Scroll/Grid/0/Name"));
+			Assert.Equal("Team_B_2 Team_F_3", string.Join(" ", new[] { "B", "F" }.Select(l => search.Find("Scroll/Grid/0/Avatar/" + l).GetComponent<UISprite>().spriteName)));
+
+			foreach (string range in new[] { "Medal", "MemberMin" })
+			{
+				GameRun.Click(search, "Options");
+				GameRun.Click(search, "Advanced/" + range + "/Right");
+				Assert.Equal(range == "Medal" ? "100" : "2", GameRun.Text(search, "Advanced/" + range));
+				GameRun.Click(search, "Search");
+				Assert.True(search.Find("NoResult").gameObject.activeSelf);
+				Assert.False(search.Find("Scroll/Grid/0").gameObject.activeSelf);
+				GameRun.Click(search, "Options");
+				GameRun.Click(search, "Advanced/" + range + "/Left");
+				GameRun.Click(search, "Search");
+				Assert.True(search.Find("Scroll/Grid/0").gameObject.activeSelf);
+			}
+			Assert.Empty(GameRun.Errors);
+		}
+
+		// Bee leaves Aces for his own closed Dees: Cees (990 medals), Dees (20), Aces (the player's, 10).
+		[Fact]
+		public void The_team_board_shows_the_top_three_the_players_team_and_each_teams_emblem_and_type_and_world_chat_the_senders_emblem()
+		{
+			Transform main = Hangar(true);
+			Rpc("LeftTeam");
+			Rpc("CreateTeam", "Dees", "23", 1, 500, "Bees");
+			GameRun.Click(main, "Leaderboard");
+			GameRun.Click(Page("LeaderboardPage"), "Tabs/2");
+			Transform board = Sub("LeaderboardPage", "TeamLeaderboard");
+			Assert.Equal(new[] { "Cees No.1 B_1 F_2 Open ClickableItem2", "Dees No.2 B_2 F_3 Closed ClickableItem", "Aces No.3 B_1 F_1 Open ClickableItem_Me" },
+				new[] { "0", "1", "2" }.Select(i => board.Find("Scroll/Grid/" + i)).Select(r => GameRun.Text(r, "Name") + GameRun.Text(r, "Rank") + " "
+					+ (r.Find("RankSprite").gameObject.activeSelf ? r.Find("RankSprite").GetComponent<UISprite>().spriteName : "") + " "
+					+ r.Find("Avatar/B").GetComponent<UISprite>().spriteName.Substring(5) + " " + r.Find("Avatar/F").GetComponent<UISprite>().spriteName.Substring(5) + " "
+					+ GameRun.Text(r, "Type") + " " + r.GetComponent<UISprite>().spriteName));
+			GameRun.Click(Page("LeaderboardPage"), "Back");
+
+			// Bee's world chat message as his game sends it, with his team.
+			GameRun.Click(main, "Chat");
+			GameRun.Click(Page("ChatAndPVPRoomPage"), "Global");
+			var extra = new Dictionary<string, object> { { "id", "10002" }, { "name", "Bee" }, { "avatar", "2" }, { "teamId", "3" }, { "teamName", "Dees" }, { "teamAvatar", "23" } };
+			As(bee, () => AVBinding.SendTextMessage(string.Empty, "Dees here", new Dictionary<string, object> { { "type", "ChatRoom" }, { "extra", Json.Serialize(extra) } }, false));
+			EngineHost.RunFrames(2);
+			Transform team = Sub("ChatAndPVPRoomPage", "GlobalChat").GetComponentsInChildren<UIChatMsgItem>().First(i => i.Msg == "Dees here").transform.Find("Team");
+			Assert.Equal("Dees Team_B_2 Team_F_3", GameRun.Text(team, "") + " " + team.Find("Avatar/B").GetComponent<UISprite>().spriteName + " " + team.Find("Avatar/F").GetComponent<UISprite>().spriteName);
+			Assert.Empty(GameRun.Errors);
+		}
+
 		[Fact]
 		public void The_last_one_out_dismisses_the_team_and_it_is_no_longer_found()
 		{
