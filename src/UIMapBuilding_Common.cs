@@ -307,7 +307,7 @@ public class UIMapBuilding_Common : UIMapBuilding_Basic
         {
             PageData dataHash = null;
 
-            DialogPage.Show(LanguageManager.inst.GetValue("Tip"), LanguageManager.inst.GetValue(BuildingData.gameMode + "_Info"), LanguageManager.inst.GetValue("OK"), null, dataHash);
+            DialogPage.Show(LanguageManager.inst.GetValue("Tip"), LanguageManager.inst.GetValue(BuildingData.gameMode + "_Info", title), LanguageManager.inst.GetValue("OK"), null, dataHash);
         });
 
         popDialog.transform.position = pos;

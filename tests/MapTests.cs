@@ -62,6 +62,10 @@ namespace Tests
 			FightStatusDataMgr fight = FightStatusDataMgr.inst;
 			Assert.Equal(fight.IsComplete, over.Find("Grid").Cast<Transform>().Any(t => GameRun.Text(t, "Num") == fight.RewardGold.ToString()));
 			Assert.Equal(fight.IsComplete, over.Find("Grid").Cast<Transform>().Any(t => t.Find("Icon").GetComponent<UISprite>().spriteName == "Icon_xp"));
+			bool chest = fight.Blueprint.Count > 0;
+			Assert.Equal(chest, over.Find("BpChest").gameObject.activeSelf);
+			if (chest) Assert.True(EngineHost.RunUntil(() => over.Find("BpChest/Open").gameObject.activeSelf && GameRun.Text(over, "BpChestHint") == "Blueprint chest opened!", 300));
+			else Assert.Equal("No blueprint chest", GameRun.Text(over, "BpChestHint"));
 			string title = GameRun.Text(over, "Title");
 			GameRun.Click(over, "Return");
 			Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "Level2_3D" && GameObject.Find("MapUIPage") != null, 600));
@@ -108,13 +112,49 @@ namespace Tests
 			Assert.Empty(GameRun.Errors);
 		}
 
+		// Drones count the planes and the drones shot down, Air Raid its two kinds of ground targets.
+		[Theory]
+		[InlineData("7_1", "0/2", "0/3", "2/2", "3/3")]
+		[InlineData("8_1", "0/1", "0/1", "1/1", "1/1")]
+		public void A_map_fight_with_two_objectives_counts_both_on_the_HUD_up_to_its_win(string code, string first, string second, string firstWon, string secondWon)
+		{
+			ToHangar("\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"n1\":{\"bt\":2,\"code\":\"" + code + "\"}}}");
+			GameRun.Attack(OpenMap(), "n1");
+			Transform hud = GameObject.Find("HUDPage").transform.Find("FightStatus");
+			EngineHost.RunFrames(30);
+			Assert.Equal(first, GameRun.Text(hud, "Status"));
+			Assert.Equal(second, GameRun.Text(hud, "Second/Status"));
+			ShootDown();
+			Assert.True(FightStatusDataMgr.inst.IsComplete);
+			Assert.Equal(firstWon, GameRun.Text(hud, "Status"));
+			Assert.Equal(secondWon, GameRun.Text(hud, "Second/Status"));
+			Assert.True(hud.Find("Second").gameObject.activeSelf);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		// The HUD's hands shoot the planes, and each plane shot down brings a balloon bomb while other planes fly: five at most.
+		[Fact]
+		public void A_Sweep_fight_finds_a_spawn_point_for_each_balloon_bomb()
+		{
+			ToHangar("\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"n1\":{\"bt\":2,\"code\":\"6_1\"}}}");
+			GameRun.Attack(OpenMap(), "n1");
+			GameRun.Fight();
+			Assert.Empty(GameRun.Errors);
+		}
+
 		[Fact]
 		public void A_won_boss_becomes_the_players_resource_base()
 		{
 			ToHangar("\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"b1\":{\"bt\":3,\"code\":\"9_1\",\"state\":1}}}");
-			Assert.Equal("[c1ef72]Mission complete[-]", Fight(OpenMap(), "b1", ShootDown));
-			Transform map = GameObject.Find("MapUIPage").transform;
+			Transform map = OpenMap();
+			GameRun.Click(map, "MapRoot/Map/Buildings/b1");
+			GameRun.Click(GameObject.Find("MapDialog_Common").transform, "Bg/Info");
+			Assert.Equal("Shoot down Enemy Ace to take the base.", GameRun.Text(GameObject.Find("ConfirmPage").transform, "Message"));
+			Assert.Equal("[c1ef72]Mission complete[-]", Fight(map, "b1", ShootDown));
+			Assert.NotEmpty((Dictionary<string, object>)ServerRecord("Blueprint"));
+			map = GameObject.Find("MapUIPage").transform;
 			Assert.True(((MapBuilding_Boss)MapBuildingRecordMgr.Inst.GetMapBuilding("b1")).IsCaptured);
+			Assert.Equal("gold", ((Dictionary<string, object>)((Dictionary<string, object>)((Dictionary<string, object>)ServerRecord("MapBuilding"))["pos"])["b1"])["res"]);
 			Assert.NotNull(map.Find("MapRoot/Map/Buildings/b1").GetComponent<UIMapBuilding_Resource>());
 			EngineHost.RunFrames(30);
 			Assert.Equal("You captured the Gold Mine!", GameRun.Text(GameObject.Find("PromptMsgPage").transform, "Text"));
@@ -126,7 +166,7 @@ namespace Tests
 		[Fact]
 		public void A_resource_base_gives_what_it_made_up_to_its_capacity_and_a_bonus_package_is_received()
 		{
-			ToHangar("\"Gold\":0,\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"b1\":{\"bt\":3,\"code\":\"9_2\",\"state\":2,\"res\":\"gold\",\"t2\":" + (now - 100 * 7200)
+			ToHangar("\"Gold\":0,\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"b1\":{\"bt\":3,\"code\":\"9_1\",\"state\":2,\"res\":\"gold\",\"t2\":" + (now - 100 * 7200)
 				+ "}}},\"RndBonusPkg\":{\"bonus\":{\"r1\":1}}");
 			Transform map = OpenMap();
 			EngineHost.RunFrames(60);
