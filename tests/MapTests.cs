@@ -197,6 +197,7 @@ namespace Tests
 			ToHangar("\"MapBuilding\":{\"refreshTime\":" + (now - 1000) + "}");
 			Assert.True(EngineHost.RunUntil(() => !string.IsNullOrEmpty(MapBuildingRecordMgr.Inst.NewOpenedBoss), 600));
 			Assert.Equal(7, MapBuildingRecordMgr.Inst.BuildingList.Count);
+			Assert.Equal(new[] { 1, 2 }, new[] { "b1", "bx1" }.Select(p => ((MapBuilding_Boss)MapBuildingRecordMgr.Inst.GetMapBuilding(p)).matchLevel)); // Gold Mine, Chip Factory
 			OpenMap();
 			EngineHost.RunFrames(60);
 			Transform story = GameObject.Find("StoryDialog").transform;

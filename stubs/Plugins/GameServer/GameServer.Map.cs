@@ -1,5 +1,5 @@
 // Stand-in for the game's back end, the world map: a refresh puts a new mission at each mission position of mapPosCfg
-// ("scene,building type") and opens a boss where there is none; a won map fight clears its building or captures the boss,
+// ("scene,building type") and opens a boss where there is none, of its base's level; a won map fight clears its building or captures the boss,
 // whose resources are then collected; bonus packages come after fights at the bonus positions of mapPosCfg (building type None) and are received.
 using System;
 using System.Collections.Generic;
@@ -67,7 +67,9 @@ public static partial class GameServer
 				}
 				else if (type == MapBuildingType.Boss && !buildings.ContainsKey(cfg.Key))
 				{
-					buildings[cfg.Key] = new Dictionary<string, object> { { "bt", (int)type }, { "code", MapCode(GameModes.Map_Boss) }, { "state", MapBuilding_Boss.BOSS_STATE_ACTIVE } };
+					// the boss's level is its base's, as the client names the base by its position (LocalizeUtils.GetResourceBaseName): bx<n> the n-th kind after gold
+					string level = cfg.Key.StartsWith("bx") ? (int.Parse(cfg.Key.Substring(2)) + 1).ToString() : "1";
+					buildings[cfg.Key] = new Dictionary<string, object> { { "bt", (int)type }, { "code", ((int)GameModes.Map_Boss - 300) + "_" + level }, { "state", MapBuilding_Boss.BOSS_STATE_ACTIVE } };
 					Reply("OpenNewBoss", cfg.Key);
 				}
 			}
