@@ -73,13 +73,13 @@ namespace Tests
 			PhotonNetwork.networkingPeer = new NetworkingPeer();
 		}
 
-		// The start, for a returning player (hangar guide done) whose records the server keeps, up to the
+		// The start, for a returning player (hangar guide done, the tag the server gave him) whose records the server keeps, up to the
 		// hangar; record: more fields of the saved player (JSON members), which win over the defaults.
 		public static Transform ToHangar(string record = null)
 		{
 			string dir = Start();
 			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId
-				+ "\":{\"id\":10001,\"Gold\":1800,\"Diamond\":20,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}"
+				+ "\":{\"id\":10001,\"PlayerTag\":\"VVZBZUZQ\",\"Gold\":1800,\"Diamond\":20,\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}"
 				+ (record == null ? "" : "," + record) + "}}}");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			EngineHost.RunFrames(2);

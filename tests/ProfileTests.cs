@@ -18,11 +18,11 @@ namespace Tests
 		}
 
 		// The start up to the hangar for a returning player (festival gift received) with these records (JSON members), other players beside.
-		static Transform Hangar(string records, string others = "")
+		static Transform Hangar(string records, string others = "", string teams = "")
 		{
 			string dir = GameRun.Start();
 			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{" + others + "\"" + Identifys.UserId + "\":{\"id\":10001,\"region\":2,\"UserAlias\":\"Maverick\","
-				+ "\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1},\"FestivalGift\":{\"1\":1700000000}," + records + "}}}");
+				+ "\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1},\"FestivalGift\":{\"1\":1700000000}," + records + "}}" + teams + "}");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			EngineHost.RunFrames(2);
 			return GameObject.Find("MainPage").transform;
@@ -33,9 +33,9 @@ namespace Tests
 			return "\"MedalRecord\":{\"cur\":{\"T\":" + total + ",\"C\":" + total + ",\"max\":" + total + ",\"startAt\":\"" + Season + "\"}}";
 		}
 
-		static string Pilot(int id, string alias, int medals)
+		static string Pilot(int id, string alias, int medals, int team = 0)
 		{
-			return "\"user" + id + "\":{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"Exp\":400,\"OwnerPlanes\":[\"C01\",\"B08\"]," + Medals(medals) + "},";
+			return "\"user" + id + "\":{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"Exp\":400,\"TeamId\":" + team + ",\"OwnerPlanes\":[\"C01\",\"B08\"]," + Medals(medals) + "},";
 		}
 
 		// The settings open on what the player has not seen yet (news, customer service) first; then the tab of the sub page asked for.
@@ -213,7 +213,8 @@ namespace Tests
 		public void The_leaderboard_shows_my_season_and_rank_among_the_players_and_another_players_profile()
 		{
 			string ghost = "\"user10006\":{\"id\":10006,\"region\":2,\"UserAlias\":\"Ghost\",\"MedalRecord\":{\"cur\":{\"T\":500,\"C\":500,\"startAt\":\"" + LastSeason + "\"}}},";
-			Transform main = Hangar(Medals(120), Pilot(10002, "Goose", 300) + Pilot(10003, "Iceman", 250) + Pilot(10004, "Viper", 200) + Pilot(10005, "Jester", 50) + ghost);
+			Transform main = Hangar(Medals(120), Pilot(10002, "Goose", 300, 1) + Pilot(10003, "Iceman", 250) + Pilot(10004, "Viper", 200) + Pilot(10005, "Jester", 50) + ghost,
+				",\"teams\":{\"1\":{\"id\":1,\"TeamName\":\"Aces\",\"TeamAvatar\":\"11\",\"Members\":{\"10002\":{\"T\":3}}}}");
 			GameRun.Click(main, "Leaderboard");
 			Transform board = GameObject.Find("LeaderboardPage").transform;
 			Transform season = board.Find("Season(Clone)/MySeason(Clone)");
@@ -250,6 +251,20 @@ namespace Tests
 			Assert.Equal("3", GameRun.Text(profile, "Level"));
 			Assert.Equal("300", GameRun.Text(profile, "PlayerInfo(Clone)/Medal"));
 			Assert.Equal("2", GameRun.Text(profile, "PlayerInfo(Clone)/Planes"));
+			Assert.Equal("Aces", GameRun.Text(profile, "Team/Name"));
+			Assert.Equal("Team_F_1", profile.Find("Team/Avatar/F").GetComponent<UISprite>().spriteName);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_new_player_has_a_tag_made_from_the_id()
+		{
+			GameRun.Start();
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			GameRun.Click(GameObject.Find("MainPage").transform, "Avatar");
+			string tag = GameRun.Text(Page("ProfilePage/Profile(Clone)"), "PlayerTag");
+			Assert.Equal(10001, PlayerTagManager.Decode(tag));
+			Assert.Equal(tag, GameRun.Saved()["PlayerTag"]);
 			Assert.Empty(GameRun.Errors);
 		}
 

@@ -229,6 +229,7 @@ namespace Tests
 			Assert.Equal(kills + ":" + lost, GameRun.Text(over, "Detail/Title"));
 			Assert.Equal(kills.ToString(), GameRun.Text(over, "Detail/Friends/0/Score"));
 			Assert.Equal(new[] { "Falcon", robot.alias }, over.Find("Players").Cast<Transform>().Select(t => GameRun.Text(t, "Name")));
+			Assert.Equal(10001, PlayerTagManager.Decode(GameRun.Text(over.Find("Players").GetChild(0), "Tag").Substring(1)));
 			Assert.Contains(over.Find("Grid").Cast<Transform>(), t => t.Find("Icon").GetComponent<UISprite>().spriteName == "Medal_C" && GameRun.Text(t, "Num") == medal.ToString());
 			Assert.False(over.Find("Rematch").gameObject.activeSelf);
 			Assert.False(PhotonNetwork.connected);

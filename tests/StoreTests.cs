@@ -275,6 +275,9 @@ namespace Tests
 			GameRun.Click(Page("PushPlanePurchasePage"), "Buy");
 			Assert.Equal(1000, UserProfile.inst.Gold);
 			Assert.Equal(new List<object> { "C01", "A03", "B08" }, GameRun.Saved()["OwnerPlanes"]);
+			GameRun.Click(store, "Close");
+			GameRun.Click(GameObject.Find("MainPage").transform, "Store");
+			Assert.False(Page("StorePage").Find("Scroll/Table/PushPlane").gameObject.activeSelf);
 			Assert.Empty(GameRun.Errors);
 		}
 

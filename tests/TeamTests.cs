@@ -17,25 +17,38 @@ namespace Tests
 		readonly List<AVIMTextMessage> beeGot = new List<AVIMTextMessage>();
 		AVIMClient bee;
 
-		static string Player(int id, string alias, int team = 0, int exp = 600, int gold = 5000)
+		static readonly string Season = SeasonStart(DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds));
+
+		static string SeasonStart(DateTime day)
 		{
-			return "{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"UserAvatar\":\"2\",\"Exp\":" + exp + ",\"Gold\":" + gold + ",\"Diamond\":100,\"TeamId\":" + team
-				+ ",\"TeamEtc\":{\"jt\":0},\"MedalRecord\":{\"cur\":{\"T\":" + id % 100 * 10 + "}},\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}}";
+			return new DateTime(day.Year, day.Month, day.Day < 16 ? 1 : 16).ToString("yyyy-MM-dd HH:mm:ss");
 		}
 
-		// Ace (commander, a season reward of 50) and Bee in Aces, whose chest of last week (12 and 3 kills) is not opened yet; Cee alone in Cees.
+		// A player with medals of this season (id % 100 * 10) or the ones given (of the season that started then), and his TeamEtc.
+		static string Player(int id, string alias, int team = 0, int exp = 600, int gold = 5000, int medals = 0, string start = null, string etc = "{\"jt\":0}")
+		{
+			return "{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"UserAvatar\":\"2\",\"Exp\":" + exp + ",\"Gold\":" + gold + ",\"Diamond\":100,\"TeamId\":" + team
+				+ ",\"TeamEtc\":" + etc + ",\"MedalRecord\":{\"cur\":{\"T\":" + (start == null ? id % 100 * 10 : medals) + ",\"startAt\":\"" + (start ?? Season) + "\"}},\"OwnerPlanes\":[\"C01\"],\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}}";
+		}
+
+		// Ace (commander, a season reward of 50) and Bee (2000 medals last season) in Aces, whose chest of last week (12 and 3 kills) is not opened yet; Cee alone in Cees.
 		const string TwoTeams = ",\"teams\":{\"1\":{\"id\":1,\"TeamName\":\"Aces\",\"TeamTag\":\"1\",\"TeamAvatar\":\"11\",\"TeamType\":0,\"TeamCount\":10,\"region\":2,\"ConvId\":\"{0}\",\"SeasonRank\":2,"
-			+ "\"Members\":{\"10001\":{\"T\":3,\"R\":50},\"10002\":{\"T\":1}},\"PvpBonus\":{\"tag\":2,\"bId\":1,\"bonus\":\"gold:300\",\"players\":{\"10001\":12,\"10002\":3}}},"
+			+ "\"Members\":{\"10001\":{\"T\":3,\"R\":50},\"10002\":{\"T\":1}},\"PvpBonus\":{2}},"
 			+ "\"2\":{\"id\":2,\"TeamName\":\"Cees\",\"TeamTag\":\"2\",\"TeamAvatar\":\"12\",\"TeamType\":0,\"TeamCount\":10,\"region\":2,\"ConvId\":\"{1}\",\"Members\":{\"10099\":{\"T\":3}}}}";
 
-		// The start with a fresh chat client of the game (the last one logged out), then Bee's client logged in (reading his team's chat, as his game does).
-		Transform Hangar(bool teams = false, int exp = 600, int gold = 5000)
+		const string LastWeeksChest = "{\"tag\":2,\"bId\":1,\"bonus\":\"gold:300\",\"players\":{\"10001\":12,\"10002\":3}}";
+
+		// The start with a fresh chat client of the game (the last one logged out), then Bee's game logged in to the server and his chat client
+		// (reading his team's chat, as his game does); etc: Ace's TeamEtc, chest: the PvpBonus of Aces.
+		Transform Hangar(bool teams = false, int exp = 600, int gold = 5000, string etc = "{\"jt\":0}", string chest = LastWeeksChest)
 		{
 			string dir = GameRun.Start();
-			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId + "\":" + Player(10001, "Ace", teams ? 1 : 0, exp, gold) + ",\"" + Bee + "\":" + Player(10002, "Bee", teams ? 1 : 0)
-				+ (teams ? ",\"cee\":" + Player(10099, "Cee", 2) + "}" + TwoTeams.Replace("{0}", Guid.NewGuid().ToString()).Replace("{1}", Guid.NewGuid().ToString()) : "}") + "}");
+			File.WriteAllText(Path.Combine(dir, "GameServer.json"), "{\"players\":{\"" + Identifys.UserId + "\":" + Player(10001, "Ace", teams ? 1 : 0, exp, gold, etc: etc) + ",\"" + Bee + "\":"
+				+ Player(10002, "Bee", teams ? 1 : 0, medals: 2000, start: teams ? SeasonStart(DateTime.Parse(Season).AddDays(-1)) : null)
+				+ (teams ? ",\"cee\":" + Player(10099, "Cee", 2) + "}" + TwoTeams.Replace("{0}", Guid.NewGuid().ToString()).Replace("{1}", Guid.NewGuid().ToString()).Replace("{2}", chest) : "}") + "}");
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
 			EngineHost.RunFrames(2);
+			Rpc("Login");
 			bee = new AVIMClient();
 			As(bee, () =>
 			{
@@ -231,6 +244,10 @@ namespace Tests
 
 			UIChatMsgItem item = chat.GetComponentsInChildren<UIChatMsgItem>().First(i => i.Msg == "hello world");
 			GameRun.Click(chat, "Scroll/Table/" + item.name + "/Avatar");
+			GameRun.Click(Page("ChatAndPVPRoomPage"), "PlayerTeamItemPopup(Clone)/Anchor/Buttons/PlayerInfo");
+			Assert.Equal(10002, PlayerTagManager.Decode(GameRun.Text(Sub("PopPage", "Profile"), "PlayerTag")));
+			GameRun.Click(Page("PopPage"), "Back");
+			GameRun.Click(chat, "Scroll/Table/" + item.name + "/Avatar");
 			GameRun.Click(Page("ChatAndPVPRoomPage"), "PlayerTeamItemPopup(Clone)/Anchor/Buttons/Block");
 			Confirm();
 			BeeSays(string.Empty, "ChatRoom", "still here");
@@ -246,7 +263,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void The_team_leaderboard_ranks_the_teams_and_the_season_reward_and_the_pvp_chest_are_received_once()
+		public void The_team_leaderboard_ranks_the_teams_by_this_seasons_medals_and_the_season_reward_and_the_pvp_chest_are_received_once()
 		{
 			Hangar(true);
 			Assert.Equal("Aces", TeamManager.inst.TeamName);
@@ -255,7 +272,7 @@ namespace Tests
 			Assert.Equal(new[] { "Season", "Top players", "Teams*" }, Tabs("LeaderboardPage"));
 			Transform board = Sub("LeaderboardPage", "TeamLeaderboard");
 			Assert.Equal(new[] { "Cees", "Aces" }, new[] { GameRun.Text(board, "Scroll/Grid/0/Name"), GameRun.Text(board, "Scroll/Grid/1/Name") });
-			Assert.Equal("990", GameRun.Text(board, "Scroll/Grid/0/Point"));
+			Assert.Equal(new[] { "990", "10" }, new[] { "0", "1" }.Select(i => GameRun.Text(board, "Scroll/Grid/" + i + "/Point")));
 			GameRun.Click(board, "Reward");
 			GameRun.Click(Page("ReceiveTeamAwardPage"), "OK");
 			Assert.Equal(150, UserProfile.inst.Diamond);
@@ -286,6 +303,46 @@ namespace Tests
 			Assert.Empty(GameRun.Errors);
 		}
 
+		// This week's chest (Ace 48 kills, all today, of the day's 50; Bee 3) takes two of the fight's kills; the first kills of the week (after
+		// another day's 49) start a new chest in place of last week's.
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void A_members_pvp_kills_fill_the_weeks_team_chest_up_to_the_days_limit(bool thisWeek)
+		{
+			DateTime now = DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds);
+			Transform main = Hangar(true, 2800, etc: "{\"jt\":0,\"md\":\"" + now.AddDays(thisWeek ? 0 : -1).ToString("MMdd") + "\",\"ks\":" + (thisWeek ? 48 : 49) + "}",
+				chest: thisWeek ? "{\"dateFlag\":\"" + TimeManager.GetWeekFirstDay(now).ToString("yyyy-MM-dd") + "\",\"tag\":1,\"bId\":1,\"players\":{\"10001\":48,\"10002\":3}}" : LastWeeksChest);
+			EngineHost.SetAcceleration(GameRun.Held);
+			GameRun.Click(main, "Pvp");
+			GameRun.Click(Page("ChoosePvpPage"), "Pvp1");
+			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.Player != null, 1500));
+			GameRun.Fight();
+			int kills = FightStatusDataMgr.inst.kills, ace = thisWeek ? 48 + Math.Min(kills, 2) : kills, team = ace + (thisWeek ? 3 : 0);
+			Transform over = GameRun.OverPage("PVPGameOverPage");
+			Assert.Contains(over.Find("Grid").Cast<Transform>(), t => t.Find("Icon").GetComponent<UISprite>().spriteName == "Icon_Star" && GameRun.Text(t, "Num") == kills.ToString());
+			var saved = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
+			var chest = (Dictionary<string, object>)((Dictionary<string, object>)((Dictionary<string, object>)saved["teams"])["1"])["PvpBonus"];
+			Assert.Equal(TeamPvpBonusRecordMgr.TEAM_PVP_BONUS_TAG_OPENING, Convert.ToInt32(chest["tag"]));
+			Assert.Equal(team, ((Dictionary<string, object>)chest["players"]).Values.Sum(Convert.ToInt32));
+			Assert.Equal(ace, Convert.ToInt32(((Dictionary<string, object>)Stored(Identifys.UserId)["TeamEtc"])["ks"]));
+
+			GameRun.Click(over, "Menu");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null, 300));
+			GameRun.Click(GameObject.Find("MainPage").transform, "Chat");
+			Transform chat = Sub("ChatAndPVPRoomPage", "TeamChat");
+			Assert.Equal(((int)TeamChatModel.TeamPvpChestState.Open_CanPaticipate).ToString(), GameRun.Text(chat, "Chest/State"));
+			Assert.Equal(thisWeek ? "2/2" : "0/2", GameRun.Text(chat, "Chest/Stage"));
+			Assert.Equal(thisWeek ? LanguageManager.inst.GetValue("MaxLevel") : team + "/5", GameRun.Text(chat, "Chest/Progress/Status"));
+			GameRun.Click(chat, "Team");
+			GameRun.Click(Page("TeamPage"), "Tabs/2");
+			Transform tab = Sub("TeamPage", "TeamBounds");
+			Assert.Equal(team.ToString(), GameRun.Text(tab, "Kills"));
+			Assert.Equal("Ace " + ace, GameRun.Text(tab, "Table/In/0/Name") + " " + GameRun.Text(tab, "Table/In/0/Kills"));
+			Assert.Equal("Your PvP kills count up to 50 a day (today: " + ace + ").", GameRun.Text(tab, "Limit"));
+			Assert.Empty(GameRun.Errors);
+		}
+
 		[Fact]
 		public void A_team_battle_is_offered_in_the_team_chat_and_called_off()
 		{
@@ -304,6 +361,7 @@ namespace Tests
 			var battle = (Dictionary<string, object>)Json.Deserialize((string)offer.attrs["data"]);
 			Assert.StartsWith(battle["roomName"] + "-", PhotonNetwork.room.name);
 			Assert.Equal(GameModes.PHOTON_VER_1V1.ToString(), battle["gameMode"]);
+			Assert.Equal(10001, PlayerTagManager.Decode(((string)battle["tag"]).Substring(1)));
 			Assert.Equal("Battle with me!", GameRun.Text(chat, "Scroll/Table/0/Msg"));
 			Assert.False(chat.Find("Scroll/Table/0/Start").gameObject.activeSelf);
 

@@ -1,5 +1,5 @@
 // Stand-in for the game's back end, PvP: a fight's medals for the plane's class in the current season, the PvP battle
-// counts, and the PvP chest (pvpBonusPkg.json): its target of wins within its interval unlocks one bonus of the player's choice.
+// counts, the team chest's kills, and the PvP chest (pvpBonusPkg.json): its target of wins within its interval unlocks one bonus of the player's choice.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,6 +51,7 @@ public static partial class GameServer
 			Add(battle, "TeamBattleCnt", 1);
 			return;
 		}
+		TeamKills(Int(r, "kills"));
 		string n = mode == GameModes.PHOTON_VER_1V1 ? "PVP1" : "PVP2";
 		Add(battle, n + "Count", 1);
 		Add(battle, n + "WinCount", win ? 1 : 0);

@@ -40,7 +40,7 @@ public static partial class GameServer
 
 	static int Medal(Dictionary<string, object> player)
 	{
-		return Int(Peek(Peek(player, "MedalRecord"), "cur"), "T");
+		return Int(SeasonMedals(player, Season()["startAt"]) ?? new Dictionary<string, object>(), "T");
 	}
 
 	static string ClientId(Dictionary<string, object> player)
@@ -120,6 +120,27 @@ public static partial class GameServer
 	static void AllowEdit(Dictionary<string, object> team)
 	{
 		Allow(Title(team, Int(P, "id")) >= (int)TeamTitleEnum.TITLE_DEPUTYCOMMANDER);
+	}
+
+	// A member's PvP kills fill the chest of the week while it is open, if he was in the team before the week began, up to the day's
+	// limit (his TeamEtc counts the day's kills, as TeamPvpBonusRecordMgr does); the first kills of a new week start its chest anew.
+	static void TeamKills(int kills)
+	{
+		var chest = DataMgrSingleton<TeamPvpBonusDataMgr>.Inst;
+		DateTime week = TimeManager.GetWeekFirstDay(ZoomNow);
+		if (kills <= 0 || Int(P, "TeamId") == 0 || !chest.IsOpening() || Convert.ToDouble(Peek(P, "TeamEtc").GetValueOrDefault("jt", 0)) > (week - TimeManager.UNIX_START).TotalSeconds) return;
+		var etc = Rec("TeamEtc");
+		var team = TeamOf(P);
+		var bonus = Peek(team, "PvpBonus");
+		if (!week.ToString("yyyy-MM-dd").Equals(bonus.GetValueOrDefault("dateFlag")))
+			team["PvpBonus"] = bonus = new Dictionary<string, object> { { "dateFlag", week.ToString("yyyy-MM-dd") }, { "tag", TeamPvpBonusRecordMgr.TEAM_PVP_BONUS_TAG_OPENING }, { "bId", Int(bonus, "bId") } };
+		if (!ZoomNow.ToString("MMdd").Equals(etc.GetValueOrDefault("md"))) etc["ks"] = 0;
+		etc["md"] = ZoomNow.ToString("MMdd");
+		int n = Math.Min(kills, chest.KillsLimitPerDay - Int(etc, "ks"));
+		if (n <= 0) return;
+		Add(etc, "ks", n);
+		Add(Table(bonus, "players"), P["id"].ToString(), n);
+		Notify(team);
 	}
 
 	static partial class Requests

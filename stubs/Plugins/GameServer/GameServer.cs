@@ -84,6 +84,8 @@ public static partial class GameServer
 				{ "MapBuilding", new Dictionary<string, object> { { "refreshTime", 0 } } } };
 		}
 		var player = (Dictionary<string, object>)players[user];
+		// A player's tag is made from the id, as the game's PlayerTagManager makes the robots'.
+		if (!player.ContainsKey("PlayerTag")) player["PlayerTag"] = PlayerTagManager.Encode(Int(player, "id"));
 		// Columns of the userprofile table that a row lacks read as their defaults.
 		foreach (string column in new[] { "Exp", "Gold", "Diamond", "VSPoint", "TeamId", "SharedPlane", "Linked", "ADShow" })
 		{
@@ -353,6 +355,7 @@ public static partial class GameServer
 			var push = Rec("PushPlane");
 			List(push, info.Category.ToString()).Remove(S(a, 0));
 			if (S(a, 0).Equals(push["code"])) push["buyed"] = true;
+			Echo("PushPlane");
 		}
 
 		static void PurchasePushPlane(List<object> a)
@@ -507,7 +510,10 @@ public static partial class GameServer
 			var player = Table(store, "players").Values.Cast<Dictionary<string, object>>().FirstOrDefault(p => Convert.ToInt32(p["id"]) == I(a, 0));
 			Allow(player != null);
 			var shown = new[] { "id", "region", "UserAlias", "UserAvatar", "PlayerTag", "Exp", "BattleRecord", "OwnerPlanes", "MedalRecord", "TeamId" };
-			Reply("UpdatePlayerInfo", Profile(shown.Where(player.ContainsKey), player));
+			var info = Profile(shown.Where(player.ContainsKey), player);
+			var team = Peek(Peek(store, "teams"), Int(player, "TeamId").ToString());
+			foreach (string k in new[] { "TeamName", "TeamAvatar" }.Where(team.ContainsKey)) info[k] = team[k];
+			Reply("UpdatePlayerInfo", info);
 		}
 
 		// This season's board and the top three of the last season's.
