@@ -460,7 +460,7 @@ namespace Tests
 			Assert.Empty(GameRun.Errors);
 		}
 
-		// Bee leaves Aces for his own closed Dees: Cees (990 medals), Dees (20), Aces (the player's, 10).
+		// Bee leaves Aces for his own closed Dees: Cees (990 medals), Aces (the player's, 10), Dees (none this season).
 		[Fact]
 		public void The_team_board_shows_the_top_three_the_players_team_and_each_teams_emblem_and_type_and_world_chat_the_senders_emblem()
 		{
@@ -470,7 +470,7 @@ namespace Tests
 			GameRun.Click(main, "Leaderboard");
 			GameRun.Click(Page("LeaderboardPage"), "Tabs/2");
 			Transform board = Sub("LeaderboardPage", "TeamLeaderboard");
-			Assert.Equal(new[] { "Cees No.1 B_1 F_2 Open ClickableItem2", "Dees No.2 B_2 F_3 Closed ClickableItem", "Aces No.3 B_1 F_1 Open ClickableItem_Me" },
+			Assert.Equal(new[] { "Cees No.1 B_1 F_2 Open ClickableItem2", "Aces No.2 B_1 F_1 Open ClickableItem_Me", "Dees No.3 B_2 F_3 Closed ClickableItem2" },
 				new[] { "0", "1", "2" }.Select(i => board.Find("Scroll/Grid/" + i)).Select(r => GameRun.Text(r, "Name") + GameRun.Text(r, "Rank") + " "
 					+ (r.Find("RankSprite").gameObject.activeSelf ? r.Find("RankSprite").GetComponent<UISprite>().spriteName : "") + " "
 					+ r.Find("Avatar/B").GetComponent<UISprite>().spriteName.Substring(5) + " " + r.Find("Avatar/F").GetComponent<UISprite>().spriteName.Substring(5) + " "
