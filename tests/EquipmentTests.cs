@@ -93,10 +93,16 @@ namespace Tests
 		{
 			Transform page = Lab(LabPlayer);
 			Assert.False(page.Find("Repository").gameObject.activeSelf);
-			GameRun.Click(page, "Create/Parts/0");
+			string[] parts = { "A1", "B1" };
+			for (int i = 0; i < parts.Length; i++)
+			{
+				GameRun.Click(page, "Create/Parts/" + i);
+				Transform note = Pop("GeneralMsgDialog");
+				Assert.True(Vector3.Distance(page.Find("Create/Parts/" + i).position, note.position) < 0.001f);
+				Assert.Equal(LanguageManager.inst.GetValue("CostName_" + parts[i]), GameRun.Text(note, "Layout1/Bg/Title"));
+				Assert.Equal(LanguageManager.inst.GetValue("CostDesc_" + parts[i]), GameRun.Text(note, "Layout1/Bg/Msg"));
+			}
 			Transform tip = Pop("GeneralMsgDialog");
-			Assert.Equal(LanguageManager.inst.GetValue("CostName_A1"), GameRun.Text(tip, "Layout1/Bg/Title"));
-			Assert.Equal(LanguageManager.inst.GetValue("CostDesc_A1"), GameRun.Text(tip, "Layout1/Bg/Msg"));
 			GameRun.Click(page, "Tab3");
 			Assert.False(tip.gameObject.activeSelf);
 			Assert.True(page.Find("Repository").gameObject.activeSelf);
@@ -161,6 +167,23 @@ namespace Tests
 			Assert.Equal("That cannot be done now.", GameRun.Text(Pop("ConfirmPage"), "Message"));
 			Assert.Equal(16, ((List<object>)GameRun.Saved()["SpareSlot"]).Count);
 			Assert.Equal(10L, ((Dictionary<string, object>)GameRun.Saved()["RawMat"])["A1"]);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void The_markets_equipment_with_a_full_repository_sends_to_the_labs_repository()
+		{
+			Transform main = GameRun.ToHangar(LabPlayer + ",\"SpareSlot\":[" + string.Join(",", Enumerable.Repeat("\"A_1_1_1_0\"", 16)) + "]");
+			GameRun.Click(main, "Store");
+			Transform items = Pop("StorePage").Find("Scroll/Table/Market/Items");
+			GameRun.Click(items.Cast<Transform>().First(i => GameRun.Text(i, "Name") == "Armour Mk I"), "");
+			Assert.Null(PageController.inst.GetActivePage("MarketEquipConfirmPage"));
+			GameRun.Click(Pop("EquipRepositoryFullPage"), "Repository");
+			Assert.Equal("EquipmentPage", PageController.inst.CurrentBasePage);
+			Assert.Null(PageController.inst.GetActivePage("StorePage"));
+			Transform lab = GameObject.Find("EquipmentPage").transform;
+			Assert.True(lab.Find("Repository").gameObject.activeSelf);
+			Assert.False(lab.Find("Create").gameObject.activeSelf);
 			Assert.Empty(GameRun.Errors);
 		}
 

@@ -84,6 +84,26 @@ namespace Tests
 			Assert.Empty(GameRun.Errors);
 		}
 
+		// The open tip, by the object tapped and with that object's title (Layout3) or message (Layout2).
+		static void TipAt(Transform page, string path, string layout, string text)
+		{
+			GameRun.Click(page, path);
+			Transform tip = PageController.inst.GetActivePage("GeneralMsgDialog").transform;
+			Assert.True(Vector3.Distance(page.Find(path).position, tip.position) < 0.001f, path);
+			Assert.Equal(text, GameRun.Text(tip, layout));
+		}
+
+		[Fact]
+		public void Each_tip_opens_by_what_was_tapped_another_tap_shows_the_others_and_a_second_tap_closes_it()
+		{
+			Transform page = GameRun.ToHangar();
+			TipAt(page, "Attrs/List/0", "Layout2/Bg/Msg", "Agility +8.3%");
+			foreach (string name in new[] { "Medal", "Gold", "Diamond", "Level" }) TipAt(page, name, "Layout3/Bg/Title", LanguageManager.inst.GetValue(name));
+			GameRun.Click(page, "Level");
+			Assert.Null(PageController.inst.GetActivePage("GeneralMsgDialog"));
+			Assert.Empty(GameRun.Errors);
+		}
+
 		[Fact]
 		public void The_close_up_shows_the_plane_detail_with_its_engine_lit_and_goes_back()
 		{

@@ -219,7 +219,13 @@ namespace Tests
 			Transform season = board.Find("Season(Clone)/MySeason(Clone)");
 			Assert.Equal("Lieutenant", GameRun.Text(season, "Rank"));
 			Assert.Equal("120", GameRun.Text(season, "Total"));
-			GameRun.Click(season, "C");
+			foreach (string medal in new[] { "B", "A", "S", "Total", "C" })
+			{
+				GameRun.Click(season, medal);
+				Transform note = PageController.inst.GetActivePage("GeneralMsgDialog").transform;
+				Assert.True(Vector3.Distance(season.Find(medal).position, note.position) < 0.001f, medal);
+				Assert.StartsWith(medal == "Total" ? "All the medals" : "Class " + medal + " medals", GameRun.Text(note, "Layout3/Bg/Msg"));
+			}
 			Assert.Equal(LanguageManager.inst.GetValue("MedalIntroRatio", "C", "50%"), GameRun.Text(GameObject.Find("GeneralMsgDialog").transform, "Layout3/Bg/Msg"));
 			GameRun.Click(board, "Season(Clone)/Tabs/Rank");
 			Transform ranks = board.Find("Season(Clone)/Rank(Clone)");

@@ -101,7 +101,7 @@ namespace Tests
 			Transform news = News(GameRun.ToHangar());
 			Transform festival = news.Find("FestivalItem(Clone)");
 			Assert.Equal("Spring Festival", GameRun.Text(festival, "Title"));
-			Assert.InRange(int.Parse(GameRun.Text(festival, "Countdown")), 1, int.MaxValue);
+			Assert.DoesNotContain(festival.GetComponentsInChildren<UILabel>(), label => int.TryParse(label.text, out _));
 
 			GameRun.Click(festival, "Buttons/Button1");
 			Transform gift = Page("FestivalGiftPage");
@@ -286,6 +286,9 @@ namespace Tests
 				GameRun.Click(Page("ConfirmPage"), "CenterButton(Clone)");
 			}
 			Assert.Equal(2400, UserProfile.inst.Gold);
+			GameRun.Click(Mail(news, "Codes8"), "Button");
+			GameRun.Click(Page("ReceiveGiftPage"), "Close");
+			Assert.Null(PageController.inst.GetActivePage("ReceiveGiftPage"));
 			Assert.Empty(GameRun.Errors);
 		}
 

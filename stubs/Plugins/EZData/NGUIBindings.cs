@@ -1,6 +1,7 @@
 // Stand-in for EZData's NGUI bindings: each shows its property on the widget or transform of its
 // GameObject; NGUIOnClickBinding calls the model's method (the path) when NGUI sends it "OnClick";
-// NGUIInputBinding also sets the property from what is typed in its UIInput.
+// NGUIInputBinding also sets the property from what is typed in its UIInput; NGUIPositionBinding sets its
+// property to its GameObject's world position when tapped (before an NGUIOnClickBinding after it).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -76,6 +77,15 @@ public class NGUITransformBinding : EZData.Binding
 		else if (Target == Kind.Angle) transform.localEulerAngles = v;
 		else transform.localScale = v;
 	}
+}
+
+public class NGUIPositionBinding : EZData.Binding
+{
+	EZData.Property<Vector3> m_Property;
+
+	protected override void Bind(object member) { m_Property = member as EZData.Property<Vector3>; }
+
+	void OnClick() { if (m_Property != null) m_Property.SetValue(transform.position); }
 }
 
 public class NGUIOnClickBinding : EZData.Binding

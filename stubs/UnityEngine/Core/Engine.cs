@@ -330,7 +330,6 @@ namespace UnityEngine
 				if (Time.time < e.Time) continue;
 				if (e.Repeat > 0f) e.Time += e.Repeat;
 				else s_Invokes.Remove(e);
-				if (!e.Target.m_GameObject.activeInHierarchy) continue;
 				MethodInfo m = Messages.FindNoArgs(e.Target.GetType(), e.Method);
 				if (m == null) { Debug.LogError("Trying to Invoke method: " + e.Target.GetType().Name + "." + e.Method + " couldn't be called."); continue; }
 				object result = Messages.Call(e.Target, m, null);
