@@ -66,16 +66,22 @@ namespace Tests
 			try { action(); } finally { AVIMClient.Current = me; }
 		}
 
-		// Bee's request as the server takes it; its replies.
+		// Bee's request (or another user's) as the server takes it; its replies.
 		static string Rpc(string method, params object[] values)
 		{
-			var req = new Dictionary<string, object> { { "jsonrpc", "2.0" }, { "method", method }, { "params", new List<object> { values, Bee, "", 0 } } };
+			return RpcAs(Bee, method, values);
+		}
+
+		static string RpcAs(string user, string method, params object[] values)
+		{
+			var req = new Dictionary<string, object> { { "jsonrpc", "2.0" }, { "method", method }, { "params", new List<object> { values, user, "", 0 } } };
 			return GameServer.Post(Json.Serialize(new List<object> { Json.Serialize(req) }));
 		}
 
-		void BeeSays(string conversation, string type, string text)
+		// Bee's chat client sends as his game does (or as another player's, by extra).
+		void BeeSays(string conversation, string type, string text, Dictionary<string, object> extra = null)
 		{
-			var extra = new Dictionary<string, object> { { "id", "10002" }, { "name", "Bee" }, { "avatar", "2" } };
+			extra = extra ?? new Dictionary<string, object> { { "id", "10002" }, { "name", "Bee" }, { "avatar", "2" } };
 			As(bee, () => AVBinding.SendTextMessage(conversation, text, new Dictionary<string, object> { { "type", type }, { "extra", Json.Serialize(extra) } }, false));
 		}
 
@@ -111,6 +117,12 @@ namespace Tests
 			return Page(page).Find("Tabs").Cast<Transform>().Select(t => GameRun.Text(t, "Title") + (t.Find("Selected").gameObject.activeSelf ? "*" : "")).ToArray();
 		}
 
+		// The chat room's tab marked as open.
+		static string ChatTab()
+		{
+			return new[] { "Team", "Global" }.Single(t => Page("ChatAndPVPRoomPage").Find(t + "/Selected").gameObject.activeSelf);
+		}
+
 		static List<string> Shown(Transform chatPage)
 		{
 			return chatPage.Find("Scroll/Table").GetComponentsInChildren<UIChatMsgItem>().Select(i => i.SenderAlias + ": " + i.Msg).ToList();
@@ -119,6 +131,57 @@ namespace Tests
 		static void Confirm()
 		{
 			GameRun.Click(Page("ConfirmPage"), "RightButton(Clone)");
+		}
+
+		// Taps each in turn: the popup's anchor (under root) goes where it was tapped and shows its buttons; the last one again hides them.
+		static void PopupsBy(Transform root, string anchor, params Transform[] tapped)
+		{
+			foreach (Transform t in tapped)
+			{
+				GameRun.Click(t, "");
+				Assert.True(root.Find(anchor + "/Buttons").gameObject.activeSelf, t.name);
+				Assert.True(Vector3.Distance(new Vector3(t.position.x, t.position.y, 0), root.Find(anchor).position) < 0.001f, t.name);
+			}
+			Assert.NotEqual(tapped[0].position, tapped[1].position);
+			GameRun.Click(tapped[tapped.Length - 1], "");
+			Assert.False(root.Find(anchor + "/Buttons").gameObject.activeSelf);
+		}
+
+		// Cee (990 medals) leaves his Cees and asks to join Aces, where Bee (2000 medals, none this season) speaks; the player (10 medals) has the gold for 20 members.
+		[Fact]
+		public void Each_players_popup_opens_by_his_avatar_or_row_the_members_show_their_places_and_leagues_and_the_expansions_their_currency()
+		{
+			GameRun.Click(Hangar(true, gold: 10000), "Chat");
+			RpcAs("cee", "LeftTeam");
+			RpcAs("cee", "RequestJoinTeam", 1, "");
+			BeeSays(TeamManager.inst.TeamConvId, "Group", "hi Ace");
+			EngineHost.RunFrames(2);
+			Transform room = Page("ChatAndPVPRoomPage"), chat = Sub("ChatAndPVPRoomPage", "TeamChat");
+			Assert.Equal("Team", ChatTab());
+			Transform bee = chat.GetComponentsInChildren<UIChatMsgItem>().First(i => i.Msg == "hi Ace").transform.Find("Avatar");
+			PopupsBy(room, "PlayerTeamItemPopup(Clone)/Anchor", bee, chat.Find("Scroll/Table/-1000000/Avatar"));
+			GameRun.Click(chat, "ChestIntro");
+			Transform note = PageController.inst.GetActivePage("GeneralMsgDialog").transform;
+			Assert.True(Vector3.Distance(chat.Find("ChestIntro").position, note.position) < 0.001f);
+			Assert.Equal(LanguageManager.inst.GetValue("TeamPvpChestIntro"), GameRun.Text(note, "Layout3/Bg/Msg"));
+
+			GameRun.Click(chat, "Scroll/Table/-1000000/Agree");
+			GameRun.Click(chat, "Team");
+			Transform team = Sub("TeamPage", "Team");
+			Assert.Equal(new[] { "Bee No.1 League_0", "Cee No.2 League_10", "Ace No.3 League_1" }, new[] { "0", "1", "2" }.Select(i => team.Find("Scroll/Table/" + i)).Select(r => GameRun.Text(r, "Name") + GameRun.Text(r, "Rank") + " "
+				+ (r.Find("RankSprite").gameObject.activeSelf ? r.Find("RankSprite").GetComponent<UISprite>().spriteName : "") + " " + r.Find("League").GetComponent<UISprite>().spriteName));
+			PopupsBy(team, "Popup", team.Find("Scroll/Table/0"), team.Find("Scroll/Table/1"));
+
+			foreach (string cost in new[] { "10000 Icon_Gold", "500 Icon_Diamond" })
+			{
+				GameRun.Click(team, "Upgrade");
+				Transform upgrade = Page("UpgradeTeamConfirmPage");
+				Assert.Equal(cost, GameRun.Text(upgrade, "Cost") + " " + upgrade.Find("Cost/Icon").GetComponent<UISprite>().spriteName);
+				GameRun.Click(upgrade, "RightButton(Clone)");
+			}
+			Assert.Equal(20, TeamManager.inst.TeamCount);
+			Assert.Equal(0, UserProfile.inst.Gold);
+			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
@@ -165,6 +228,8 @@ namespace Tests
 
 			GameRun.Click(chat, "Team");
 			GameRun.Click(Sub("TeamPage", "Team"), "Left");
+			Assert.False(edit.Find("Name").gameObject.activeSelf);
+			Assert.Equal("Aces", GameRun.Text(edit, "FixedName"));
 			GameRun.Click(edit, "Avatar/Edit");
 			GameRun.Click(Sub("TeamPage", "TeamAvatar"), "ForeNext");
 			GameRun.Click(Sub("TeamPage", "TeamAvatar"), "Ok");
@@ -241,6 +306,10 @@ namespace Tests
 			GameRun.Click(chat, "Send");
 			Assert.Equal("hi all", beeGot.Last().text);
 			Assert.Equal(new[] { "You: hi all", "Bee: hello world" }, Shown(chat).Take(2));
+			Assert.Equal("Global", ChatTab());
+			BeeSays(string.Empty, "ChatRoom", "hi from Cee", new Dictionary<string, object> { { "id", "10099" }, { "name", "Cee" }, { "avatar", "3" } });
+			EngineHost.RunFrames(2);
+			PopupsBy(Page("ChatAndPVPRoomPage"), "PlayerTeamItemPopup(Clone)/Anchor", new[] { "hello world", "hi from Cee" }.Select(m => chat.GetComponentsInChildren<UIChatMsgItem>().First(i => i.Msg == m).transform.Find("Avatar")).ToArray());
 
 			UIChatMsgItem item = chat.GetComponentsInChildren<UIChatMsgItem>().First(i => i.Msg == "hello world");
 			GameRun.Click(chat, "Scroll/Table/" + item.name + "/Avatar");
@@ -252,7 +321,7 @@ namespace Tests
 			Confirm();
 			BeeSays(string.Empty, "ChatRoom", "still here");
 			EngineHost.RunFrames(2);
-			Assert.Equal(new[] { "You: hi all" }, Shown(chat));
+			Assert.Equal(new[] { "Cee: hi from Cee", "You: hi all" }, Shown(chat));
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -274,6 +343,7 @@ namespace Tests
 			Assert.Equal(new[] { "Cees", "Aces" }, new[] { GameRun.Text(board, "Scroll/Grid/0/Name"), GameRun.Text(board, "Scroll/Grid/1/Name") });
 			Assert.Equal(new[] { "990", "10" }, new[] { "0", "1" }.Select(i => GameRun.Text(board, "Scroll/Grid/" + i + "/Point")));
 			GameRun.Click(board, "Reward");
+			Assert.Equal("50 Icon_Diamond", GameRun.Text(Page("ReceiveTeamAwardPage"), "Award") + " " + Page("ReceiveTeamAwardPage").Find("Award/Icon").GetComponent<UISprite>().spriteName);
 			GameRun.Click(Page("ReceiveTeamAwardPage"), "OK");
 			Assert.Equal(150, UserProfile.inst.Diamond);
 			Assert.Equal(150, Convert.ToInt32(Stored(Identifys.UserId)["Diamond"]));
@@ -352,9 +422,12 @@ namespace Tests
 			Assert.Equal("Team_B_1", chat.Find("Avatar/B").GetComponent<UISprite>().spriteName);
 			GameRun.Click(chat, "Battle");
 			Assert.Equal("Battle with me!", Page("TeamBattleConfirmPage").Find("Input").GetComponent<UIInput>().value);
-			GameRun.Click(Page("TeamBattleConfirmPage"), "LeftButton(Clone)");
-			EngineHost.RunFrames(30);
-			Assert.True(PhotonNetwork.inRoom);
+			UICamera.Notify(Page("TeamBattleConfirmPage").Find("LeftButton(Clone)").gameObject, "OnClick", null);
+			Assert.True(chat.Find("Room").gameObject.activeSelf);
+			Assert.False(chat.Find("Room/Cancel").gameObject.activeSelf);
+			Assert.True(EngineHost.RunUntil(() => PhotonNetwork.inRoom, 60));
+			EngineHost.RunFrames(2);
+			Assert.True(chat.Find("Room/Cancel").gameObject.activeSelf);
 			Assert.Equal("1/2", GameRun.Text(chat, "Room/Count"));
 			AVIMTextMessage offer = beeGot.Last();
 			Assert.Equal("BATTLE", offer.attrs["cmd"]);
@@ -481,7 +554,7 @@ namespace Tests
 			GameRun.Click(main, "Chat");
 			GameRun.Click(Page("ChatAndPVPRoomPage"), "Global");
 			var extra = new Dictionary<string, object> { { "id", "10002" }, { "name", "Bee" }, { "avatar", "2" }, { "teamId", "3" }, { "teamName", "Dees" }, { "teamAvatar", "23" } };
-			As(bee, () => AVBinding.SendTextMessage(string.Empty, "Dees here", new Dictionary<string, object> { { "type", "ChatRoom" }, { "extra", Json.Serialize(extra) } }, false));
+			BeeSays(string.Empty, "ChatRoom", "Dees here", extra);
 			EngineHost.RunFrames(2);
 			Transform team = Sub("ChatAndPVPRoomPage", "GlobalChat").GetComponentsInChildren<UIChatMsgItem>().First(i => i.Msg == "Dees here").transform.Find("Team");
 			Assert.Equal("Dees Team_B_2 Team_F_3", GameRun.Text(team, "") + " " + team.Find("Avatar/B").GetComponent<UISprite>().spriteName + " " + team.Find("Avatar/F").GetComponent<UISprite>().spriteName);
