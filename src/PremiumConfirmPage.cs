@@ -163,6 +163,8 @@ public class PremiumConfirmPage : BasePage
       bool flag = CostHelper.IsMoneyEnough(this.item.price[index], false);
       premiumCostModel.CostValueColor = flag ? Color.white : UIDataUtils.RED_TXT_COLOR;
     }
+    while (this.PriceList.Count > this.item.price.Count)
+      this.PriceList.Remove(this.item.price.Count);
     this.Attr = PremiumModelItem.GetDesc(this.item);
     this.Title = LocalizeUtils.GetPremiumName(this.item.type);
   }

@@ -10,10 +10,15 @@ namespace Tests
 		const string LabPlayer = "\"Exp\":2800,\"Gold\":1000,\"Diamond\":0,\"RawMat\":{\"A1\":10,\"B1\":10,\"AX\":2}";
 		static readonly string[] Groups = { "Install/ScrollView/Grid/0/", "Install/ScrollView/Grid/1/" };
 
-		static Transform Lab(string record)
+		static Transform Lab(string record, Transform main = null)
 		{
-			GameRun.Click(GameRun.ToHangar(record), "Lab");
+			GameRun.Click(main ?? GameRun.ToHangar(record), "Lab");
 			return GameObject.Find("EquipmentPage").transform;
+		}
+
+		static string Icon(Transform page, string path)
+		{
+			return page.Find(path).GetComponent<UISprite>().spriteName;
 		}
 
 		static Transform Pop(string name)
@@ -28,10 +33,17 @@ namespace Tests
 			Assert.Equal("EquipmentPage", PageController.inst.CurrentBasePage);
 			foreach (string group in new[] { "0", "1" })
 			{
-				GameRun.Click(page, "Create/ScrollView/Grid/" + group + "/Common");
+				Assert.Equal(group == "0" ? "Parts_B_01" : "Parts_A_01", Icon(page, "Create/ScrollView/Grid/" + group + "/Common/Price/Icon"));
+				UICamera.Notify(page.Find("Create/ScrollView/Grid/" + group + "/Common").gameObject, "OnClick", null);
+				EngineHost.RunFrames(2);
 				Transform done = Pop("CreateEquipCompletePage");
-				EngineHost.RunFrames(30);
+				// While the piece is made, neither OK nor Recycle nor Close is there to tap.
+				Assert.All(new[] { "OK", "Recycle", "Close" }, b => Assert.False(done.Find(b).gameObject.activeSelf));
+				GameRun.Click(done, "Recycle");
+				Assert.True(EngineHost.RunUntil(() => done.Find("OK").gameObject.activeSelf, 300));
 				Assert.StartsWith(group == "0" ? "Engine Mk I" : "Armour Mk I", GameRun.Text(done, "Name"));
+				Assert.Equal("Install it on a plane in the Install tab.", GameRun.Text(done, "Tip"));
+				Assert.Equal("Icon_Gold", Icon(done, "Recycle/Value/Icon"));
 				GameRun.Click(done, "OK");
 				Assert.Null(PageController.inst.GetActivePage("CreateEquipCompletePage"));
 			}
@@ -44,6 +56,7 @@ namespace Tests
 			Assert.True(page.Find("Install").gameObject.activeSelf);
 			foreach (string group in Groups)
 			{
+				Assert.False(page.Find(group + "NotOwned").gameObject.activeSelf);
 				GameRun.Click(page, group + "Own/0");
 				GameRun.Click(Pop("InstallEquipPage"), "Install");
 				Assert.Equal("Installed", GameRun.Text(page, group + "Hint"));
@@ -93,9 +106,11 @@ namespace Tests
 		{
 			Transform page = Lab(LabPlayer);
 			Assert.False(page.Find("Repository").gameObject.activeSelf);
-			string[] parts = { "A1", "B1" };
+			string[] parts = { "A1", "B1" }, icons = { "Parts_A_01", "Parts_B_01" };
 			for (int i = 0; i < parts.Length; i++)
 			{
+				Assert.Equal(parts[i], GameRun.Text(page, "Create/Parts/" + i + "/Type"));
+				Assert.Equal(icons[i], Icon(page, "Create/Parts/" + i + "/Icon"));
 				GameRun.Click(page, "Create/Parts/" + i);
 				Transform note = Pop("GeneralMsgDialog");
 				Assert.True(Vector3.Distance(page.Find("Create/Parts/" + i).position, note.position) < 0.001f);
@@ -122,6 +137,7 @@ namespace Tests
 			for (int group = 0; group < 4; group++)
 			{
 				Assert.Equal(new[] { "5", "20", "50" }, new[] { "Common", "Rare", "Epic" }.Select(item => GameRun.Text(page, "Create/ScrollView/Grid/" + group + "/" + item + "/Price")));
+				Assert.Equal("Icon_Diamond", Icon(page, "Create/ScrollView/Grid/" + group + "/Epic/Price/Icon"));
 			}
 			GameRun.Click(page, "Create/ScrollView/Grid/2/Epic");
 			EngineHost.RunFrames(30);
@@ -130,6 +146,24 @@ namespace Tests
 			Assert.Equal(new object[] { EquipmentType.radar, 3, true }, new object[] { equip.equipType, equip.level, equip.nature != EquipmentNature.none });
 			Assert.Equal(10, UserProfile.inst.Diamond);
 			Assert.Equal(10L, GameRun.Saved()["Diamond"]);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void A_plane_not_owned_is_marked_in_the_install_tab_and_nothing_is_installed_on_it()
+		{
+			Transform main = GameRun.ToHangar(LabPlayer + ",\"SpareSlot\":[\"E_1_1_1_0\"]");
+			GameRun.Click(main, "Classes/B");
+			Transform page = Lab(null, main);
+			GameRun.Click(page, "Tab2");
+			Assert.True(page.Find(Groups[0] + "NotOwned").gameObject.activeSelf);
+			Assert.False(page.Find(Groups[0] + "Own").gameObject.activeSelf);
+			GameRun.Click(page, Groups[0] + "Own/0");
+			Assert.Null(PageController.inst.GetActivePage("InstallEquipPage"));
+			var saved = GameRun.Saved();
+			Assert.Equal(1000L, saved["Gold"]);
+			Assert.Equal(new List<object> { "E_1_1_1_0" }, saved["SpareSlot"]);
+			Assert.False(saved.ContainsKey("ActiveEquipments") && ((Dictionary<string, object>)saved["ActiveEquipments"]).ContainsKey("B08"));
 			Assert.Empty(GameRun.Errors);
 		}
 

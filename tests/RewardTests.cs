@@ -166,6 +166,7 @@ namespace Tests
 			GameRun.Click(page, "Content/FreeChests/Chests/0/Receive");
 			Transform bp = Page("RewardBlueprintPackgePage");
 			Assert.Matches((plane == "C01" ? "8cd2e0" : "b0b0b0") + @"\]3/\d+\[-\]$", GameRun.Text(bp, "Blueprint/0/Progress"));
+			Assert.Equal("Icon_" + new System.Collections.Generic.Dictionary<string, string> { { "C01", "C" }, { "B08", "B" }, { "A03", "A" } }[plane], bp.Find("Blueprint/0/Cat").GetComponent<UISprite>().spriteName);
 			GameRun.Click(bp, "Close");
 			Assert.True(bp.gameObject.activeSelf);
 			GameRun.Click(bp, "Blueprint/0");
@@ -276,7 +277,9 @@ namespace Tests
 			Assert.Equal("Enter your 8-letter code.", GameRun.Text(page, "Tip"));
 			page.Find("Input").GetComponent<UIInput>().value = "ABCD1234";
 			GameRun.Click(page, "CenterButton(Clone)");
-			Assert.Equal("100", GameRun.Text(Page("ReceiveGiftAwardPage"), "Grid/Cannon"));
+			Transform award = Page("ReceiveGiftAwardPage");
+			Assert.Equal(new[] { "100", "Bolt cannon", "Cannon_2", "5", "Thunder missile", "Missile_2" }, new[] { GameRun.Text(award, "Grid/Cannon"), GameRun.Text(award, "Grid/Cannon/Name"),
+				award.Find("Grid/Cannon/Icon").GetComponent<UISprite>().spriteName, GameRun.Text(award, "Grid/Missile"), GameRun.Text(award, "Grid/Missile/Name"), award.Find("Grid/Missile/Icon").GetComponent<UISprite>().spriteName });
 			Assert.Equal(2400, UserProfile.inst.Gold);
 			GameRun.Click(Page("ReceiveGiftAwardPage"), "Close");
 

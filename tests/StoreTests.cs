@@ -36,6 +36,16 @@ namespace Tests
 			Assert.Equal(new[] { IAPPurchaseState.PurchaseStarted, IAPPurchaseState.PurchaseFailed }, states);
 		}
 
+		static string Icon(Transform page, string path)
+		{
+			return page.Find(path).GetComponent<UISprite>().spriteName;
+		}
+
+		static bool Shown(Transform page, string path)
+		{
+			return page.Find(path).gameObject.activeSelf;
+		}
+
 		// The market item of that name.
 		static Transform Item(Transform items, string name)
 		{
@@ -51,6 +61,8 @@ namespace Tests
 			Assert.Equal(7, items.childCount);
 			Transform missile = Item(items, LocalizeUtils.GetWeaponName("MS2"));
 			Assert.Equal("3", GameRun.Text(missile, "Stock"));
+			Assert.Equal("Icon_Gold", Icon(missile, "Cost/Icon"));
+			Assert.False(Shown(missile, "CAD") || Shown(missile, "Grade"));
 			int missiles = WeaponRecordHelper.GetAmountLeft("MS2");
 			GameRun.Click(missile, "");
 			GameRun.Click(Page("MarketConfirmPage"), "Purchase");
@@ -61,10 +73,14 @@ namespace Tests
 			GameRun.Click(Page("MarketConfirmPage"), "Close");
 
 			Transform blueprint = Item(items, "B08");
+			Assert.Equal(new object[] { true, "Icon_B", "Icon_Diamond" }, new object[] { Shown(blueprint, "CAD"), Icon(blueprint, "Grade"), Icon(blueprint, "Cost/Icon") });
+			Assert.Equal("BP_B08", Icon(blueprint, "CAD"));
 			foreach (string cost in new[] { "5", "10" })
 			{
 				GameRun.Click(blueprint, "");
-				Assert.Equal(cost, GameRun.Text(Page("MarketBluePrintConfirmPage"), "CostVal"));
+				Transform confirm = Page("MarketBluePrintConfirmPage");
+				Assert.Equal(cost, GameRun.Text(confirm, "CostVal"));
+				Assert.Equal(new object[] { "Icon_Diamond", "Icon_B", true, false }, new object[] { Icon(confirm, "CostVal/Icon"), Icon(confirm, "Grade"), Shown(confirm, "Locked"), Shown(confirm, "UpgradeReady") });
 				GameRun.Click(Page("MarketBluePrintConfirmPage"), "Purchase");
 			}
 			Assert.Equal(85, UserProfile.inst.Diamond);
@@ -101,6 +117,19 @@ namespace Tests
 			Transform lab = GameObject.Find("EquipmentPage").transform;
 			GameRun.Click(lab, "Tab3");
 			Assert.Equal(name, GameRun.Text(lab, "Repository/Grid/0/Equip/Name"));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void An_owned_planes_blueprint_shows_its_upgrade_ready_once_bought_to_the_count()
+		{
+			Transform blueprint = Item(ToStore(",\"Blueprint\":{\"C01\":4}").Find("Scroll/Table/Market/Items"), "C01");
+			Assert.Equal(new[] { "Icon_C", "Icon_Gold" }, new[] { Icon(blueprint, "Grade"), Icon(blueprint, "Cost/Icon") });
+			GameRun.Click(blueprint, "");
+			Transform confirm = Page("MarketBluePrintConfirmPage");
+			Assert.Equal(new object[] { "4/5", "Icon_Gold", false, false, true }, new object[] { GameRun.Text(confirm, "Progress"), Icon(confirm, "CostVal/Icon"), Shown(confirm, "Locked"), Shown(confirm, "UpgradeReady"), Shown(confirm, "Arrow") });
+			GameRun.Click(confirm, "Purchase");
+			Assert.Equal(new object[] { "5/5", false, true }, new object[] { GameRun.Text(confirm, "Progress"), Shown(confirm, "Locked"), Shown(confirm, "UpgradeReady") });
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -170,12 +199,23 @@ namespace Tests
 		public void A_supply_box_is_bought_and_opened_to_its_random_bonus()
 		{
 			Transform store = ToStore();
+			Assert.Equal("Icon_Gold", Icon(store, "Scroll/Table/SupplyBox/Items/0/Cost/Icon"));
 			GameRun.Click(store, "Scroll/Table/SupplyBox/Items/0");
 			Assert.Equal("2 class A blueprints\n3 class B blueprints\n4 class C blueprints", GameRun.Text(Page("SupplyPurchasePage"), "BoxInfo"));
+			Assert.Equal("Icon_Gold", Icon(Page("SupplyPurchasePage"), "CostVal/Icon"));
 			GameRun.Click(Page("SupplyPurchasePage"), "Purchase");
 			Transform bonus = Page("SupplyBonusPage");
 			Dictionary<string, int> got = new Dictionary<string, int>();
-			foreach (SupplyBoxObject item in SupplyBoxRecMgr.Inst.GetSupplyBoxBonus()) got[item.mainClass + "-" + item.objectID] = item.amout;
+			var grades = new Dictionary<string, string> { { "B08", "Icon_B" }, { "C01", "Icon_C" }, { "A03", "Icon_A" } };
+			int i = 0;
+			foreach (SupplyBoxObject item in SupplyBoxRecMgr.Inst.GetSupplyBoxBonus())
+			{
+				got[item.mainClass + "-" + item.objectID] = item.amout;
+				// A blueprint is marked with its plane's class.
+				Transform reveal = bonus.Find("Bonus/" + i++ + "/Reveal");
+				Assert.Equal(item.mainClass == SupplyBox_Market_Class.CAD, Shown(reveal, "Grade"));
+				if (Shown(reveal, "Grade")) Assert.Equal(new[] { grades[item.objectID], "BP_" + item.objectID }, new[] { Icon(reveal, "Grade"), Icon(reveal, "CAD") });
+			}
 			Assert.Equal(5, bonus.Find("Bonus").childCount);
 			Assert.InRange(got["Pay-Gold"], 100, 200);
 			Assert.Equal(900 + got["Pay-Gold"], UserProfile.inst.Gold);
@@ -185,7 +225,7 @@ namespace Tests
 			Assert.Equal(2, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint("A03"));
 
 			Assert.False(bonus.Find("Close").gameObject.activeSelf);
-			for (int i = 0; i < 5; i++) GameRun.Click(bonus, "Bonus/" + i);
+			for (i = 0; i < 5; i++) GameRun.Click(bonus, "Bonus/" + i);
 			GameRun.Click(bonus, "Close");
 			Assert.Null(PageController.inst.GetActivePage("SupplyBonusPage"));
 			Assert.Empty(GameRun.Errors);
@@ -194,10 +234,26 @@ namespace Tests
 		[Fact]
 		public void A_premium_is_bought_from_the_hangar_icon_for_its_price_and_runs()
 		{
-			Transform hangar = ToHangar(",\"Parts\":{\"P1\":5},\"MapBuilding\":{\"pos\":{\"1\":{\"bt\":3,\"code\":\"1_1\",\"state\":2,\"res\":\"P1\"}}}");
+			Transform hangar = ToHangar(",\"Parts\":{\"P1\":5,\"P5\":2,\"P6\":1},\"MapBuilding\":{\"pos\":{\"1\":{\"bt\":3,\"code\":\"1_1\",\"state\":2,\"res\":\"P1\"}}}");
 			GameRun.Click(hangar, "Premium/Icon");
-			GameRun.Click(Page("PremiumPage2"), "Items/0/Buy");
-			GameRun.Click(Page("PremiumConfirmPage"), "Purchase");
+			Transform page = Page("PremiumPage2");
+			Assert.Equal(new[] { "2", "Small_PM1_ECU" }, new[] { GameRun.Text(page, "Items/0/Prices/0"), Icon(page, "Items/0/Prices/0/Icon") });
+			Assert.Equal(2, page.Find("Items/4/Prices").childCount);
+			Assert.Equal(new[] { "P1", "5", "Small_PM1_ECU" }, new[] { GameRun.Text(page, "OwnParts/0/Type"), GameRun.Text(page, "OwnParts/0/Value"), Icon(page, "OwnParts/0") });
+			GameRun.Click(page, "OwnParts/0");
+			Transform note = Page("GeneralMsgDialog");
+			Assert.True(Vector3.Distance(page.Find("OwnParts/0").position, note.position) < 0.001f, note.position + " " + page.Find("OwnParts/0").position);
+			Assert.Equal(LocalizeUtils.GetPrototypeModuleName(CostType.P1), GameRun.Text(note, "Layout1/Bg/Title"));
+			Assert.Equal(3, page.Find("OwnParts").childCount);
+			GameRun.Click(page, "Items/4/Buy");
+			Assert.Equal(new[] { "2", "1" }, new[] { GameRun.Text(Page("PremiumConfirmPage"), "Prices/0"), GameRun.Text(Page("PremiumConfirmPage"), "Prices/1") });
+			GameRun.Click(Page("PremiumConfirmPage"), "Close");
+			GameRun.Click(page, "Items/0/Buy");
+			Transform confirm = Page("PremiumConfirmPage");
+			Assert.Equal(1, confirm.Find("Prices").childCount);
+			Assert.Equal(new[] { "2", "PM1_ECU" }, new[] { GameRun.Text(confirm, "Prices/0"), Icon(confirm, "Prices/0/Icon") });
+			GameRun.Click(confirm, "Purchase");
+			Assert.Equal("3", GameRun.Text(page, "OwnParts/0/Value"));
 			Assert.Equal(3, CostHelper.GetOwnVal(CostType.P1));
 			Assert.InRange(PremiumRecordMgr.Inst.GetTimeLeft(PremiumType.Attack), 86000, 86400);
 			Assert.Equal(3L, ((Dictionary<string, object>)GameRun.Saved()["Parts"])["P1"]);
@@ -217,12 +273,15 @@ namespace Tests
 		public void A_paid_monthly_card_gives_its_diamonds_once_a_day()
 		{
 			Transform monthly = ToStore().Find("Scroll/Table/Diamond/Monthly");
+			Assert.False(Shown(monthly, "LeftDays"));
 			GoogleIAB.payNextPurchase();
 			GameRun.Click(monthly, "");
 			Assert.Equal(100, UserProfile.inst.Diamond);
 			Assert.Equal("Receive", GameRun.Text(monthly, "Price"));
+			Assert.Equal("29", GameRun.Text(monthly, "LeftDays"));
 			GameRun.Click(monthly, "");
 			Assert.Equal(400, UserProfile.inst.Diamond);
+			Assert.Equal("28", GameRun.Text(monthly, "LeftDays"));
 			GameRun.Click(monthly, "");
 			Assert.Equal(400, UserProfile.inst.Diamond);
 			Assert.Equal("Received today", GameRun.Text(Page("PromptMsgPage"), "Text"));

@@ -36,6 +36,9 @@ namespace Tests
 			Assert.Equal("Bolt cannon", GameRun.Text(page, "ScrollView/Cannon/1/Name"));
 			Assert.Equal("20% OFF", GameRun.Text(page, "ScrollView/Cannon/1/Discount"));
 			Assert.Equal("160", GameRun.Text(page, "ScrollView/Cannon/1/Price"));
+			// The free weapon shows the basic stats, a bought one those raised by its own.
+			Assert.Equal("Damage: 20[-]\nRange: 800[-]", GameRun.Text(page, "ScrollView/Cannon/0/Attr"));
+			Assert.Equal("Damage: 25[-]\nRange: 900[-]", GameRun.Text(page, "ScrollView/Cannon/1/Attr"));
 			Assert.False(page.Find("ScrollView/Cannon/1/Equip").gameObject.activeSelf);
 			Assert.False(page.Find("ScrollView/Cannon/1/Active").gameObject.activeSelf);
 			Assert.True(page.Find("ScrollView/Cannon/0/Active").gameObject.activeSelf);
@@ -50,6 +53,8 @@ namespace Tests
 			Assert.True(page.Find("ScrollView/Missile").gameObject.activeSelf);
 			Assert.Equal("20% OFF", GameRun.Text(page, "ScrollView/Missile/1/Discount"));
 			Assert.Equal("240", GameRun.Text(page, "ScrollView/Missile/1/Price"));
+			Assert.StartsWith("Damage: 200[-]", GameRun.Text(page, "ScrollView/Missile/0/Attr"));
+			Assert.StartsWith("Guidance: 1000[-]\nDamage: 250[-]", GameRun.Text(page, "ScrollView/Missile/1/Attr"));
 			Assert.Equal("10", Buy(page, "Missile/1"));
 			Assert.Equal("600", GameRun.Text(page, "Gold"));
 			Assert.Equal("AMMO:10", GameRun.Text(page, "ScrollView/Missile/1/Ammo"));
