@@ -5,7 +5,8 @@ namespace Host
 {
 	/// <summary>
 	/// The start: registers the scenes, loads Level1 and runs the frame loop.
-	/// Usage: dotnet run --project host [-- --frames N]   (default: until the game quits)
+	/// Usage: dotnet run --project host [-- --frames N] [--sign-in PLAYER]   (default: until the game quits;
+	/// --sign-in: the next Play Games sign-in lets PLAYER in)
 	/// </summary>
 	public static class Program
 	{
@@ -21,6 +22,7 @@ namespace Host
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--frames" && i + 1 < args.Length) frames = int.Parse(args[++i]);
+				if (args[i] == "--sign-in" && i + 1 < args.Length) Prime31.PlayGameServices.signInNext(args[++i]);
 			}
 			Start();
 			if (frames >= 0)

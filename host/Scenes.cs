@@ -53,12 +53,14 @@ namespace Host
 			Prefab("Level3/Loading");
 		}
 
-		/// <summary>Hangar and menus: the NGUI root the pages go under, the 3D hangar with its camera and gestures, the driver.</summary>
+		/// <summary>Hangar and menus: the NGUI root the pages go under, the 3D hangar with its camera and gestures, the driver,
+		/// the check of the signed-in social account.</summary>
 		static void Level2_3D()
 		{
 			Prefab("UI Root");
 			Prefab("Level2_3D/Hangar");
 			Root("Level2", typeof(Level2));
+			Root("SocialAccountChecker", typeof(SocialAccountChecker));
 		}
 
 		/// <summary>Battle, with the swipe recognizer that hands the player's swipes to FightOperateController.FingerSwipe.</summary>

@@ -189,6 +189,31 @@ public partial class RPCModelServer : MonoSingleton<RPCModelServer>
 	}
 
 	/// <summary>
+	/// 新的安全码及其失效时间(服务器时间)
+	/// </summary>
+	public void UpdateSecurityCode(object ps)
+	{
+		List<object> code = (List<object>)ps;
+		Messenger<string, double>.Broadcast("UpdateSecurityCode", code[0].ToString(), Convert.ToDouble(code[1]));
+	}
+
+	/// <summary>
+	/// 登录的社交账号属于另一个玩家: 问玩家是否切换到那个账号
+	/// </summary>
+	public void OfferSwitchAccount(object ps)
+	{
+		DialogPage.Show("SwitchAccount", "SwitchAccountMsg", "Cancel", null, "Ok", () => CYBEVIO.Utils.SwitchAccount(ps.ToString()));
+	}
+
+	/// <summary>
+	/// 安全码连接成功: 本设备换成旧设备的账号
+	/// </summary>
+	public void SwitchAccount(object ps)
+	{
+		CYBEVIO.Utils.SwitchAccount(ps.ToString());
+	}
+
+	/// <summary>
 	/// 服务器通知的事件
 	/// </summary>
 	public void Broadcast(object ps)

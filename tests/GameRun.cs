@@ -42,10 +42,11 @@ namespace Tests
 
 		// What a new process starts without: the game's singletons (each a static field of its own
 		// type), static event handlers, hotfixes and message listeners, the AI's and the tilt filter's state,
-		// the game-scope data that lives across scenes, the chat and Photon plug-ins' clients.
+		// the game-scope data that lives across scenes, the chat and Photon plug-ins' clients, the Play Games sign-in and the account check.
 		static void NewProcess()
 		{
 			AVOS.AVBinding.Logout();
+			Prime31.PlayGameServices.signOut();
 			PhotonNetwork.Disconnect();
 			const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public
 				| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
@@ -64,6 +65,7 @@ namespace Tests
 			typeof(FlightAcceleration).GetField("_currentAcceleration", all).SetValue(null, Vector3.zero);
 			typeof(CollectResAnimMgr).GetField("isMissionCompleteAnimFinished", all).SetValue(null, true);
 			typeof(UIMapBuilding_Resource).GetField("isAppearTweenFinished", all).SetValue(null, true);
+			typeof(SocialAccountChecker).GetField("isChecked", all).SetValue(null, false);
 			((System.Collections.IDictionary)typeof(SGData).GetField("gameScopeDataDic", all).GetValue(null)).Clear();
 			((System.Collections.IDictionary)typeof(Messenger).Assembly.GetType("MessengerTable").GetField("s_Listeners", all).GetValue(null)).Clear();
 			AVOS.AVIMClient.Current = new AVOS.AVIMClient();

@@ -200,8 +200,8 @@ namespace Tests
 
 				GameRun.Click(setting, "ClickAccount");
 				Transform link = Page("SettingPage/DeviceLink(Clone)");
-				Assert.Equal("Not signed in", GameRun.Text(link, "Title"));
-				GameRun.Click(link, "Button");
+				Assert.Equal("Not signed in", GameRun.Text(link, "Info/Title"));
+				GameRun.Click(link, "Info/Button");
 				Assert.Equal("Sign-in failed.", GameRun.Text(GameObject.Find("ConfirmPage").transform, "Message"));
 				Assert.Empty(GameRun.Errors);
 			}
@@ -209,6 +209,76 @@ namespace Tests
 			{
 				Application.logMessageReceived -= log;
 			}
+		}
+
+		// The settings' Account, signed in there by its Sign in as this Play Games player.
+		static Transform DeviceLink(Transform main, string player)
+		{
+			GameRun.Click(Settings(main), "ClickAccount");
+			Transform link = Page("SettingPage/DeviceLink(Clone)");
+			Prime31.PlayGameServices.signInNext(player);
+			GameRun.Click(link, "Info/Button");
+			return link;
+		}
+
+		// Device A runs as Maverick, device B as Bee (each device sends its own player's id), on the one game server.
+		[Fact]
+		public void A_security_code_moves_the_account_to_another_device_once()
+		{
+			Transform main = Hangar("\"Gold\":5000", "\"bee\":{\"id\":10002,\"region\":2,\"UserAlias\":\"Bee\",\"ADShow\":1,\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}},",
+				",\"securityCodes\":{\"cee\":{\"code\":\"111122223333\",\"expireAt\":1}}");
+			string ace = Identifys.UserId;
+			Transform link = DeviceLink(main, "g-ace");
+			Assert.Equal(EncryptionUtils.Md5Sum("g-ace"), GameRun.Saved()["SocialUserId"]);
+			GameRun.Click(link, "Device/Old");
+			Assert.Equal("Link to an Android device", GameRun.Text(link, "System/Same/Label"));
+			GameRun.Click(link, "System/Other");
+			string code = GameRun.Text(link, "Code/SecurityCode");
+			Assert.Matches(@"^\d{4} \d{4} \d{4}$", code);
+			Assert.Matches(@"^(10:00|09:[0-5]\d)$", GameRun.Text(link, "Code/Time"));
+
+			Identifys.UserId = "bee";
+			PlayerPrefs.Save();
+			link = DeviceLink(GameRun.Restart(), "g-bee");
+			UIInput input = link.Find("Input/Code").GetComponent<UIInput>();
+			GameRun.Click(link, "Device/New");
+			foreach (string typed in new[] { code.Replace(" ", "").Substring(1), "000000000000", "111122223333", code.Replace(" ", "") })
+			{
+				input.value = typed;
+				Assert.Equal(typed.Length == 12 ? "H_BTN_Orange_S" : "H_BTN_Gray_S", link.Find("Input/Link").GetComponent<UISprite>().spriteName);
+				GameRun.Click(link, "Input/Link");
+				if (typed.Length < 12) Assert.True(link.Find("Input").gameObject.activeInHierarchy);
+				if (typed.Length < 12 || typed == code.Replace(" ", "")) continue;
+				Transform refused = GameObject.Find("ConfirmPage").transform;
+				Assert.Equal("The code is wrong or has expired.", GameRun.Text(refused, "Message"));
+				GameRun.Click(refused, "CenterButton(Clone)");
+				GameRun.Click(Page("SettingPage/Setting(Clone)"), "ClickAccount");
+				GameRun.Click(link, "Device/New");
+			}
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null && GameRun.Text(GameObject.Find("MainPage").transform, "Alias") == "Maverick", 600));
+			Assert.Equal("5000", GameRun.Text(GameObject.Find("MainPage").transform, "Gold"));
+			Assert.Equal(ace, Identifys.UserId);
+			Assert.Equal(1L, GameRun.Saved()["Linked"]);
+
+			link = DeviceLink(GameRun.Restart(), "g-ace");
+			GameRun.Click(link, "Device/Old");
+			GameRun.Click(link, "System/Other");
+			Assert.Equal("Already linked", GameRun.Text(GameObject.Find("ConfirmPage").transform, "Title"));
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
+		public void Entering_the_hangar_signed_in_to_another_players_account_offers_to_switch_to_him()
+		{
+			Prime31.PlayGameServices.signInNext("g-ace");
+			Hangar("\"Gold\":5000", "\"ace\":{\"id\":10002,\"region\":2,\"UserAlias\":\"Ace\",\"SocialUserId\":\"" + EncryptionUtils.Md5Sum("g-ace") + "\",\"Tutorial\":{\"ChangeName\":1,\"EnterBattlefield\":1}},");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("ConfirmPage") != null, 30));
+			Transform offer = GameObject.Find("ConfirmPage").transform;
+			Assert.Equal("Switch account", GameRun.Text(offer, "Title"));
+			GameRun.Click(offer, "RightButton(Clone)");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("MainPage") != null && GameRun.Text(GameObject.Find("MainPage").transform, "Alias") == "Ace", 600));
+			Assert.Equal("ace", Identifys.UserId);
+			Assert.Empty(GameRun.Errors);
 		}
 
 		[Fact]
