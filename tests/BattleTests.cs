@@ -111,6 +111,37 @@ namespace Tests
 			Assert.True(((Dictionary<string, object>)((Dictionary<string, object>)saved["MapBuilding"])["pos"]).ContainsKey("n1"));
 		}
 
+		// Survival fought by the HUD's hands, which shoot down three planes and chase the last one until the time runs out: the mode's
+		// opening message, each kill's gold (10 for a plane of level 1, 20 of level 2), the clock counting down second by second, its
+		// warning and NearTheTimeAnim's tween from 00:10.
+		[Fact]
+		public void A_map_fights_HUD_shows_its_opening_message_each_kills_gold_and_the_clock_warned_in_its_last_10_seconds()
+		{
+			double now = (System.DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds;
+			GameRun.Click(GameRun.ToHangar("\"MapBuilding\":{\"refreshTime\":" + now + ",\"pos\":{\"n1\":{\"bt\":2,\"code\":\"3_1\"}}}"), "GameMode");
+			GameRun.Attack(GameObject.Find("MapUIPage").transform, "n1");
+			Transform hud = GameObject.Find("HUDPage").transform;
+			var shown = new List<string>();
+			var clock = new List<string>();
+			GameRun.Fight(() =>
+			{
+				foreach (Transform item in new[] { "gameModeItem", "rewardItem" }.Select(n => hud.Find(n + "/Show")).Where(t => t.gameObject.activeSelf))
+				{
+					string text = item.Cast<Transform>().Aggregate("", (s, label) => s + label.GetComponent<UILabel>().text + "|");
+					if (!shown.Contains(text)) shown.Add(text);
+				}
+				string time = GameRun.Text(hud, "Time");
+				if (time == "" || clock.LastOrDefault() == time) return;
+				clock.Add(time);
+				Assert.Equal(time.CompareTo("00:10") <= 0, hud.Find("Time/Warning").gameObject.activeSelf);
+				if (time == "00:10") Assert.True(hud.Find("Time").GetComponent<TweenScale>().enabled);
+			});
+			Assert.Equal(new[] { "Survival|Survive the waves of enemies.|", "Gold +10|", "Gold +20|" }, shown);
+			Assert.Equal(3, FightStatusDataMgr.inst.kills);
+			Assert.False(FightStatusDataMgr.inst.IsComplete);
+			Assert.Equal(Enumerable.Range(1, 179).Reverse().Select(s => string.Format("{0:D2}:{1:D2}", s / 60, s % 60)), clock);
+		}
+
 		[Fact]
 		public void The_HUDs_speed_buttons_take_the_plane_to_its_top_and_its_low_speed_while_held()
 		{

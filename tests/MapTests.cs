@@ -35,8 +35,8 @@ namespace Tests
 		}
 
 		// Attacks the building from its dialog and pauses the fight by the HUD's pause button; then resumes it and wins it (battle) or
-		// surrenders (no battle) after turning the control settings' inverted pitch on; the result page lists the rewards of a win and
-		// its button returns to the map.
+		// surrenders (no battle) after turning the control settings' inverted pitch on; the result page lists the rewards of a win under
+		// its caption, and its button returns to the map.
 		static string Fight(Transform map, string posId, Action battle)
 		{
 			GameRun.Attack(map, posId);
@@ -60,6 +60,7 @@ namespace Tests
 			if (battle != null) battle();
 			Transform over = GameRun.OverPage("MapCommonModeOverPage");
 			FightStatusDataMgr fight = FightStatusDataMgr.inst;
+			Assert.Equal("Victory bonus", GameRun.Text(over, "RewardHint"));
 			Assert.Equal(fight.IsComplete, over.Find("Grid").Cast<Transform>().Any(t => GameRun.Text(t, "Num") == fight.RewardGold.ToString()));
 			Assert.Equal(fight.IsComplete, over.Find("Grid").Cast<Transform>().Any(t => t.Find("Icon").GetComponent<UISprite>().spriteName == "Icon_xp"));
 			bool chest = fight.Blueprint.Count > 0;

@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Tests
 {
-	// A second player's game driven at the Photon level: its own client of the in-process cloud joins the room the
-	// first player's game made and sends what that game's PhotonOpMgr, PvpController, PVPPlayerController,
+	// A second player's game (a member of the team Aces) driven at the Photon level: its own client of the in-process cloud joins
+	// the room the first player's game made and sends what that game's PhotonOpMgr, PvpController, PVPPlayerController,
 	// PlaneTransformSync and SynPlaneAction send for a remote player: its join request and readiness, its views once
 	// loaded, its plane (serialised by the game's PlaneTransformSync, flying straight, taking no damage) and, when
 	// firing, missile hits on the enemy player it sees (its mirror of that plane follows the serialised moves).
@@ -54,7 +54,7 @@ namespace Tests
 
 		void OnJoinedRoom()
 		{
-			info = new PlayerInfo("user_0_20002", PhotonNetwork.player.ID.ToString(), "Wingman", "TAG2", "2", "C01", "CN1", "MS1", 8, 180, 2, string.Empty, string.Empty, 0);
+			info = new PlayerInfo("user_0_20002", PhotonNetwork.player.ID.ToString(), "Wingman", "TAG2", "2", "C01", "CN1", "MS1", 8, 180, 2, "Aces", "11", 0);
 			info.viewID = PhotonNetwork.AllocateViewID();
 			View("Op", 0).GetComponent<PhotonView>().RPC("OnRequestJoinRoom", PhotonTargets.MasterClient, PhotonNetwork.player, info.ToString(), false);
 		}
@@ -184,7 +184,7 @@ namespace Tests
 		public void A_1v1_against_a_robot_is_fought_to_its_result_and_its_medals_and_chest_are_kept()
 		{
 			double now = (DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds;
-			Transform versus = Versus(Record(-1) + ",\"PvpBonusPkg\":{\"start\":" + (int)now + ",\"itv\":86400,\"tgt\":2,\"cur\":1}", "Pvp1");
+			Transform versus = Versus(Record(-1) + ",\"UserAvatar\":\"5\",\"PvpBonusPkg\":{\"start\":" + (int)now + ",\"itv\":86400,\"tgt\":2,\"cur\":1}", "Pvp1");
 			Assert.Equal("Falcon", GameRun.Text(versus, "Scal/Me/Alias"));
 			Assert.Equal(Lang("WaitForOtherPlayer"), GameRun.Text(versus, "BottomBar/Right"));
 
@@ -195,6 +195,11 @@ namespace Tests
 			Assert.Equal(1, PhotonNetwork.room.playerCount);
 			EngineHost.RunFrames(10);
 			Assert.Equal(robot.alias, GameRun.Text(versus, "Scal/V1/Table/0/Alias"));
+			// Each row shows the player's avatar, his class's medal icon and his medals.
+			Transform mine = versus.Find("Scal/Me"), his = versus.Find("Scal/V1/Table/0");
+			Assert.Equal(new[] { "Avatar_5", "Medal_C", robot.avatar, "Medal_C" },
+				new[] { mine.Find("Avatar"), mine.Find("MedalSprite"), his.Find("Avatar"), his.Find("MedalSprite") }.Select(t => t.GetComponent<UISprite>().spriteName));
+			Assert.Equal(new[] { "0", robot.vspoint.ToString() }, new[] { GameRun.Text(mine, "Medal"), GameRun.Text(his, "Medal") });
 			Assert.True(versus.Find("BottomBar/Beginning").gameObject.activeSelf);
 			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.Player != null, 600));
 			Assert.Equal("Level4", EngineHost.CurrentScene);
@@ -299,6 +304,11 @@ namespace Tests
 			Transform over = GameRun.OverPage("PVPGameOverPage");
 			Assert.Equal(Lang("Result_Lose"), GameRun.Text(over, "Title"));
 			Assert.EndsWith(": 3", GameRun.Text(over, "Score"));
+			// The second player's row shows his team; no one else has one.
+			Transform wingman = over.Find("Players").Cast<Transform>().Single(t => GameRun.Text(t, "Name") == "Wingman");
+			Assert.Equal(new[] { "Wingman" }, over.Find("Players").Cast<Transform>().Where(t => t.Find("Team").gameObject.activeSelf).Select(t => GameRun.Text(t, "Name")));
+			Assert.Equal("Aces", GameRun.Text(wingman, "Team/Name"));
+			Assert.Equal(new[] { "Team_F_1", "Team_B_1" }, new[] { "F", "B" }.Select(n => wingman.Find("Team/Avatar/" + n).GetComponent<UISprite>().spriteName));
 			Assert.Equal(200 + medal, Medal(GameRun.Saved()));
 			Assert.Equal(1, Convert.ToInt32(((Dictionary<string, object>)GameRun.Saved()["BattleRecord"])["PVP2Count"]));
 			Assert.False(GameRun.Saved().ContainsKey("PvpBonusPkg"));
@@ -310,12 +320,32 @@ namespace Tests
 			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
 		}
 
+		// The fight flown without shooting (the robot seldom scores) up to its last 10 seconds: the HUD shows the mode's opening message,
+		// the clock counting down (a second now and then skipped as Photon's time is read), warned (and NearTheTimeAnim's tween played)
+		// from 00:10; the pause page has no Surrender.
 		[Fact]
 		public void Leaving_a_fight_for_the_background_is_caught_and_costs_the_medals_of_a_loss_at_the_next_start()
 		{
 			Versus(Record(200), "Pvp1");
 			Assert.True(EngineHost.RunUntil(() => GameInfo.inst.Player != null, 1500));
-			EngineHost.RunFrames(60);
+			Transform hud = Page("HUDPage");
+			Assert.True(EngineHost.RunUntil(() => hud.Find("gameModeItem/Show").gameObject.activeSelf, 300));
+			Assert.Equal("1v1", GameRun.Text(hud, "gameModeItem/Show/Hint"));
+			Assert.Equal("Shoot your opponent down three times.", GameRun.Text(hud, "gameModeItem/Show/SubHint"));
+			GameRun.Click(hud, "Controls/Pause");
+			Assert.False(Page("PausePage").Find("Pause/Surrender").gameObject.activeSelf);
+			GameRun.Click(Page("PausePage"), "Pause/Resume");
+			var clock = new List<string>();
+			Assert.True(EngineHost.RunUntil(() =>
+			{
+				string time = GameRun.Text(hud, "Time");
+				if (clock.LastOrDefault() != time) clock.Add(time);
+				Assert.Equal(time == "00:10", hud.Find("Time/Warning").gameObject.activeSelf);
+				return time == "00:10";
+			}, 6000));
+			Assert.Equal(clock.Distinct().OrderByDescending(t => t), clock);
+			Assert.True(clock.Count > 120);
+			Assert.True(hud.Find("Time").GetComponent<TweenScale>().enabled);
 			int medal = ExpectedMedal(PvpResult.Lose);
 			EngineHost.Pause(true);
 			PVPFightRecord record = PVPFightRecordMgr.Inst.GetRecord();
