@@ -33,9 +33,25 @@ namespace Tests
 			return "\"MedalRecord\":{\"cur\":{\"T\":" + total + ",\"C\":" + total + ",\"max\":" + total + ",\"startAt\":\"" + Season + "\"}}";
 		}
 
-		static string Pilot(int id, string alias, int medals, int team = 0)
+		static string Pilot(int id, string alias, int medals, int team = 0, string records = "")
 		{
-			return "\"user" + id + "\":{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"Exp\":400,\"TeamId\":" + team + ",\"OwnerPlanes\":[\"C01\",\"B08\"]," + Medals(medals) + "},";
+			return "\"user" + id + "\":{\"id\":" + id + ",\"region\":2,\"UserAlias\":\"" + alias + "\",\"Exp\":400,\"TeamId\":" + team + ",\"OwnerPlanes\":[\"C01\",\"B08\"]," + records + Medals(medals) + "},";
+		}
+
+		// What the profile's PlayerInfo shows: each record's caption and value.
+		static string[] Records(Transform info)
+		{
+			return new[] { "Medal", "Planes", "FlyTime", "PVP1/Time", "PVP1/Count", "PVP1/Wins", "PVP2/Time", "PVP2/Count", "PVP2/Wins" }.Select(r => GameRun.Text(info, r + "/Label") + " " + GameRun.Text(info, r)).ToArray();
+		}
+
+		static string Sprite(Transform page, string path)
+		{
+			return page.Find(path).GetComponent<UISprite>().spriteName;
+		}
+
+		static bool Shown(Transform page, string path)
+		{
+			return page.Find(path).gameObject.activeSelf;
 		}
 
 		// The settings open on what the player has not seen yet (news, customer service) first; then the tab of the sub page asked for.
@@ -66,7 +82,8 @@ namespace Tests
 		{
 			Transform main = Hangar("\"UserAvatar\":\"3\",\"Exp\":150,\"Gold\":5000,\"Diamond\":70,\"OwnerPlanes\":[\"C01\",\"B08\"],"
 				+ "\"MedalRecord\":{\"cur\":{\"T\":120,\"C\":120,\"max\":130,\"startAt\":\"" + Season + "\"},\"best\":{\"T\":300,\"rank\":7,\"startAt\":\"2020-01-16 00:00:00\"},"
-				+ "\"last\":{\"T\":90,\"rank\":150,\"startAt\":\"2020-02-01 00:00:00\"},\"medal\":5,\"open\":1}");
+				+ "\"last\":{\"T\":90,\"rank\":150,\"startAt\":\"2020-02-01 00:00:00\"},\"medal\":5,\"open\":1},"
+				+ "\"BattleRecord\":{\"TotalTime\":5400,\"PVP1Count\":10,\"PVP1WinCount\":6,\"PVP1TotalTime\":1200,\"PVP2Count\":3,\"PVP2WinCount\":1,\"PVP2TotalTime\":450}");
 			Assert.Equal("2", GameRun.Text(main, "Level"));
 			Assert.Equal("5000", GameRun.Text(main, "Gold"));
 			Assert.Equal("70", GameRun.Text(main, "Diamond"));
@@ -78,9 +95,14 @@ namespace Tests
 			Assert.Equal("Lieutenant", GameRun.Text(profile, "Rank"));
 			Assert.Equal("120", GameRun.Text(profile, "GeneralMedal(Clone)/Current"));
 			Assert.Equal("5", GameRun.Text(profile, "GeneralMedal(Clone)/Medal"));
+			Transform medal = profile.Find("GeneralMedal(Clone)");
+			Assert.Equal(new[] { "130", "League_2", "Best rank: 7", "League_4", "Season 2020.02 I", "League_1" },
+				new[] { GameRun.Text(medal, "Max"), Sprite(medal, "MaxLeague"), GameRun.Text(medal, "BestRank"), Sprite(medal, "BestLeague"), GameRun.Text(medal, "LastSeason"), Sprite(medal, "LastLeague") });
+			Assert.Equal(new[] { false, false, true }, new[] { "Info", "Plane", "Medal" }.Select(t => Shown(profile, "Tabs/" + t + "/Selected")));
 			GameRun.Click(profile, "Tabs/Info");
-			Assert.Equal("120", GameRun.Text(profile, "PlayerInfo(Clone)/Medal"));
-			Assert.Equal("2", GameRun.Text(profile, "PlayerInfo(Clone)/Planes"));
+			Assert.Equal(new[] { true, false, false }, new[] { "Info", "Plane", "Medal" }.Select(t => Shown(profile, "Tabs/" + t + "/Selected")));
+			Assert.Equal(new[] { "Medals 120", "Planes owned 2", "Flight time 1h 30m", "1v1 time 20m", "1v1 battles 10", "1v1 wins 6", "2v2 time 7m 30s", "2v2 battles 3", "2v2 wins 1" },
+				Records(profile.Find("PlayerInfo(Clone)")));
 			GameRun.Click(profile, "Tabs/Plane");
 			Assert.Equal("Striker", GameRun.Text(profile, "CommonPlane(Clone)/Table/0/Name"));
 			Assert.False(profile.Find("CommonPlane(Clone)/Table/1").gameObject.activeSelf);
@@ -215,13 +237,15 @@ namespace Tests
 		public void The_leaderboard_shows_my_season_and_rank_among_the_players_and_another_players_profile()
 		{
 			string ghost = "\"user10006\":{\"id\":10006,\"region\":2,\"UserAlias\":\"Ghost\",\"MedalRecord\":{\"cur\":{\"T\":500,\"C\":500,\"startAt\":\"" + LastSeason + "\"}}},";
-			Transform main = Hangar(Medals(120), Pilot(10002, "Goose", 300, 1) + Pilot(10003, "Iceman", 250) + Pilot(10004, "Viper", 200) + Pilot(10005, "Jester", 50) + ghost,
+			Transform main = Hangar(Medals(120), Pilot(10002, "Goose", 300, 1, "\"BattleRecord\":{\"TotalTime\":3000,\"PVP1Count\":8,\"PVP1WinCount\":5,\"PVP1TotalTime\":900,\"PVP2Count\":2,\"PVP2WinCount\":2,\"PVP2TotalTime\":240},") + Pilot(10003, "Iceman", 250) + Pilot(10004, "Viper", 200) + Pilot(10005, "Jester", 50) + ghost,
 				",\"teams\":{\"1\":{\"id\":1,\"TeamName\":\"Aces\",\"TeamAvatar\":\"11\",\"Members\":{\"10002\":{\"T\":3}}}}");
 			GameRun.Click(main, "Leaderboard");
 			Transform board = GameObject.Find("LeaderboardPage").transform;
 			Transform season = board.Find("Season(Clone)/MySeason(Clone)");
 			Assert.Equal("Lieutenant", GameRun.Text(season, "Rank"));
 			Assert.Equal("120", GameRun.Text(season, "Total"));
+			Transform tabs = board.Find("Season(Clone)/Tabs");
+			Assert.Equal(new[] { true, false, false }, new[] { "MySeason", "Rank", "Info" }.Select(t => Shown(tabs, t + "/Selected")));
 			foreach (string medal in new[] { "B", "A", "S", "Total", "C" })
 			{
 				GameRun.Click(season, medal);
@@ -234,7 +258,10 @@ namespace Tests
 			Transform ranks = board.Find("Season(Clone)/Rank(Clone)");
 			Assert.Equal("Lieutenant", GameRun.Text(ranks, "ScrollView/Table/1/Name"));
 			Assert.Equal(RankPageLogic.myColor, ranks.Find("ScrollView/Table/1").GetComponent<UISprite>().color);
+			Assert.Equal(new[] { false, true, false }, new[] { "MySeason", "Rank", "Info" }.Select(t => Shown(tabs, t + "/Selected")));
+			Assert.Equal("League_2", Sprite(ranks, "ScrollView/Table/1/Insignia"));
 			Assert.Equal("x2", GameRun.Text(ranks, "PvpChest"));
+			Assert.Equal("x2", GameRun.Text(ranks, "ComChest"));
 			GameRun.Click(ranks, "ChestHint");
 			Transform chests = GameObject.Find("LeagueBpIntroPage").transform;
 			Assert.Equal("Cadet, Lieutenant", GameRun.Text(chests, "BigPop/ScrollView/Grid/Item1/Name"));
@@ -251,14 +278,27 @@ namespace Tests
 			Assert.Equal(new[] { false, false, false, true, false, false, true }, rows.Cast<Transform>().Take(7).Select(r => r.GetComponent<UISprite>().spriteName == UIDataUtils.GetMyItemBKGSprite()));
 			Assert.Equal("1.Ghost", GameRun.Text(top, "LastSeason/0"));
 			Assert.Equal(1, top.Find("LastSeason").childCount);
+			Assert.Equal("Medal", Sprite(rows, "0/Medal/Icon"));
+			GameRun.Click(top, "Categories/C");
+			Assert.Equal(new[] { false, true, false, false, false }, new[] { "T", "C", "B", "A", "S" }.Select(c => Shown(top, "Categories/" + c + "/Selected")));
+			Assert.Equal("Medal_C", Sprite(rows, "0/Medal/Icon"));
 
-			GameRun.Click(rows, "0");
-			GameRun.Click(board, "PlayerTeamItemPopup(Clone)/Anchor/Buttons/PlayerInfo");
+			// A row's tap opens the player's buttons at the row; another row's tap moves them there.
+			Transform popup = null;
+			foreach (string row in new[] { "1", "0" })
+			{
+				GameRun.Click(rows, row);
+				popup = board.Find("PlayerTeamItemPopup(Clone)/Anchor");
+				Assert.True(Shown(popup, "Buttons"));
+				Assert.Equal(GameRun.Text(rows, row + "/Name"), GameRun.Text(popup, "Buttons/Title"));
+				Assert.True(Vector2.Distance(rows.Find(row).position, popup.position) < 0.001f, row);
+			}
+			GameRun.Click(popup, "Buttons/PlayerInfo");
 			Transform profile = board.Find("Profile(Clone)");
 			Assert.Equal("Goose", GameRun.Text(profile, "Alias"));
 			Assert.Equal("3", GameRun.Text(profile, "Level"));
-			Assert.Equal("300", GameRun.Text(profile, "PlayerInfo(Clone)/Medal"));
-			Assert.Equal("2", GameRun.Text(profile, "PlayerInfo(Clone)/Planes"));
+			Assert.Equal(new[] { "Medals 300", "Planes owned 2", "Flight time 50m", "1v1 time 15m", "1v1 battles 8", "1v1 wins 5", "2v2 time 4m", "2v2 battles 2", "2v2 wins 2" },
+				Records(profile.Find("PlayerInfo(Clone)")));
 			Assert.Equal("Aces", GameRun.Text(profile, "Team/Name"));
 			Assert.Equal("Team_F_1", profile.Find("Team/Avatar/F").GetComponent<UISprite>().spriteName);
 			Assert.Empty(GameRun.Errors);

@@ -33,6 +33,27 @@ namespace Tests
 			return GameObject.Find(name).transform;
 		}
 
+		// Which of these objects show, as 1 or 0 each.
+		static string Shown(Transform page, params string[] paths)
+		{
+			return string.Concat(paths.Select(p => page.Find(p).gameObject.activeSelf ? 1 : 0));
+		}
+
+		static string Sprite(Transform page, string path)
+		{
+			return page.Find(path).GetComponent<UISprite>().spriteName;
+		}
+
+		// A reward's Receive tapped on its row: two prompts rise from where the row's reward (its kind shown) and score were.
+		static void Receive(Transform row, string icon)
+		{
+			float reward = row.Find("Reward").position.x, score = row.Find("Score").position.x;
+			GameRun.Click(row, "Receive");
+			Transform prompts = Page("PromptResIconPage");
+			Assert.Equal(new[] { icon, "Icon_MissionPoints_2" }, new[] { "Item1", "Item2" }.Select(i => Sprite(prompts, i + "/Icon")));
+			Assert.Equal(new[] { reward, score }, new[] { "Item1", "Item2" }.Select(i => prompts.Find(i).position.x));
+		}
+
 		static Transform Mail(Transform news, string title)
 		{
 			InboxItem mail = news.GetComponentsInChildren<InboxItem>().FirstOrDefault(i => GameRun.Text(i.transform, "Title") == title);
@@ -81,6 +102,7 @@ namespace Tests
 			Assert.Equal("Today's holiday reward:", GameRun.Text(page, "Msg"));
 			int gold = int.Parse(GameRun.Text(page, "Bonus/0/Amount").Substring(2));
 			Assert.InRange(gold, 100, 199);
+			Assert.Equal("Texture/11_IAP/Icon_GoldPile_1", Sprite(page, "Bonus/0/Icon"));
 			Assert.Equal(3, page.Find("Bonus").childCount);
 
 			GameRun.Click(page, "Receive");
@@ -108,6 +130,7 @@ namespace Tests
 			Transform gift = Page("FestivalGiftPage");
 			Assert.Equal("x 500", GameRun.Text(gift, "Bonus/0/Amount"));
 			Assert.Equal("x 3", GameRun.Text(gift, "Bonus/2/Amount"));
+			Assert.Equal(new[] { "Texture/11_IAP/Icon_GoldPile_1", "Texture/11_IAP/Diamond_Big" }, new[] { "0", "1" }.Select(b => Sprite(gift, "Bonus/" + b + "/Icon")));
 			GameRun.Click(gift, "Receive");
 			Assert.Equal(2300, UserProfile.inst.Gold);
 			Assert.Equal(30, UserProfile.inst.Diamond);
@@ -135,10 +158,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void A_finished_daily_task_fills_the_score_chest_and_the_daily_gift_opens_in_turn()
+		public void A_finished_daily_task_fills_the_score_chest_and_the_daily_gifts_open_in_turn()
 		{
+			double now = (System.DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds;
+			string today = System.DateTime.UtcNow.AddSeconds(TimeManager.PRCZoomOffsetSeconds).ToString("yyyy-MM-dd");
 			Transform main = GameRun.ToHangar("\"Exp\":300,\"CommonTask\":{\"s1\":{\"id\":1,\"cur\":10,\"tgt\":10,\"rwd\":\"gold|100\"},\"s2\":{\"id\":2,\"cur\":1,\"tgt\":2,\"rwd\":\"diamond|5\"}},"
-				+ "\"ScoreChest\":{\"id\":1,\"score\":50,\"cur\":30,\"rwd\":\"diamond|10\"}");
+				+ "\"ScoreChest\":{\"id\":1,\"score\":50,\"cur\":30,\"rwd\":\"diamond|10\"},\"PvpBonusPkg\":{\"start\":" + now + ",\"itv\":3600,\"achi\":1,\"rcv\":1},"
+				+ "\"FreeChest\":{\"day\":\"" + today + "\",\"open\":true,\"start\":" + now + ",\"chests\":[{\"score\":10,\"type\":\"BP-C01\",\"amount\":3,\"wait\":0},"
+				+ "{\"score\":10,\"type\":\"gold\",\"amount\":200,\"wait\":0},{\"score\":10,\"type\":\"diamond\",\"amount\":5,\"wait\":3600}]}");
 			EngineHost.RunFrames(40);
 			GameRun.Click(main, "TaskCollection");
 			EngineHost.RunFrames(30);
@@ -148,37 +175,45 @@ namespace Tests
 			Assert.False(page.Find("Content/s2/Task/Receive").gameObject.activeSelf);
 			Assert.NotEqual("DTN_", GameRun.Text(page, "Content/s3/TaskName"));
 			Assert.Equal("30/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
+			Assert.Equal("Tasks and gifts give points; points open the chest.", GameRun.Text(page, "Content/ScoreChest/Tip"));
+			Assert.Equal(new[] { "Small_Icon_Gold", "Icon_Diamond" }, new[] { "s1", "s2" }.Select(t => Sprite(page, "Content/" + t + "/Task/Reward/Icon")));
+			Assert.Equal(new[] { "Icon_Blueprint_Gray", "Icon_Gold", "Icon_Diamond" }, new[] { "0", "1", "2" }.Select(c => Sprite(page, "Content/FreeChests/Chests/" + c + "/Reward/Icon")));
+			Assert.Equal("100", Shown(page.Find("Content/PvpChest/Open"), "Time", "Progress", "Receive"));
+			Assert.Equal("59m", GameRun.Text(page, "Content/PvpChest/Open/Time"));
 
-			GameRun.Click(page, "Content/s1/Task/Receive");
+			Receive(page.Find("Content/s1/Task"), "Small_Icon_Gold");
 			Assert.Equal(1900, UserProfile.inst.Gold);
 			Assert.True(page.Find("Content/s1/Timing").gameObject.activeSelf);
 			Assert.NotEqual("DTN_", GameRun.Text(page, "Content/s1/TaskName"));
 			Request("ReceiveCommonTaskReward", "s2");
 			Assert.Equal(20, UserProfile.inst.Diamond);
 
+			Assert.Equal("Open chest", GameRun.Text(page, "Content/ScoreChest/Receive/Label"));
 			GameRun.Click(page, "Content/ScoreChest/Receive");
 			Assert.Equal(30, UserProfile.inst.Diamond);
 			Assert.Equal("Silver chest", GameRun.Text(page, "Content/ScoreChest/ChestName"));
 			Assert.Equal("0/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
 
-			var chests = (System.Collections.Generic.List<object>)((System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["FreeChest"])["chests"];
-			string plane = ((System.Collections.Generic.Dictionary<string, object>)chests[0])["type"].ToString().Substring(3);
-			GameRun.Click(page, "Content/FreeChests/Chests/0/Receive");
+			Transform chests = page.Find("Content/FreeChests/Chests");
+			Assert.Equal(new[] { "100", "001", "001" }, new[] { "0", "1", "2" }.Select(c => Shown(chests.Find(c), "Receive", "State/Opened", "State/Locked")));
+			GameRun.Click(chests, "0/Receive");
 			Transform bp = Page("RewardBlueprintPackgePage");
-			Assert.Matches((plane == "C01" ? "8cd2e0" : "b0b0b0") + @"\]3/\d+\[-\]$", GameRun.Text(bp, "Blueprint/0/Progress"));
+			Assert.Matches(@"8cd2e0\]3/\d+\[-\]$", GameRun.Text(bp, "Blueprint/0/Progress"));
 			GameRun.Click(bp, "Close");
 			Assert.True(bp.gameObject.activeSelf);
 			GameRun.Click(bp, "Blueprint/0");
 			Assert.True(bp.Find("Blueprint/0/Amount").gameObject.activeSelf);
 			GameRun.Click(bp, "Close");
 			Assert.False(bp.gameObject.activeSelf);
-			Assert.Equal(3, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint(plane));
-			Assert.Equal(3L, ((System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["Blueprint"])[plane]);
+			Assert.Equal(3, Singleton<BlueprintRecordMgr>.inst.GetOwnBlueprint("C01"));
+			Assert.Equal(3L, ((System.Collections.Generic.Dictionary<string, object>)GameRun.Saved()["Blueprint"])["C01"]);
 			Assert.Equal("10/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
-			Assert.Equal("3", GameRun.Text(page, "Content/FreeChests/Chests/1/State"));
-			Assert.Equal("59m", GameRun.Text(page, "Content/FreeChests/Chests/1/Timing"));
-			Request("ReceiveFreeChest", 2);
-			Assert.Equal(1900, UserProfile.inst.Gold);
+			Receive(chests.Find("1"), "Small_Icon_Gold");
+			Assert.Equal(2100, UserProfile.inst.Gold);
+			Assert.Equal(new[] { "010", "010", "001" }, new[] { "0", "1", "2" }.Select(c => Shown(chests.Find(c), "Receive", "State/Opened", "State/Locked")));
+			Assert.Equal("59m", GameRun.Text(chests, "2/Timing"));
+			Request("ReceiveFreeChest", 3);
+			Assert.Equal(30, UserProfile.inst.Diamond);
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -206,8 +241,10 @@ namespace Tests
 			GameRun.Click(Page("MainPage"), "Achievement");
 			Transform list = Page("AchievementPage").Find("List");
 			Assert.Equal(kills + "/10", GameRun.Text(list, "0/Progress"));
-			GameRun.Click(list, "1/Receive");
-			Assert.Null(GameObject.Find("ReceiveAwardPage"));
+			// Receive only on the line ready to receive, the progress bar on the others; the stars count the line's steps reached.
+			string[] shown = { "Receive", "Bar", "Stars/1", "Stars/2" };
+			Assert.Equal(new[] { "1010", "0100" }, new[] { "0", "1" }.Select(r => Shown(list.Find(r), shown)));
+			Assert.Equal("Tab_Bg_1", Sprite(list, "0"));
 
 			int diamonds = UserProfile.inst.Diamond;
 			GameRun.Click(list, "0/Receive");
@@ -215,6 +252,7 @@ namespace Tests
 			GameRun.Click(Page("ReceiveAwardPage"), "CenterButton(Clone)");
 			Assert.Equal(diamonds + 5, UserProfile.inst.Diamond);
 			Assert.Equal(kills + "/50", GameRun.Text(list, "0/Progress"));
+			Assert.Equal("0110", Shown(list.Find("0"), shown));
 			Request("ReceiveAchievmentReward", "1");
 			Assert.Equal(diamonds + 5, System.Convert.ToInt32(GameRun.Saved()["Diamond"]));
 			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));

@@ -1,7 +1,7 @@
 // Stand-in for EZData's NGUI bindings: each shows its property on the widget or transform of its
 // GameObject; NGUIOnClickBinding calls the model's method (the path) when NGUI sends it "OnClick";
 // NGUIInputBinding also sets the property from what is typed in its UIInput; NGUIPositionBinding sets its
-// property to its GameObject's world position when tapped (before an NGUIOnClickBinding after it).
+// property to its GameObject's world position (or its Target's, if set) when tapped (before an NGUIOnClickBinding after it).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -81,11 +81,12 @@ public class NGUITransformBinding : EZData.Binding
 
 public class NGUIPositionBinding : EZData.Binding
 {
+	public Transform Target;
 	EZData.Property<Vector3> m_Property;
 
 	protected override void Bind(object member) { m_Property = member as EZData.Property<Vector3>; }
 
-	void OnClick() { if (m_Property != null) m_Property.SetValue(transform.position); }
+	void OnClick() { if (m_Property != null) m_Property.SetValue((Target != null ? Target : transform).position); }
 }
 
 public class NGUIOnClickBinding : EZData.Binding
