@@ -75,16 +75,15 @@ public class HUDPageLogic : MonoSingleton<HUDPageLogic>
 		}
 	}
 
-	// 剩余时间; 最后 10 秒显示警示底, 进入时通知 NearTheTime
+	// 剩余时间; 最后 10 秒显示警示底, 每秒通知 NearTheTime
 	public void UpdateTime(float seconds)
 	{
 		context.LabelTopMiddle = TimeFormatter.ConvertToTimeIgnoreHours(seconds);
-		bool nearTheTime = !hideWarningTime && seconds <= 10f;
-		if (nearTheTime && !context.ShowLabelTopMiddleBg)
+		context.ShowLabelTopMiddleBg = !hideWarningTime && seconds <= 10f;
+		if (context.ShowLabelTopMiddleBg)
 		{
 			Messenger<float>.Broadcast("NearTheTime", seconds);
 		}
-		context.ShowLabelTopMiddleBg = nearTheTime;
 	}
 
 	public void ResetTimeState(int seconds)
