@@ -49,6 +49,37 @@ namespace Tests
 			Assert.Empty(GameRun.Errors);
 		}
 
+		// Two planes with their blueprints, a task done, the store new to him, gold for a tech and the week's sale news unread.
+		[Fact]
+		public void The_buttons_mark_what_waits_and_a_count_falls_when_its_cause_goes()
+		{
+			Transform page = GameRun.ToHangar("\"Exp\":300,\"OwnerPlanes\":[\"C01\",\"B08\"],\"Blueprint\":{\"C01\":5,\"B08\":8},"
+				+ "\"CommonTask\":{\"s1\":{\"id\":1,\"cur\":10,\"tgt\":10,\"rwd\":\"gold|100\"}}");
+			Assert.Equal("2", GameRun.Text(page, "Blueprint/Hint"));
+			Assert.Equal("1", GameRun.Text(page, "TaskCollection/Hint"));
+			Shown(page, true, "Blueprint/Hint", "TaskCollection/Hint", "Store/Hint", "Upgrade/Hint", "Setting/Hint");
+			Shown(page, false, "Achievement/Badge", "Chat/Hint", "Classes/B/Hint");
+
+			GameRun.Click(page, "Blueprint");
+			Transform bp = GameObject.Find("BlueprintPage").transform, rows = bp.Find("ScrollView/Table/Grid_OwnedPlane");
+			Assert.Equal(5, rows.childCount);
+			Shown(rows, true, "0", "1", "0/HighLight");
+			Shown(rows, false, "2", "3", "4", "1/HighLight");
+			GameRun.Click(rows, "0/Tap");
+			Transform up = GameObject.Find("UpgradePlanePage").transform;
+			GameRun.Click(up, "Upgrade");
+			GameRun.Click(up, "Close");
+			GameRun.Click(bp, "Back");
+			Assert.Equal("1", GameRun.Text(page, "Blueprint/Hint"));
+
+			GameRun.Click(page, "TaskCollection");
+			EngineHost.RunFrames(30);
+			Assert.Equal("2", GameRun.Text(page, "TaskCollection/Hint")); // the day's free chest, given as the page shows it
+			GameRun.Click(GameObject.Find("TaskCollectionPage").transform, "Content/s1/Task/Receive");
+			Assert.Equal("1", GameRun.Text(page, "TaskCollection/Hint"));
+			Assert.Empty(GameRun.Errors);
+		}
+
 		[Fact]
 		public void The_hangar_plays_the_main_menu_music_lowered_on_the_map()
 		{

@@ -26,6 +26,7 @@ namespace Tests
 		{
 			Transform main = GameRun.ToHangar();
 			Assert.Equal("+8.3%", GameRun.Text(main, "Attrs/List/0/Value"));
+			Assert.Equal(new[] { 0.3f, 0.2f }, new[] { main.Find("Attrs/List/0").GetComponent<UISlider>().value, main.Find("Attrs/List/0/Basic").GetComponent<UISlider>().value }); // agility 65 over the base 60, on 50~100
 			GameRun.Click(main, "CloseUp");
 			Transform close = Page("CloseUpPage");
 			GameRun.Click(close, "ShowDetail");
@@ -43,7 +44,9 @@ namespace Tests
 		public void A_player_with_enough_gold_buys_the_second_plane_and_then_owns_it()
 		{
 			Transform main = GameRun.ToHangar("\"Gold\":6000,\"Exp\":100");
+			Assert.Equal("1", GameRun.Text(main, "Classes/B/Hint"));
 			GameRun.Click(main, "Classes/B");
+			Assert.False(main.Find("Classes/B/Hint").gameObject.activeSelf);
 			Assert.Equal(((int)PlaneState.CanBuy).ToString(), GameRun.Text(main, "State"));
 			GameRun.Click(main, "BuyPlane");
 			Assert.Equal("5000", GameRun.Text(Page("PlanePurchasePage"), "Price"));
