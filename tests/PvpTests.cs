@@ -340,9 +340,10 @@ namespace Tests
 			{
 				string time = GameRun.Text(hud, "Time");
 				if (clock.LastOrDefault() != time) clock.Add(time);
-				Assert.Equal(time == "00:10", hud.Find("Time/Warning").gameObject.activeSelf);
-				return time == "00:10";
-			}, 6000));
+				bool last = time != "" && time.CompareTo("00:10") <= 0;
+				Assert.Equal(last, hud.Find("Time/Warning").gameObject.activeSelf);
+				return last;
+			}, 6000), string.Join(" ", clock) + " over:" + BattleManager.IsGameOver);
 			Assert.Equal(clock.Distinct().OrderByDescending(t => t), clock);
 			Assert.True(clock.Count > 120);
 			Assert.True(hud.Find("Time").GetComponent<TweenScale>().enabled);
