@@ -16,11 +16,6 @@ namespace Tests
 			return GameObject.Find("EquipmentPage").transform;
 		}
 
-		static string Icon(Transform page, string path)
-		{
-			return page.Find(path).GetComponent<UISprite>().spriteName;
-		}
-
 		static Transform Pop(string name)
 		{
 			return PageController.inst.GetActivePage(name).transform;
@@ -33,7 +28,7 @@ namespace Tests
 			Assert.Equal("EquipmentPage", PageController.inst.CurrentBasePage);
 			foreach (string group in new[] { "0", "1" })
 			{
-				Assert.Equal(group == "0" ? "Parts_B_01" : "Parts_A_01", Icon(page, "Create/ScrollView/Grid/" + group + "/Common/Price/Icon"));
+				Assert.Equal(group == "0" ? "Parts_B_01" : "Parts_A_01", GameRun.Sprite(page, "Create/ScrollView/Grid/" + group + "/Common/Price/Icon"));
 				UICamera.Notify(page.Find("Create/ScrollView/Grid/" + group + "/Common").gameObject, "OnClick", null);
 				EngineHost.RunFrames(2);
 				Transform done = Pop("CreateEquipCompletePage");
@@ -43,7 +38,7 @@ namespace Tests
 				Assert.True(EngineHost.RunUntil(() => done.Find("OK").gameObject.activeSelf, 300));
 				Assert.StartsWith(group == "0" ? "Engine Mk I" : "Armour Mk I", GameRun.Text(done, "Name"));
 				Assert.Equal("Install it on a plane in the Install tab.", GameRun.Text(done, "Tip"));
-				Assert.Equal("Icon_Gold", Icon(done, "Recycle/Value/Icon"));
+				Assert.Equal("Icon_Gold", GameRun.Sprite(done, "Recycle/Value/Icon"));
 				GameRun.Click(done, "OK");
 				Assert.Null(PageController.inst.GetActivePage("CreateEquipCompletePage"));
 			}
@@ -110,7 +105,7 @@ namespace Tests
 			for (int i = 0; i < parts.Length; i++)
 			{
 				Assert.Equal(parts[i], GameRun.Text(page, "Create/Parts/" + i + "/Type"));
-				Assert.Equal(icons[i], Icon(page, "Create/Parts/" + i + "/Icon"));
+				Assert.Equal(icons[i], GameRun.Sprite(page, "Create/Parts/" + i + "/Icon"));
 				GameRun.Click(page, "Create/Parts/" + i);
 				Transform note = Pop("GeneralMsgDialog");
 				Assert.True(Vector3.Distance(page.Find("Create/Parts/" + i).position, note.position) < 0.001f);
@@ -137,7 +132,7 @@ namespace Tests
 			for (int group = 0; group < 4; group++)
 			{
 				Assert.Equal(new[] { "5", "20", "50" }, new[] { "Common", "Rare", "Epic" }.Select(item => GameRun.Text(page, "Create/ScrollView/Grid/" + group + "/" + item + "/Price")));
-				Assert.Equal("Icon_Diamond", Icon(page, "Create/ScrollView/Grid/" + group + "/Epic/Price/Icon"));
+				Assert.Equal("Icon_Diamond", GameRun.Sprite(page, "Create/ScrollView/Grid/" + group + "/Epic/Price/Icon"));
 			}
 			GameRun.Click(page, "Create/ScrollView/Grid/2/Epic");
 			EngineHost.RunFrames(30);

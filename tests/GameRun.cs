@@ -162,6 +162,16 @@ namespace Tests
 			return page.Find(path).GetComponent<UILabel>().text;
 		}
 
+		public static string Sprite(Transform page, string path)
+		{
+			return page.Find(path).GetComponent<UISprite>().spriteName;
+		}
+
+		public static bool Shown(Transform page, string path)
+		{
+			return page.Find(path).gameObject.activeSelf;
+		}
+
 		public static void Click(Transform page, string path)
 		{
 			UICamera.Notify(page.Find(path).gameObject, "OnClick", null);

@@ -44,16 +44,6 @@ namespace Tests
 			return new[] { "Medal", "Planes", "FlyTime", "PVP1/Time", "PVP1/Count", "PVP1/Wins", "PVP2/Time", "PVP2/Count", "PVP2/Wins" }.Select(r => GameRun.Text(info, r + "/Label") + " " + GameRun.Text(info, r)).ToArray();
 		}
 
-		static string Sprite(Transform page, string path)
-		{
-			return page.Find(path).GetComponent<UISprite>().spriteName;
-		}
-
-		static bool Shown(Transform page, string path)
-		{
-			return page.Find(path).gameObject.activeSelf;
-		}
-
 		// The settings open on what the player has not seen yet (news, customer service) first; then the tab of the sub page asked for.
 		static Transform Settings(Transform main, string sub = "Setting")
 		{
@@ -97,10 +87,10 @@ namespace Tests
 			Assert.Equal("5", GameRun.Text(profile, "GeneralMedal(Clone)/Medal"));
 			Transform medal = profile.Find("GeneralMedal(Clone)");
 			Assert.Equal(new[] { "130", "League_2", "Best rank: 7", "League_4", "Season 2020.02 I", "League_1" },
-				new[] { GameRun.Text(medal, "Max"), Sprite(medal, "MaxLeague"), GameRun.Text(medal, "BestRank"), Sprite(medal, "BestLeague"), GameRun.Text(medal, "LastSeason"), Sprite(medal, "LastLeague") });
-			Assert.Equal(new[] { false, false, true }, new[] { "Info", "Plane", "Medal" }.Select(t => Shown(profile, "Tabs/" + t + "/Selected")));
+				new[] { GameRun.Text(medal, "Max"), GameRun.Sprite(medal, "MaxLeague"), GameRun.Text(medal, "BestRank"), GameRun.Sprite(medal, "BestLeague"), GameRun.Text(medal, "LastSeason"), GameRun.Sprite(medal, "LastLeague") });
+			Assert.Equal(new[] { false, false, true }, new[] { "Info", "Plane", "Medal" }.Select(t => GameRun.Shown(profile, "Tabs/" + t + "/Selected")));
 			GameRun.Click(profile, "Tabs/Info");
-			Assert.Equal(new[] { true, false, false }, new[] { "Info", "Plane", "Medal" }.Select(t => Shown(profile, "Tabs/" + t + "/Selected")));
+			Assert.Equal(new[] { true, false, false }, new[] { "Info", "Plane", "Medal" }.Select(t => GameRun.Shown(profile, "Tabs/" + t + "/Selected")));
 			Assert.Equal(new[] { "Medals 120", "Planes owned 2", "Flight time 1h 30m", "1v1 time 20m", "1v1 battles 10", "1v1 wins 6", "2v2 time 7m 30s", "2v2 battles 3", "2v2 wins 1" },
 				Records(profile.Find("PlayerInfo(Clone)")));
 			GameRun.Click(profile, "Tabs/Plane");
@@ -315,7 +305,7 @@ namespace Tests
 			Assert.Equal("Lieutenant", GameRun.Text(season, "Rank"));
 			Assert.Equal("120", GameRun.Text(season, "Total"));
 			Transform tabs = board.Find("Season(Clone)/Tabs");
-			Assert.Equal(new[] { true, false, false }, new[] { "MySeason", "Rank", "Info" }.Select(t => Shown(tabs, t + "/Selected")));
+			Assert.Equal(new[] { true, false, false }, new[] { "MySeason", "Rank", "Info" }.Select(t => GameRun.Shown(tabs, t + "/Selected")));
 			foreach (string medal in new[] { "B", "A", "S", "Total", "C" })
 			{
 				GameRun.Click(season, medal);
@@ -328,8 +318,8 @@ namespace Tests
 			Transform ranks = board.Find("Season(Clone)/Rank(Clone)");
 			Assert.Equal("Lieutenant", GameRun.Text(ranks, "ScrollView/Table/1/Name"));
 			Assert.Equal(RankPageLogic.myColor, ranks.Find("ScrollView/Table/1").GetComponent<UISprite>().color);
-			Assert.Equal(new[] { false, true, false }, new[] { "MySeason", "Rank", "Info" }.Select(t => Shown(tabs, t + "/Selected")));
-			Assert.Equal("League_2", Sprite(ranks, "ScrollView/Table/1/Insignia"));
+			Assert.Equal(new[] { false, true, false }, new[] { "MySeason", "Rank", "Info" }.Select(t => GameRun.Shown(tabs, t + "/Selected")));
+			Assert.Equal("League_2", GameRun.Sprite(ranks, "ScrollView/Table/1/Insignia"));
 			Assert.Equal("x2", GameRun.Text(ranks, "PvpChest"));
 			Assert.Equal("x2", GameRun.Text(ranks, "ComChest"));
 			GameRun.Click(ranks, "ChestHint");
@@ -348,10 +338,10 @@ namespace Tests
 			Assert.Equal(new[] { false, false, false, true, false, false, true }, rows.Cast<Transform>().Take(7).Select(r => r.GetComponent<UISprite>().spriteName == UIDataUtils.GetMyItemBKGSprite()));
 			Assert.Equal("1.Ghost", GameRun.Text(top, "LastSeason/0"));
 			Assert.Equal(1, top.Find("LastSeason").childCount);
-			Assert.Equal("Medal", Sprite(rows, "0/Medal/Icon"));
+			Assert.Equal("Medal", GameRun.Sprite(rows, "0/Medal/Icon"));
 			GameRun.Click(top, "Categories/C");
-			Assert.Equal(new[] { false, true, false, false, false }, new[] { "T", "C", "B", "A", "S" }.Select(c => Shown(top, "Categories/" + c + "/Selected")));
-			Assert.Equal("Medal_C", Sprite(rows, "0/Medal/Icon"));
+			Assert.Equal(new[] { false, true, false, false, false }, new[] { "T", "C", "B", "A", "S" }.Select(c => GameRun.Shown(top, "Categories/" + c + "/Selected")));
+			Assert.Equal("Medal_C", GameRun.Sprite(rows, "0/Medal/Icon"));
 
 			// A row's tap opens the player's buttons at the row; another row's tap moves them there.
 			Transform popup = null;
@@ -359,7 +349,7 @@ namespace Tests
 			{
 				GameRun.Click(rows, row);
 				popup = board.Find("PlayerTeamItemPopup(Clone)/Anchor");
-				Assert.True(Shown(popup, "Buttons"));
+				Assert.True(GameRun.Shown(popup, "Buttons"));
 				Assert.Equal(GameRun.Text(rows, row + "/Name"), GameRun.Text(popup, "Buttons/Title"));
 				Assert.True(Vector2.Distance(rows.Find(row).position, popup.position) < 0.001f, row);
 			}

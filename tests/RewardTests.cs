@@ -39,18 +39,13 @@ namespace Tests
 			return string.Concat(paths.Select(p => page.Find(p).gameObject.activeSelf ? 1 : 0));
 		}
 
-		static string Sprite(Transform page, string path)
-		{
-			return page.Find(path).GetComponent<UISprite>().spriteName;
-		}
-
 		// A reward's Receive tapped on its row: two prompts rise from where the row's reward (its kind shown) and score were.
 		static void Receive(Transform row, string icon)
 		{
 			float reward = row.Find("Reward").position.x, score = row.Find("Score").position.x;
 			GameRun.Click(row, "Receive");
 			Transform prompts = Page("PromptResIconPage");
-			Assert.Equal(new[] { icon, "Icon_MissionPoints_2" }, new[] { "Item1", "Item2" }.Select(i => Sprite(prompts, i + "/Icon")));
+			Assert.Equal(new[] { icon, "Icon_MissionPoints_2" }, new[] { "Item1", "Item2" }.Select(i => GameRun.Sprite(prompts, i + "/Icon")));
 			Assert.Equal(new[] { reward, score }, new[] { "Item1", "Item2" }.Select(i => prompts.Find(i).position.x));
 		}
 
@@ -102,7 +97,7 @@ namespace Tests
 			Assert.Equal("Today's holiday reward:", GameRun.Text(page, "Msg"));
 			int gold = int.Parse(GameRun.Text(page, "Bonus/0/Amount").Substring(2));
 			Assert.InRange(gold, 100, 199);
-			Assert.Equal("Texture/11_IAP/Icon_GoldPile_1", Sprite(page, "Bonus/0/Icon"));
+			Assert.Equal("Texture/11_IAP/Icon_GoldPile_1", GameRun.Sprite(page, "Bonus/0/Icon"));
 			Assert.Equal(3, page.Find("Bonus").childCount);
 
 			GameRun.Click(page, "Receive");
@@ -130,7 +125,7 @@ namespace Tests
 			Transform gift = Page("FestivalGiftPage");
 			Assert.Equal("x 500", GameRun.Text(gift, "Bonus/0/Amount"));
 			Assert.Equal("x 3", GameRun.Text(gift, "Bonus/2/Amount"));
-			Assert.Equal(new[] { "Texture/11_IAP/Icon_GoldPile_1", "Texture/11_IAP/Diamond_Big" }, new[] { "0", "1" }.Select(b => Sprite(gift, "Bonus/" + b + "/Icon")));
+			Assert.Equal(new[] { "Texture/11_IAP/Icon_GoldPile_1", "Texture/11_IAP/Diamond_Big" }, new[] { "0", "1" }.Select(b => GameRun.Sprite(gift, "Bonus/" + b + "/Icon")));
 			GameRun.Click(gift, "Receive");
 			Assert.Equal(2300, UserProfile.inst.Gold);
 			Assert.Equal(30, UserProfile.inst.Diamond);
@@ -176,8 +171,8 @@ namespace Tests
 			Assert.NotEqual("DTN_", GameRun.Text(page, "Content/s3/TaskName"));
 			Assert.Equal("30/50", GameRun.Text(page, "Content/ScoreChest/Progress"));
 			Assert.Equal("Tasks and gifts give points; points open the chest.", GameRun.Text(page, "Content/ScoreChest/Tip"));
-			Assert.Equal(new[] { "Small_Icon_Gold", "Icon_Diamond" }, new[] { "s1", "s2" }.Select(t => Sprite(page, "Content/" + t + "/Task/Reward/Icon")));
-			Assert.Equal(new[] { "Icon_Blueprint_Gray", "Icon_Gold", "Icon_Diamond" }, new[] { "0", "1", "2" }.Select(c => Sprite(page, "Content/FreeChests/Chests/" + c + "/Reward/Icon")));
+			Assert.Equal(new[] { "Small_Icon_Gold", "Icon_Diamond" }, new[] { "s1", "s2" }.Select(t => GameRun.Sprite(page, "Content/" + t + "/Task/Reward/Icon")));
+			Assert.Equal(new[] { "Icon_Blueprint_Gray", "Icon_Gold", "Icon_Diamond" }, new[] { "0", "1", "2" }.Select(c => GameRun.Sprite(page, "Content/FreeChests/Chests/" + c + "/Reward/Icon")));
 			Assert.Equal("100", Shown(page.Find("Content/PvpChest/Open"), "Time", "Progress", "Receive"));
 			Assert.Equal("59m", GameRun.Text(page, "Content/PvpChest/Open/Time"));
 
@@ -245,7 +240,7 @@ namespace Tests
 			// Receive only on the line ready to receive, the progress bar on the others; the stars count the line's steps reached.
 			string[] shown = { "Receive", "Bar", "Stars/1", "Stars/2" };
 			Assert.Equal(new[] { "1010", "0100" }, new[] { "0", "1" }.Select(r => Shown(list.Find(r), shown)));
-			Assert.Equal("Tab_Bg_1", Sprite(list, "0"));
+			Assert.Equal("Tab_Bg_1", GameRun.Sprite(list, "0"));
 
 			int diamonds = UserProfile.inst.Diamond;
 			GameRun.Click(list, "0/Receive");

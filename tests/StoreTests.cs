@@ -36,16 +36,6 @@ namespace Tests
 			Assert.Equal(new[] { IAPPurchaseState.PurchaseStarted, IAPPurchaseState.PurchaseFailed }, states);
 		}
 
-		static string Icon(Transform page, string path)
-		{
-			return page.Find(path).GetComponent<UISprite>().spriteName;
-		}
-
-		static bool Shown(Transform page, string path)
-		{
-			return page.Find(path).gameObject.activeSelf;
-		}
-
 		// The market item of that name.
 		static Transform Item(Transform items, string name)
 		{
@@ -61,8 +51,8 @@ namespace Tests
 			Assert.Equal(7, items.childCount);
 			Transform missile = Item(items, LocalizeUtils.GetWeaponName("MS2"));
 			Assert.Equal("3", GameRun.Text(missile, "Stock"));
-			Assert.Equal("Icon_Gold", Icon(missile, "Cost/Icon"));
-			Assert.False(Shown(missile, "CAD") || Shown(missile, "Grade"));
+			Assert.Equal("Icon_Gold", GameRun.Sprite(missile, "Cost/Icon"));
+			Assert.False(GameRun.Shown(missile, "CAD") || GameRun.Shown(missile, "Grade"));
 			int missiles = WeaponRecordHelper.GetAmountLeft("MS2");
 			GameRun.Click(missile, "");
 			GameRun.Click(Page("MarketConfirmPage"), "Purchase");
@@ -73,14 +63,14 @@ namespace Tests
 			GameRun.Click(Page("MarketConfirmPage"), "Close");
 
 			Transform blueprint = Item(items, "B08");
-			Assert.Equal(new object[] { true, "Icon_B", "Icon_Diamond" }, new object[] { Shown(blueprint, "CAD"), Icon(blueprint, "Grade"), Icon(blueprint, "Cost/Icon") });
-			Assert.Equal("BP_B08", Icon(blueprint, "CAD"));
+			Assert.Equal(new object[] { true, "Icon_B", "Icon_Diamond" }, new object[] { GameRun.Shown(blueprint, "CAD"), GameRun.Sprite(blueprint, "Grade"), GameRun.Sprite(blueprint, "Cost/Icon") });
+			Assert.Equal("BP_B08", GameRun.Sprite(blueprint, "CAD"));
 			foreach (string cost in new[] { "5", "10" })
 			{
 				GameRun.Click(blueprint, "");
 				Transform confirm = Page("MarketBluePrintConfirmPage");
 				Assert.Equal(cost, GameRun.Text(confirm, "CostVal"));
-				Assert.Equal(new object[] { "Icon_Diamond", "Icon_B", true, false }, new object[] { Icon(confirm, "CostVal/Icon"), Icon(confirm, "Grade"), Shown(confirm, "Locked"), Shown(confirm, "UpgradeReady") });
+				Assert.Equal(new object[] { "Icon_Diamond", "Icon_B", true, false }, new object[] { GameRun.Sprite(confirm, "CostVal/Icon"), GameRun.Sprite(confirm, "Grade"), GameRun.Shown(confirm, "Locked"), GameRun.Shown(confirm, "UpgradeReady") });
 				GameRun.Click(Page("MarketBluePrintConfirmPage"), "Purchase");
 			}
 			Assert.Equal(85, UserProfile.inst.Diamond);
@@ -124,12 +114,12 @@ namespace Tests
 		public void An_owned_planes_blueprint_shows_its_upgrade_ready_once_bought_to_the_count()
 		{
 			Transform blueprint = Item(ToStore(",\"Blueprint\":{\"C01\":4}").Find("Scroll/Table/Market/Items"), "C01");
-			Assert.Equal(new[] { "Icon_C", "Icon_Gold" }, new[] { Icon(blueprint, "Grade"), Icon(blueprint, "Cost/Icon") });
+			Assert.Equal(new[] { "Icon_C", "Icon_Gold" }, new[] { GameRun.Sprite(blueprint, "Grade"), GameRun.Sprite(blueprint, "Cost/Icon") });
 			GameRun.Click(blueprint, "");
 			Transform confirm = Page("MarketBluePrintConfirmPage");
-			Assert.Equal(new object[] { "4/5", "Icon_Gold", false, false, true }, new object[] { GameRun.Text(confirm, "Progress"), Icon(confirm, "CostVal/Icon"), Shown(confirm, "Locked"), Shown(confirm, "UpgradeReady"), Shown(confirm, "Arrow") });
+			Assert.Equal(new object[] { "4/5", "Icon_Gold", false, false, true }, new object[] { GameRun.Text(confirm, "Progress"), GameRun.Sprite(confirm, "CostVal/Icon"), GameRun.Shown(confirm, "Locked"), GameRun.Shown(confirm, "UpgradeReady"), GameRun.Shown(confirm, "Arrow") });
 			GameRun.Click(confirm, "Purchase");
-			Assert.Equal(new object[] { "5/5", false, true }, new object[] { GameRun.Text(confirm, "Progress"), Shown(confirm, "Locked"), Shown(confirm, "UpgradeReady") });
+			Assert.Equal(new object[] { "5/5", false, true }, new object[] { GameRun.Text(confirm, "Progress"), GameRun.Shown(confirm, "Locked"), GameRun.Shown(confirm, "UpgradeReady") });
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -199,10 +189,10 @@ namespace Tests
 		public void A_supply_box_is_bought_and_opened_to_its_random_bonus()
 		{
 			Transform store = ToStore();
-			Assert.Equal("Icon_Gold", Icon(store, "Scroll/Table/SupplyBox/Items/0/Cost/Icon"));
+			Assert.Equal("Icon_Gold", GameRun.Sprite(store, "Scroll/Table/SupplyBox/Items/0/Cost/Icon"));
 			GameRun.Click(store, "Scroll/Table/SupplyBox/Items/0");
 			Assert.Equal("2 class A blueprints\n3 class B blueprints\n4 class C blueprints", GameRun.Text(Page("SupplyPurchasePage"), "BoxInfo"));
-			Assert.Equal("Icon_Gold", Icon(Page("SupplyPurchasePage"), "CostVal/Icon"));
+			Assert.Equal("Icon_Gold", GameRun.Sprite(Page("SupplyPurchasePage"), "CostVal/Icon"));
 			GameRun.Click(Page("SupplyPurchasePage"), "Purchase");
 			Transform bonus = Page("SupplyBonusPage");
 			Dictionary<string, int> got = new Dictionary<string, int>();
@@ -213,8 +203,8 @@ namespace Tests
 				got[item.mainClass + "-" + item.objectID] = item.amout;
 				// A blueprint is marked with its plane's class.
 				Transform reveal = bonus.Find("Bonus/" + i++ + "/Reveal");
-				Assert.Equal(item.mainClass == SupplyBox_Market_Class.CAD, Shown(reveal, "Grade"));
-				if (Shown(reveal, "Grade")) Assert.Equal(new[] { grades[item.objectID], "BP_" + item.objectID }, new[] { Icon(reveal, "Grade"), Icon(reveal, "CAD") });
+				Assert.Equal(item.mainClass == SupplyBox_Market_Class.CAD, GameRun.Shown(reveal, "Grade"));
+				if (GameRun.Shown(reveal, "Grade")) Assert.Equal(new[] { grades[item.objectID], "BP_" + item.objectID }, new[] { GameRun.Sprite(reveal, "Grade"), GameRun.Sprite(reveal, "CAD") });
 			}
 			Assert.Equal(5, bonus.Find("Bonus").childCount);
 			Assert.InRange(got["Pay-Gold"], 100, 200);
@@ -237,9 +227,9 @@ namespace Tests
 			Transform hangar = ToHangar(",\"Parts\":{\"P1\":5,\"P5\":2,\"P6\":1},\"MapBuilding\":{\"pos\":{\"1\":{\"bt\":3,\"code\":\"1_1\",\"state\":2,\"res\":\"P1\"}}}");
 			GameRun.Click(hangar, "Premium/Icon");
 			Transform page = Page("PremiumPage2");
-			Assert.Equal(new[] { "2", "Small_PM1_ECU" }, new[] { GameRun.Text(page, "Items/0/Prices/0"), Icon(page, "Items/0/Prices/0/Icon") });
+			Assert.Equal(new[] { "2", "Small_PM1_ECU" }, new[] { GameRun.Text(page, "Items/0/Prices/0"), GameRun.Sprite(page, "Items/0/Prices/0/Icon") });
 			Assert.Equal(2, page.Find("Items/4/Prices").childCount);
-			Assert.Equal(new[] { "P1", "5", "Small_PM1_ECU" }, new[] { GameRun.Text(page, "OwnParts/0/Type"), GameRun.Text(page, "OwnParts/0/Value"), Icon(page, "OwnParts/0") });
+			Assert.Equal(new[] { "P1", "5", "Small_PM1_ECU" }, new[] { GameRun.Text(page, "OwnParts/0/Type"), GameRun.Text(page, "OwnParts/0/Value"), GameRun.Sprite(page, "OwnParts/0") });
 			GameRun.Click(page, "OwnParts/0");
 			Transform note = Page("GeneralMsgDialog");
 			Assert.True(Vector3.Distance(page.Find("OwnParts/0").position, note.position) < 0.001f, note.position + " " + page.Find("OwnParts/0").position);
@@ -251,7 +241,7 @@ namespace Tests
 			GameRun.Click(page, "Items/0/Buy");
 			Transform confirm = Page("PremiumConfirmPage");
 			Assert.Equal(1, confirm.Find("Prices").childCount);
-			Assert.Equal(new[] { "2", "PM1_ECU" }, new[] { GameRun.Text(confirm, "Prices/0"), Icon(confirm, "Prices/0/Icon") });
+			Assert.Equal(new[] { "2", "PM1_ECU" }, new[] { GameRun.Text(confirm, "Prices/0"), GameRun.Sprite(confirm, "Prices/0/Icon") });
 			GameRun.Click(confirm, "Purchase");
 			Assert.Equal("3", GameRun.Text(page, "OwnParts/0/Value"));
 			Assert.Equal(3, CostHelper.GetOwnVal(CostType.P1));
@@ -273,7 +263,7 @@ namespace Tests
 		public void A_paid_monthly_card_gives_its_diamonds_once_a_day()
 		{
 			Transform monthly = ToStore().Find("Scroll/Table/Diamond/Monthly");
-			Assert.False(Shown(monthly, "LeftDays"));
+			Assert.False(GameRun.Shown(monthly, "LeftDays"));
 			GoogleIAB.payNextPurchase();
 			GameRun.Click(monthly, "");
 			Assert.Equal(100, UserProfile.inst.Diamond);

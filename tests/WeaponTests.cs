@@ -100,25 +100,20 @@ namespace Tests
 			Assert.Empty(GameRun.Errors);
 		}
 
-		static string Icon(Transform page, string path)
-		{
-			return page.Find(path).GetComponent<UISprite>().spriteName;
-		}
-
 		[Fact]
 		public void Prices_and_what_is_missing_show_their_currency()
 		{
 			Transform page = Shop("\"Gold\":100,\"Diamond\":0", "Cannon");
-			Assert.Equal("Icon_Gold", Icon(page, "ScrollView/Cannon/1/Price/Icon"));
+			Assert.Equal("Icon_Gold", GameRun.Sprite(page, "ScrollView/Cannon/1/Price/Icon"));
 			Assert.Equal("10", GameRun.Text(page, "ScrollView/Cannon/2/Price"));
-			Assert.Equal("Icon_Diamond", Icon(page, "ScrollView/Cannon/2/Price/Icon"));
+			Assert.Equal("Icon_Diamond", GameRun.Sprite(page, "ScrollView/Cannon/2/Price/Icon"));
 			GameRun.Click(page, "ScrollView/Cannon/2/Buy");
 			Transform confirm = GameObject.Find("WeaponConfirmPage").transform;
-			Assert.Equal("Icon_Diamond", Icon(confirm, "Price/Icon"));
+			Assert.Equal("Icon_Diamond", GameRun.Sprite(confirm, "Price/Icon"));
 			GameRun.Click(confirm, "Purchase");
 			Transform need = PageController.inst.GetActivePage("NeedMoreMoneyPage").transform;
 			Assert.Equal("10", GameRun.Text(need, "Missing/0"));
-			Assert.Equal("Icon_Diamond", Icon(need, "Missing/0/Icon"));
+			Assert.Equal("Icon_Diamond", GameRun.Sprite(need, "Missing/0/Icon"));
 			Assert.Empty(GameRun.Errors);
 		}
 
