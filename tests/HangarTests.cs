@@ -20,13 +20,12 @@ namespace Tests
 			Assert.Equal("C01", Han.inst.currentPlaneName);
 			Assert.Equal("Trainer", GameRun.Text(page, "Name"));
 			Assert.StartsWith("Class:C", GameRun.Text(page, "ClassAndType"));
-			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(page, "State"));
+			Assert.Null(page.Find("State"));
 
 			GameRun.Click(page, "Classes/B");
 			Assert.Equal("B08", Han.inst.stand.GetChild(0).GetChild(0).name);
 			Assert.Equal("Striker", GameRun.Text(page, "Name"));
 			Assert.StartsWith("Class:B", GameRun.Text(page, "ClassAndType"));
-			Assert.Equal(((int)PlaneState.CanBuyEarly).ToString(), GameRun.Text(page, "State"));
 			Assert.Equal("Player level 2", GameRun.Text(page, "Lock/LockCondition"));
 			Shown(page, true, "BuyEarly", "Lock/LockCondition");
 			Shown(page, false, "Upgrade", "UpgradePlane", "BuyPlane", "Cost", "UnlockTip", "PlaneLocked");
@@ -46,6 +45,18 @@ namespace Tests
 			Assert.Equal("Trainer", GameRun.Text(page, "Name"));
 			Shown(page, true, "Upgrade", "UpgradePlane", "IAPPack");
 			Shown(page, false, "BuyEarly", "Lock");
+			Assert.Empty(GameRun.Errors);
+		}
+
+		// B08 is bought early only by the owner of C01, the plane before it that unlocks by level.
+		[Fact]
+		public void A_plane_whose_forerunner_is_not_owned_is_locked()
+		{
+			Transform page = GameRun.ToHangar("\"OwnerPlanes\":[\"A03\"]");
+			GameRun.Click(page, "Classes/B");
+			Assert.Equal("B08", Han.inst.currentPlaneName);
+			Shown(page, true, "PlaneLocked", "Lock/LockCondition");
+			Shown(page, false, "Upgrade", "BuyPlane", "BuyEarly", "Cost");
 			Assert.Empty(GameRun.Errors);
 		}
 

@@ -47,11 +47,11 @@ namespace Tests
 			Assert.Equal("1", GameRun.Text(main, "Classes/B/Hint"));
 			GameRun.Click(main, "Classes/B");
 			Assert.False(main.Find("Classes/B/Hint").gameObject.activeSelf);
-			Assert.Equal(((int)PlaneState.CanBuy).ToString(), GameRun.Text(main, "State"));
+			Assert.True(GameRun.Shown(main, "BuyPlane"));
 			GameRun.Click(main, "BuyPlane");
 			Assert.Equal("5000", GameRun.Text(Page("PlanePurchasePage"), "Price"));
 			GameRun.Click(Page("PlanePurchasePage"), "Buy");
-			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
+			Assert.True(GameRun.Shown(main, "Upgrade"));
 			Assert.Equal(1000, UserProfile.inst.Gold);
 			var saved = GameRun.Saved();
 			Assert.Contains("B08", (List<object>)saved["OwnerPlanes"]);
@@ -67,7 +67,7 @@ namespace Tests
 			Assert.Equal("64", GameRun.Text(need, "NeedDiamond"));
 			GameRun.Click(need, "OK");
 			Assert.Equal("Not enough diamonds", GameRun.Text(need, "Title"));
-			Assert.Equal(((int)PlaneState.CanBuy).ToString(), GameRun.Text(main, "State"));
+			Assert.True(GameRun.Shown(main, "BuyPlane"));
 			Assert.Equal(1800, UserProfile.inst.Gold);
 			Assert.Equal(new List<object> { "C01" }, GameRun.Saved()["OwnerPlanes"]);
 			Assert.Empty(GameRun.Errors);
@@ -83,7 +83,7 @@ namespace Tests
 			Assert.Equal(new object[] { 0L, 10L }, new[] { saved["Gold"], saved["Diamond"] });
 
 			Transform main = BuySecondPlane("\"Gold\":1800,\"Diamond\":60,\"Exp\":0", "BuyEarly");
-			Assert.Equal(((int)PlaneState.Owner).ToString(), GameRun.Text(main, "State"));
+			Assert.True(GameRun.Shown(main, "Upgrade"));
 			saved = GameRun.Saved();
 			Assert.Equal(new object[] { 1800L, 10L }, new[] { saved["Gold"], saved["Diamond"] });
 			Assert.Empty(GameRun.Errors);

@@ -229,6 +229,7 @@ namespace Tests
 			Transform page = Page("PremiumPage2");
 			Assert.Equal(new[] { "2", "Small_PM1_ECU" }, new[] { GameRun.Text(page, "Items/0/Prices/0"), GameRun.Sprite(page, "Items/0/Prices/0/Icon") });
 			Assert.Equal(2, page.Find("Items/4/Prices").childCount);
+			Assert.False(GameRun.Shown(page, "Items/0/TimeLeft"));
 			Assert.Equal(new[] { "P1", "5", "Small_PM1_ECU" }, new[] { GameRun.Text(page, "OwnParts/0/Type"), GameRun.Text(page, "OwnParts/0/Value"), GameRun.Sprite(page, "OwnParts/0") });
 			GameRun.Click(page, "OwnParts/0");
 			Transform note = Page("GeneralMsgDialog");
@@ -246,6 +247,8 @@ namespace Tests
 			Assert.Equal("3", GameRun.Text(page, "OwnParts/0/Value"));
 			Assert.Equal(3, CostHelper.GetOwnVal(CostType.P1));
 			Assert.InRange(PremiumRecordMgr.Inst.GetTimeLeft(PremiumType.Attack), 86000, 86400);
+			Assert.Equal(new[] { true, false }, new[] { "Items/0/TimeLeft", "Items/1/TimeLeft" }.Select(i => GameRun.Shown(page, i)));
+			Assert.Matches("^(1d|23h 59m)$", GameRun.Text(page, "Items/0/TimeLeft"));
 			Assert.Equal(3L, ((Dictionary<string, object>)GameRun.Saved()["Parts"])["P1"]);
 			Assert.Empty(GameRun.Errors);
 		}
