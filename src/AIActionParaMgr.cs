@@ -2,6 +2,7 @@ using System;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -26,17 +27,17 @@ public class AIActionParaMgr : DataMgrSingleton<AIActionParaMgr>
             AIActionPara para = new AIActionPara();
             para.aiID = int.Parse(strs[0]);
             para.actionLev = int.Parse(strs[1]);
-            para.searchDuration = float.Parse(strs[2]);
+            para.searchDuration = float.Parse(strs[2], CultureInfo.InvariantCulture);
             string[] strs1 = strs[3].Split('|');
             para.searchInterval = new float[strs1.Length];
             for (int i = 0; i < strs1.Length; i++)
             {
-                para.searchInterval[i] = float.Parse(strs1[i]);
+                para.searchInterval[i] = float.Parse(strs1[i], CultureInfo.InvariantCulture);
             }
-            para.fireProb = float.Parse(strs[4]);
-            para.reactDelay = float.Parse(strs[5]);
-            para.enterSpecialProb = float.Parse(strs[6]);
-            para.doubleMissileProb = float.Parse(strs[7]);
+            para.fireProb = float.Parse(strs[4], CultureInfo.InvariantCulture);
+            para.reactDelay = float.Parse(strs[5], CultureInfo.InvariantCulture);
+            para.enterSpecialProb = float.Parse(strs[6], CultureInfo.InvariantCulture);
+            para.doubleMissileProb = float.Parse(strs[7], CultureInfo.InvariantCulture);
             para.dynamicAgility = strs[8] == "1" ? true : false;
             paramList.Add(para);
         }
