@@ -52,7 +52,7 @@ public class  AIPlaneAttrMgr : DataMgrSingleton<AIPlaneAttrMgr>
                 Dictionary<PlaneAttrType, float> propDic = new Dictionary<PlaneAttrType, float>();
                 for (int i = 0; i < arr.Length; i++)
                 {
-                    float cpValue = float.Parse(arr[i]);
+                    float cpValue = float.Parse(arr[i], System.Globalization.CultureInfo.InvariantCulture);
                     PlaneAttrType cpType = propOrderArr[i];
                     propDic.Add(cpType, cpValue);
                 }
