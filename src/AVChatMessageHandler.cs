@@ -172,6 +172,8 @@ public class AVChatMessageHandler : MonoBehaviourSingleton<AVChatMessageHandler>
         }
 
 
+        var oldRequestIds = DisplayTeamRequestMessages.Select(m => m.senderId).ToList();
+        var oldBattleIds = DisplayTeamVersusMessages.Select(m => m.battleId).ToList();
         DisplayTeamRequestMessages.Clear();
         DisplayTeamVersusMessages.Clear();
         var requests = MonoSingleton<TeamManager>.inst.GetPendingData();
@@ -187,7 +189,10 @@ public class AVChatMessageHandler : MonoBehaviourSingleton<AVChatMessageHandler>
             item.msg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("RequestJoinTeam");
             item.isDraft = false;
             DisplayTeamRequestMessages.Add(item);
-            newMsgCount += 1;
+            if (!oldRequestIds.Contains(item.senderId))
+            {
+                newMsgCount += 1;
+            }
         }
         var battles = MonoSingleton<TeamManager>.inst.GetBattleData();
         for (int i = 0; i < battles.Count; i++)
@@ -207,7 +212,10 @@ public class AVChatMessageHandler : MonoBehaviourSingleton<AVChatMessageHandler>
             item.time = battle.sentTime;
             item.isDraft = false;
             DisplayTeamVersusMessages.Add(item);
-            newMsgCount += 1;
+            if (!oldBattleIds.Contains(item.battleId))
+            {
+                newMsgCount += 1;
+            }
         }
         SortMessages(DisplayTeamRequestMessages);
         SortMessages(DisplayTeamVersusMessages);
