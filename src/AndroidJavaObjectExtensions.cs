@@ -34,7 +34,7 @@ public static class AndroidJavaObjectExtensions
     {
         for (int i = 0; i < args.Length; ++i)
         {
-            if (args[i].GetType() == typeof(Int64))
+            if (args[i] is Int64)
             {
                 args[i] = Convert.ToInt32(args[i]);
             }
