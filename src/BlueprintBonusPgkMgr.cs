@@ -222,6 +222,10 @@ public class BlueprintBonusPgkMgr : DataMgrSingleton<BlueprintBonusPgkMgr>
     {
         string modeFlag = GetModeFlag(gameMode);
         BonusItemCfg itemCfg = GetBonusItemCfg(modeFlag, arg);
+        if (itemCfg == null)
+        {
+            return new Dictionary<string, int>();
+        }
 
         //表中的总数
         Dictionary<string, int> amtUnderCategory = CalcBpAmountUnderCategroy(itemCfg);
