@@ -707,8 +707,9 @@ namespace CYBEVIO
             int prefixIndex = 0;
             while ((prefixIndex = asciiCode.IndexOf(prefix)) > -1)
             {
-                string asciiString = asciiCode.Substring(prefixIndex + PrefixLen, 5);
-                asciiCode = asciiCode.Remove(prefixIndex, PrefixLen + 5 + PostfixLen);
+                int codeLen = asciiCode.IndexOf(postfix, prefixIndex + PrefixLen) - prefixIndex - PrefixLen;
+                string asciiString = asciiCode.Substring(prefixIndex + PrefixLen, codeLen);
+                asciiCode = asciiCode.Remove(prefixIndex, PrefixLen + codeLen + PostfixLen);
                 asciiCode = asciiCode.Insert(prefixIndex, ((char)System.Convert.ToInt32(asciiString)).ToString());
 
             }
