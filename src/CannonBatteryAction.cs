@@ -112,9 +112,7 @@ public class CannonBatteryAction : PlaneActionBase {
 
                 Vector3 hitPos = target.position + targetForward * time;
                 aimAtTarget = virtualBarrel.AimAtTargetPos(hitPos);
-                if (aimAtTarget) {
-                    preTargetPos = preTarget.position;
-                }
+                preTargetPos = preTarget.position;
 
                 fakeBulletTarget = target;
             }
