@@ -138,7 +138,7 @@ public class CareerCtl_Pilotless : CareerCtl
 
         if (!bPilotlessInList)
         {
-            if (!isFighting) { return; }
+            if (!isFighting || IsInvoking("CreatePilotless")) { return; }
 
             curStage++;
             Invoke("CreatePilotless", 3f);
