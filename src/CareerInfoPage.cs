@@ -108,23 +108,14 @@ public class CareerInfoPage : BasePage
 
     void RefreshPage()
     {
-        //未解锁的章节
-        if ( !Singleton<CareerProfileMgr>.inst.IsChapterOpen( chapter ) )
-            return;
-        //未解锁的关卡
-        if ( !Singleton<CareerProfileMgr>.inst.IsChapterLevelOpen( chapter, levelIdx ) )
-            return;
-        //获满星的无重复关卡
-        if ( Singleton<CareerProfileMgr>.inst.IsPerfectPass( levelInfo.gameMode, levelInfo.missionIdx ) && !levelInfo.isRepeat )
-            return;
-
         rootDataModel.LevelName = levelInfo.chapterIdx + "_" + levelInfo.levelIdx + " :" + levelInfo.gameMode;
 
         rootDataModel.LevelIntro = "驾驶敌人的飞机,消灭跟踪者.";
         rootDataModel.LevelHint = "斯塔克斯的座驾";
 
         //解锁状态
-        bool isOpen = Singleton<CareerProfileMgr>.inst.IsChapterLevelOpen( chapter, levelIdx );
+        //未解锁的章节或关卡
+        bool isOpen = Singleton<CareerProfileMgr>.inst.IsChapterOpen( chapter ) && Singleton<CareerProfileMgr>.inst.IsChapterLevelOpen( chapter, levelIdx );
         if ( !isOpen )
         {
             rootDataModel.IsLocked = true;
@@ -168,7 +159,7 @@ public class CareerInfoPage : BasePage
                     }
                 }
                 else
-                {
+                {   //获满星的无重复关卡
                     rootDataModel.LockedHint = "不能重玩";
                     rootDataModel.IsLocked = true;
                 }
