@@ -77,6 +77,7 @@ public class ChangePodInMenu : MonoBehaviour
             return;
         }
         string prefabPath = "Prefabs/PodPrefab/" + podName;
+        DestroyObj(podObj);
         podObj = Instantiate(MonoSingleton<ResourcePool>.inst.LoadResource(
                 prefabPath)) as GameObject;
 
