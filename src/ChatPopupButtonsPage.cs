@@ -14,6 +14,9 @@ public class ChatPopupButtonsPage : PopupButtonsPage
         this.fromSubPage = fromSubPage;
 
         int height = 0;
+        TeamInfoVisible = false;
+        BlockVisible = false;
+        ReportVisible = false;
         if (fromPage == "ChatAndPVPRoomPage")
         {
             TeamInfoVisible = true;
