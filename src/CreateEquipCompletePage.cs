@@ -45,7 +45,7 @@ public class CreateEquipCompletePage : BasePage
 
     public override void OnFinishBringIn(PageData param)
     {
-        base.OnFinishDismiss(param);
+        base.OnFinishBringIn(param);
 
         StopCoroutine("Waiting");
         StartCoroutine("Waiting");
