@@ -188,7 +188,7 @@ public class DailyBonusDataMgr : DataMgrSingleton<DailyBonusDataMgr>
 
         List<BonusType> result = new List<BonusType>();
 
-        for (int j = 0; j < cnt; )
+        for (int j = 0; j < cnt && tempBonousType.Count > 0; )
         {
             int totalCost = 0;
             foreach (int item in tempBonusProb)
