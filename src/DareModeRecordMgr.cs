@@ -14,6 +14,7 @@ public class DareModeRecordMgr : Singleton<DareModeRecordMgr>
         if(dic == null)
         {
             level = 1;
+            oriLevel = 1;
             this.periodIdx = 0;
         }
         else
@@ -87,6 +88,7 @@ public class DareModeRecordMgr : Singleton<DareModeRecordMgr>
             if(periodIdx >= 0 && periodIdx != this.periodIdx)
             {
                 level = 1;
+                oriLevel = 1;
                 this.periodIdx = periodIdx;
                 MonoSingleton<Client>.inst.Request("ResetActivityModePeriod", 
                     GameModes.Dare,
