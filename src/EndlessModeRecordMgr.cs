@@ -64,7 +64,7 @@ public class EndlessModeRecordMgr: Singleton<EndlessModeRecordMgr>
             double _DiffSec = _CurTimestamp - coolingStartTime;
             int _Cnt = Mathf.FloorToInt((float)_DiffSec / _CoolingInterval);
             _CurAttackTimes = attackTimes - _Cnt;
-            if (_CurAttackTimes < 0)
+            if (_CurAttackTimes <= 0)
             {
                 _CurAttackTimes = 0;
                 //恢复冷却时间为0

@@ -463,6 +463,7 @@ public static partial class GameServer
 		static void RecordAttackEndless(List<object> a)
 		{
 			var endless = Table(Rec("ActivityMode"), "endless");
+			if (Convert.ToDouble(endless.GetValueOrDefault("cst", 0)) != Convert.ToDouble(a[0])) endless["tms"] = 0;
 			Add(endless, "tms", 1);
 			endless["cst"] = a[0];
 		}
