@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System.Reflection;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -271,7 +272,7 @@ public class EtcParam : DataMgrSingleton<EtcParam>
                         fieldData.SetValue(tempInst, int.Parse(itemContent));
                         break;
                     case "float":
-                        fieldData.SetValue(tempInst, float.Parse(itemContent));
+                        fieldData.SetValue(tempInst, float.Parse(itemContent, CultureInfo.InvariantCulture));
                         break;
                     case "string":
                         fieldData.SetValue(tempInst, itemContent);
@@ -285,7 +286,7 @@ public class EtcParam : DataMgrSingleton<EtcParam>
                             itemContent = itemContent.Trim(new char[] { '(', ')' });
                         }
                         string[] vect3Arr = itemContent.Split(new char[] { ',' });
-                        Vector3 newVector3 = new Vector3(float.Parse(vect3Arr[0]), float.Parse(vect3Arr[1]), float.Parse(vect3Arr[2]));
+                        Vector3 newVector3 = new Vector3(float.Parse(vect3Arr[0], CultureInfo.InvariantCulture), float.Parse(vect3Arr[1], CultureInfo.InvariantCulture), float.Parse(vect3Arr[2], CultureInfo.InvariantCulture));
                         fieldData.SetValue(tempInst, newVector3);
                         break;
                     default:
