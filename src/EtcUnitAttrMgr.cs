@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using MiniJSON;
 using System.Xml.Linq;
+using System.Globalization;
 using CYBEVIO;
 
 public class EtcUnitAttrMgr : DataMgrSingleton<EtcUnitAttrMgr>
@@ -35,14 +36,14 @@ public class EtcUnitAttrMgr : DataMgrSingleton<EtcUnitAttrMgr>
             AAGunAttr attr    = new AAGunAttr();
             attr.level        = int.Parse(node.Attribute("lev").Value);
             attr.hp           = int.Parse(node.Attribute("hp").Value);
-            attr.damage       = float.Parse(node.Attribute("dmg").Value);
-            attr.fireRange    = float.Parse(node.Attribute("rng").Value);
-            attr.hotThreshold = float.Parse(node.Attribute("hot").Value);
-            attr.frequency    = float.Parse(node.Attribute("frq").Value);
-            attr.speed        = float.Parse(node.Attribute("spd").Value);
-            attr.precision    = float.Parse(node.Attribute("prs").Value);
-            attr.minInterval  = float.Parse(node.Attribute("mItv").Value);
-            attr.maxInterval  = float.Parse(node.Attribute("xItv").Value);
+            attr.damage       = float.Parse(node.Attribute("dmg").Value, CultureInfo.InvariantCulture);
+            attr.fireRange    = float.Parse(node.Attribute("rng").Value, CultureInfo.InvariantCulture);
+            attr.hotThreshold = float.Parse(node.Attribute("hot").Value, CultureInfo.InvariantCulture);
+            attr.frequency    = float.Parse(node.Attribute("frq").Value, CultureInfo.InvariantCulture);
+            attr.speed        = float.Parse(node.Attribute("spd").Value, CultureInfo.InvariantCulture);
+            attr.precision    = float.Parse(node.Attribute("prs").Value, CultureInfo.InvariantCulture);
+            attr.minInterval  = float.Parse(node.Attribute("mItv").Value, CultureInfo.InvariantCulture);
+            attr.maxInterval  = float.Parse(node.Attribute("xItv").Value, CultureInfo.InvariantCulture);
             attr.gold         = int.Parse(node.Attribute("gold").Value);
             aaGunAttrList.Add(attr);
         }
@@ -58,17 +59,17 @@ public class EtcUnitAttrMgr : DataMgrSingleton<EtcUnitAttrMgr>
             AAMissileAttr attr    = new AAMissileAttr();
             attr.level            = int.Parse(node.Attribute("lev").Value);
             attr.hp               = int.Parse(node.Attribute("hp").Value);
-            attr.damage           = float.Parse(node.Attribute("dmg").Value);
-            attr.lockSpeed        = float.Parse(node.Attribute("lkSpd").Value);
-            attr.lockRange        = float.Parse(node.Attribute("lkRng").Value);
-            attr.traceAbility     = float.Parse(node.Attribute("ta").Value);
-            attr.speed            = float.Parse(node.Attribute("spd").Value);
-            attr.acc              = float.Parse(node.Attribute("acc").Value);
-            attr.traceAngMax      = float.Parse(node.Attribute("xAn").Value);
+            attr.damage           = float.Parse(node.Attribute("dmg").Value, CultureInfo.InvariantCulture);
+            attr.lockSpeed        = float.Parse(node.Attribute("lkSpd").Value, CultureInfo.InvariantCulture);
+            attr.lockRange        = float.Parse(node.Attribute("lkRng").Value, CultureInfo.InvariantCulture);
+            attr.traceAbility     = float.Parse(node.Attribute("ta").Value, CultureInfo.InvariantCulture);
+            attr.speed            = float.Parse(node.Attribute("spd").Value, CultureInfo.InvariantCulture);
+            attr.acc              = float.Parse(node.Attribute("acc").Value, CultureInfo.InvariantCulture);
+            attr.traceAngMax      = float.Parse(node.Attribute("xAn").Value, CultureInfo.InvariantCulture);
             attr.reloadSpd        = DataUtil.ParseFloatList(node.Attribute("rldSpd").Value, ',');
-            attr.precision        = float.Parse(node.Attribute("prs").Value);
-            attr.fireProb         = float.Parse(node.Attribute("prb").Value);
-            attr.doubleFireProb   = float.Parse(node.Attribute("prb2").Value);
+            attr.precision        = float.Parse(node.Attribute("prs").Value, CultureInfo.InvariantCulture);
+            attr.fireProb         = float.Parse(node.Attribute("prb").Value, CultureInfo.InvariantCulture);
+            attr.doubleFireProb   = float.Parse(node.Attribute("prb2").Value, CultureInfo.InvariantCulture);
             attr.gold             = int.Parse(node.Attribute("gold").Value);
             aaMissileAttrList.Add(attr);
         }
@@ -106,9 +107,9 @@ public class EtcUnitAttrMgr : DataMgrSingleton<EtcUnitAttrMgr>
             attr.level = int.Parse(node.Attribute("lev").Value);
             attr.hp = int.Parse(node.Attribute("hp").Value);
             attr.gold = int.Parse(node.Attribute("gold").Value);
-            attr.iMissileLockRange = float.Parse(node.Attribute("mlr").Value);
-            attr.iMissileLockSpeed = float.Parse(node.Attribute("mls").Value);
-            attr.iMissileTraceAbility = float.Parse(node.Attribute("mta").Value);
+            attr.iMissileLockRange = float.Parse(node.Attribute("mlr").Value, CultureInfo.InvariantCulture);
+            attr.iMissileLockSpeed = float.Parse(node.Attribute("mls").Value, CultureInfo.InvariantCulture);
+            attr.iMissileTraceAbility = float.Parse(node.Attribute("mta").Value, CultureInfo.InvariantCulture);
             radarAttrList.Add(attr);
         }
     }
