@@ -44,7 +44,7 @@ public class FadeControl : MonoSingleton<FadeControl>
                 sprite.alpha = Mathf.Lerp(1, 0, passTime / needTime);
 			}
 		}
-		sprite.enabled = false;
+		sprite.enabled = !toBlack;
 	}
 	
 	public void ToTransparent()
