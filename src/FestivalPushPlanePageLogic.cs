@@ -51,6 +51,10 @@ public class FestivalPushPlanePageLogic : CommonPage
         FestivalPlaneDataMgr.FestivalPushPlaneCfgItem festivalPushPlaneCfg = null;
         string planeCode = DataMgrSingleton<FestivalPlaneDataMgr>.Inst.GetPushPlane(out festivalPushPlaneCfg);
         pushPlaneModel.PlaneCode = planeCode;
+        if (string.IsNullOrEmpty(planeCode))
+        {
+            return;
+        }
 
         if (!string.IsNullOrEmpty(planeCode) && festivalPushPlaneCfg != null)
         {
