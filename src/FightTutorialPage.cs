@@ -145,7 +145,7 @@ public class FightTutorialPage : MonoBehaviourContext
 			hint = string.Empty;
 			break;
 		}
-		if (Message.CompareTo(hint) != 0)
+		if (string.Compare(Message, hint) != 0)
 		{
 			SetMessageText(hint);
 		}
