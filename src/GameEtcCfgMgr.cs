@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System.Reflection;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -440,7 +441,7 @@ public class GameEtcCfgMgr : DataMgrSingleton<GameEtcCfgMgr>
                         fieldData.SetValue(tempInst, int.Parse(itemContent));
                         break;
                     case "float":
-                        fieldData.SetValue(tempInst, float.Parse(itemContent));
+                        fieldData.SetValue(tempInst, float.Parse(itemContent, CultureInfo.InvariantCulture));
                         break;
                     case "string":
                         fieldData.SetValue(tempInst, itemContent);
@@ -454,7 +455,7 @@ public class GameEtcCfgMgr : DataMgrSingleton<GameEtcCfgMgr>
                             itemContent = itemContent.Trim(new char[] { '(', ')' });
                         }
                         string[] vect3Arr = itemContent.Split(new char[] { ',' });
-                        Vector3 newVector3 = new Vector3(float.Parse(vect3Arr[0]), float.Parse(vect3Arr[1]), float.Parse(vect3Arr[2]));
+                        Vector3 newVector3 = new Vector3(float.Parse(vect3Arr[0], CultureInfo.InvariantCulture), float.Parse(vect3Arr[1], CultureInfo.InvariantCulture), float.Parse(vect3Arr[2], CultureInfo.InvariantCulture));
                         fieldData.SetValue(tempInst, newVector3);
                         break;
                     default:
