@@ -108,7 +108,7 @@ public class GameOverAnimLogic : MonoSingleton<GameOverAnimLogic>
             {
                 yield return StartCoroutine(YieldTime(2.0f));
                 playTween.Play(false);
-                isShow = true;
+                isShow = false;
             }
 			
 		}
