@@ -77,7 +77,7 @@ public class InboxItem : MonoBehaviourContext
 		{
 			if(inbox.button.buttonType==InboxButtonType.JsonRPC)
 			{
-				if(string.IsNullOrEmpty(inbox.reward.customRule))
+				if(inbox.reward==null || string.IsNullOrEmpty(inbox.reward.customRule))
 				{
 					MonoSingleton<Client>.inst.Request(inbox.button.method,inbox.uid, ChannelManager.inst.GetChannelId());
 				}else{
@@ -142,9 +142,9 @@ public class InboxItem : MonoBehaviourContext
 		if(inbox.type == InboxType.Maintain)
 		{
 			double time = inbox.expireAt - TimeManager.inst.ServerTime;
+			Countdown = ""+TimeFormatter.FormatTime(time);
 			if(time<=0)
 			{
-				Countdown = ""+TimeFormatter.FormatTime(time);
 				enabled = false;
 				Messenger.Broadcast("UpdateInbox");
 			}
