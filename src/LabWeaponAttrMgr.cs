@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using System.Globalization;
 
 public class LabWeaponAttrMgr : DataMgrSingleton<LabWeaponAttrMgr>
 {
@@ -33,12 +34,12 @@ public class LabWeaponAttrMgr : DataMgrSingleton<LabWeaponAttrMgr>
 					cannonBatteryData.Level = int.Parse(cannonNode.Attribute("lev").Value);
 					cannonBatteryData.Model = int.Parse(cannonNode.Attribute("mdl").Value);
 					cannonBatteryData.Hp = int.Parse(cannonNode.Attribute("hp").Value);
-					cannonBatteryData.Damage = float.Parse(cannonNode.Attribute("dmg").Value);
-					cannonBatteryData.Range = float.Parse(cannonNode.Attribute("rng").Value);
-					cannonBatteryData.Duration = float.Parse(cannonNode.Attribute("dur").Value);
+					cannonBatteryData.Damage = float.Parse(cannonNode.Attribute("dmg").Value, CultureInfo.InvariantCulture);
+					cannonBatteryData.Range = float.Parse(cannonNode.Attribute("rng").Value, CultureInfo.InvariantCulture);
+					cannonBatteryData.Duration = float.Parse(cannonNode.Attribute("dur").Value, CultureInfo.InvariantCulture);
 					cannonBatteryData.Frequency = int.Parse(cannonNode.Attribute("frq").Value);
-					cannonBatteryData.MinInterval = float.Parse(cannonNode.Attribute("mItv").Value);
-					cannonBatteryData.MaxInterval = float.Parse(cannonNode.Attribute("xItv").Value);
+					cannonBatteryData.MinInterval = float.Parse(cannonNode.Attribute("mItv").Value, CultureInfo.InvariantCulture);
+					cannonBatteryData.MaxInterval = float.Parse(cannonNode.Attribute("xItv").Value, CultureInfo.InvariantCulture);
 					cannonBatteryList.Add(cannonBatteryData);
 				}
 				break;
@@ -51,11 +52,11 @@ public class LabWeaponAttrMgr : DataMgrSingleton<LabWeaponAttrMgr>
 					missileBatteryData.Level = int.Parse(missileNode.Attribute("lev").Value);
 					missileBatteryData.Model = int.Parse(missileNode.Attribute("mdl").Value);
 					missileBatteryData.Hp = int.Parse(missileNode.Attribute("hp").Value);
-					missileBatteryData.Damage = float.Parse(missileNode.Attribute("dmg").Value);
-					missileBatteryData.Range = float.Parse(missileNode.Attribute("rng").Value);
-					missileBatteryData.TraceAngle = float.Parse(missileNode.Attribute("ta").Value);
-					missileBatteryData.MinInterval = float.Parse(missileNode.Attribute("mItv").Value);
-					missileBatteryData.MaxInterval = float.Parse(missileNode.Attribute("xItv").Value);
+					missileBatteryData.Damage = float.Parse(missileNode.Attribute("dmg").Value, CultureInfo.InvariantCulture);
+					missileBatteryData.Range = float.Parse(missileNode.Attribute("rng").Value, CultureInfo.InvariantCulture);
+					missileBatteryData.TraceAngle = float.Parse(missileNode.Attribute("ta").Value, CultureInfo.InvariantCulture);
+					missileBatteryData.MinInterval = float.Parse(missileNode.Attribute("mItv").Value, CultureInfo.InvariantCulture);
+					missileBatteryData.MaxInterval = float.Parse(missileNode.Attribute("xItv").Value, CultureInfo.InvariantCulture);
 					missileBatteryList.Add(missileBatteryData);
 				}
 				break;
