@@ -117,7 +117,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 			{
 				cachedRelatePlayers[category] = new List<Leaderboard>(0);
 			}
-			Messenger<List<Leaderboard>, List<Leaderboard>, List<Leaderboard>, string>.Broadcast("UpdateLeaderboard", cachedTopPlayers[category], cachedRelatePlayers[category], cachedLastTopPlayers["T"], category);
+			Messenger<List<Leaderboard>, List<Leaderboard>, List<Leaderboard>, string>.Broadcast("UpdateLeaderboard", cachedTopPlayers[category], cachedRelatePlayers[category], cachedLastTopPlayers.ContainsKey("T") ? cachedLastTopPlayers["T"] : new List<Leaderboard>(0), category);
 		}
 	}
 
@@ -169,7 +169,7 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 		{
 			if (cachedTopPlayers.ContainsKey(category) && cachedRelatePlayers.ContainsKey(category))
 			{
-				Messenger<List<Leaderboard>, List<Leaderboard>, List<Leaderboard>, string>.Broadcast("UpdateLeaderboard", cachedTopPlayers[category], cachedRelatePlayers[category], cachedLastTopPlayers["T"], category);
+				Messenger<List<Leaderboard>, List<Leaderboard>, List<Leaderboard>, string>.Broadcast("UpdateLeaderboard", cachedTopPlayers[category], cachedRelatePlayers[category], cachedLastTopPlayers.ContainsKey("T") ? cachedLastTopPlayers["T"] : new List<Leaderboard>(0), category);
 			}
 		}
 	}
