@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 
 using UnityEngine;
@@ -35,7 +36,7 @@ public class LimitArgs : DataMgrSingleton<LimitArgs>
             var itemDic = item.Value as Dictionary<string, object>;
             string itemName = "_" + item.Key;
             string itemValueType = itemDic["type"].ToString();
-            string itemContent = itemDic["value"].ToString();
+            string itemContent = Convert.ToString(itemDic["value"], CultureInfo.InvariantCulture);
             FieldInfo fieldData = tempType.GetField(itemName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (null != fieldData)
             {
@@ -45,7 +46,7 @@ public class LimitArgs : DataMgrSingleton<LimitArgs>
                         fieldData.SetValue(tempInst, int.Parse(itemContent));
                         break;
                     case "float":
-                        fieldData.SetValue(tempInst, float.Parse(itemContent));
+                        fieldData.SetValue(tempInst, float.Parse(itemContent, CultureInfo.InvariantCulture));
                         break;
                     case "string":
                         fieldData.SetValue(tempInst, itemContent);
@@ -59,7 +60,7 @@ public class LimitArgs : DataMgrSingleton<LimitArgs>
                             itemContent = itemContent.Trim(new char[] { '(', ')' });
                         }
                         string[] vect3Arr = itemContent.Split(new char[] { ',' });
-                        Vector3 newVector3 = new Vector3(float.Parse(vect3Arr[0]), float.Parse(vect3Arr[1]), float.Parse(vect3Arr[2]));
+                        Vector3 newVector3 = new Vector3(float.Parse(vect3Arr[0], CultureInfo.InvariantCulture), float.Parse(vect3Arr[1], CultureInfo.InvariantCulture), float.Parse(vect3Arr[2], CultureInfo.InvariantCulture));
                         fieldData.SetValue(tempInst, newVector3);
                         break;
                     default:
