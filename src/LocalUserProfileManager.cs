@@ -93,7 +93,7 @@ public class LocalUserProfileManager : MonoSingleton<LocalUserProfileManager> {
 	}
 
 	public string GetCurrentPlane(PlaneCategory category) {
-		return this.GetString("CurrentPlane_" + category, string.Empty);
+		return this.GetString("CurrentPlane_" + (category == PlaneCategory.S2 ? PlaneCategory.S : category), string.Empty);
 	}
 
 	public void SetCurrentPlane(PlaneCategory category, string value) {
