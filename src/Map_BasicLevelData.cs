@@ -12,7 +12,7 @@ public class Map_BasicLevelData {
     }
 
     public static void ReadReward(Dictionary<string, object> itemDic, Map_BasicLevelData itemData) {
-        itemData.rewardScale = int.Parse(itemDic["rScale"].ToString());
+        itemData.rewardScale = float.Parse(itemDic["rScale"].ToString());
         itemData.time = int.Parse(itemDic["time"].ToString());
         itemData.reward = DataUtil.ParseCostList(itemDic["rwd"].ToString(), ',', ':');
     }
