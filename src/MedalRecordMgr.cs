@@ -284,7 +284,7 @@ public class MedalRecordMgr : Singleton<MedalRecordMgr>
                     currentSeason.categoryMedals["A"] = 0;
                 }
             }
-            else if (cate == PlaneCategory.S)
+            else if (cate == PlaneCategory.S || cate == PlaneCategory.S2)
             {
                 currentSeason.categoryMedals["S"] += addPoint;
                 if (currentSeason.categoryMedals["S"] < 0)
