@@ -345,7 +345,7 @@ public abstract class MissileBase
 							} else if (missileManager.damageLocal) {
 								MissileExplosionLong ();
 							} else if (unitManager.unitAction.unitType != UnitType.RemotePlayerPlane) {
-								ApplyDamage (ctf, unitManager);
+								MissileExplosionLong ();
 							}
 							if (missileManager.damageLocal) {
 								if (missileManager.isLocal) {
