@@ -95,6 +95,7 @@ public class NavalBattleController : BaseMissionController{
 
 		nbBean = DataMgrSingleton<NavalBattleDataMgr>.Inst.GetNavalBattleBean(missionID);
 		nbLevBean = nbBean.GetLevelBean(missionLevel);
+		curRewardBean=DataMgrSingleton<NavalBattleDataMgr>.Inst.GetNavalBattleRewardBean(missionID,missionLevel,1);
 
 		subtaskIdx = 0;
 		activePlaneIdx = 0;
@@ -401,6 +402,10 @@ public class NavalBattleController : BaseMissionController{
 			{
 				PrepareDramaMsg();
 				DelayDisplayDrama(NBGUIData.nextSubtaskDramaDelay);
+			}
+			else{
+				NavalBattleRecordMgr.Inst.AddPassedSubtaskInBattlefield(subtaskIdx);
+				CompleteLastSubtask();
 			}
 		}
 		else if(subtaskTimeType==SubtaskTimeType.Decrease)
