@@ -73,6 +73,10 @@ public class PageController : MonoSingleton< PageController >
     [Obsolete("兼容BasePageModel中的方法,界面修改之后估计可以删除")]
     public void ClickBaseBack()
     {
+        if (String.IsNullOrEmpty(LastBasePage))
+        {
+            return;
+        }
         ShowBasePage(LastBasePage, null);
     }
 
