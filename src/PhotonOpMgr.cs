@@ -551,6 +551,7 @@ public class PhotonOpMgr : MonoSingleton<PhotonOpMgr> {
 		}
 		queueToJoinRoom = true;
 		if (!JudgeCanJoin()) {
+			queueToJoinRoom = false;
 			if (!isRobot) {
 				ServerKickOutPlayer(photonPlayer.ID);
 			}
@@ -559,6 +560,7 @@ public class PhotonOpMgr : MonoSingleton<PhotonOpMgr> {
 		PlayerInfo playerInfo = new PlayerInfo(json);
 		playerInfo.camp = PhotonDataMgr.inst.AllocateCamp(playerInfo.photonId);
 		if (playerInfo.camp == Camps.NULL) {
+			queueToJoinRoom = false;
 			if (!isRobot) {
 				ServerKickOutPlayer(photonPlayer.ID);
 			}
