@@ -1,5 +1,6 @@
 using MyDebug;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Xml.Linq;
 using UnityEngine;
@@ -289,7 +290,7 @@ public class PhotonParamMgr : DataMgrSingleton<PhotonParamMgr>
                         field.SetValue(tempInst, int.Parse(value));
                         break;
                     case "float":
-                        field.SetValue(tempInst, float.Parse(value));
+                        field.SetValue(tempInst, float.Parse(value, CultureInfo.InvariantCulture));
                         break;
                     case "string":
                         field.SetValue(tempInst, value);
@@ -303,7 +304,7 @@ public class PhotonParamMgr : DataMgrSingleton<PhotonParamMgr>
                             value = value.Trim(new char[] { '(', ')' });
                         }
                         string[] com = value.Split(',');
-                        Vector3 v3 = new Vector3(float.Parse(com[0]), float.Parse(com[1]), float.Parse(com[2]));
+                        Vector3 v3 = new Vector3(float.Parse(com[0], CultureInfo.InvariantCulture), float.Parse(com[1], CultureInfo.InvariantCulture), float.Parse(com[2], CultureInfo.InvariantCulture));
                         field.SetValue(tempInst, v3);
                         break;
                     default:
