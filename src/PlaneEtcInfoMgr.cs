@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
@@ -65,11 +66,11 @@ public class PlaneEtcInfoMgr : DataMgrSingleton<PlaneEtcInfoMgr>
             info.Cost = DataUtil.ParseCost(xe.Attribute("cost").Value, ':');
             info.AdvCost = DataUtil.ParseCost(xe.Attribute("advCost").Value, ':');
 
-            info.Scale = float.Parse(xe.Attribute("scale").Value);
+            info.Scale = float.Parse(xe.Attribute("scale").Value, CultureInfo.InvariantCulture);
             info.Duration = int.Parse(xe.Attribute("duration").Value);
-            info.TechPriceScale = float.Parse(xe.Attribute("tps").Value);
-            info.EquipPriceScale = float.Parse(xe.Attribute("eps").Value);
-            info.BpDropProb = float.Parse(xe.Attribute("bp").Value);
+            info.TechPriceScale = float.Parse(xe.Attribute("tps").Value, CultureInfo.InvariantCulture);
+            info.EquipPriceScale = float.Parse(xe.Attribute("eps").Value, CultureInfo.InvariantCulture);
+            info.BpDropProb = float.Parse(xe.Attribute("bp").Value, CultureInfo.InvariantCulture);
             dataList.Add(info);
             planeIDs[i] = info.ID;
             if(basicPlaneInfo == null)
