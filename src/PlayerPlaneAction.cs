@@ -1094,6 +1094,10 @@ public class PlayerPlaneAction : PlaneActionBase
         RpcDamagePack pack = new RpcDamagePack(param);
         
         DamageSource eDS = pack.GetDamageSource();
+        if (!(pack.damage >= 0))
+        {
+            return;
+        }
         if (eDS == DamageSource.Missile)
         {
             if (pack.damage > DataMgrSingleton<LimitArgs>.Inst.MaxDmgM)
