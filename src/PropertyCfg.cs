@@ -132,9 +132,12 @@ public class PropertyCfg
 		mp.leftHangCount = 1;
         mp.rightHangCount = 1;
 		mp.maxRotateAngle = attrCalc.GetAttr(PlaneAttrType.MTraceAngMax);
-		mp.paramY = attrCalc.WeaponProp.GetAttrValue(WeaponPropertyType.MParamY);
+		if (attrCalc.WeaponProp != null)
+		{
+			mp.paramY = attrCalc.WeaponProp.GetAttrValue(WeaponPropertyType.MParamY);
 
-		mp.traceAbilityAdd = attrCalc.WeaponProp.GetAttrValue(WeaponPropertyType.MTraceAbilityAdd);
+			mp.traceAbilityAdd = attrCalc.WeaponProp.GetAttrValue(WeaponPropertyType.MTraceAbilityAdd);
+		}
 
         return mp;
 	}
