@@ -297,6 +297,7 @@ public class PushPackPurchasePageLogic : BasePage
 			this.productId = pushPack.productId;
 			this.Diamond = pushPack.diamond;
 			this.Gold = pushPack.gold;
+			this.Table.Clear();
 			if (pushPack.weapons != null)
 			{
 				int num = 0;
