@@ -31,7 +31,7 @@ public class RCloudChatManager : MonoSingleton<RCloudChatManager>
     public void Connect()
     {
         string token = MonoSingleton<LocalUserProfileManager>.inst.Token;
-        MyDebug.Debug.Log(String.Format("Token :[{0}] ", token));
+        MyDebug.Debug.Log(String.Format("Token present :[{0}] ", !string.IsNullOrEmpty(token)));
         if (string.IsNullOrEmpty(token))
         {
             MonoSingleton<Client>.inst.RequestWithoutMask("GetToken");
