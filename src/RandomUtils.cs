@@ -39,6 +39,10 @@ public static class RandomUtils
                     {
                         ifChosen[k] = true;
                         s -= prob[k];
+                        for (int m = k + 1; m < probSum.Length; m++)
+                        {
+                            probSum[m] -= prob[k];
+                        }
                     }
                     chosen.Add(waitForChoose[k]);
                     break;
