@@ -74,11 +74,10 @@ using Debug = MyDebug.Debug;
             ++index;
          }
 
-         while (index < model.Table.Count)
+         for (int i = index; i < model.Table.Count; ++i)
          {
-            TeamLeaderboardItemModel item = model.Table.GetItem(index);
+            TeamLeaderboardItemModel item = model.Table.GetItem(i);
             item.Visible = false;
-            ++index;
          }
 
          model.NoResultFoundVisible = !hasResult;
