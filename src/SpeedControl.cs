@@ -100,7 +100,7 @@ public class SpeedControl : MonoBehaviour {
 			adjustSpeedStartTime = Time.time;
 			adjustSpeedStartSpeed = playerSpeed;
 			adjustStartZoomForward = zoomCameraCombine.currentZoomForward;
-			adjustSpeedNeedTime = Mathf.Abs (adjustSpeed - originSpeed) / adjustSpeedAcc;
+			adjustSpeedNeedTime = Mathf.Abs (adjustSpeed - playerSpeed) / adjustSpeedAcc;
 			adjustSpeedNeedTime = adjustSpeedNeedTime <= Time.smoothDeltaTime ? Time.smoothDeltaTime : adjustSpeedNeedTime;
 			return;
 		}
