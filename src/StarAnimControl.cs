@@ -18,7 +18,7 @@ public class StarAnimControl : MonoBehaviour
 
     private void OnEnable()
     {
-        StartCoroutine(_PlayAnim());
+        StartCoroutine("_PlayAnim");
     }
 
     void AllHide()
@@ -61,6 +61,6 @@ public class StarAnimControl : MonoBehaviour
             yield return Yielders.GetWaitForSeconds(interval[chooseIdx]);
         }
 
-        StartCoroutine(_PlayAnim());
+        StartCoroutine("_PlayAnim");
     }
 }
