@@ -152,6 +152,8 @@ public class TeamChatPage : ChatPage
             DisplayTextMsg message = AVChatMessageHandler.inst.DisplayTeamTextMessages[index];
             if (ReportManager.inst.blockList.Contains(int.Parse(message.senderId)))
             {
+                if (index < msgItems.Count)
+                    NGUITools.SetActive(msgItems[index].gameObject, false);
                 continue;
             }
             UITeamChatMsgItem item = GetChatMsgItem<UITeamChatMsgItem>(index);
