@@ -687,7 +687,10 @@ public class TeamManager : MonoSingleton<TeamManager>
 				battleDatas.Remove(removeKey);
 				MonoSingleton<AVChatManager>.inst.RefreshTeamDisplayMsg();
 			}
-			currentBattleId = null;
+			if (currentBattleId == battleId)
+			{
+				currentBattleId = null;
+			}
 		}
 	}
 
