@@ -10,6 +10,8 @@ public class TeamPageLogic : ItemListPage
 
     private Team shownTeam;
 
+    private bool memberListPending;
+
     private void Awake()
     {
         this.model = new TeamModel(this);
@@ -26,6 +28,11 @@ public class TeamPageLogic : ItemListPage
     {
         base.OnEnable();
         Messenger.AddListener("UpdateTeam", UpdateMyTeam);
+        if (this.memberListPending && this.shownTeam != null)
+        {
+            this.memberListPending = false;
+            this.StartCoroutine(this.UpdateTeamMemberList(this.shownTeam));
+        }
     }
 
     public override void OnDisable()
@@ -84,9 +91,13 @@ public class TeamPageLogic : ItemListPage
         if (this.gameObject.activeInHierarchy)
         {
             this.StartCoroutine(this.model.UpdateModel(team, update));
+            this.StartCoroutine(this.UpdateTeamMemberList(team));
+        }
+        else
+        {
+            this.memberListPending = true;
         }
 
-        this.StartCoroutine(this.UpdateTeamMemberList(team));
         this.UpdateTwoButtons(team);
     }
 
