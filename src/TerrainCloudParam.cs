@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
 using System.Text;
+using System.Globalization;
 using MyDebug;
 using Debug = MyDebug.Debug;
 
@@ -98,7 +99,7 @@ public class TerrainCloudParam {
 
     private string Vector3ToString(Vector3 v)
     {
-        return v.x + "," + v.y + "," + v.z;
+        return v.x.ToString(CultureInfo.InvariantCulture) + "," + v.y.ToString(CultureInfo.InvariantCulture) + "," + v.z.ToString(CultureInfo.InvariantCulture);
     }
     private Vector3 ParseVector3(string s)
     {
@@ -107,13 +108,13 @@ public class TerrainCloudParam {
         {
             return Vector3.zero;
         }
-        Vector3 ret = new Vector3(float.Parse(ss[0]), float.Parse(ss[1]), float.Parse(ss[2]));
+        Vector3 ret = new Vector3(float.Parse(ss[0], CultureInfo.InvariantCulture), float.Parse(ss[1], CultureInfo.InvariantCulture), float.Parse(ss[2], CultureInfo.InvariantCulture));
         return ret;
     }
 
     private string ColorToString(Color x)
     {
-        return x.r + "\t" + x.g + "\t" + x.b + "\t" + x.a;
+        return x.r.ToString(CultureInfo.InvariantCulture) + "\t" + x.g.ToString(CultureInfo.InvariantCulture) + "\t" + x.b.ToString(CultureInfo.InvariantCulture) + "\t" + x.a.ToString(CultureInfo.InvariantCulture);
     }
 
     private Color ParseColor(string s)
@@ -123,7 +124,7 @@ public class TerrainCloudParam {
         {
             return Color.white;
         }
-        Color ret = new Color(float.Parse(ss[0]), float.Parse(ss[1]), float.Parse(ss[2]), float.Parse(ss[3]));
+        Color ret = new Color(float.Parse(ss[0], CultureInfo.InvariantCulture), float.Parse(ss[1], CultureInfo.InvariantCulture), float.Parse(ss[2], CultureInfo.InvariantCulture), float.Parse(ss[3], CultureInfo.InvariantCulture));
         return ret;
     }
 }
