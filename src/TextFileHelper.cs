@@ -63,7 +63,7 @@ public class TextFileHelper
 
         try
         {
-            fileStream = File.Open(_filePath, FileMode.OpenOrCreate);
+            fileStream = File.Open(_filePath, FileMode.Open, FileAccess.Read);
             textReader = new StreamReader(fileStream);
             txt = textReader.ReadToEnd();
 
@@ -106,7 +106,7 @@ public class TextFileHelper
                 string fullPath = _filePath + ext; ;
                 if (File.Exists(fullPath))
                 {
-                    fileStream = File.Open(fullPath, FileMode.OpenOrCreate);
+                    fileStream = File.Open(fullPath, FileMode.Open, FileAccess.Read);
                     break;
                 }
             }
