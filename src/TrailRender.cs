@@ -200,7 +200,7 @@ public class TrailRender : MonoBehaviour
                     aeroHorizRollPro = 3.0f;
                     break;
                 case TrailStatus.AerobaticsEnding:
-                    aerobaticEndingUsedTime += Time.smoothDeltaTime;
+                    if (_index == 0) aerobaticEndingUsedTime += Time.smoothDeltaTime;
                     if (aerobaticEndingUsedTime >= aerobaticEndingTime)
                     {
                         aeroHorizRollStauts = TrailStatus.AerobaticsEnd; //end status
