@@ -162,6 +162,9 @@ public class TxtMsgPage : MonoBehaviour {
 
 		for(int i=0; i<cnt; i++)
 		{
+			if(!msg[i].gameObject.activeSelf)
+				continue;
+
 			passT = RealTime.time - txtTime[i];
 
 			if(passT < fadein[i])
@@ -179,12 +182,14 @@ public class TxtMsgPage : MonoBehaviour {
 				{
 					txtAlpha[i] = 0;
 					msg[i].gameObject.SetActive(false);
-					activeCnt--;
 				}
 			}
 
 			color[i].a = txtAlpha[i];
 			msg[i].color = color[i];
 		}
+
+		while(activeCnt > 0 && !msg[activeCnt-1].gameObject.activeSelf)
+			activeCnt--;
 	}
 }
