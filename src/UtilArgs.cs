@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Globalization;
 using System.Xml.Linq;
 using UnityEngine;
 using System.Collections.Generic;
@@ -354,7 +355,7 @@ public class UtilArgs : DataMgrSingleton<UtilArgs>
                         fieldInfo.SetValue(tempInst, int.Parse(valueStr));
                         break;
                     case "float":
-                        fieldInfo.SetValue(tempInst, float.Parse(valueStr));
+                        fieldInfo.SetValue(tempInst, float.Parse(valueStr, CultureInfo.InvariantCulture));
                         break;
                     case "string":
                         fieldInfo.SetValue(tempInst, valueStr);
@@ -368,7 +369,7 @@ public class UtilArgs : DataMgrSingleton<UtilArgs>
                             valueStr = valueStr.Trim(new char[] { '(', ')' });
                         }
                         string[] values = valueStr.Split(new char[] { ',' });
-                        Vector3 vertor = new Vector3(float.Parse(values[0]), float.Parse(values[1]), float.Parse(values[2]));
+                        Vector3 vertor = new Vector3(float.Parse(values[0], CultureInfo.InvariantCulture), float.Parse(values[1], CultureInfo.InvariantCulture), float.Parse(values[2], CultureInfo.InvariantCulture));
                         fieldInfo.SetValue(tempInst, vertor);
                         break;
                     default:
