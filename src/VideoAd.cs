@@ -44,7 +44,8 @@ public class VideoAd : MonoSingleton<VideoAd>
 	void OnV4VCResult(bool success, string name, int amount)
 	{
 		Debug.Log ("OnV4VCResult : " + success + " " + name + " " + amount);
-		NextAdcolonyTime += 24 * 60 * 60;
+		if (success)
+			NextAdcolonyTime = (int)MonoBehaviourSingleton<TimeManager>.inst.ServerTime + 24 * 60 * 60;
 		if(onAdAvailabilityChange != null)
 			onAdAvailabilityChange();
 	}
