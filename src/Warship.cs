@@ -42,6 +42,7 @@ public class Warship : MonoBehaviour
     {
         if (radarType != displayRadar)
         {
+            displayRadar = radarType;
             bool swhipVisiable = (radarType == DisplayRadar.ShipRadar);
             shipTargetRect.SetVisiable(swhipVisiable);
 
@@ -200,6 +201,7 @@ public class Warship : MonoBehaviour
         {
             rendererArr[i].sharedMaterial = shipDestroyMaterial;
         }
+        CancelInvoke("DetectRadar");
         PoolManager.inst.Unspawn("ShipTargetRectPool", shipTargetRect.gameObject, 0);
     }
 }
