@@ -174,6 +174,8 @@ public class RCChatMessageHandler : MonoSingleton<RCChatMessageHandler>
             }
         }
 
+        var oldRequestIds = DisplayTeamRequestMessages.Select(m => m.senderId).ToList();
+        var oldBattleIds = DisplayTeamVersusMessages.Select(m => m.battleId).ToList();
         DisplayTeamRequestMessages.Clear();
         DisplayTeamVersusMessages.Clear();
         var pendingData = MonoSingleton<TeamManager>.inst.GetPendingData();
@@ -191,7 +193,10 @@ public class RCChatMessageHandler : MonoSingleton<RCChatMessageHandler>
             displayMsg.status = MessageStatus.UNREAD;
             DisplayTeamRequestMessages.Add(displayMsg);
 
-            addUnread++;
+            if (!oldRequestIds.Contains(displayMsg.senderId))
+            {
+                addUnread++;
+            }
         }
 
         var battleData = MonoSingleton<TeamManager>.inst.GetBattleData();
@@ -214,7 +219,10 @@ public class RCChatMessageHandler : MonoSingleton<RCChatMessageHandler>
             displayMsg.status = MessageStatus.UNREAD;
             DisplayTeamVersusMessages.Add(displayMsg);
 
-            addUnread++;
+            if (!oldBattleIds.Contains(displayMsg.battleId))
+            {
+                addUnread++;
+            }
         }
 
         SortMessages(DisplayTeamRequestMessages);
