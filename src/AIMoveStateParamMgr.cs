@@ -108,7 +108,7 @@ public class  AIMoveStateParamMgr : DataMgrSingleton<AIMoveStateParamMgr>
 			List<float> mainList = new List<float> ();
 			string[] valueArr = valueList.Split ('_');
 			foreach (string valueStr0 in valueArr) {
-				mainList.Add (float.Parse (valueStr0));
+				mainList.Add (float.Parse (valueStr0, System.Globalization.CultureInfo.InvariantCulture));
 			}
 			stateWeightDic [stateType] = mainList;
         }
@@ -177,7 +177,7 @@ public class  AIMoveStateParamMgr : DataMgrSingleton<AIMoveStateParamMgr>
 						arr = useValueStr.Split (',');
 						data.sustains = new float[arr.Length];
 						for (int t = 0; t < arr.Length; t++) {
-							data.sustains [t] = float.Parse (arr [t]);
+							data.sustains [t] = float.Parse (arr [t], System.Globalization.CultureInfo.InvariantCulture);
 						}
 						break;
 					case "disFlag":

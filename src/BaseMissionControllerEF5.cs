@@ -50,7 +50,7 @@ public class BaseMissionControllerEF5 : BaseMissionController
                     }
                     break;
                 case MissionRestraintType.Time:
-                    var time = float.Parse(item.value);
+                    var time = float.Parse(item.value, System.Globalization.CultureInfo.InvariantCulture);
                     FightTimeMgr.Inst.Timing(time);
                     timeLimit = true;
                     break;

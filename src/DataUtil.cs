@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using MyDebug;
 using Debug = MyDebug.Debug;
 using UnityEngine;
@@ -79,7 +80,7 @@ public class DataUtil
         string[] strArr = str.Split(split);
         for (int i = 0; i < strArr.Length; i++)
         {
-            float val = float.Parse(strArr[i]);
+            float val = float.Parse(strArr[i], CultureInfo.InvariantCulture);
             values.Add(val);
         }
         return values;
@@ -283,11 +284,11 @@ public class DataUtil
         {
             if (_value.Contains("%"))
             {
-                result = float.Parse(_value.Replace('%', '\0')) / 100f;
+                result = float.Parse(_value.Replace('%', '\0'), CultureInfo.InvariantCulture) / 100f;
             }
             else
             {
-                result = float.Parse(_value);
+                result = float.Parse(_value, CultureInfo.InvariantCulture);
             }
         }
         return result;
@@ -323,7 +324,7 @@ public class DataUtil
                 valStr = valStr.Trim('(', ')');
             }
             string[] strArr = valStr.Split(',');
-            return new Vector3(float.Parse(strArr[0]), float.Parse(strArr[1]), float.Parse(strArr[2]));
+            return new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture), float.Parse(strArr[2], CultureInfo.InvariantCulture));
         }
         catch
         {
@@ -344,7 +345,7 @@ public class DataUtil
                 valStr = valStr.Trim('(', ')');
             }
             string[] strArr = valStr.Split(',');
-            return new Vector3(float.Parse(strArr[0]), float.Parse(strArr[1]));
+            return new Vector3(float.Parse(strArr[0], CultureInfo.InvariantCulture), float.Parse(strArr[1], CultureInfo.InvariantCulture));
         }
         catch
         {

@@ -72,7 +72,7 @@ public class FestivalPushPlanePageLogic : CommonPage
         pushPlaneModel.CostIcon = UIDataUtils.GetCostSprite(cost.CostType);
 
         PlaneEtcInfo etcInfo = DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPlaneEtcInfo(planeCode);
-        pushPlaneModel.Discount = MonoBehaviourSingleton<LanguageManager>.inst.GetValue(etcInfo.Scale.ToString());
+        pushPlaneModel.Discount = MonoBehaviourSingleton<LanguageManager>.inst.GetValue(etcInfo.Scale.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         pushPlaneModel.Title = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("FestivalPushPlane");
         pushPlaneModel.FestivalMsg = UIDataUtils.GetFestivalPushPlaneMsg(festivalPushPlaneCfg.tag);

@@ -62,7 +62,7 @@ public class LoginBonusDataMgr : DataMgrSingleton<LoginBonusDataMgr>
     }
     private Vector2 ConvertValue(string str){
         string[] arry = str.Split('~');
-        Vector2 value =      new Vector2(float.Parse(arry[0]),float.Parse(arry[1]));
+        Vector2 value =      new Vector2(float.Parse(arry[0], System.Globalization.CultureInfo.InvariantCulture),float.Parse(arry[1], System.Globalization.CultureInfo.InvariantCulture));
         return value;
     }
 	public LoginBonusCfgItem GetActiveLoginBonusCfgItem(double timeNow)

@@ -121,7 +121,7 @@ public class NavalBattleDataMgr : DataMgrSingleton<NavalBattleDataMgr>
                     NavalBattleSubtaskBean subtaskBean = new NavalBattleSubtaskBean();
                     subtaskBean.id = int.Parse(subtask.Attribute("id").Value);
                     subtaskBean.taskType = (NavalBattleSubtaskType)Enum.Parse(typeof(NavalBattleSubtaskType), subtask.Attribute("type").Value);
-                    subtaskBean.taskArg = float.Parse(subtask.Attribute("arg").Value);
+                    subtaskBean.taskArg = float.Parse(subtask.Attribute("arg").Value, System.Globalization.CultureInfo.InvariantCulture);
                     subtaskBean.enemyPlaneModel = int.Parse(subtask.Attribute("enemyPlaneModel").Value);
                     subtaskBean.enemyPlaneLev = int.Parse(subtask.Attribute("enemyPlaneLev").Value);
                     subtaskBean.enemyPlaneAmt = int.Parse(subtask.Attribute("enemyPlaneAmt").Value);

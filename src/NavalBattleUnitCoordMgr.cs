@@ -36,10 +36,10 @@ public class NavalBattleUnitCoordMgr : DataMgrSingleton<NavalBattleUnitCoordMgr>
 			string id = unitEle.Attribute ("id").Value;
 			string posStr = unitEle.Element ("pos").Value;
 			string[] posArray = posStr.Split (',');
-			Vector3 pos = new Vector3 (float.Parse (posArray [0]), float.Parse (posArray [1]), float.Parse (posArray [2]));
+			Vector3 pos = new Vector3 (float.Parse (posArray [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (posArray [1], System.Globalization.CultureInfo.InvariantCulture), float.Parse (posArray [2], System.Globalization.CultureInfo.InvariantCulture));
 			string rotStr = unitEle.Element ("rot").Value;
 			posArray = rotStr.Split (',');
-			Quaternion rot = Quaternion.Euler (float.Parse (posArray [0]), float.Parse (posArray [1]), float.Parse (posArray [2]));
+			Quaternion rot = Quaternion.Euler (float.Parse (posArray [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (posArray [1], System.Globalization.CultureInfo.InvariantCulture), float.Parse (posArray [2], System.Globalization.CultureInfo.InvariantCulture));
 			NavalBattleUnitCoord data = new NavalBattleUnitCoord (pos, rot);
 			dic [id] = data;
 		}

@@ -91,7 +91,7 @@ public class OnlineRobotParaMgr : DataMgrSingleton<OnlineRobotParaMgr>
                 for(int i=0; i<planeCodeArray.Length; i++)
                 {
                     planeList.Add(planeCodeArray[i]);
-                    probList.Add(float.Parse(probArray[i]));
+                    probList.Add(float.Parse(probArray[i], System.Globalization.CultureInfo.InvariantCulture));
                 }
                 data.planeList = planeList;
                 data.probList = probList;

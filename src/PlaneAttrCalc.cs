@@ -603,7 +603,7 @@ public class PlaneAttrMgr : DataMgrSingleton<PlaneAttrMgr>
             {
                 PlaneAttrType attrType = (PlaneAttrType)System.Enum.Parse(typeof(PlaneAttrType), kv.Key);
                 string[] refs = kv.Value.ToString().Split(new char[] { '~' });
-                Vector2 v = new Vector2(float.Parse(refs[0]), float.Parse(refs[1]));
+                Vector2 v = new Vector2(float.Parse(refs[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(refs[1], System.Globalization.CultureInfo.InvariantCulture));
                 this.attrRefDic[attrType] = v;
             }
 

@@ -212,7 +212,7 @@ public class PlaneCodeMgr : DataMgrSingleton<PlaneCodeMgr>
         float planeDisplayScale = 1.0f;
         if (this.planeDisplayScaleDic.ContainsKey(planeCode))
         {
-            planeDisplayScale = float.Parse(this.planeDisplayScaleDic[planeCode]);
+            planeDisplayScale = float.Parse(this.planeDisplayScaleDic[planeCode], System.Globalization.CultureInfo.InvariantCulture);
         }
         return planeDisplayScale + extraVal;
     }

@@ -247,7 +247,7 @@ public class PlanePurchasePageLogic : BasePage
         planePurchaseModel.Price = cost.CostValue;
         planePurchaseModel.PriceTxtColor = CostHelper.IsMoneyEnough(cost) ? Color.white : UIDataUtils.RED_TXT_COLOR;
         planePurchaseModel.CostIcon = UIDataUtils.GetCostSprite(cost.CostType);
-        planePurchaseModel.Discount = LanguageManager.inst.GetValue(etc.Scale.ToString());
+        planePurchaseModel.Discount = LanguageManager.inst.GetValue(etc.Scale.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         RefreshPlaneInfo();
         RefreshPlaneAttr();

@@ -75,7 +75,7 @@ public class PlaneUpgradeDataMgr : DataMgrSingleton<PlaneUpgradeDataMgr>
 
                     for (int i = 0; i < values.Length; i++)
                     {
-                        float value = float.Parse(values[i]);                       
+                        float value = float.Parse(values[i], System.Globalization.CultureInfo.InvariantCulture);                       
                         attrDic2[attrTypes[i]] = value;
                     }
 

@@ -45,7 +45,7 @@ public class PushPlanePageLogic : CommonPage
         pushPlaneModel.CostIcon = UIDataUtils.GetCostSprite(cost.CostType);
 
         PlaneEtcInfo etcInfo = DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPlaneEtcInfo(planeCode);
-        pushPlaneModel.Discount = LanguageManager.inst.GetValue(etcInfo.Scale.ToString());
+        pushPlaneModel.Discount = LanguageManager.inst.GetValue(etcInfo.Scale.ToString(System.Globalization.CultureInfo.InvariantCulture));
         pushPlaneModel.Title = LanguageManager.inst.GetValue("StorePushPlane");
     }
 

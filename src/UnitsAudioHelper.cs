@@ -36,7 +36,7 @@ public class UnitsAudioHelper
             }
             if (_tempArray.Length > 1)
             {
-                audioVolumeDic[_id] = float.Parse(_tempArray[1]);
+                audioVolumeDic[_id] = float.Parse(_tempArray[1], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {

@@ -764,7 +764,7 @@ public class WeaponItemModel : CommonItemModel
             IsDiscountWeapon = true;
             if (discountInfo.discountType == WeaponDiscountType.t1)
             {
-                DiscountDisplayValue = LanguageManager.inst.GetValue(discountInfo.display.ToString());
+                DiscountDisplayValue = LanguageManager.inst.GetValue(discountInfo.display.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             else if (discountInfo.discountType == WeaponDiscountType.t2)
             {

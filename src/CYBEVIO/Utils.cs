@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -730,7 +731,7 @@ namespace CYBEVIO
             {
                 return 0;
             }
-            float ret = float.Parse(str);
+            float ret = float.Parse(str, CultureInfo.InvariantCulture);
             ret *= 0.01f;
             ret = (float)Math.Round(ret, decimals);
             return ret;
@@ -842,10 +843,10 @@ namespace CYBEVIO
         public static Color StringToColor(string str)
         {
             string[] rgbaStr = str.Substring(1, str.Length - 2).Split(',');
-            float r = float.Parse(rgbaStr[0]);
-            float g = float.Parse(rgbaStr[1]);
-            float b = float.Parse(rgbaStr[2]);
-            float a = float.Parse(rgbaStr[3]);
+            float r = float.Parse(rgbaStr[0], CultureInfo.InvariantCulture);
+            float g = float.Parse(rgbaStr[1], CultureInfo.InvariantCulture);
+            float b = float.Parse(rgbaStr[2], CultureInfo.InvariantCulture);
+            float a = float.Parse(rgbaStr[3], CultureInfo.InvariantCulture);
             Color color = new Color(r, g, b, a);
             return color;
         }
