@@ -40,7 +40,7 @@ public class ChangeMissileInMenu : MonoBehaviour
     {
         WeaponProperty wp = DataMgrSingleton<WeaponPropertyMgr>.Inst.GetWeaponProperty(missile);
         string prefabName = DataMgrSingleton<PlaneCodeMgr>.Inst.GetMissilPrefabPathWithPlaneCode(planeCode, missile);
-        if (wp.weaponType == WeaponType.Missile)
+        if (wp != null && wp.weaponType == WeaponType.Missile)
         {
             DestroyObj(leftMissileObj);
             DestroyObj(rightMissileObj);
