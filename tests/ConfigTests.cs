@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -18,6 +19,33 @@ namespace Tests
 				t.BaseType.GetProperty("Inst").GetValue(null);
 			}
 			Assert.Empty(GameRun.Errors);
+		}
+
+		// On a device whose locale writes decimals with a comma the data's dot decimals read as written: the start reaches the
+		// hangar, every data manager loads, and the store's push plane shows its price and its discount.
+		[Fact]
+		public void In_a_comma_locale_the_data_loads_as_written()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+			try
+			{
+				Transform main = GameRun.ToHangar("\"Exp\":100");
+				foreach (Type t in typeof(ConfigDataHelper).Assembly.GetTypes().Where(t => !t.IsAbstract && t.BaseType != null
+					&& t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(DataMgrSingleton<>)))
+				{
+					t.BaseType.GetProperty("Inst").GetValue(null);
+				}
+				GameRun.Click(main, "Store");
+				Transform push = GameObject.Find("StorePage").transform.Find("Scroll/Table/PushPlane");
+				Assert.Equal("6000", GameRun.Text(push, "Price"));
+				Assert.Equal("20% OFF", GameRun.Text(push, "Discount"));
+				Assert.Empty(GameRun.Errors);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]

@@ -132,6 +132,13 @@ namespace Tests
 			Assert.Equal(0, Singleton<EndlessModeRecordMgr>.inst.GetRestAttackTimes());
 			GameRun.ToHangar(Activity(",\"tms\":3,\"cst\":" + (now - DataMgrSingleton<ActivityModeLimitDataMgr>.Inst.CoolingInterval_Endless - 100)));
 			Assert.Equal(1, Singleton<EndlessModeRecordMgr>.inst.GetRestAttackTimes());
+			// All come back, and the next attack is the first of a new cooling.
+			GameRun.ToHangar(Activity(",\"tms\":3,\"cst\":" + (now - 3 * DataMgrSingleton<ActivityModeLimitDataMgr>.Inst.CoolingInterval_Endless - 100)));
+			Assert.Equal(3, Singleton<EndlessModeRecordMgr>.inst.GetRestAttackTimes());
+			Attack("v1", "MapDialog_Endless");
+			Assert.Equal(2, Singleton<EndlessModeRecordMgr>.inst.GetRestAttackTimes());
+			EngineHost.RunFrames(60);
+			Assert.Equal(1, Convert.ToInt32(Saved("ActivityMode", "endless")["tms"]));
 		}
 
 		[Fact]

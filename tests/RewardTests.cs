@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -86,6 +87,19 @@ namespace Tests
 			Singleton<InboxManager>.inst.LoadLocalInbox();
 			Assert.Equal(InboxReceiveStatus.Read, Singleton<InboxManager>.inst.allInboxs.Single(m => m.title == "Notice").receiveStatus);
 			Assert.Empty(GameRun.Errors);
+		}
+
+		// A mail whose button asks the server with no reward in it sends its request (the server refuses it: nothing to receive);
+		// a maintenance mail counts down to its end.
+		[Fact]
+		public void A_mail_without_a_reward_sends_its_request_and_a_maintenance_mail_counts_down()
+		{
+			Transform news = News(GameRun.ToHangar("\"Inbox\":[{\"id\":6,\"uid\":6,\"type\":\"Info\",\"title\":\"Poll\",\"button\":{\"label\":\"Receive\",\"method\":\"ReceiveInboxReward\"}},"
+				+ "{\"id\":7,\"uid\":7,\"type\":\"Maintain\",\"title\":\"Down\",\"expireAt\":" + ((DateTime.UtcNow - TimeManager.UNIX_START).TotalSeconds + 3600) + "}]"));
+			Assert.StartsWith("59", GameRun.Text(Mail(news, "Down"), "Countdown"));
+			GameRun.Click(Mail(news, "Poll"), "Button");
+			Assert.Equal("Error", GameRun.Text(Page("ConfirmPage"), "Title"));
+			Assert.DoesNotContain(GameRun.Errors, e => e.StartsWith("Exception"));
 		}
 
 		[Fact]

@@ -335,6 +335,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void The_festival_ending_while_the_store_is_open_leaves_its_plane_without_an_error()
+		{
+			Transform store = ToStore();
+			Assert.True(store.Find("Scroll/Table/FestivalPushPlane").gameObject.activeSelf);
+			TimeManager.inst.ServerTime = TimeFormatter.DateTimeStrToSeconds("2099-01-02 00:00:00");
+			EngineHost.RunFrames(120);
+			Assert.Empty(GameRun.Errors);
+		}
+
+		[Fact]
 		public void Free_diamonds_with_no_ad_ready_say_there_is_no_offer()
 		{
 			GameRun.Click(ToStore(), "Scroll/Table/Diamond/FreeDiamond");

@@ -325,6 +325,36 @@ namespace Tests
 			Assert.Empty(GameRun.Errors);
 		}
 
+		// The chat button's hint counts a join request and each team message once; a message of one the player blocks leaves the team chat.
+		[Fact]
+		public void The_team_chats_hint_counts_each_request_and_message_once_and_a_blocked_players_message_leaves_it()
+		{
+			Transform main = Hangar(true);
+			RpcAs("cee", "LeftTeam");
+			RpcAs("cee", "RequestJoinTeam", 1, "");
+			EngineHost.RunFrames(70);
+			Assert.Equal("1", GameRun.Text(main, "Chat/Hint"));
+			foreach (string text in new[] { "hi", "ho" })
+			{
+				BeeSays(TeamManager.inst.TeamConvId, "Group", text);
+				EngineHost.RunFrames(2);
+			}
+			EngineHost.RunFrames(70);
+			Assert.Equal("3", GameRun.Text(main, "Chat/Hint"));
+
+			GameRun.Click(main, "Chat");
+			Transform chat = Sub("ChatAndPVPRoomPage", "TeamChat");
+			BeeSays(TeamManager.inst.TeamConvId, "Group", "hi from Cee", new Dictionary<string, object> { { "id", "10099" }, { "name", "Cee" }, { "avatar", "3" } });
+			EngineHost.RunFrames(2);
+			UIChatMsgItem item = chat.GetComponentsInChildren<UIChatMsgItem>().First(i => i.Msg == "hi from Cee");
+			GameRun.Click(chat, "Scroll/Table/" + item.name + "/Avatar");
+			GameRun.Click(Page("ChatAndPVPRoomPage"), "PlayerTeamItemPopup(Clone)/Anchor/Buttons/Block");
+			Confirm();
+			Assert.DoesNotContain("Cee: hi from Cee", Shown(chat));
+			Assert.Contains("Bee: ho", Shown(chat));
+			Assert.Empty(GameRun.Errors);
+		}
+
 		static Dictionary<string, object> Stored(string user)
 		{
 			var store = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameServer.json")));
