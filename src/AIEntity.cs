@@ -1,317 +1,160 @@
-using System;
 using UnityEngine;
-public class AIAerobaticCmd
-{
-    public AIAerobaticType command;
-    public float prop;
+using System.Collections.Generic;
 
-    public AIAerobaticCmd(AIAerobaticType command)
-    {
-        this.command = command;
-        this.prop = 0;
-    }
+[System.Serializable]
+public class AIEntity {
+    public string enemyTag;
+    public string friendTag;
+    public AIPlaneAction aiPlaneAction;
+    public GameObject AIObj;
+    public Transform fighterTF;
+    public AIStateMachine sm;
 
-    public AIAerobaticCmd(AIAerobaticType command,float prop)
-    {
-        this.command = command;
-        this.prop = prop;
-    }
+    private Transform _targetTrans;
+    private UnitManager _targetUnitManager;
 
-    public override string ToString()
-    {
-        return string.Format("[AIAerobaticType: command={0}, prop={1}]", command, prop);
-    }
-}
+    //以下为设定变量********************************************************
 
-public class AIAerobaticTool
-{
-    public static void DoAerobatic(ref AIEntity entity, AIAerobaticType command)
-    {
-        switch (command)
-        {
-            case AIAerobaticType.left:
-                DoLeft(ref entity);
-                break;
-            case AIAerobaticType.right:
-                DoRight(ref entity);
-                break;
-            case AIAerobaticType.back:
-                DoBack(ref entity);
-                break;
-            case AIAerobaticType.rapidBack:
-                DoRapidBack(ref entity);
-                break;
-            default:
-                DoTop(ref entity);
-                break;
+    //飞机智能衡量单位
+    public int intelligent;
+    //AI飞机是否启用BOSS级别AI
+    public bool isRobotAI = false;
+
+    //机动追踪
+    public float horizSpeed = 200;//平飞速度
+    public float searchTime = 3;	//期望追上目标的时间
+    public float searchRotateSpeed = 40;   //转弯速度
+    public float otherRotateSpeed = 30;     //转弯速度
+    public float canSearchTime = 30;    //判断玩家最晚消失时间，若大于该数，则直接进入寻找状态   --val
+    public float fireProb = 0.7f;       //权重，用于判定能否进入瞄准状态--val
+
+    //Special Action
+    public bool isInAerobatic;
+    public float lastAerobaticFinishTime;
+    private float cannonMoveSpeed = 1999;	//炮弹纵向移动速度
+    public float aerobaticReactDelay = 1;  //反应延迟
+    public float enterAerobaticProb = 0.2f;  //进入 Aerobatic 概率
+
+    //被敌方锁定或有东西打过来
+    public bool isBeLocked = false;
+    public bool isBeFiring = false;
+    public float aerobaticAwareTime;
+    public readonly float beFiringAwareDistance = Mathf.Pow(900, 2); //900 竖直方向有可能和水平方向上距离不同，统一计算
+    public float beFiringDistanceSqrm;  //和子弹当前位置的距离
+    public float aerobaticAwareIntervalTime = 0.5f;
+    public Transform beFiringMissileTF;
+    public float verticalRotateStartTime = 0;   //收到威胁在垂直方向Rotate的时间
+    public float verticalSpeedStartTime = 0;    //收到威胁在垂直方向进行规避动作时，垂直方向增加速度的时间
+
+    public AIAerobaticCmd currentSpecialBehaviour;
+
+    //first State   //左右机动交替持续时间30s
+    public float changeDirectionTime = 30;
+    public float lastChangeDirectionTime;      //上次调整方向的时间
+    public bool currentLeft = true;           //六个点是否以最近敌机的左侧机翼为基准，true表示以左侧机翼为圆心。--val
+    public bool nearDirectionLeft;
+    public int currentNearIndex;
+    public List<Vector3> nearCirclePoints = new List<Vector3>();           //绕圈过程中用于替代寻敌的6个点
+
+    //SpeedUp
+    public float startSpeedUpTime;
+    public float speedUpVelocity;
+
+    //Missile
+    public float lastFireMissileTime;
+    public float fireMissileInterval = 10;
+    public float doubleFireProb;           //双发射导弹概率--val
+    public float sqrLockDistance = Mathf.Pow(2000, 2);  //锁定距离  --val
+    public float lockDistance = 2000;
+
+    //lastStateInfo
+    public float lastEnterTime;
+    public float lastEnterStateTime;
+    public float lastEnterBehaviourTime;
+    public Quaternion lastRunAwayQuaternion;
+
+    public float lastRotateTime;
+    public float rotateZVelocity;
+
+    public float cannonFireFirstTime;
+    public int cannonFireCount;
+    public readonly float enterCannonDistance = Mathf.Pow(1600, 2);
+    public bool isCannonFireFirst = true;
+    public float flameTraceLastJudgeTime;
+    public bool isFiringRotateTarget = true;
+    public float flameTraceIntevalTime = 20;
+    public float flameTraceProb = 0.3f;
+
+    public Vector3 specialRotated = Vector3.zero;
+    public Vector3 specialRotateVelocity = Vector3.zero;
+    public float lastSearchSpecialBackTime;
+
+    public bool isAutoAdjustOver = true;
+    public Vector3 autoAdjustVelocity = Vector3.zero;
+
+    public Vector3 balanceRotate = Vector3.zero;
+    public bool dynamicAgility;
+    public Quaternion balanceRotateQua = Quaternion.identity;
+
+    public AIEntity (GameObject aiObj) {
+        AIObj = aiObj;
+        sm = new AIStateMachine(this);
+        for (int i = 0; i < 6; ++i) {
+            nearCirclePoints.Add(Vector3.zero);
         }
     }
 
-    //向左滚筒
-    public static void DoLeft(ref AIEntity entity)
-    {
-        float deltaValue = 0f;
-        Transform AITransform = entity.AIObj.transform;
-        if (entity.specialRotated.z <= 720)
-        {
-            float result = Mathf.SmoothDamp(entity.specialRotated.z, 720 + 90, ref entity.specialRotateVelocity.z, 1f);
-            if (result >= 720)
-            {
-                deltaValue = 720 - entity.specialRotated.z;
-            }
-            else
-            {
-                deltaValue = result - entity.specialRotated.z;
-            }
-            entity.specialRotated.z = result;
-            entity.fighterTF.Rotate(0, 0, deltaValue);
-
-            if (entity.specialRotated.z <= 360)
-            {
-                entity.horizSpeed = Mathf.SmoothDamp(entity.horizSpeed, 200, ref entity.specialRotateVelocity.y, 0.5f);
-            }
-            else
-            {
-                entity.horizSpeed = Mathf.SmoothDamp(entity.horizSpeed, 0, ref entity.specialRotateVelocity.y, 0.5f);
-            }
-            AITransform.Translate(-entity.horizSpeed * Time.deltaTime, 0, 0);
-        }
-        else
-        {
-            entity.horizSpeed = 0;
-            setSpecialMoveReset(ref entity);
-            entity.lastAerobaticFinishTime = Time.time;
-        }
-    }
-
-    //向右滚筒
-    public static void DoRight(ref AIEntity entity)
-    {
-        float deltaValue = 0f;
-        Transform AITransform = entity.AIObj.transform;
-        if (entity.specialRotated.z <= 720)
-        {
-            float result = Mathf.SmoothDamp(entity.specialRotated.z, 720 + 90, ref entity.specialRotateVelocity.z, 1f);
-            if (result >= 720)
-            {
-                deltaValue = 720 - entity.specialRotated.z;
-            }
-            else
-            {
-                deltaValue = result - entity.specialRotated.z;
-            }
-            entity.specialRotated.z = result;
-            entity.fighterTF.Rotate(0, 0, -deltaValue);
-
-            if (entity.specialRotated.z <= 360)
-            {
-                entity.horizSpeed = Mathf.SmoothDamp(entity.horizSpeed, 200, ref entity.specialRotateVelocity.y, 0.5f);
-            }
-            else
-            {
-                entity.horizSpeed = Mathf.SmoothDamp(entity.horizSpeed, 0, ref entity.specialRotateVelocity.y, 0.5f);
-            }
-            AITransform.Translate(entity.horizSpeed * Time.deltaTime, 0, 0);
-        }
-        else
-        {
-            entity.horizSpeed = 0;
-            entity.lastAerobaticFinishTime = Time.time;
-            setSpecialMoveReset(ref entity);
-        }
-    }
-
-    //向上翻筋斗
-    public static void DoTop(ref AIEntity entity)
-    {
-        Transform AITransform = entity.AIObj.transform;
-        if (entity.specialRotated.x <= 70)
-        {
-            float result = Mathf.SmoothDamp(entity.specialRotated.x, 90, ref entity.specialRotateVelocity.x, 0.5f);
-            float deltaValue = 0f;
-            if (result >= 70)
-            {
-                deltaValue = 70 - entity.specialRotated.x;
-            }
-            else
-            {
-                deltaValue = result - entity.specialRotated.x;
-            }
-            entity.specialRotated.x = result;
-            AITransform.Rotate(-deltaValue, 0, 0);
-
-            if (entity.specialRotated.x > 70)
-            {
-                entity.verticalSpeedStartTime = Time.time;
-            }
-        }
-        else if (!isVerticalSpeedStaticTime(ref entity))
-        {
-            setSpecialMoveReset(ref entity);
-            entity.lastAerobaticFinishTime = Time.time;
-        }
-    }
-
-    //向下翻筋斗
-    public static void DoBack(ref AIEntity entity)
-    {
-        float deltaValue = 0f;
-        Transform AITransform = entity.AIObj.transform;
-        if (entity.specialRotated.x <= 180)
-        {
-            float result = Mathf.SmoothDamp(entity.specialRotated.x, 270, ref entity.specialRotateVelocity.x, 1f);
-            if (result >= 180)
-            {
-                deltaValue = 180 - entity.specialRotated.x;
-            }
-            else
-            {
-                deltaValue = result - entity.specialRotated.x;
-            }
-            entity.specialRotated.x = result;
-            AITransform.Rotate(-deltaValue, 0, 0);
-
-            if (entity.specialRotated.x > 180)
-            {
-                entity.isAutoAdjustOver = false;
-                entity.verticalRotateStartTime = Time.time;
-            }
-        }
-        else if (!isVerticalRotateStaticTime(ref entity))
-        {
-            if (!entity.isAutoAdjustOver)
-            {
-                autoAdjustModel(ref entity, 0.3f);
-                autoAdjustPlayer2(ref entity, 120);
-                Transform modelTrans = entity.fighterTF;
-                float angle = Quaternion.Angle(AITransform.rotation, entity.balanceRotateQua);
-                if (Mathf.Abs(Mathf.DeltaAngle(modelTrans.localEulerAngles.z, 0)) < 0.5 && angle < 0.5)
-                {
-                    entity.isAutoAdjustOver = true;
+    public Transform targetTransform {
+        get { return _targetTrans; }
+        set {
+            if (value != _targetTrans) {
+                _targetTrans = value;
+                if (_targetTrans != null) {
+                    _targetUnitManager = _targetTrans.GetComponent<UnitManager> ();
                 }
             }
-            else
-            {
-                setSpecialMoveReset(ref entity);
-                entity.lastAerobaticFinishTime = Time.time;
-                entity.autoAdjustVelocity = Vector3.zero;
-            }
         }
     }
 
-    //极速后转
-    public static void DoRapidBack(ref AIEntity entity)
-    {
-        float deltaValue = 0f;
-        Transform AITransform = entity.AIObj.transform;
-        Transform targetTransform = entity.targetTransform;
-        if (targetTransform == null)
-        {
-            return;
-        }
-        float flag = 180f + 55;
-        if (entity.specialRotated.x <= flag)
-        {
-            float result = Mathf.SmoothDamp(entity.specialRotated.x, flag + 90, ref entity.specialRotateVelocity.x, 2.5f);
-            if (result >= flag)
-            {
-                deltaValue = flag - entity.specialRotated.x;
-            }
-            else
-            {
-                deltaValue = result - entity.specialRotated.x;
-            }
-            entity.specialRotated.x = result;
-            AITransform.Rotate(-deltaValue, 0, 0);
-
-            if (Vector3.Angle(AITransform.forward, targetTransform.position-AITransform.position) < 10)
-            {
-                entity.isAutoAdjustOver = false;
-                entity.verticalRotateStartTime = Time.time;
-                entity.specialRotated.x = flag + 0.1f;
-                return;
-            }
-            else if (entity.specialRotated.x > flag)
-            {
-                entity.isAutoAdjustOver = false;
-                entity.verticalRotateStartTime = Time.time;
-            }
-        }
-        else if (!entity.isAutoAdjustOver)
-        {
-            autoAdjustModel(ref entity, 0.3f);
-            autoAdjustPlayer2(ref entity, 120);
-            Transform modelTrans = entity.fighterTF;
-            float angle = Quaternion.Angle(AITransform.rotation, entity.balanceRotateQua);
-            if (Mathf.Abs(Mathf.DeltaAngle(modelTrans.localEulerAngles.z, 0)) < 0.5 && angle < 0.5)
-            {
-                entity.isAutoAdjustOver = true;
-            }
-        }
-        else
-        {
-            setSpecialMoveReset(ref entity);
-            entity.lastAerobaticFinishTime = Time.time;
-            entity.autoAdjustVelocity = Vector3.zero;
-        }
+    public UnitManager targetUnitManager {
+        get { return _targetUnitManager; }
     }
 
-	public static void setSpecialMoveReset(ref AIEntity entity)
-	{
-        entity.specialRotated = Vector3.zero;
-        entity.specialRotateVelocity = Vector3.zero;
-        entity.isInAerobatic = false;
-        entity.isBeLocked = false;
-        entity.isBeFiring = false;
-        entity.beFiringDistanceSqrm = 0;
-        AIUtilities.beCannonFireReset(ref entity);
-    }
-    public static bool CanSearchSpecialBack(ref AIEntity srcEntity)
-    {
-        if (Time.time - srcEntity.lastSearchSpecialBackTime > 2f)
-        {
-            srcEntity.lastSearchSpecialBackTime = Time.time;
-            float probability = srcEntity.intelligent * 0.1f;
-            if (UnityEngine.Random.value < probability)
-            {
-                return true;
-            }
-        }
-        return false;
+    public float CannonMoveSpeed { get { return cannonMoveSpeed; } }
+
+    public AIStateMachine getFSM () {
+        return sm;
     }
 
-    //让modeltrans的旋转调整回0度
-    private static void autoAdjustModel(ref AIEntity entity, float needTime)
-    {
-        Transform modelTrans = entity.fighterTF;
-        Vector3 angles = modelTrans.localEulerAngles;
-        angles.z = Mathf.SmoothDampAngle(angles.z, 0, ref entity.autoAdjustVelocity.z, needTime);
-        modelTrans.localRotation = Quaternion.Euler(angles);
+    public void SetIntelligent (int grade, bool isRobot) {
+        AIActionPara aaPara = DataMgrSingleton<AIActionParaMgr>.Inst.GetAIActionPara (grade);
+        setIntelligentOrdinary (aaPara);
+
+        AIPlaneAttr aiPlaneAttr = DataMgrSingleton<AIPlaneAttrMgr>.Inst.GetAttr (grade);
+        fireMissileInterval = 1 / aiPlaneAttr.GetAttrValueOrDefault (PlaneAttrType.MReloadSpd);
+        isRobotAI = isRobot;
+
+        dynamicAgility = aaPara.dynamicAgility;
+        cannonMoveSpeed = aiPlaneAttr.GetAttrValueOrDefault (PlaneAttrType.CSpd);
     }
 
-    //让物体的旋转慢慢变成平衡后的elurAngle
-    private static void autoAdjustPlayer2(ref AIEntity entity, float needTime)
-    {
-        Transform AITransform = entity.AIObj.transform;
-        Quaternion balanceQua = entity.balanceRotateQua;
-        AITransform.rotation = Quaternion.RotateTowards(AITransform.rotation, balanceQua, Time.deltaTime * needTime);
+    void setIntelligentOrdinary (AIActionPara aaPara) {
+        intelligent = aaPara.actionLev;
+        searchTime = aaPara.searchDuration;
+        canSearchTime = aaPara.searchInterval[UnityEngine.Random.Range (0, aaPara.searchInterval.Length)];
+        fireProb = aaPara.fireProb;
+        aerobaticReactDelay = aaPara.reactDelay;
+        enterAerobaticProb = aaPara.enterSpecialProb;
+        doubleFireProb = aaPara.doubleMissileProb;
     }
 
-    private static bool isVerticalRotateStaticTime(ref AIEntity entity)
-    {
-        if (entity.verticalRotateStartTime + 1.0f > Time.time)
-        {
-            return true;
-        }
-        return false;
+    public void setAgility (float rotateSpeed) {
+        searchRotateSpeed = rotateSpeed;
+        otherRotateSpeed = rotateSpeed - 10;
     }
 
-    private static bool isVerticalSpeedStaticTime(ref AIEntity entity)
-    {
-        if (entity.verticalSpeedStartTime + 1.0f > Time.time)
-        {
-            return true;
-        }
-        return false;
+    public void SetLockDistance (float lockDistance) {
+        this.lockDistance = lockDistance;
+        sqrLockDistance = Mathf.Pow(lockDistance, 2);
     }
 }
