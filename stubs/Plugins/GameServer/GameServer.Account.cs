@@ -22,7 +22,7 @@ public static partial class GameServer
 				Reply("OfferSwitchAccount", holder);
 				return;
 			}
-			P["SocialUserId"] = S(a, 0);
+			caller["SocialUserId"] = S(a, 0);
 			Echo("SocialUserId");
 			Reply("Broadcast", "BindingSuccess");
 		}
@@ -30,7 +30,7 @@ public static partial class GameServer
 		// Twelve digits, in place of the player's last code; none once the player is linked to another device.
 		static void CreateSecurityCode(List<object> a)
 		{
-			Allow(Int(P, "Linked") == 0);
+			Allow(Int(caller, "Linked") == 0);
 			string code = string.Concat(Enumerable.Range(0, 12).Select(i => dice.Next(10)));
 			double expireAt = Now + SecurityCodeLife;
 			Table(store, "securityCodes")[userId] = new Dictionary<string, object> { { "code", code }, { "expireAt", expireAt } };

@@ -38,7 +38,7 @@ public static partial class GameServer
 			var mode = (GameModes)Int(r, "gmId");
 			if (GameEnumHelper.IsPvpMode(mode)) PvpFight(r, mode);
 			BattleRewardScaleCfgItem brs = DataMgrSingleton<BattleRewardScaleDataMgr>.Inst.GetActiveItem(Now + TimeManager.PRCZoomOffsetSeconds, mode, r["planeName"].ToString());
-			Add(P, "Exp", Mathf.FloorToInt(Int(r, "rewardExp") * (brs != null && brs.IsRelativeToExp() ? brs.scale : 1f)));
+			Add(caller, "Exp", Mathf.FloorToInt(Int(r, "rewardExp") * (brs != null && brs.IsRelativeToExp() ? brs.scale : 1f)));
 			foreach (var res in Counts(r, "rewardRes"))
 			{
 				CostType t = CostHelper.ConvertCostType(res.Key);

@@ -6,7 +6,7 @@ public static partial class GameServer
 	// As the game's CareerProfileMgr.RecordPlayTime: a repeatable mission counts up to the limit, and from one again once cooled.
 	static void CareerReplay(GameModes mode, int mission)
 	{
-		if (Int(Peek(Peek(P, "CareerTask"), ((int)mode).ToString()), mission.ToString()) < CareerDataHelper.GetCareerLevelData(mode, mission).GetTotalStar()) return;
+		if (Int(Peek(Peek(caller, "CareerTask"), ((int)mode).ToString()), mission.ToString()) < CareerDataHelper.GetCareerLevelData(mode, mission).GetTotalStar()) return;
 		CareerChapterLevelInfo info = DataMgrSingleton<CareerChapterDataMgr>.Inst.GetCareerChapterLevelInfo(mode, mission);
 		var rec = Table(Rec("Chapter"), info.chapterIdx + "_" + info.levelIdx);
 		int r = Int(rec, "r");

@@ -19,7 +19,7 @@ public static partial class GameServer
 	// A new piece of equipment of the code and level in the repository, while it has room.
 	static string NewEquipment(string code, string level)
 	{
-		var spare = List(P, "SpareSlot");
+		var spare = List(caller, "SpareSlot");
 		var data = (Dictionary<string, object>)Json.Deserialize(ConfigDataHelper.ReadFileContent("equipmentData"));
 		var stats = Peek(data, "attrValue").Where(kv => kv.Key.StartsWith(code + "_" + level + "_")).ToDictionary(kv => kv.Key, kv => (Dictionary<string, object>)kv.Value);
 		Allow(spare.Count < DataMgrSingleton<UtilArgs>.Inst.EquipRepMaxVolume && stats.Count > 0);

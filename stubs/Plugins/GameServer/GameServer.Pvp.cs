@@ -17,7 +17,7 @@ public static partial class GameServer
 		{
 			if (cur.ContainsKey("startAt"))
 			{
-				var last = new Dictionary<string, object>(cur) { ["rank"] = Board(cur["startAt"], "T").Cast<Dictionary<string, object>>().First(x => x["id"].Equals(P["id"]))["Rank"] };
+				var last = new Dictionary<string, object>(cur) { ["rank"] = Board(cur["startAt"], "T").Cast<Dictionary<string, object>>().First(x => x["id"].Equals(caller["id"]))["Rank"] };
 				medals["last"] = last;
 				if (Int(last, "T") > Int(Peek(medals, "best"), "T")) medals["best"] = last;
 			}
@@ -33,7 +33,7 @@ public static partial class GameServer
 	{
 		cur["T"] = DataMgrSingleton<MedalCfgMgr>.Inst.CalculateTotolePoint(MedalRecordMgr.ParseSeason(cur));
 		cur["max"] = Math.Max(Int(cur, "max"), Int(cur, "T"));
-		P["VSPoint"] = cur["T"];
+		caller["VSPoint"] = cur["T"];
 		Echo("MedalRecord", "VSPoint");
 	}
 

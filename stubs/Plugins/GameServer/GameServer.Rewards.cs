@@ -157,8 +157,8 @@ public static partial class GameServer
 		static void ReceiveInboxReward(List<object> a)
 		{
 			int uid = I(a, 0);
-			var mail = List(P, "Inbox").Cast<Dictionary<string, object>>().FirstOrDefault(m => Int(m, "uid") == uid);
-			var received = List(P, "InboxReward");
+			var mail = List(caller, "Inbox").Cast<Dictionary<string, object>>().FirstOrDefault(m => Int(m, "uid") == uid);
+			var received = List(caller, "InboxReward");
 			Allow(mail != null && mail.ContainsKey("reward") && !received.Any(r => Convert.ToInt32(r) == uid));
 			received.Add(uid);
 			var reward = new InboxReward((Dictionary<string, object>)mail["reward"]);
@@ -169,7 +169,7 @@ public static partial class GameServer
 		// A code the store knows, once per player.
 		static void ReceiveChannelGift(List<object> a)
 		{
-			var used = List(P, "GiftCodes");
+			var used = List(caller, "GiftCodes");
 			object gift;
 			Allow(Table(store, "giftCodes").TryGetValue(S(a, 0), out gift) && !used.Contains(S(a, 0)));
 			used.Add(S(a, 0));

@@ -26,10 +26,10 @@ public static partial class GameServer
 	static void Offers()
 	{
 		double dayEnd = Math.Floor((Now + TimeManager.PRCZoomOffsetSeconds) / Day) * Day + Day - TimeManager.PRCZoomOffsetSeconds;
-		IAPProduct pack = DataMgrSingleton<IAPProductManager>.Inst.productsOfPush.FirstOrDefault(p => !Peek(P, "PushPack").ContainsKey(p.id));
-		if (pack == null) P.Remove("PushPackOffer");
-		else if (Convert.ToDouble(Peek(P, "PushPackOffer").GetValueOrDefault("expireAt", 0)) <= Now)
-			P["PushPackOffer"] = new Dictionary<string, object> { { "id", pack.id }, { "expireAt", dayEnd } };
+		IAPProduct pack = DataMgrSingleton<IAPProductManager>.Inst.productsOfPush.FirstOrDefault(p => !Peek(caller, "PushPack").ContainsKey(p.id));
+		if (pack == null) caller.Remove("PushPackOffer");
+		else if (Convert.ToDouble(Peek(caller, "PushPackOffer").GetValueOrDefault("expireAt", 0)) <= Now)
+			caller["PushPackOffer"] = new Dictionary<string, object> { { "id", pack.id }, { "expireAt", dayEnd } };
 
 		DateTime week = TimeManager.GetWeekFirstDay(ZoomNow);
 		var discount = Peek(Rec("Weapon"), "discount");
@@ -49,7 +49,7 @@ public static partial class GameServer
 		string[] k = key.Split('-');
 		if (k[0] == "E")
 		{
-			P["MarketPurchaseEquip"] = NewEquipment(k[1].Split('_')[0], k[1].Split('_')[1]);
+			caller["MarketPurchaseEquip"] = NewEquipment(k[1].Split('_')[0], k[1].Split('_')[1]);
 			Echo("MarketPurchaseEquip");
 			return;
 		}
@@ -63,7 +63,7 @@ public static partial class GameServer
 		CostType t = k[0] != "Pay" ? CostHelper.ConvertCostType(k[1]) : k[1] == "Gold" ? CostType.gold : CostType.diamond;
 		var purse = Purse(t);
 		Give(t, n);
-		Echo(purse == P ? Key(t) : P.First(kv => kv.Value == purse).Key);
+		Echo(purse == caller ? Key(t) : caller.First(kv => kv.Value == purse).Key);
 	}
 
 	static partial class Requests
@@ -72,13 +72,13 @@ public static partial class GameServer
 		static void MarketFresh(List<object> a)
 		{
 			double day = Math.Floor((Now + TimeManager.PRCZoomOffsetSeconds) / Day) * Day;
-			if (Convert.ToDouble(P.GetValueOrDefault("MarketID", "0")) < day)
+			if (Convert.ToDouble(caller.GetValueOrDefault("MarketID", "0")) < day)
 			{
 				var data = Data("marketData");
 				var random = new Random();
-				P["Market"] = ((Dictionary<string, object>)data["items"]).OrderBy(i => random.Next()).Take(Convert.ToInt32(data["size"]))
+				caller["Market"] = ((Dictionary<string, object>)data["items"]).OrderBy(i => random.Next()).Take(Convert.ToInt32(data["size"]))
 					.ToDictionary(i => i.Key, i => (object)new Dictionary<string, object>((Dictionary<string, object>)i.Value) { { "rec", 0 } });
-				P["MarketID"] = day.ToString();
+				caller["MarketID"] = day.ToString();
 			}
 			Echo("Market", "MarketID");
 			Reply("Broadcast", "MarketFresh");
@@ -121,7 +121,7 @@ public static partial class GameServer
 				if (codes.Length > 0 && int.Parse(counts[i]) > 0) bonus["CAD-" + codes[random.Next(codes.Length)]] = int.Parse(counts[i]);
 			}
 			foreach (var b in bonus) Grant(b.Key, (int)b.Value);
-			P["SupplyBox"] = bonus;
+			caller["SupplyBox"] = bonus;
 			Echo("SupplyBox", "Gold", "Diamond");
 			Reply("Broadcast", "SupplyBoxPurchaseSuc");
 		}
@@ -149,14 +149,14 @@ public static partial class GameServer
 				Give(CostType.diamond, product.diamond + (product.type == IAPType.Diamond ? DataMgrSingleton<FestivalShopAddDataMgr>.Inst.GetShopAddition().diamondAdd[product.index] : 0));
 				var weapons = Rec("Weapon");
 				foreach (var weapon in product.weapons ?? new Dictionary<string, object>()) Add(weapons, weapon.Key, Convert.ToInt32(weapon.Value));
-				var planes = List(P, "OwnerPlanes");
+				var planes = List(caller, "OwnerPlanes");
 				planes.AddRange((product.planes ?? new List<object>()).Where(p => !planes.Contains(p.ToString())).Select(p => p.ToString()));
 				Echo("Gold", "Diamond", "Weapon", "OwnerPlanes");
 			}
 			if (product.type == IAPType.Starter || product.type == IAPType.Weekend)
 			{
 				Rec("PushPack")[product.id] = Now;
-				P.Remove("PushPackOffer");
+				caller.Remove("PushPackOffer");
 				Echo("PushPack");
 			}
 			Reply("VerificationSuccess", new Dictionary<string, object> { { "receiptId", S(a, 1) }, { "productId", productId }, { "test", false } });

@@ -119,7 +119,7 @@ public static partial class GameServer
 
 	static void AllowEdit(Dictionary<string, object> team)
 	{
-		Allow(Title(team, Int(P, "id")) >= (int)TeamTitleEnum.TITLE_DEPUTYCOMMANDER);
+		Allow(Title(team, Int(caller, "id")) >= (int)TeamTitleEnum.TITLE_DEPUTYCOMMANDER);
 	}
 
 	// A member's PvP kills fill the chest of the week while it is open, if he was in the team before the week began, up to the day's
@@ -128,9 +128,9 @@ public static partial class GameServer
 	{
 		var chest = DataMgrSingleton<TeamPvpBonusDataMgr>.Inst;
 		DateTime week = TimeManager.GetWeekFirstDay(ZoomNow);
-		if (kills <= 0 || Int(P, "TeamId") == 0 || !chest.IsOpening() || Convert.ToDouble(Peek(P, "TeamEtc").GetValueOrDefault("jt", 0)) > (week - TimeManager.UNIX_START).TotalSeconds) return;
+		if (kills <= 0 || Int(caller, "TeamId") == 0 || !chest.IsOpening() || Convert.ToDouble(Peek(caller, "TeamEtc").GetValueOrDefault("jt", 0)) > (week - TimeManager.UNIX_START).TotalSeconds) return;
 		var etc = Rec("TeamEtc");
-		var team = TeamOf(P);
+		var team = TeamOf(caller);
 		var bonus = Peek(team, "PvpBonus");
 		if (!week.ToString("yyyy-MM-dd").Equals(bonus.GetValueOrDefault("dateFlag")))
 			team["PvpBonus"] = bonus = new Dictionary<string, object> { { "dateFlag", week.ToString("yyyy-MM-dd") }, { "tag", TeamPvpBonusRecordMgr.TEAM_PVP_BONUS_TAG_OPENING }, { "bId", Int(bonus, "bId") } };
@@ -139,7 +139,7 @@ public static partial class GameServer
 		int n = Math.Min(kills, chest.KillsLimitPerDay - Int(etc, "ks"));
 		if (n <= 0) return;
 		Add(etc, "ks", n);
-		Add(Table(bonus, "players"), P["id"].ToString(), n);
+		Add(Table(bonus, "players"), caller["id"].ToString(), n);
 		Notify(team);
 	}
 
@@ -147,14 +147,14 @@ public static partial class GameServer
 	{
 		static void CreateTeam(List<object> a)
 		{
-			Allow(Int(P, "TeamId") == 0 && S(a, 0).Trim().Length > 0);
+			Allow(Int(caller, "TeamId") == 0 && S(a, 0).Trim().Length > 0);
 			Pay(new Cost(CostType.gold, DataMgrSingleton<UtilArgs>.Inst.CreateTeamGold));
 			int id = Teams.Count + 1;
 			var team = new Dictionary<string, object> { { "id", id }, { "TeamName", S(a, 0) }, { "TeamTag", id.ToString() }, { "TeamAvatar", S(a, 1) },
 				{ "TeamType", I(a, 2) }, { "TeamRequire", I(a, 3) }, { "TeamDesc", S(a, 4) }, { "TeamCount", 10 },
-				{ "region", Int(P, "region") }, { "ConvId", Guid.NewGuid().ToString("N") } };
+				{ "region", Int(caller, "region") }, { "ConvId", Guid.NewGuid().ToString("N") } };
 			Teams[id.ToString()] = team;
-			Join(team, P, (int)TeamTitleEnum.TITLE_COMMANDER);
+			Join(team, caller, (int)TeamTitleEnum.TITLE_COMMANDER);
 			Echo("TeamId", "TeamEtc");
 			Reply("UpdateTeam", TeamInfo(team));
 			Reply("CreateTeamSuccess", null);
@@ -162,7 +162,7 @@ public static partial class GameServer
 
 		static void EditTeam(List<object> a)
 		{
-			var team = TeamOf(P);
+			var team = TeamOf(caller);
 			AllowEdit(team);
 			team["TeamAvatar"] = S(a, 0);
 			team["TeamType"] = I(a, 1);
@@ -175,7 +175,7 @@ public static partial class GameServer
 		// As TeamModel.ClickUpgradeButton: 10 to 20 members for gold, 20 to 30 for diamonds.
 		static void UpdateTeamScale(List<object> a)
 		{
-			var team = TeamOf(P);
+			var team = TeamOf(caller);
 			var args = DataMgrSingleton<UtilArgs>.Inst;
 			int count = Int(team, "TeamCount");
 			AllowEdit(team);
@@ -189,11 +189,11 @@ public static partial class GameServer
 		// The commander names any title (naming another commander makes him deputy); a deputy names a teammate.
 		static void ChangeTeamMemberTitle(List<object> a)
 		{
-			var team = TeamOf(P);
-			int me = Title(team, Int(P, "id")), his = Title(team, I(a, 0)), title = I(a, 1);
+			var team = TeamOf(caller);
+			int me = Title(team, Int(caller, "id")), his = Title(team, I(a, 0)), title = I(a, 1);
 			Allow(his > 0 && me >= his && title >= 1 && (me == (int)TeamTitleEnum.TITLE_COMMANDER ? title <= me : title < me));
 			Table(Members(team), S(a, 0))["T"] = title;
-			if (title == (int)TeamTitleEnum.TITLE_COMMANDER) Table(Members(team), P["id"].ToString())["T"] = (int)TeamTitleEnum.TITLE_DEPUTYCOMMANDER;
+			if (title == (int)TeamTitleEnum.TITLE_COMMANDER) Table(Members(team), caller["id"].ToString())["T"] = (int)TeamTitleEnum.TITLE_DEPUTYCOMMANDER;
 			Notify(team);
 			Reply("ChangeTeamMemberTitleSuccess", new Dictionary<string, object>());
 		}
@@ -202,16 +202,16 @@ public static partial class GameServer
 		{
 			var team = Peek(Teams, S(a, 0));
 			var black = Peek(team, "BlackList");
-			Allow(Int(P, "TeamId") == 0 && team.Count > 0 && Open(team) && Int(team, "region") == Int(P, "region") && Medal(P) >= Int(team, "TeamRequire")
-				&& (!black.ContainsKey(P["id"].ToString()) || Convert.ToDouble(black[P["id"].ToString()]) < Now));
-			Table(team, "PendingList")[P["id"].ToString()] = new Dictionary<string, object> { { "name", P["UserAlias"] }, { "time", (long)(Now * 1000) }, { "medal", Medal(P) }, { "avatar", P["UserAvatar"] } };
+			Allow(Int(caller, "TeamId") == 0 && team.Count > 0 && Open(team) && Int(team, "region") == Int(caller, "region") && Medal(caller) >= Int(team, "TeamRequire")
+				&& (!black.ContainsKey(caller["id"].ToString()) || Convert.ToDouble(black[caller["id"].ToString()]) < Now));
+			Table(team, "PendingList")[caller["id"].ToString()] = new Dictionary<string, object> { { "name", caller["UserAlias"] }, { "time", (long)(Now * 1000) }, { "medal", Medal(caller) }, { "avatar", caller["UserAvatar"] } };
 			Notify(team);
 			Reply("RequestJoinTeamSuccess", null);
 		}
 
 		static void HandleRequestJoinTeam(List<object> a)
 		{
-			var team = TeamOf(P);
+			var team = TeamOf(caller);
 			AllowEdit(team);
 			Allow(Table(team, "PendingList").Remove(S(a, 1)));
 			var player = ById(I(a, 1));
@@ -231,12 +231,12 @@ public static partial class GameServer
 		// A leaving commander hands the team to the highest title left; the last one out dismisses it.
 		static void LeftTeam(List<object> a)
 		{
-			var team = TeamOf(P);
-			var others = Members(team).Where(m => m.Key != P["id"].ToString()).Select(m => (Dictionary<string, object>)m.Value).ToList();
-			bool commander = Title(team, Int(P, "id")) == (int)TeamTitleEnum.TITLE_COMMANDER;
+			var team = TeamOf(caller);
+			var others = Members(team).Where(m => m.Key != caller["id"].ToString()).Select(m => (Dictionary<string, object>)m.Value).ToList();
+			bool commander = Title(team, Int(caller, "id")) == (int)TeamTitleEnum.TITLE_COMMANDER;
 			if (others.Count == 0) team["Status"] = (int)TeamStatusEnum.TeamStatus_Dismissed;
 			else if (commander) others.OrderByDescending(m => Int(m, "T")).First()["T"] = (int)TeamTitleEnum.TITLE_COMMANDER;
-			Drop(team, P, TEAM_OPERATION.LEFT);
+			Drop(team, caller, TEAM_OPERATION.LEFT);
 			Echo("TeamId");
 			Reply(others.Count == 0 ? "DismissTeamSuccess" : commander ? "LeftTeamAndChangeCommanderSuccess" : "LeftTeamSuccess", null);
 		}
@@ -244,10 +244,10 @@ public static partial class GameServer
 		// The one kicked out may not ask again for a day.
 		static void KickoutTeamPlayer(List<object> a)
 		{
-			var team = TeamOf(P);
+			var team = TeamOf(caller);
 			var player = ById(I(a, 0));
 			AllowEdit(team);
-			Allow(Int(player, "TeamId") == Int(team, "id") && Title(team, I(a, 0)) < Title(team, Int(P, "id")));
+			Allow(Int(player, "TeamId") == Int(team, "id") && Title(team, I(a, 0)) < Title(team, Int(caller, "id")));
 			Table(team, "BlackList")[S(a, 0)] = Now + 86400;
 			Drop(team, player, TEAM_OPERATION.KICK);
 			Reply("KickoutTeamPlayerSuccess", new Dictionary<string, object> { { "BeKickoutId", a[0] }, { "BeKickoutIdAlias", player["UserAlias"] } });
@@ -258,7 +258,7 @@ public static partial class GameServer
 		{
 			var team = Peek(Teams, S(a, 0));
 			Allow(team.Count > 0);
-			Reply(Int(P, "TeamId") == Int(team, "id") ? "UpdateTeam" : "UpdateTeamInfo", TeamInfo(team));
+			Reply(Int(caller, "TeamId") == Int(team, "id") ? "UpdateTeam" : "UpdateTeamInfo", TeamInfo(team));
 		}
 
 		// By name (a part of it) or tag; at least the medals asked, members within the range, open ones only if asked.
@@ -271,7 +271,7 @@ public static partial class GameServer
 
 		static void GetCanJoinedTeams(List<object> a)
 		{
-			var open = LiveTeams().Where(t => Open(t) && Int(t, "region") == Int(P, "region") && Int(t, "TeamRequire") <= Medal(P));
+			var open = LiveTeams().Where(t => Open(t) && Int(t, "region") == Int(caller, "region") && Int(t, "TeamRequire") <= Medal(caller));
 			Reply("UpdateCanJoinedTeamsResult", new Dictionary<string, object> { { "Teams", TeamList(open) } });
 		}
 
@@ -283,7 +283,7 @@ public static partial class GameServer
 
 		static void ReceiveTeamSeasonReward(List<object> a)
 		{
-			var member = Table(Members(TeamOf(P)), P["id"].ToString());
+			var member = Table(Members(TeamOf(caller)), caller["id"].ToString());
 			Allow(Int(member, "R") > 0);
 			Give(CostType.diamond, Int(member, "R"));
 			member["R"] = 0;
@@ -292,9 +292,9 @@ public static partial class GameServer
 		// The chest of the last closed week, once, to a member who took part and killed.
 		static void ReceiveTeamPvpBonus(List<object> a)
 		{
-			var bonus = Peek(TeamOf(P), "PvpBonus");
+			var bonus = Peek(TeamOf(caller), "PvpBonus");
 			var etc = Rec("TeamEtc");
-			Allow(Int(bonus, "tag") == TeamPvpBonusRecordMgr.TEAM_PVP_BONUS_TAG_CLOSING && Int(etc, "bId") < Int(bonus, "bId") && Int(Peek(bonus, "players"), P["id"].ToString()) > 0);
+			Allow(Int(bonus, "tag") == TeamPvpBonusRecordMgr.TEAM_PVP_BONUS_TAG_CLOSING && Int(etc, "bId") < Int(bonus, "bId") && Int(Peek(bonus, "players"), caller["id"].ToString()) > 0);
 			foreach (Cost c in DataUtil.ParseCostList(bonus["bonus"].ToString(), ',', ':')) Give(c.CostType, c.CostValue);
 			etc["bId"] = bonus["bId"];
 		}

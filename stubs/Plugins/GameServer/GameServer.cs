@@ -18,7 +18,7 @@ public static partial class GameServer
 		public Refused(string code) : base(code) { }
 	}
 
-	static Dictionary<string, object> store, P;
+	static Dictionary<string, object> store, caller;
 	static HashSet<string> echo;
 	static List<object> pending;
 	static string userId;
@@ -44,7 +44,7 @@ public static partial class GameServer
 	{
 		store = Json.Deserialize(File.Exists(StorePath) ? File.ReadAllText(StorePath) : null) as Dictionary<string, object> ?? new Dictionary<string, object>();
 		userId = ps[1].ToString();
-		P = Player(userId);
+		caller = Player(userId);
 		echo = new HashSet<string>();
 		pending = new List<object>();
 		MethodInfo m = typeof(Requests).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static);
@@ -97,7 +97,7 @@ public static partial class GameServer
 	// The userprofile table as the game reads it: records are JSON text.
 	static Dictionary<string, object> Profile(IEnumerable<string> keys, Dictionary<string, object> player = null)
 	{
-		player = player ?? P;
+		player = player ?? caller;
 		return keys.ToDictionary(k => k, k => player[k] is IDictionary || player[k] is IList ? Json.Serialize(player[k]) : player[k]);
 	}
 
@@ -120,7 +120,7 @@ public static partial class GameServer
 
 	static Dictionary<string, object> Rec(string key)
 	{
-		return Table(P, key);
+		return Table(caller, key);
 	}
 
 	static List<object> List(Dictionary<string, object> d, string key)
@@ -158,7 +158,7 @@ public static partial class GameServer
 
 	static Dictionary<string, object> Purse(CostType t)
 	{
-		return t == CostType.gold || t == CostType.diamond ? P : Rec(t >= CostType.P1 && t <= CostType.P8 ? "Parts" : "RawMat");
+		return t == CostType.gold || t == CostType.diamond ? caller : Rec(t >= CostType.P1 && t <= CostType.P8 ? "Parts" : "RawMat");
 	}
 
 	static int Own(CostType t)
@@ -232,12 +232,12 @@ public static partial class GameServer
 	// reaches their condition, until received (1), as AchievementManager reads them.
 	static void Achievements()
 	{
-		var battle = Peek(P, "BattleRecord");
+		var battle = Peek(caller, "BattleRecord");
 		foreach (var a in (Dictionary<string, object>)Json.Deserialize(ConfigDataHelper.ReadFileContent("achievementData")))
 		{
 			var item = (Dictionary<string, object>)a.Value;
 			string type = item["type"].ToString();
-			if (battle.ContainsKey(type) && Int(battle, type) >= Int(item, "condition") && !Peek(P, "Achievement").ContainsKey(a.Key)) Rec("Achievement")[a.Key] = 0;
+			if (battle.ContainsKey(type) && Int(battle, type) >= Int(item, "condition") && !Peek(caller, "Achievement").ContainsKey(a.Key)) Rec("Achievement")[a.Key] = 0;
 		}
 	}
 
@@ -247,10 +247,10 @@ public static partial class GameServer
 		// offers are renewed.
 		static void Login(List<object> a)
 		{
-			P["VSPoint"] = Int(SeasonMedals(P, Season()["startAt"]) ?? new Dictionary<string, object>(), "T");
+			caller["VSPoint"] = Int(SeasonMedals(caller, Season()["startAt"]) ?? new Dictionary<string, object>(), "T");
 			Achievements();
 			Offers();
-			var data = Profile(P.Keys.ToList());
+			var data = Profile(caller.Keys.ToList());
 			data["srvTm"] = Now;
 			data["Season"] = Season();
 			// The announcements the operators posted (tables of the store, for every player).
@@ -269,28 +269,28 @@ public static partial class GameServer
 				if (Int(rec, "changed") >= 1) Pay(new Cost(CostType.diamond, DataMgrSingleton<UtilArgs>.Inst.ChangeNameDiamond));
 				Add(rec, "changed", 1);
 			}
-			P["UserAlias"] = S(a, 0);
+			caller["UserAlias"] = S(a, 0);
 		}
 
 		static void ChangeAvatar(List<object> a)
 		{
-			P["UserAvatar"] = S(a, 0);
+			caller["UserAvatar"] = S(a, 0);
 		}
 
 		static void BindFaceBook(List<object> a)
 		{
-			P["FacebookId"] = S(a, 0);
+			caller["FacebookId"] = S(a, 0);
 		}
 
 		static void UnBindFaceBook(List<object> a)
 		{
-			P["FacebookId"] = string.Empty;
+			caller["FacebookId"] = string.Empty;
 		}
 
 		static void SharedPlaneSuccess(List<object> a)
 		{
-			Allow(Int(P, "SharedPlane") == 0);
-			P["SharedPlane"] = 1;
+			Allow(Int(caller, "SharedPlane") == 0);
+			caller["SharedPlane"] = 1;
 			Give(CostType.diamond, DataMgrSingleton<UtilArgs>.Inst.sharePlaneReward);
 		}
 
@@ -346,12 +346,12 @@ public static partial class GameServer
 
 		static void PurchasePlane(List<object> a)
 		{
-			var planes = List(P, "OwnerPlanes");
+			var planes = List(caller, "OwnerPlanes");
 			Allow(!planes.Contains(S(a, 0)));
 			PlaneEtcInfo info = DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPlaneEtcInfo(S(a, 0));
 			Pay(I(a, 1) == 2 ? info.AdvCost : info.Cost);
 			planes.Add(S(a, 0));
-			if (!P.ContainsKey("PushPlane")) return;
+			if (!caller.ContainsKey("PushPlane")) return;
 			var push = Rec("PushPlane");
 			List(push, info.Category.ToString()).Remove(S(a, 0));
 			if (S(a, 0).Equals(push["code"])) push["buyed"] = true;
@@ -384,7 +384,7 @@ public static partial class GameServer
 		static void InstallEquipment(List<object> a)
 		{
 			var detail = EquipmentRecordIndexDetail.DissectToDetail(S(a, 1));
-			Allow(List(P, "SpareSlot").Remove(S(a, 1)));
+			Allow(List(caller, "SpareSlot").Remove(S(a, 1)));
 			Pay(DataMgrSingleton<EquipmentSynthesizeMgr>.Inst.GetInstallPrice(S(a, 0), detail.equipType, detail.level));
 			var active = List(Rec("ActiveEquipments"), S(a, 0));
 			active.RemoveAll(e => EquipmentRecordIndexDetail.DissectToDetail(e.ToString()).equipType == detail.equipType);
@@ -394,9 +394,9 @@ public static partial class GameServer
 		static void UninstallEquipment(List<object> a)
 		{
 			var detail = EquipmentRecordIndexDetail.DissectToDetail(S(a, 1));
-			Allow(List(P, "SpareSlot").Count < DataMgrSingleton<UtilArgs>.Inst.EquipRepMaxVolume && List(Rec("ActiveEquipments"), S(a, 0)).Remove(S(a, 1)));
+			Allow(List(caller, "SpareSlot").Count < DataMgrSingleton<UtilArgs>.Inst.EquipRepMaxVolume && List(Rec("ActiveEquipments"), S(a, 0)).Remove(S(a, 1)));
 			Pay(DataMgrSingleton<EquipmentSynthesizeMgr>.Inst.GetUninstalPrice(S(a, 0), detail.equipType, detail.level));
-			List(P, "SpareSlot").Add(S(a, 1));
+			List(caller, "SpareSlot").Add(S(a, 1));
 			Rec("Timing").Remove("Equip_" + S(a, 0) + "_" + S(a, 1));
 		}
 
@@ -412,7 +412,7 @@ public static partial class GameServer
 		static void ReclaimEquipment(List<object> a)
 		{
 			var detail = EquipmentRecordIndexDetail.DissectToDetail(S(a, 0));
-			Allow(List(P, "SpareSlot").Remove(S(a, 0)));
+			Allow(List(caller, "SpareSlot").Remove(S(a, 0)));
 			Cost gain = DataMgrSingleton<EquipmentSynthesizeMgr>.Inst.GetReclaim(detail.equipType, detail.level);
 			Give(gain.CostType, gain.CostValue);
 			if (detail.level == 3) Add(Rec("BattleRecord"), "ReclEpicCnt", 1);
@@ -486,7 +486,7 @@ public static partial class GameServer
 
 		static void RefreshLocalInfo(List<object> a)
 		{
-			P["LocalInfo"] = a;
+			caller["LocalInfo"] = a;
 		}
 
 		// Nobody pays in the editor: its purchases are never granted.
@@ -497,7 +497,7 @@ public static partial class GameServer
 
 		static void GetToken(List<object> a)
 		{
-			Reply("UpdateToken", "user_" + P["region"] + "_" + P["id"]);
+			Reply("UpdateToken", "user_" + caller["region"] + "_" + caller["id"]);
 		}
 
 		static void ReportUser(List<object> a)
@@ -522,14 +522,14 @@ public static partial class GameServer
 		{
 			var rows = Board(Season()["startAt"], S(a, 0));
 			Reply("UpdateLeaderboard", new Dictionary<string, object> { { "Category", S(a, 0) }, { "TopPlayers", rows },
-				{ "RelatePlayers", rows.Where(r => ((Dictionary<string, object>)r)["id"].Equals(P["id"])).ToList() },
+				{ "RelatePlayers", rows.Where(r => ((Dictionary<string, object>)r)["id"].Equals(caller["id"])).ToList() },
 				{ "LastTopPlayers", Board(Season(1)["startAt"], S(a, 0)).Take(3).ToList() } });
 		}
 
 		static void GetFriendsLeaderboard(List<object> a)
 		{
 			var ids = (List<object>)a[0];
-			var rows = Table(store, "players").Values.Cast<Dictionary<string, object>>().Where(p => p == P || ids.Contains(p.ContainsKey("FacebookId") ? p["FacebookId"] : null))
+			var rows = Table(store, "players").Values.Cast<Dictionary<string, object>>().Where(p => p == caller || ids.Contains(p.ContainsKey("FacebookId") ? p["FacebookId"] : null))
 				.Select(p => Row(p, SeasonMedals(p, Season()["startAt"]) ?? new Dictionary<string, object>(), "T", 0)).ToList<object>();
 			Reply("UpdateLeaderboardFriend", new Dictionary<string, object> { { "FriendPlayers", rows } });
 		}
