@@ -248,7 +248,7 @@ public static partial class GameServer
 			var player = ById(I(a, 0));
 			AllowEdit(team);
 			Allow(Int(player, "TeamId") == Int(team, "id") && Title(team, I(a, 0)) < Title(team, Int(caller, "id")));
-			Table(team, "BlackList")[S(a, 0)] = Now + 86400;
+			Table(team, "BlackList")[S(a, 0)] = Now + Day;
 			Drop(team, player, TEAM_OPERATION.KICK);
 			Reply("KickoutTeamPlayerSuccess", new Dictionary<string, object> { { "BeKickoutId", a[0] }, { "BeKickoutIdAlias", player["UserAlias"] } });
 		}
