@@ -53,22 +53,22 @@ public class AerobaticClimbout : BaseAerobatics
 
 	private void DoPlayerClimbout()
 	{
-		float num = 70f;
-		if (this.rotatedAngle.x <= num)
+		float specialRotateAngle = 70f;
+		if (this.rotatedAngle.x <= specialRotateAngle)
 		{
-			float num2 = UnityEngine.Mathf.SmoothDamp(this.rotatedAngle.x, 90f, ref this.rotateVelocity.x, 0.5f);
-			float num3 = 0f;
-			if (num2 >= num)
+			float newAngleX = UnityEngine.Mathf.SmoothDamp(this.rotatedAngle.x, 90f, ref this.rotateVelocity.x, 0.5f);
+			float deltaAngleX = 0f;
+			if (newAngleX >= specialRotateAngle)
 			{
-				num3 = num - this.rotatedAngle.x;
+				deltaAngleX = specialRotateAngle - this.rotatedAngle.x;
 			}
 			else
 			{
-				num3 = num2 - this.rotatedAngle.x;
+				deltaAngleX = newAngleX - this.rotatedAngle.x;
 			}
-			this.rotatedAngle.x = num2;
-			this.thisTransform.Rotate(-num3, 0f, 0f);
-			if (num2 > num)
+			this.rotatedAngle.x = newAngleX;
+			this.thisTransform.Rotate(-deltaAngleX, 0f, 0f);
+			if (newAngleX > specialRotateAngle)
 			{
 				this.verticalSpeedStartTime = UnityEngine.Time.time;
 				this.isVerticleSpecialRotateAngleFinished = true;
@@ -141,33 +141,33 @@ public class AerobaticClimbout : BaseAerobatics
 		{
 			return;
 		}
-		float num = 0.2f;
+		float smoothTime = 0.2f;
 		UnityEngine.Vector3 localEulerAngles = this.cameraOffsetTF.localEulerAngles;
-		UnityEngine.Vector3 zero = UnityEngine.Vector3.zero;
-		float num2 = UnityEngine.Mathf.DeltaAngle(localEulerAngles.x, 0f);
-		float num3 = UnityEngine.Mathf.Abs(num2);
-		float num4 = UnityEngine.Mathf.Max(num3, 70f);
-		float num5 = UnityEngine.Mathf.Clamp((num4 - num3) / num4, 0f, 1f);
-		float num6 = this.aerobaticControl.climbCameraRetrieveRotateSpeedCurve.Evaluate(num5) * this.aerobaticControl.climbCameraRetrieveMaxRotateSpeed;
-		float num7 = num6 * UnityEngine.Time.smoothDeltaTime;
-		if (num7 > num3)
+		UnityEngine.Vector3 targetAngles = UnityEngine.Vector3.zero;
+		float deltaAngleX = UnityEngine.Mathf.DeltaAngle(localEulerAngles.x, 0f);
+		float absDeltaAngleX = UnityEngine.Mathf.Abs(deltaAngleX);
+		float angleRange = UnityEngine.Mathf.Max(absDeltaAngleX, 70f);
+		float retrieveProgress = UnityEngine.Mathf.Clamp((angleRange - absDeltaAngleX) / angleRange, 0f, 1f);
+		float rotateSpeed = this.aerobaticControl.climbCameraRetrieveRotateSpeedCurve.Evaluate(retrieveProgress) * this.aerobaticControl.climbCameraRetrieveMaxRotateSpeed;
+		float stepAngle = rotateSpeed * UnityEngine.Time.smoothDeltaTime;
+		if (stepAngle > absDeltaAngleX)
 		{
-			num7 = num3;
+			stepAngle = absDeltaAngleX;
 		}
-		num7 *= (float)((!(num2 > 0f)) ? -1 : 1);
-		localEulerAngles.x += num7;
-		localEulerAngles.y = UnityEngine.Mathf.SmoothDampAngle(localEulerAngles.y, zero.y, ref this.srcAngleVelocity.y, num);
-		localEulerAngles.z = UnityEngine.Mathf.SmoothDampAngle(localEulerAngles.z, zero.z, ref this.srcAngleVelocity.z, num);
+		stepAngle *= (float)((!(deltaAngleX > 0f)) ? -1 : 1);
+		localEulerAngles.x += stepAngle;
+		localEulerAngles.y = UnityEngine.Mathf.SmoothDampAngle(localEulerAngles.y, targetAngles.y, ref this.srcAngleVelocity.y, smoothTime);
+		localEulerAngles.z = UnityEngine.Mathf.SmoothDampAngle(localEulerAngles.z, targetAngles.z, ref this.srcAngleVelocity.z, smoothTime);
 		this.cameraOffsetTF.localEulerAngles = localEulerAngles;
 		if (this.ending)
 		{
-			if (UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(localEulerAngles.x, zero.x)) < 0.02f)
+			if (UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(localEulerAngles.x, targetAngles.x)) < 0.02f)
 			{
 				this.playerControl.AerobaticLastStep = false;
 				base.SendMsgEndForTrail();
 			}
 		}
-		else if (UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(localEulerAngles.x, zero.x)) < 2f && UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(localEulerAngles.y, zero.y)) < 0.5f && UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(localEulerAngles.z, zero.z)) < 0.5f)
+		else if (UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(localEulerAngles.x, targetAngles.x)) < 2f && UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(localEulerAngles.y, targetAngles.y)) < 0.5f && UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(localEulerAngles.z, targetAngles.z)) < 0.5f)
 		{
 			this.isCamRotRetrieveApproximatelyFinished = true;
 		}
@@ -175,15 +175,15 @@ public class AerobaticClimbout : BaseAerobatics
 
 	private void UpdateCameraPositionWhileStatic()
 	{
-		UnityEngine.Vector3 a = this.thisTransform.position - this.lastPlayerPosition;
-		this.cameraOffsetTF.position += a;
+		UnityEngine.Vector3 moveDelta = this.thisTransform.position - this.lastPlayerPosition;
+		this.cameraOffsetTF.position += moveDelta;
 	}
 
 	private void UpdateCameraPositionWhileClimbing()
 	{
-		UnityEngine.Vector3 a = this.thisTransform.position - this.lastPlayerPosition;
-		a -= this.thisTransform.forward.normalized * UnityEngine.Time.smoothDeltaTime * 10f;
-		this.cameraOffsetTF.position += a;
+		UnityEngine.Vector3 moveDelta = this.thisTransform.position - this.lastPlayerPosition;
+		moveDelta -= this.thisTransform.forward.normalized * UnityEngine.Time.smoothDeltaTime * 10f;
+		this.cameraOffsetTF.position += moveDelta;
 	}
 
 	private void RetrieveCameraOffsetPosition(float needTime)

@@ -80,8 +80,8 @@ public class AerobaticFlipFlop : BaseAerobatics
 		this.isLeftFlipFlop = DataMgrSingleton<EtcParam>.Inst.defaultFlipFlopDir;
 		if (DataMgrSingleton<EtcParam>.Inst.disFlipFlopDir && FightOperateController.IsExist)
 		{
-			bool flag = FightOperateController.Inst.SwipeSubHorizDir == FingerGestures.SwipeDirection.Left;
-			this.isLeftFlipFlop = ((!this.isLeftFlipFlop) ? (!flag) : flag);
+			bool isSwipeLeft = FightOperateController.Inst.SwipeSubHorizDir == FingerGestures.SwipeDirection.Left;
+			this.isLeftFlipFlop = ((!this.isLeftFlipFlop) ? (!isSwipeLeft) : isSwipeLeft);
 		}
 		this.stateRest = false;
 		this.ClearAllUsedViriable();
@@ -167,63 +167,63 @@ public class AerobaticFlipFlop : BaseAerobatics
 
 	private float planeStep1And2XRot(float distance, float curpos, ref float curV, float usedtime, float needtime)
 	{
-		float num = needtime * 0.2f;
-		float num2 = needtime - num;
-		float num3 = 2f * distance / (num + 2f * num2);
-		float num4 = 2f * num3 / num;
-		float num5 = curpos;
-		float num6 = num / 2f;
-		float num7 = needtime - num / 2f;
-		if (usedtime < num6)
+		float lerpTime = needtime * 0.2f;
+		float constSpeedTime = needtime - lerpTime;
+		float maxV = 2f * distance / (lerpTime + 2f * constSpeedTime);
+		float accel = 2f * maxV / lerpTime;
+		float resultPos = curpos;
+		float accelEndTime = lerpTime / 2f;
+		float decelStartTime = needtime - lerpTime / 2f;
+		if (usedtime < accelEndTime)
 		{
-			curV = num4 * usedtime;
-			if (usedtime + this.smoothDeltaTime <= num6)
+			curV = accel * usedtime;
+			if (usedtime + this.smoothDeltaTime <= accelEndTime)
 			{
-				num5 += curV * this.smoothDeltaTime + 0.5f * num4 * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
+				resultPos += curV * this.smoothDeltaTime + 0.5f * accel * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
 			}
 			else
 			{
-				num5 += curV * (num6 - usedtime) + 0.5f * num4 * UnityEngine.Mathf.Pow(num6 - usedtime, 2f);
-				num5 += num3 * (this.smoothDeltaTime + usedtime - num6);
+				resultPos += curV * (accelEndTime - usedtime) + 0.5f * accel * UnityEngine.Mathf.Pow(accelEndTime - usedtime, 2f);
+				resultPos += maxV * (this.smoothDeltaTime + usedtime - accelEndTime);
 			}
 		}
-		else if (usedtime < num7)
+		else if (usedtime < decelStartTime)
 		{
-			curV = num3;
-			if (usedtime + this.smoothDeltaTime <= num7)
+			curV = maxV;
+			if (usedtime + this.smoothDeltaTime <= decelStartTime)
 			{
-				num5 += curV * this.smoothDeltaTime;
+				resultPos += curV * this.smoothDeltaTime;
 			}
 			else
 			{
-				num5 += curV * (num7 - usedtime);
-				num5 += num3 * (this.smoothDeltaTime + usedtime - num7) - 0.5f * num4 * UnityEngine.Mathf.Pow(this.smoothDeltaTime + usedtime - num7, 2f);
+				resultPos += curV * (decelStartTime - usedtime);
+				resultPos += maxV * (this.smoothDeltaTime + usedtime - decelStartTime) - 0.5f * accel * UnityEngine.Mathf.Pow(this.smoothDeltaTime + usedtime - decelStartTime, 2f);
 			}
 		}
 		else if (usedtime < needtime)
 		{
-			curV = num4 * (needtime - usedtime);
+			curV = accel * (needtime - usedtime);
 			if (usedtime + this.smoothDeltaTime <= needtime)
 			{
-				num5 += curV * this.smoothDeltaTime - 0.5f * num4 * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
+				resultPos += curV * this.smoothDeltaTime - 0.5f * accel * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
 			}
 			else
 			{
-				num5 += curV * (needtime - usedtime) - 0.5f * num4 * UnityEngine.Mathf.Pow(needtime - usedtime, 2f);
+				resultPos += curV * (needtime - usedtime) - 0.5f * accel * UnityEngine.Mathf.Pow(needtime - usedtime, 2f);
 			}
 		}
 		else
 		{
 			curV = 0f;
 		}
-		return num5;
+		return resultPos;
 	}
 
 	private void planeStep1And2Rotation()
 	{
 		float usedtime = this.step1UsedTime + this.step2UsedTime;
 		float needtime = this.flipFlopStep1Time + this.flipFlopStep2Time;
-		UnityEngine.Vector3 vector = this.planeStep1And2Roted;
+		UnityEngine.Vector3 lastRoted = this.planeStep1And2Roted;
 		this.planeStep1And2Roted.x = this.planeStep1And2XRot(-this.planeStep1And2RotX, this.planeStep1And2Roted.x, ref this.tempV.x, usedtime, needtime);
 		if (this.planeStep1And2Roted.x > 90f)
 		{
@@ -243,87 +243,87 @@ public class AerobaticFlipFlop : BaseAerobatics
 		}
 		else
 		{
-			UnityEngine.Vector3 eulers2 = new UnityEngine.Vector3(-180f, 0f, eulers.z);
-			this.thisTransform.rotation = this.initPlaneRot * UnityEngine.Quaternion.Euler(eulers2);
-			UnityEngine.Vector3 eulers3;
-			if (vector.x <= 180f)
+			UnityEngine.Vector3 clampedEulers = new UnityEngine.Vector3(-180f, 0f, eulers.z);
+			this.thisTransform.rotation = this.initPlaneRot * UnityEngine.Quaternion.Euler(clampedEulers);
+			UnityEngine.Vector3 aeroRotateEulers;
+			if (lastRoted.x <= 180f)
 			{
-				eulers3 = new UnityEngine.Vector3(-this.planeStep1And2Roted.x + 180f, 0f, 0f);
+				aeroRotateEulers = new UnityEngine.Vector3(-this.planeStep1And2Roted.x + 180f, 0f, 0f);
 			}
 			else
 			{
-				eulers3 = new UnityEngine.Vector3(vector.x - this.planeStep1And2Roted.x, 0f, 0f);
+				aeroRotateEulers = new UnityEngine.Vector3(lastRoted.x - this.planeStep1And2Roted.x, 0f, 0f);
 			}
-			this.aeroRotate.localRotation *= UnityEngine.Quaternion.Euler(eulers3);
+			this.aeroRotate.localRotation *= UnityEngine.Quaternion.Euler(aeroRotateEulers);
 		}
 	}
 
 	private float cameraStep1And2And3RotY(float curpos, ref float curV)
 	{
-		float num = 0.4f;
-		float num2 = this.step2UsedTime + this.step3UsedTime + this.step1UsedTime - this.step1CameraStartRotTimePro * this.flipFlopStep1Time;
-		float num3 = this.flipFlopStep2Time + this.flipFlopStep3Time + this.flipFlopStep1Time * (1f - this.step1CameraStartRotTimePro);
-		float num4 = this.flipFlopStep2Time + this.flipFlopStep1Time * (1f - this.step1CameraStartRotTimePro);
-		float num5 = this.flipFlopStep3Time * num;
-		float num6 = this.flipFlopStep3Time * (1f - num);
-		float num7 = -this.cameraStep1And2RotY;
-		float num8 = -this.cameraStep3RotY;
-		float num9 = 2f * num7 / num4;
-		float num10 = num9 / num4;
-		float num11 = (2f * num8 - num9 * num5) / this.flipFlopStep3Time;
-		float num12 = (num11 - num9) / num5;
-		float num13 = num11 / num6;
-		float num14 = curpos;
-		if (num2 < num4)
+		float step3Part1TimePro = 0.4f;
+		float usedtime = this.step2UsedTime + this.step3UsedTime + this.step1UsedTime - this.step1CameraStartRotTimePro * this.flipFlopStep1Time;
+		float needtime = this.flipFlopStep2Time + this.flipFlopStep3Time + this.flipFlopStep1Time * (1f - this.step1CameraStartRotTimePro);
+		float step1And2RotTime = this.flipFlopStep2Time + this.flipFlopStep1Time * (1f - this.step1CameraStartRotTimePro);
+		float step3Part1Time = this.flipFlopStep3Time * step3Part1TimePro;
+		float step3Part2Time = this.flipFlopStep3Time * (1f - step3Part1TimePro);
+		float step1And2Distance = -this.cameraStep1And2RotY;
+		float step3Distance = -this.cameraStep3RotY;
+		float step1And2EndV = 2f * step1And2Distance / step1And2RotTime;
+		float step1And2Accel = step1And2EndV / step1And2RotTime;
+		float step3MaxV = (2f * step3Distance - step1And2EndV * step3Part1Time) / this.flipFlopStep3Time;
+		float step3Part1Accel = (step3MaxV - step1And2EndV) / step3Part1Time;
+		float step3Part2Accel = step3MaxV / step3Part2Time;
+		float resultPos = curpos;
+		if (usedtime < step1And2RotTime)
 		{
-			curV = num10 * num2;
-			if (num2 + this.smoothDeltaTime <= num4)
+			curV = step1And2Accel * usedtime;
+			if (usedtime + this.smoothDeltaTime <= step1And2RotTime)
 			{
-				num14 += curV * this.smoothDeltaTime + 0.5f * num10 * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
+				resultPos += curV * this.smoothDeltaTime + 0.5f * step1And2Accel * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
 			}
 			else
 			{
-				num14 += curV * (num4 - num2) + 0.5f * num10 * UnityEngine.Mathf.Pow(num4 - num2, 2f);
-				num14 += num9 * (this.smoothDeltaTime + num2 - num4) + 0.5f * num12 * UnityEngine.Mathf.Pow(this.smoothDeltaTime + num2 - num4, 2f);
+				resultPos += curV * (step1And2RotTime - usedtime) + 0.5f * step1And2Accel * UnityEngine.Mathf.Pow(step1And2RotTime - usedtime, 2f);
+				resultPos += step1And2EndV * (this.smoothDeltaTime + usedtime - step1And2RotTime) + 0.5f * step3Part1Accel * UnityEngine.Mathf.Pow(this.smoothDeltaTime + usedtime - step1And2RotTime, 2f);
 			}
 		}
-		else if (num2 < num4 + num5)
+		else if (usedtime < step1And2RotTime + step3Part1Time)
 		{
-			curV = num9 + num12 * (num2 - num4);
-			if (num2 + this.smoothDeltaTime <= num4 + num5)
+			curV = step1And2EndV + step3Part1Accel * (usedtime - step1And2RotTime);
+			if (usedtime + this.smoothDeltaTime <= step1And2RotTime + step3Part1Time)
 			{
-				num14 += curV * this.smoothDeltaTime + 0.5f * num12 * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
+				resultPos += curV * this.smoothDeltaTime + 0.5f * step3Part1Accel * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
 			}
 			else
 			{
-				float num15 = num4 + num5;
-				num14 += curV * (num15 - num2) + 0.5f * num12 * UnityEngine.Mathf.Pow(num15 - num2, 2f);
-				num14 += num11 * (this.smoothDeltaTime + num2 - num15) - 0.5f * num13 * UnityEngine.Mathf.Pow(this.smoothDeltaTime + num2 - num15, 2f);
+				float step3Part1EndTime = step1And2RotTime + step3Part1Time;
+				resultPos += curV * (step3Part1EndTime - usedtime) + 0.5f * step3Part1Accel * UnityEngine.Mathf.Pow(step3Part1EndTime - usedtime, 2f);
+				resultPos += step3MaxV * (this.smoothDeltaTime + usedtime - step3Part1EndTime) - 0.5f * step3Part2Accel * UnityEngine.Mathf.Pow(this.smoothDeltaTime + usedtime - step3Part1EndTime, 2f);
 			}
 		}
-		else if (num2 < num3)
+		else if (usedtime < needtime)
 		{
-			curV = num13 * (num3 - num2);
-			if (num2 + this.smoothDeltaTime <= num3)
+			curV = step3Part2Accel * (needtime - usedtime);
+			if (usedtime + this.smoothDeltaTime <= needtime)
 			{
-				num14 += curV * this.smoothDeltaTime - 0.5f * num13 * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
+				resultPos += curV * this.smoothDeltaTime - 0.5f * step3Part2Accel * UnityEngine.Mathf.Pow(this.smoothDeltaTime, 2f);
 			}
 			else
 			{
-				num14 += curV * (num3 - num2) - 0.5f * num13 * UnityEngine.Mathf.Pow(num3 - num2, 2f);
+				resultPos += curV * (needtime - usedtime) - 0.5f * step3Part2Accel * UnityEngine.Mathf.Pow(needtime - usedtime, 2f);
 			}
 		}
 		else
 		{
 			curV = 0f;
 		}
-		return num14;
+		return resultPos;
 	}
 
 	private void step1And2CameraRotAeroCameraPos()
 	{
-		float num = this.step1CameraStartRotTimePro * this.flipFlopStep1Time;
-		if (this.step1UsedTime >= num)
+		float cameraStartRotTime = this.step1CameraStartRotTimePro * this.flipFlopStep1Time;
+		if (this.step1UsedTime >= cameraStartRotTime)
 		{
 			this.cameraStep1And2And3Rotation();
 			this.camaraAeroStep1And2PositonX();
@@ -333,35 +333,35 @@ public class AerobaticFlipFlop : BaseAerobatics
 
 	private void cameraStep1And2And3Rotation()
 	{
-		UnityEngine.Vector3 vector = this.cameraStep1And2And3Roted;
+		UnityEngine.Vector3 lastRoted = this.cameraStep1And2And3Roted;
 		this.cameraStep1And2And3Roted.y = this.cameraStep1And2And3RotY(this.cameraStep1And2And3Roted.y, ref this.tempV.y);
 		UnityEngine.Vector3 eulers = UnityEngine.Vector3.zero;
 		if (this.isLeftFlipFlop)
 		{
-			eulers = vector - this.cameraStep1And2And3Roted;
+			eulers = lastRoted - this.cameraStep1And2And3Roted;
 		}
 		else
 		{
-			eulers = this.cameraStep1And2And3Roted - vector;
+			eulers = this.cameraStep1And2And3Roted - lastRoted;
 		}
 		this.cameraOffsetTF.rotation *= UnityEngine.Quaternion.Euler(eulers);
 	}
 
 	private void cameraAeroStep1And2PositonZ()
 	{
-		float num = this.step2UsedTime + this.step1UsedTime - this.step1CameraStartRotTimePro * this.flipFlopStep1Time;
-		float num2 = this.flipFlopStep2Time + this.flipFlopStep1Time * (1f - this.step1CameraStartRotTimePro);
-		float num3 = num / num2;
-		num3 = ((!(num3 > 1f)) ? num3 : 1f);
-		float num4 = 0f;
-		this.aeroCameraStep1And2Posed.z = AerobaticsUtils.SmoothDamp(this.aeroCameraStep2PosZ, this.aeroCameraStep1And2Posed.z, ref num4, num, num2);
+		float usedtime = this.step2UsedTime + this.step1UsedTime - this.step1CameraStartRotTimePro * this.flipFlopStep1Time;
+		float needtime = this.flipFlopStep2Time + this.flipFlopStep1Time * (1f - this.step1CameraStartRotTimePro);
+		float progress = usedtime / needtime;
+		progress = ((!(progress > 1f)) ? progress : 1f);
+		float curV = 0f;
+		this.aeroCameraStep1And2Posed.z = AerobaticsUtils.SmoothDamp(this.aeroCameraStep2PosZ, this.aeroCameraStep1And2Posed.z, ref curV, usedtime, needtime);
 		this.cameraAero.localPosition = new UnityEngine.Vector3(this.cameraAero.localPosition.x, 0f, this.aeroCameraStep1And2Posed.z);
 	}
 
 	private void camaraAeroStep1And2PositonX()
 	{
-		float num = -this.step3TurnPointCameraRotY;
-		float t = this.cameraStep1And2And3Roted.y / num;
+		float turnPointRotY = -this.step3TurnPointCameraRotY;
+		float t = this.cameraStep1And2And3Roted.y / turnPointRotY;
 		if (this.isLeftFlipFlop)
 		{
 			this.aeroCameraStep1And2Posed.x = EasingCurvesUtil.easeOutQuad(0f, this.aeroCameraStep2And3PosX, t);
@@ -375,74 +375,74 @@ public class AerobaticFlipFlop : BaseAerobatics
 
 	private void planeStep3Rotation(UnityEngine.Vector3 cameraRot)
 	{
-		UnityEngine.Vector3 vector = this.planeStep3Roted;
+		UnityEngine.Vector3 lastRoted = this.planeStep3Roted;
 		float t = (cameraRot.y - this.cameraStep2EndRotY) / (180f - this.cameraStep2EndRotY);
 		this.planeStep3Roted.x = EasingCurvesUtil.easeOutQuart(0f, -this.planeStep1And2RotX - 180f, t);
-		float num = 145f;
-		if (cameraRot.y < num)
+		float zTurnCameraRotY = 145f;
+		if (cameraRot.y < zTurnCameraRotY)
 		{
-			float t2 = (cameraRot.y - this.cameraStep2EndRotY) / (num - this.cameraStep2EndRotY);
-			this.planeStep3Roted.z = EasingCurvesUtil.linear(0f, this.planeStep3RotZ - 60f, t2);
+			float tBeforeTurn = (cameraRot.y - this.cameraStep2EndRotY) / (zTurnCameraRotY - this.cameraStep2EndRotY);
+			this.planeStep3Roted.z = EasingCurvesUtil.linear(0f, this.planeStep3RotZ - 60f, tBeforeTurn);
 		}
 		else
 		{
-			float t3 = (cameraRot.y - num) / (180f - num);
-			this.planeStep3Roted.z = 60f * t3 + (this.planeStep3RotZ - 60f);
+			float tAfterTurn = (cameraRot.y - zTurnCameraRotY) / (180f - zTurnCameraRotY);
+			this.planeStep3Roted.z = 60f * tAfterTurn + (this.planeStep3RotZ - 60f);
 		}
-		UnityEngine.Vector3 vector2 = this.planeStep3Roted - vector;
+		UnityEngine.Vector3 deltaRot = this.planeStep3Roted - lastRoted;
 		UnityEngine.Vector3 eulers = UnityEngine.Vector3.zero;
 		if (this.isLeftFlipFlop)
 		{
-			eulers = new UnityEngine.Vector3(0f, 0f, vector2.z);
+			eulers = new UnityEngine.Vector3(0f, 0f, deltaRot.z);
 		}
 		else
 		{
-			eulers = new UnityEngine.Vector3(0f, 0f, -vector2.z);
+			eulers = new UnityEngine.Vector3(0f, 0f, -deltaRot.z);
 		}
-		UnityEngine.Vector3 eulers2 = new UnityEngine.Vector3(vector2.x, 0f, 0f);
-		this.aeroRotate.localRotation *= UnityEngine.Quaternion.Euler(eulers2);
+		UnityEngine.Vector3 aeroRotateEulers = new UnityEngine.Vector3(deltaRot.x, 0f, 0f);
+		this.aeroRotate.localRotation *= UnityEngine.Quaternion.Euler(aeroRotateEulers);
 		this.thisTransform.rotation *= UnityEngine.Quaternion.Euler(eulers);
 	}
 
 	private void aeroCameraStep3Positon(UnityEngine.Vector3 baserot)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = -this.step3TurnPointCameraRotY;
-		if (baserot.y > num3)
+		float posZ = 0f;
+		float absPosX = 0f;
+		float turnPointRotY = -this.step3TurnPointCameraRotY;
+		if (baserot.y > turnPointRotY)
 		{
-			float t = (baserot.y - num3) / (180f - num3);
-			num2 = EasingCurvesUtil.easeInQuad(this.aeroCameraStep3FirstPos.x, 0f, t);
-			num = this.aeroCameraStep3PosZ;
+			float t = (baserot.y - turnPointRotY) / (180f - turnPointRotY);
+			absPosX = EasingCurvesUtil.easeInQuad(this.aeroCameraStep3FirstPos.x, 0f, t);
+			posZ = this.aeroCameraStep3PosZ;
 		}
 		else
 		{
-			float t2 = baserot.y / num3;
-			num2 = EasingCurvesUtil.easeOutQuad(0f, this.aeroCameraStep2And3PosX, t2);
-			float t3 = (baserot.y - this.cameraStep2EndRotY) / (num3 - this.cameraStep2EndRotY);
-			num = this.aeroCameraStep3PosZ * t3;
-			this.aeroCameraStep3FirstPos = new UnityEngine.Vector3(num2, 0f, num);
+			float tBeforeTurnX = baserot.y / turnPointRotY;
+			absPosX = EasingCurvesUtil.easeOutQuad(0f, this.aeroCameraStep2And3PosX, tBeforeTurnX);
+			float tBeforeTurnZ = (baserot.y - this.cameraStep2EndRotY) / (turnPointRotY - this.cameraStep2EndRotY);
+			posZ = this.aeroCameraStep3PosZ * tBeforeTurnZ;
+			this.aeroCameraStep3FirstPos = new UnityEngine.Vector3(absPosX, 0f, posZ);
 		}
 		float x = 0f;
 		if (this.isLeftFlipFlop)
 		{
-			x = num2;
+			x = absPosX;
 		}
 		else
 		{
-			x = -num2;
+			x = -absPosX;
 		}
-		float num4 = num - this.aerocameraStep3Posed.z;
-		this.cameraAero.localPosition = new UnityEngine.Vector3(x, 0f, this.cameraAero.localPosition.z + num4);
+		float deltaPosZ = posZ - this.aerocameraStep3Posed.z;
+		this.cameraAero.localPosition = new UnityEngine.Vector3(x, 0f, this.cameraAero.localPosition.z + deltaPosZ);
 		this.aerocameraStep3Posed.x = x;
 		this.aerocameraStep3Posed.y = 0f;
-		this.aerocameraStep3Posed.z = num;
+		this.aerocameraStep3Posed.z = posZ;
 	}
 
 	private void updateCameraPosition()
 	{
-		UnityEngine.Vector3 a = this.thisTransform.position - this.planeLastPosition;
-		this.cameraOffsetTF.position += a;
+		UnityEngine.Vector3 moveDelta = this.thisTransform.position - this.planeLastPosition;
+		this.cameraOffsetTF.position += moveDelta;
 		this.planeLastPosition = this.thisTransform.position;
 	}
 
