@@ -374,8 +374,8 @@ public class BattleManager : MonoBehaviour
 			{
 				if (gameMode == GameModes.Map_Sweep)
 				{
-					UnitManager component = targetObj.GetComponent<UnitManager>();
-					if (component != null && component.unitAction.specificType == SpecificType.BalloonBomb)
+					UnitManager unitManager = targetObj.GetComponent<UnitManager>();
+					if (unitManager != null && unitManager.unitAction.specificType == SpecificType.BalloonBomb)
 					{
 						result = true;
 					}
@@ -474,7 +474,7 @@ public class BattleManager : MonoBehaviour
 
 	public void PostGameResult()
 	{
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
+		Dictionary<string, string> paramDic = new Dictionary<string, string>();
 		GameModes gameMode = MonoSingleton<BeforeGameInfo>.inst.GameMode;
 		int missionIndex = MonoSingleton<BeforeGameInfo>.inst.MissionIndex;
 		if (this.fightStatus.IsLevelUp)
@@ -482,43 +482,43 @@ public class BattleManager : MonoBehaviour
 			this.fightStatus.AddRewardDiamond(DataMgrSingleton<UtilArgs>.Inst.UpgradeRwdDmd);
 		}
 		FightStatusDataMgr.StatisticsNewPlane();
-		dictionary.Add("planeName", Singleton<PlaneRecordMgr>.inst.CurrentPlane);
-		dictionary.Add("gameMode", gameMode.ToString());
-		dictionary.Add("isTeamBattle", (!MonoSingleton<BeforeGameInfo>.inst.IsTeamBattle) ? "0" : "1");
-		dictionary.Add("channelId", MonoBehaviourSingleton<ChannelManager>.inst.GetChannelId());
-		dictionary.Add("gmId", ((int)gameMode).ToString());
-		dictionary.Add("missionID", missionIndex.ToString());
-		dictionary.Add("kills", this.fightStatus.kills.ToString());
-		dictionary.Add("kills_P", this.fightStatus.killsPlanes.ToString());
-		dictionary.Add("rewardExp", this.fightStatus.RewardExpIgnoreInbox.ToString());
-		dictionary.Add("rewardRes", this.fightStatus.ExportRewardResToJson());
-		dictionary.Add("gameTime", FightTimeMgr.Inst.TotalFightTime.ToString("F0"));
-		dictionary.Add("criCnt", this.fightStatus.CriCnt.ToString());
-		bool flag = Singleton<RndBonusPkgRecordMgr>.inst.IsNeedTryToGenerate();
-		dictionary.Add("TGRB", (!flag) ? "0" : "1");
+		paramDic.Add("planeName", Singleton<PlaneRecordMgr>.inst.CurrentPlane);
+		paramDic.Add("gameMode", gameMode.ToString());
+		paramDic.Add("isTeamBattle", (!MonoSingleton<BeforeGameInfo>.inst.IsTeamBattle) ? "0" : "1");
+		paramDic.Add("channelId", MonoBehaviourSingleton<ChannelManager>.inst.GetChannelId());
+		paramDic.Add("gmId", ((int)gameMode).ToString());
+		paramDic.Add("missionID", missionIndex.ToString());
+		paramDic.Add("kills", this.fightStatus.kills.ToString());
+		paramDic.Add("kills_P", this.fightStatus.killsPlanes.ToString());
+		paramDic.Add("rewardExp", this.fightStatus.RewardExpIgnoreInbox.ToString());
+		paramDic.Add("rewardRes", this.fightStatus.ExportRewardResToJson());
+		paramDic.Add("gameTime", FightTimeMgr.Inst.TotalFightTime.ToString("F0"));
+		paramDic.Add("criCnt", this.fightStatus.CriCnt.ToString());
+		bool needTryGenerateRndBonus = Singleton<RndBonusPkgRecordMgr>.inst.IsNeedTryToGenerate();
+		paramDic.Add("TGRB", (!needTryGenerateRndBonus) ? "0" : "1");
 		if (this.fightStatus.Blueprint.Count > 0)
 		{
-			dictionary.Add("bp", MiniJSON.Json.Serialize(this.fightStatus.Blueprint));
+			paramDic.Add("bp", MiniJSON.Json.Serialize(this.fightStatus.Blueprint));
 		}
 		if (this.fightStatus.BrsCfgItem != null)
 		{
-			dictionary.Add("brs", this.fightStatus.BrsCfgItem.id.ToString());
+			paramDic.Add("brs", this.fightStatus.BrsCfgItem.id.ToString());
 		}
 		if (!Singleton<ActivityModeRecordMgr>.inst.IsUpdated)
 		{
-			dictionary.Add("ex1", "1");
+			paramDic.Add("ex1", "1");
 		}
 		Dictionary<string, int> consumeWeaponDic = BaseWeanponRecordMgr<MissileRecordMgr>.Inst.GetConsumeWeaponDic();
-		Dictionary<string, int> consumeWeaponDic2 = CannonRecordMgr.Inst.GetConsumeWeaponDic();
-		Dictionary<string, int> dictionary2 = new Dictionary<string, int>();
-		dictionary2.Merge(consumeWeaponDic);
-		dictionary2.Merge(consumeWeaponDic2);
-		if (dictionary2.Count > 0)
+		Dictionary<string, int> cannonConsumeWeaponDic = CannonRecordMgr.Inst.GetConsumeWeaponDic();
+		Dictionary<string, int> totalConsumeWeaponDic = new Dictionary<string, int>();
+		totalConsumeWeaponDic.Merge(consumeWeaponDic);
+		totalConsumeWeaponDic.Merge(cannonConsumeWeaponDic);
+		if (totalConsumeWeaponDic.Count > 0)
 		{
-			string text = MiniJSON.Json.Serialize(dictionary2);
-			if (!string.IsNullOrEmpty(text))
+			string consumeWeaponJson = MiniJSON.Json.Serialize(totalConsumeWeaponDic);
+			if (!string.IsNullOrEmpty(consumeWeaponJson))
 			{
-				dictionary.Add("csmMG", text);
+				paramDic.Add("csmMG", consumeWeaponJson);
 			}
 		}
 		switch (gameMode)
@@ -533,9 +533,9 @@ public class BattleManager : MonoBehaviour
 		case GameModes.Map_AirRaid:
 		{
 			string mapPosId = MonoSingleton<BeforeGameInfo>.inst.MapPosId;
-			dictionary.Add("posId", mapPosId);
-			int num = (!this.fightStatus.IsComplete) ? 0 : 1;
-			dictionary.Add("vic", num.ToString());
+			paramDic.Add("posId", mapPosId);
+			int victory = (!this.fightStatus.IsComplete) ? 0 : 1;
+			paramDic.Add("vic", victory.ToString());
 			if (this.fightStatus.IsComplete)
 			{
 				MapBuildingRecordMgr.Inst.ClearBuildingAtPosition(mapPosId);
@@ -548,13 +548,13 @@ public class BattleManager : MonoBehaviour
 		case GameModes.Map_Boss:
 		{
 			string mapPosId = MonoSingleton<BeforeGameInfo>.inst.MapPosId;
-			dictionary.Add("posId", mapPosId);
-			int num = (!this.fightStatus.IsComplete) ? 0 : 1;
-			dictionary.Add("vic", num.ToString());
+			paramDic.Add("posId", mapPosId);
+			int victory = (!this.fightStatus.IsComplete) ? 0 : 1;
+			paramDic.Add("vic", victory.ToString());
 			if (this.fightStatus.IsComplete)
 			{
-				CostType value = MapBuildingRecordMgr.Inst.WinBoss(mapPosId, missionIndex);
-				dictionary.Add("resType", value.ToString());
+				CostType resType = MapBuildingRecordMgr.Inst.WinBoss(mapPosId, missionIndex);
+				paramDic.Add("resType", resType.ToString());
 				SGData.Put("CompleteMission", mapPosId, SGData.DataScope.Game);
 				SGData.Put("DefeateBoss", mapPosId, SGData.DataScope.Game);
 				MapBuildingRecordMgr.Inst.RemoveShowedNewAppearBuilding(mapPosId);
@@ -564,16 +564,16 @@ public class BattleManager : MonoBehaviour
 		}
 		case GameModes.PHOTON_VER_1V1:
 		case GameModes.PHOTON_VER_2V2:
-			dictionary.Add("vsPoint", this.fightStatus.VsPoint.ToString());
-			dictionary.Add("pvpResult", this.fightStatus.PvpResult.ToString());
-			dictionary.Add("oldVsPoint", Singleton<MedalRecordMgr>.inst.GetCurrentSeasonMedal().ToString());
-			dictionary.Add("BL", BattleManager.GetBattlefieldLevel(Singleton<PlaneRecordMgr>.inst.CurrentPlane));
+			paramDic.Add("vsPoint", this.fightStatus.VsPoint.ToString());
+			paramDic.Add("pvpResult", this.fightStatus.PvpResult.ToString());
+			paramDic.Add("oldVsPoint", Singleton<MedalRecordMgr>.inst.GetCurrentSeasonMedal().ToString());
+			paramDic.Add("BL", BattleManager.GetBattlefieldLevel(Singleton<PlaneRecordMgr>.inst.CurrentPlane));
 			break;
 		case GameModes.Endless:
 		{
-			int num = (!this.fightStatus.IsComplete) ? 0 : 1;
-			dictionary.Add("vic", num.ToString());
-			dictionary.Add("wave", this.fightStatus.MaxWave.ToString());
+			int victory = (!this.fightStatus.IsComplete) ? 0 : 1;
+			paramDic.Add("vic", victory.ToString());
+			paramDic.Add("wave", this.fightStatus.MaxWave.ToString());
 			int maxWave = Singleton<EndlessModeRecordMgr>.inst.GetMaxWave();
 			if (this.fightStatus.MaxWave > maxWave)
 			{
@@ -583,8 +583,8 @@ public class BattleManager : MonoBehaviour
 		}
 		case GameModes.Dare:
 		{
-			int num = (!this.fightStatus.IsComplete) ? 0 : 1;
-			dictionary.Add("vic", num.ToString());
+			int victory = (!this.fightStatus.IsComplete) ? 0 : 1;
+			paramDic.Add("vic", victory.ToString());
 			if (this.fightStatus.IsComplete)
 			{
 				Singleton<DareModeRecordMgr>.inst.PassCurrentLevel();
@@ -594,11 +594,11 @@ public class BattleManager : MonoBehaviour
 		}
 		if (DataMgrSingleton<GameEtcCfgMgr>.Inst.DelayFightResultRequest)
 		{
-			base.StartCoroutine(this.Request(dictionary));
+			base.StartCoroutine(this.Request(paramDic));
 		}
 		else
 		{
-			this.DoRequest(dictionary);
+			this.DoRequest(paramDic);
 		}
 		Singleton<RecordAnalyzer>.inst.FinishFight();
 		Singleton<BattleAnalyzer>.inst.Log();
@@ -611,21 +611,21 @@ public class BattleManager : MonoBehaviour
 
 	private void CheckIfNeedBlockActivityMode()
 	{
-		int num;
+		int openTimeOffset;
 		if (this.fightStatus.IsNewAchievePlayerLevel(DataMgrSingleton<ActivityModeLimitDataMgr>.Inst.MinPlayerLev_Endless))
 		{
-			int num2 = 0;
-			num = Singleton<EndlessModeRecordMgr>.inst.CalcOpenTimeOffset(out num2);
-			if (num >= 0)
+			int endlessRestTime = 0;
+			openTimeOffset = Singleton<EndlessModeRecordMgr>.inst.CalcOpenTimeOffset(out endlessRestTime);
+			if (openTimeOffset >= 0)
 			{
 				Singleton<EndlessModeRecordMgr>.inst.BlockInThisPeriod();
 			}
 		}
 		if (this.fightStatus.IsNewAchievePlayerLevel(DataMgrSingleton<ActivityModeLimitDataMgr>.Inst.MinPlayerLev_Dare))
 		{
-			int num3 = 0;
-			num = Singleton<DareModeRecordMgr>.inst.CalcOpenTimeOffset(out num3);
-			if (num >= 0)
+			int dareRestTime = 0;
+			openTimeOffset = Singleton<DareModeRecordMgr>.inst.CalcOpenTimeOffset(out dareRestTime);
+			if (openTimeOffset >= 0)
 			{
 				Singleton<DareModeRecordMgr>.inst.BlockInThisPeriod();
 			}
@@ -670,16 +670,16 @@ public class BattleManager : MonoBehaviour
 		Dictionary<CostType, int> allRewardRes = this.fightStatus.GetAllRewardRes();
 		foreach (KeyValuePair<CostType, int> pair in allRewardRes)
 		{
-			float num = (brsCfgItem != null) ? ((!brsCfgItem.IsRelativeReward(pair.Key)) ? 1f : brsCfgItem.scale) : 1f;
-			int num2 = Mathf.FloorToInt((float)pair.Value * num);
-			CostHelper.IncreaseMoney(pair.Key, num2);
+			float rewardScale = (brsCfgItem != null) ? ((!brsCfgItem.IsRelativeReward(pair.Key)) ? 1f : brsCfgItem.scale) : 1f;
+			int rewardAmount = Mathf.FloorToInt((float)pair.Value * rewardScale);
+			CostHelper.IncreaseMoney(pair.Key, rewardAmount);
 		}
 		Dictionary<string, int> blueprint = this.fightStatus.Blueprint;
 		if (blueprint != null)
 		{
-			foreach (KeyValuePair<string, int> pair2 in blueprint)
+			foreach (KeyValuePair<string, int> blueprintPair in blueprint)
 			{
-				Singleton<BlueprintRecordMgr>.inst.AddBlueprint(pair2.Key, pair2.Value);
+				Singleton<BlueprintRecordMgr>.inst.AddBlueprint(blueprintPair.Key, blueprintPair.Value);
 			}
 		}
 		if (MonoSingleton<BeforeGameInfo>.inst.PvpMode)
@@ -689,13 +689,13 @@ public class BattleManager : MonoBehaviour
 			int vsPoint = this.fightStatus.VsPoint;
 			Singleton<MedalRecordMgr>.inst.UpdateMedal(planeCategory, vsPoint);
 		}
-		foreach (KeyValuePair<string, int> pair3 in BaseWeanponRecordMgr<MissileRecordMgr>.Inst.GetConsumeWeaponDic())
+		foreach (KeyValuePair<string, int> missilePair in BaseWeanponRecordMgr<MissileRecordMgr>.Inst.GetConsumeWeaponDic())
 		{
-			BaseWeanponRecordMgr<MissileRecordMgr>.Inst.ReduceWeaponLeftAmount(pair3.Key, -pair3.Value);
+			BaseWeanponRecordMgr<MissileRecordMgr>.Inst.ReduceWeaponLeftAmount(missilePair.Key, -missilePair.Value);
 		}
-		foreach (KeyValuePair<string, int> pair4 in CannonRecordMgr.Inst.GetConsumeWeaponDic())
+		foreach (KeyValuePair<string, int> cannonPair in CannonRecordMgr.Inst.GetConsumeWeaponDic())
 		{
-			CannonRecordMgr.Inst.ReduceWeaponLeftAmount(pair4.Key, -pair4.Value);
+			CannonRecordMgr.Inst.ReduceWeaponLeftAmount(cannonPair.Key, -cannonPair.Value);
 		}
 		WeaponRecordHelper.TakeSnapshot();
 		this.UpdateLocalBattleRecord();
@@ -705,44 +705,44 @@ public class BattleManager : MonoBehaviour
 	private void UpdateLocalBattleRecord()
 	{
 		GameModes gameMode = MonoSingleton<BeforeGameInfo>.inst.GameMode;
-		int num = Mathf.CeilToInt(FightTimeMgr.Inst.TotalFightTime);
-		BattleRecordMgr inst = Singleton<BattleRecordMgr>.inst;
+		int totalFightTime = Mathf.CeilToInt(FightTimeMgr.Inst.TotalFightTime);
+		BattleRecordMgr battleRecordMgr = Singleton<BattleRecordMgr>.inst;
 		if (this.IsTeamBattle())
 		{
-			inst.TeamBattleCnt++;
+			battleRecordMgr.TeamBattleCnt++;
 			Singleton<AchievementManager>.inst.UnlockAllAchievements();
 		}
 		else
 		{
-			inst.CritCnt += this.fightStatus.CriCnt;
-			inst.TotalTime += num;
+			battleRecordMgr.CritCnt += this.fightStatus.CriCnt;
+			battleRecordMgr.TotalTime += totalFightTime;
 			if (MonoSingleton<BeforeGameInfo>.inst.PvpMode)
 			{
-				bool flag = this.fightStatus.PvpResult == PvpResult.Win;
+				bool isWin = this.fightStatus.PvpResult == PvpResult.Win;
 				if (gameMode == GameModes.PHOTON_VER_1V1)
 				{
-					if (flag)
+					if (isWin)
 					{
-						inst.PVP1WinCount++;
+						battleRecordMgr.PVP1WinCount++;
 					}
-					inst.PVP1TotalTime += num;
-					inst.PVP1Count++;
-					inst.PVP1KillCnt += this.fightStatus.kills;
+					battleRecordMgr.PVP1TotalTime += totalFightTime;
+					battleRecordMgr.PVP1Count++;
+					battleRecordMgr.PVP1KillCnt += this.fightStatus.kills;
 				}
 				else if (gameMode == GameModes.PHOTON_VER_2V2)
 				{
-					if (flag)
+					if (isWin)
 					{
-						inst.PVP2WinCount++;
+						battleRecordMgr.PVP2WinCount++;
 					}
-					inst.PVP2TotalTime += num;
-					inst.PVP2Count++;
-					inst.PVP2KillCnt += this.fightStatus.kills;
+					battleRecordMgr.PVP2TotalTime += totalFightTime;
+					battleRecordMgr.PVP2Count++;
+					battleRecordMgr.PVP2KillCnt += this.fightStatus.kills;
 				}
 			}
 			else
 			{
-				inst.GenKillCnt += this.fightStatus.kills;
+				battleRecordMgr.GenKillCnt += this.fightStatus.kills;
 			}
 			Singleton<AchievementManager>.inst.UnlockAllAchievements();
 		}
