@@ -295,9 +295,9 @@ public class PvpController : BaseMissionController
 				}
 				else
 				{
-					string value = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PVPOverTime");
-					string value2 = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PVPOverTimeInfo");
-					MonoSingleton<TextManager>.inst.ShowGameMode(value, value2);
+					string overTimeTitle = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PVPOverTime");
+					string overTimeInfo = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PVPOverTimeInfo");
+					MonoSingleton<TextManager>.inst.ShowGameMode(overTimeTitle, overTimeInfo);
 					IsOverTime = true;
 					double serverTime = MonoSingleton<PhotonOpMgr>.inst.getServerTime();
 					int overTimePvp = DataMgrSingleton<UtilArgs>.Inst.OverTimePvp;
@@ -333,19 +333,19 @@ public class PvpController : BaseMissionController
 			isescape = true;
 		}
 		MonoSingleton<TextManager>.inst.ShowGameInfo(MonoBehaviourSingleton<LanguageManager>.inst.GetValue("YouDisconnected"));
-		int score = 0;
-		int score2 = 0;
-		PvpResult rlt = CalcScore(ref score, ref score2);
+		int teammateScore = 0;
+		int opponentScore = 0;
+		PvpResult rlt = CalcScore(ref teammateScore, ref opponentScore);
 		if (isescape && DataMgrSingleton<PhotonParamMgr>.Inst.PvpEscapeSwitch)
 		{
 			rlt = PvpResult.Lose;
-			int medal2 = CalcMedal(rlt);
-			FinishPvp(rlt, score, score2, medal2, true);
+			int escapeMedal = CalcMedal(rlt);
+			FinishPvp(rlt, teammateScore, opponentScore, escapeMedal, true);
 		}
 		else
 		{
 			int medal = CalcMedal(rlt);
-			FinishPvp(rlt, score, score2, medal);
+			FinishPvp(rlt, teammateScore, opponentScore, medal);
 		}
 		MonoSingleton<PhotonOpMgr>.inst.Disconnect();
 		yield return null;
@@ -363,12 +363,12 @@ public class PvpController : BaseMissionController
 			MonoSingleton<PhotonOpMgr>.inst.SendOutBufferCommands();
 		}
 		PvpResult pvpResult = PvpResult.None;
-		int score = 0;
-		int score2 = 0;
-		CalcScore(ref score, ref score2);
+		int teammateScore = 0;
+		int opponentScore = 0;
+		CalcScore(ref teammateScore, ref opponentScore);
 		if (FightTimeMgr.Inst.TotalFightTime <= 20f)
 		{
-			if (score > score2)
+			if (teammateScore > opponentScore)
 			{
 				pvpResult = PvpResult.Win;
 				if (clickCancel)
@@ -376,7 +376,7 @@ public class PvpController : BaseMissionController
 					pvpResult = PvpResult.Planish;
 				}
 			}
-			else if (score == score2)
+			else if (teammateScore == opponentScore)
 			{
 				pvpResult = PvpResult.Planish;
 				if (clickCancel)
@@ -393,7 +393,7 @@ public class PvpController : BaseMissionController
 				}
 			}
 		}
-		else if (score > score2)
+		else if (teammateScore > opponentScore)
 		{
 			pvpResult = PvpResult.Win;
 			if (clickCancel)
@@ -401,7 +401,7 @@ public class PvpController : BaseMissionController
 				pvpResult = PvpResult.Planish;
 			}
 		}
-		else if (score == score2)
+		else if (teammateScore == opponentScore)
 		{
 			pvpResult = PvpResult.Win;
 			if (clickCancel)
@@ -420,7 +420,7 @@ public class PvpController : BaseMissionController
 		canRematch = false;
 		MonoSingleton<TextManager>.inst.ShowGameInfo(MonoBehaviourSingleton<LanguageManager>.inst.GetValue("OpponentDisconnected"));
 		int medal = CalcMedal(pvpResult);
-		FinishPvp(pvpResult, score, score2, medal);
+		FinishPvp(pvpResult, teammateScore, opponentScore, medal);
 		MonoSingleton<PhotonOpMgr>.inst.Disconnect();
 	}
 
@@ -442,18 +442,18 @@ public class PvpController : BaseMissionController
 			result = PvpResult.Lose;
 		}
 		MonoSingleton<TextManager>.inst.ShowGameInfo(MonoBehaviourSingleton<LanguageManager>.inst.GetValue("OpponentDisconnected"));
-		int score = 0;
-		int score2 = 0;
-		CalcScore(ref score, ref score2);
+		int teammateScore = 0;
+		int opponentScore = 0;
+		CalcScore(ref teammateScore, ref opponentScore);
 		if (result == PvpResult.None)
 		{
 			if (FightTimeMgr.Inst.TotalFightTime > 20f)
 			{
-				if (score > score2)
+				if (teammateScore > opponentScore)
 				{
 					result = PvpResult.Win;
 				}
-				else if (score == score2)
+				else if (teammateScore == opponentScore)
 				{
 					result = PvpResult.Win;
 				}
@@ -475,8 +475,8 @@ public class PvpController : BaseMissionController
 		{
 			canRematch = ((PhotonDataMgr.inst.GetRealyPlayerCount() > 1) ? true : false);
 		}
-		int medal2 = CalcMedal(result);
-		FinishPvp(result, score, score2, medal2);
+		int medal = CalcMedal(result);
+		FinishPvp(result, teammateScore, opponentScore, medal);
 	}
 
 	private IEnumerator YieldTime(float needTime)
@@ -491,21 +491,21 @@ public class PvpController : BaseMissionController
 	public void FinishPvpWithTimeUp()
 	{
 		canRematch = ((PhotonDataMgr.inst.GetRealyPlayerCount() > 1) ? true : false);
-		int score = 0;
-		int score2 = 0;
-		PvpResult rlt = CalcScore(ref score, ref score2);
+		int teammateScore = 0;
+		int opponentScore = 0;
+		PvpResult rlt = CalcScore(ref teammateScore, ref opponentScore);
 		int medal = CalcMedal(rlt);
-		FinishPvp(rlt, score, score2, medal);
+		FinishPvp(rlt, teammateScore, opponentScore, medal);
 	}
 
 	public void FinishPvpWithNoLife()
 	{
 		canRematch = ((PhotonDataMgr.inst.GetRealyPlayerCount() > 1) ? true : false);
-		int score = 0;
-		int score2 = 0;
-		PvpResult rlt = CalcScore(ref score, ref score2);
+		int teammateScore = 0;
+		int opponentScore = 0;
+		PvpResult rlt = CalcScore(ref teammateScore, ref opponentScore);
 		int medal = CalcMedal(rlt);
-		FinishPvp(rlt, score, score2, medal);
+		FinishPvp(rlt, teammateScore, opponentScore, medal);
 	}
 
 	public void FinishPvpInOverTime(PvpResult rlt)
@@ -526,26 +526,26 @@ public class PvpController : BaseMissionController
 			View.RPC("FinishPvpWithRemoteSurrender", PhotonTargets.Others, string.Empty);
 			MonoSingleton<PhotonOpMgr>.inst.SendOutBufferCommands();
 		}
-		int score = 0;
-		int score2 = 0;
-		CalcScore(ref score, ref score2);
+		int teammateScore = 0;
+		int opponentScore = 0;
+		CalcScore(ref teammateScore, ref opponentScore);
 		int medal = CalcMedal(PvpResult.Lose);
-		FinishPvp(PvpResult.Lose, score, score2, medal);
+		FinishPvp(PvpResult.Lose, teammateScore, opponentScore, medal);
 	}
 
 	[RPC]
 	public void FinishPvpWithRemoteSurrender(string param = "")
 	{
 		canRematch = ((PhotonDataMgr.inst.GetRealyPlayerCount() > 1) ? true : false);
-		int score = 0;
-		int score2 = 0;
-		CalcScore(ref score, ref score2);
+		int teammateScore = 0;
+		int opponentScore = 0;
+		CalcScore(ref teammateScore, ref opponentScore);
 		int medal = 0;
 		if (FightTimeMgr.Inst.TotalFightTime > 20f)
 		{
 			medal = CalcMedal(PvpResult.Win);
 		}
-		else if (score != 0 || score2 != 0)
+		else if (teammateScore != 0 || opponentScore != 0)
 		{
 			medal = 1;
 		}
@@ -553,7 +553,7 @@ public class PvpController : BaseMissionController
 		{
 			medal = 0;
 		}
-		FinishPvp(PvpResult.Win, score, score2, medal);
+		FinishPvp(PvpResult.Win, teammateScore, opponentScore, medal);
 	}
 
 	public List<PlayerInfo> GetAllBattlePlayer()
@@ -606,25 +606,25 @@ public class PvpController : BaseMissionController
 
 	public void CalcAvgMedal(ref float teammateMedal, ref float opponentMedal)
 	{
-		int num = 0;
-		int num2 = 0;
+		int teammateCount = 0;
+		int opponentCount = 0;
 		foreach (PlayerInfo item in allBattlePlayer)
 		{
 			if (item.camp == MonoSingleton<GameInfo>.inst.camp)
 			{
 				teammateMedal += item.vspoint;
-				num++;
+				teammateCount++;
 			}
 			else
 			{
 				opponentMedal += item.vspoint;
-				num2++;
+				opponentCount++;
 			}
 		}
-		num = ((num < 1) ? 1 : num);
-		num2 = ((num2 < 1) ? 1 : num2);
-		teammateMedal /= num;
-		opponentMedal /= num2;
+		teammateCount = ((teammateCount < 1) ? 1 : teammateCount);
+		opponentCount = ((opponentCount < 1) ? 1 : opponentCount);
+		teammateMedal /= teammateCount;
+		opponentMedal /= opponentCount;
 	}
 
 	private int CalcMedal(PvpResult pvpResult)
@@ -639,8 +639,8 @@ public class PvpController : BaseMissionController
 	{
 		foreach (PlayerInfo item in allBattlePlayer)
 		{
-			GameObject gameObject = new GameObject("PVPPlayerController_" + item.id);
-			gameObject.AddComponent<PVPPlayerController>().init(item);
+			GameObject playerControllerObj = new GameObject("PVPPlayerController_" + item.id);
+			playerControllerObj.AddComponent<PVPPlayerController>().init(item);
 		}
 	}
 
@@ -662,13 +662,13 @@ public class PvpController : BaseMissionController
 		}
 		if (isescape)
 		{
-			int teammateScore2 = 0;
-			int opponentScore2 = 0;
-			CalcScore(ref teammateScore2, ref opponentScore2);
+			int currentTeammateScore = 0;
+			int currentOpponentScore = 0;
+			CalcScore(ref currentTeammateScore, ref currentOpponentScore);
 			float teammateMedal = 0f;
 			float opponentMedal = 0f;
 			CalcAvgMedal(ref teammateMedal, ref opponentMedal);
-			PVPFightRecord record = new PVPFightRecord(teammateScore2, opponentScore2, false, true, false, fightStatus.VsPoint, MonoSingleton<PhotonOpMgr>.inst.CurPlaneCategory.ToString(), teammateMedal, opponentMedal);
+			PVPFightRecord record = new PVPFightRecord(currentTeammateScore, currentOpponentScore, false, true, false, fightStatus.VsPoint, MonoSingleton<PhotonOpMgr>.inst.CurPlaneCategory.ToString(), teammateMedal, opponentMedal);
 			PVPFightRecordMgr.Inst.Record(record);
 		}
 		else
@@ -772,53 +772,53 @@ public class PvpController : BaseMissionController
 
 	private void CacheEnemyAverageLevel()
 	{
-		float num = 0f;
-		int num2 = 0;
+		float totalEnemyLevel = 0f;
+		int enemyCount = 0;
 		foreach (PlayerInfo item in allBattlePlayer)
 		{
 			if (item.camp != MonoSingleton<GameInfo>.inst.camp)
 			{
-				num += (float)item.level;
-				num2++;
+				totalEnemyLevel += (float)item.level;
+				enemyCount++;
 			}
 		}
-		if (num2 == 0)
+		if (enemyCount == 0)
 		{
 			enemyAverageLevel = 0f;
 		}
 		else
 		{
-			enemyAverageLevel = num / (float)num2;
+			enemyAverageLevel = totalEnemyLevel / (float)enemyCount;
 		}
 	}
 
 	private void CaheEnemyAverageRank()
 	{
-		float num = 0f;
-		int num2 = 0;
+		float totalEnemyRank = 0f;
+		int enemyCount = 0;
 		foreach (PlayerInfo item in allBattlePlayer)
 		{
 			if (item.camp != MonoSingleton<GameInfo>.inst.camp)
 			{
-				num += (float)DataMgrSingleton<RankDataMgr>.Inst.GetRank(item.vspoint);
-				num2++;
+				totalEnemyRank += (float)DataMgrSingleton<RankDataMgr>.Inst.GetRank(item.vspoint);
+				enemyCount++;
 			}
 		}
-		if (num2 == 0)
+		if (enemyCount == 0)
 		{
 			enemyAverageRank = 1;
 		}
 		else
 		{
-			enemyAverageRank = (int)(num / (float)num2);
+			enemyAverageRank = (int)(totalEnemyRank / (float)enemyCount);
 		}
 	}
 
 	private void AddDropResource(int enemyLevel, int enemyRank)
 	{
-		bool flag = !PhotonDataMgr.inst.getIsAutoJoinRoom();
-		int valueOfPvpRandomResource = flag ? enemyLevel : enemyRank;
-		fightStatus.AddDropRes(gameMode, valueOfPvpRandomResource, flag);
+		bool isInvite = !PhotonDataMgr.inst.getIsAutoJoinRoom();
+		int valueOfPvpRandomResource = isInvite ? enemyLevel : enemyRank;
+		fightStatus.AddDropRes(gameMode, valueOfPvpRandomResource, isInvite);
 	}
 
 	private void AddTerrainReward()
@@ -899,28 +899,28 @@ public class PvpController : BaseMissionController
 		}
 		else if (MonoSingleton<BeforeGameInfo>.inst.GameMode == GameModes.PHOTON_VER_2V2)
 		{
-			PlayerInfo playerInfo2 = GetPlayerInfo(sufferName);
-			if (playerInfo2.camp != MonoSingleton<GameInfo>.inst.camp && IsPlayer(attackName))
+			PlayerInfo playerInfo = GetPlayerInfo(sufferName);
+			if (playerInfo.camp != MonoSingleton<GameInfo>.inst.camp && IsPlayer(attackName))
 			{
 				if (!MonoSingleton<BeforeGameInfo>.inst.IsTeamBattle)
 				{
-					int rewardExp2 = DataMgrSingleton<ExpDataMgr>.Inst.GetRewardExp(gameMode, playerInfo2.level);
-					fightStatus.AddRewardExp(rewardExp2);
+					int rewardExp = DataMgrSingleton<ExpDataMgr>.Inst.GetRewardExp(gameMode, playerInfo.level);
+					fightStatus.AddRewardExp(rewardExp);
 				}
-				int pvpKillEnemyRewardGold2 = DataMgrSingleton<EtcRewardDataMgr>.Inst.GetPvpKillEnemyRewardGold(enemyAverageRank, MonoSingleton<BeforeGameInfo>.inst.GameMode, MonoSingleton<BeforeGameInfo>.inst.IsTeamBattle);
-				fightStatus.AddRewardGold(pvpKillEnemyRewardGold2);
-				int rank2 = DataMgrSingleton<RankDataMgr>.Inst.GetRank(playerInfo2.vspoint);
-				AddDropResource(playerInfo2.level, rank2);
+				int pvpKillEnemyRewardGold = DataMgrSingleton<EtcRewardDataMgr>.Inst.GetPvpKillEnemyRewardGold(enemyAverageRank, MonoSingleton<BeforeGameInfo>.inst.GameMode, MonoSingleton<BeforeGameInfo>.inst.IsTeamBattle);
+				fightStatus.AddRewardGold(pvpKillEnemyRewardGold);
+				int rank = DataMgrSingleton<RankDataMgr>.Inst.GetRank(playerInfo.vspoint);
+				AddDropResource(playerInfo.level, rank);
 			}
 		}
-		int score = 0;
-		int score2 = 0;
-		CalcScore(ref score, ref score2);
-		Messenger<int, int>.Broadcast("RefreshFightScore", score, score2);
+		int teammateScore = 0;
+		int opponentScore = 0;
+		CalcScore(ref teammateScore, ref opponentScore);
+		Messenger<int, int>.Broadcast("RefreshFightScore", teammateScore, opponentScore);
 		if (IsOverTime)
 		{
 			PvpResult rlt = PvpResult.None;
-			if (score > score2)
+			if (teammateScore > opponentScore)
 			{
 				rlt = PvpResult.Win;
 			}
@@ -942,8 +942,8 @@ public class PvpController : BaseMissionController
 		if (totalDelay > planePosDelayEdge)
 		{
 			needDelay = true;
-			int num = (int)(totalDelay * 1000f);
-			Messenger<bool, int>.Broadcast("PvpWifiWarnning", true, num);
+			int delayMs = (int)(totalDelay * 1000f);
+			Messenger<bool, int>.Broadcast("PvpWifiWarnning", true, delayMs);
 		}
 		if (totalDelay >= planePosDelayAffectMisEdge)
 		{
@@ -983,11 +983,11 @@ public class PvpController : BaseMissionController
 	{
 		if (planePosCount >= 2 && totalDelay > planePosDelayEdge)
 		{
-			double d = PhotonNetwork.time - nowPhotonTime + (double)(totalDelay - planePosDelayEdge);
-			Vector3 a = nowPlanePos + (nowPlanePos - lastPlanePos) / (float)(nowPhotonTime - lastPhotonTime) * (float)d;
-			Vector3 a2 = (a - planeTrans.position) / (totalDelay - planePosDelayEdge);
-			Vector3 vector = planeTrans.position + a2 * Time.deltaTime;
-			planeTrans.position = vector;
+			double predictTime = PhotonNetwork.time - nowPhotonTime + (double)(totalDelay - planePosDelayEdge);
+			Vector3 predictedPos = nowPlanePos + (nowPlanePos - lastPlanePos) / (float)(nowPhotonTime - lastPhotonTime) * (float)predictTime;
+			Vector3 moveVelocity = (predictedPos - planeTrans.position) / (totalDelay - planePosDelayEdge);
+			Vector3 newPlanePos = planeTrans.position + moveVelocity * Time.deltaTime;
+			planeTrans.position = newPlanePos;
 		}
 	}
 
@@ -1167,9 +1167,9 @@ public class PvpController : BaseMissionController
 		MonoSingleton<PhotonOpMgr>.inst.SynServerTime();
 		if (DataMgrSingleton<PhotonParamMgr>.Inst.SpeedCheatOpen)
 		{
-			float num = Time.realtimeSinceStartup - pvpStartRealTime;
-			float num2 = (float)(PhotonNetwork.time - pvpStartPhotonTime);
-			if (Mathf.Abs(num - num2) > 1f)
+			float realElapsedTime = Time.realtimeSinceStartup - pvpStartRealTime;
+			float photonElapsedTime = (float)(PhotonNetwork.time - pvpStartPhotonTime);
+			if (Mathf.Abs(realElapsedTime - photonElapsedTime) > 1f)
 			{
 				PhotonNetwork.Disconnect();
 			}
