@@ -328,17 +328,17 @@ public class TeamManager : MonoSingleton<TeamManager>
 
 	private void CheckBattleDatas()
 	{
-		List<string> list = new List<string>();
+		List<string> removeKeys = new List<string>();
 		foreach (KeyValuePair<string, BattleData> battleData in battleDatas)
 		{
 			if (!myTeam.TeamMembers.ContainsKey(int.Parse(battleData.Key)))
 			{
-				list.Add(battleData.Key);
+				removeKeys.Add(battleData.Key);
 			}
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < removeKeys.Count; i++)
 		{
-			battleDatas.Remove(list[i]);
+			battleDatas.Remove(removeKeys[i]);
 		}
 	}
 
@@ -408,56 +408,56 @@ public class TeamManager : MonoSingleton<TeamManager>
 	private BattleData ParseBattleData(string data, long sentTime)
 	{
 		BattleData battleData = new BattleData();
-		Dictionary<string, object> dictionary = Json.Deserialize(data) as Dictionary<string, object>;
-		if (dictionary != null)
+		Dictionary<string, object> dataDic = Json.Deserialize(data) as Dictionary<string, object>;
+		if (dataDic != null)
 		{
-			if (dictionary.ContainsKey("id"))
+			if (dataDic.ContainsKey("id"))
 			{
-				battleData.id = dictionary["id"].ToString();
+				battleData.id = dataDic["id"].ToString();
 			}
-			if (dictionary.ContainsKey("name"))
+			if (dataDic.ContainsKey("name"))
 			{
-				battleData.name = dictionary["name"].ToString();
+				battleData.name = dataDic["name"].ToString();
 			}
-			if (dictionary.ContainsKey("avatar"))
+			if (dataDic.ContainsKey("avatar"))
 			{
-				battleData.avatar = dictionary["avatar"].ToString();
+				battleData.avatar = dataDic["avatar"].ToString();
 			}
-			if (dictionary.ContainsKey("title"))
+			if (dataDic.ContainsKey("title"))
 			{
-				battleData.title = int.Parse(dictionary["title"].ToString());
+				battleData.title = int.Parse(dataDic["title"].ToString());
 			}
-			if (dictionary.ContainsKey("serverId"))
+			if (dataDic.ContainsKey("serverId"))
 			{
-				battleData.serverId = dictionary["serverId"].ToString();
+				battleData.serverId = dataDic["serverId"].ToString();
 			}
-			if (dictionary.ContainsKey("roomName"))
+			if (dataDic.ContainsKey("roomName"))
 			{
-				battleData.roomName = dictionary["roomName"].ToString();
+				battleData.roomName = dataDic["roomName"].ToString();
 			}
-			if (dictionary.ContainsKey("gameVersion"))
+			if (dataDic.ContainsKey("gameVersion"))
 			{
-				battleData.gameVersion = dictionary["gameVersion"].ToString();
+				battleData.gameVersion = dataDic["gameVersion"].ToString();
 			}
-			if (dictionary.ContainsKey("currentPlane"))
+			if (dataDic.ContainsKey("currentPlane"))
 			{
-				battleData.currentPlane = dictionary["currentPlane"].ToString();
+				battleData.currentPlane = dataDic["currentPlane"].ToString();
 			}
-			if (dictionary.ContainsKey("gameMode"))
+			if (dataDic.ContainsKey("gameMode"))
 			{
-				battleData.gameMode = dictionary["gameMode"].ToString();
+				battleData.gameMode = dataDic["gameMode"].ToString();
 			}
-			if (dictionary.ContainsKey("battleMsg"))
+			if (dataDic.ContainsKey("battleMsg"))
 			{
-				battleData.battleMsg = dictionary["battleMsg"].ToString();
+				battleData.battleMsg = dataDic["battleMsg"].ToString();
 			}
-			if (dictionary.ContainsKey("battleId"))
+			if (dataDic.ContainsKey("battleId"))
 			{
-				battleData.battleId = dictionary["battleId"].ToString();
+				battleData.battleId = dataDic["battleId"].ToString();
 			}
-			if (dictionary.ContainsKey("sentTime"))
+			if (dataDic.ContainsKey("sentTime"))
 			{
-				battleData.sentTime = long.Parse(dictionary["sentTime"].ToString());
+				battleData.sentTime = long.Parse(dataDic["sentTime"].ToString());
 			}
 			else
 			{
@@ -784,8 +784,8 @@ public class TeamManager : MonoSingleton<TeamManager>
 		{
 			return null;
 		}
-		TeamMember value;
-		return myTeam.TeamMembers.TryGetValue(memberId, out value) ? value : null;
+		TeamMember teamMember;
+		return myTeam.TeamMembers.TryGetValue(memberId, out teamMember) ? teamMember : null;
 	}
 
 	public bool IsInPendingList(int id)
@@ -949,34 +949,34 @@ public class TeamManager : MonoSingleton<TeamManager>
 		}
 	}
 
-	public void RefuseJoinTeamSuccess(object obj)
+	public void RefuseJoinTeamSuccess(object response)
 	{
-		Dictionary<string, object> dictionary = obj as Dictionary<string, object>;
-		string requestJoinAlias = dictionary["RequestJoinAlias"].ToString();
+		Dictionary<string, object> responseDic = response as Dictionary<string, object>;
+		string requestJoinAlias = responseDic["RequestJoinAlias"].ToString();
 	}
 
-	public void AgreeJoinTeamSuccess(object obj)
+	public void AgreeJoinTeamSuccess(object response)
 	{
-		Dictionary<string, object> dictionary = obj as Dictionary<string, object>;
-		string requestJoinId = dictionary["RequestJoinId"].ToString();
-		string requestJoinAlias = dictionary["RequestJoinAlias"].ToString();
+		Dictionary<string, object> responseDic = response as Dictionary<string, object>;
+		string requestJoinId = responseDic["RequestJoinId"].ToString();
+		string requestJoinAlias = responseDic["RequestJoinAlias"].ToString();
 	}
 
 	public void AgreeJoinTeamFailed(object obj)
 	{
 	}
 
-	public void ChangeTeamMemberTitleSuccess(object obj)
+	public void ChangeTeamMemberTitleSuccess(object response)
 	{
-		Dictionary<string, object> dictionary = obj as Dictionary<string, object>;
-		if (dictionary.ContainsKey("Demotion"))
+		Dictionary<string, object> responseDic = response as Dictionary<string, object>;
+		if (responseDic.ContainsKey("Demotion"))
 		{
-			Dictionary<string, object> demotion = dictionary["Demotion"] as Dictionary<string, object>;
+			Dictionary<string, object> demotion = responseDic["Demotion"] as Dictionary<string, object>;
 			Dictionary<string, object> demotionPassive = demotion["passive"] as Dictionary<string, object>;
 		}
-		if (dictionary.ContainsKey("Promotion"))
+		if (responseDic.ContainsKey("Promotion"))
 		{
-			Dictionary<string, object> promotion = dictionary["Promotion"] as Dictionary<string, object>;
+			Dictionary<string, object> promotion = responseDic["Promotion"] as Dictionary<string, object>;
 			Dictionary<string, object> promotionPassive = promotion["passive"] as Dictionary<string, object>;
 		}
 	}
@@ -999,11 +999,11 @@ public class TeamManager : MonoSingleton<TeamManager>
 		Messenger.Broadcast("LeftTeam");
 	}
 
-	public void KickoutTeamPlayerSuccess(object obj)
+	public void KickoutTeamPlayerSuccess(object response)
 	{
-		Dictionary<string, object> dictionary = obj as Dictionary<string, object>;
-		string beKickoutId = dictionary["BeKickoutId"].ToString();
-		string beKickoutAlias = dictionary["BeKickoutIdAlias"].ToString();
+		Dictionary<string, object> responseDic = response as Dictionary<string, object>;
+		string beKickoutId = responseDic["BeKickoutId"].ToString();
+		string beKickoutAlias = responseDic["BeKickoutIdAlias"].ToString();
 	}
 
 	public static bool CanJoin(int id, ServerRegion region, int vspoint, Team team, out int reason, out int days)
