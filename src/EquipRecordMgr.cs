@@ -36,29 +36,29 @@ public class EquipRecordMgr
 		{
 			if (!string.IsNullOrEmpty(txtRecord))
 			{
-				Dictionary<string, object> dictionary = Json.Deserialize(txtRecord) as Dictionary<string, object>;
-				if (dictionary != null)
+				Dictionary<string, object> recordDict = Json.Deserialize(txtRecord) as Dictionary<string, object>;
+				if (recordDict != null)
 				{
-					foreach (KeyValuePair<string, object> item in dictionary)
+					foreach (KeyValuePair<string, object> item in recordDict)
 					{
 						string key = item.Key;
-						List<string> list = new List<string>();
-						List<object> list2 = item.Value as List<object>;
-						if (list2 == null)
+						List<string> equipList = new List<string>();
+						List<object> rawEquipList = item.Value as List<object>;
+						if (rawEquipList == null)
 						{
 							Debug.LogError("已激活装备,数据错误:" + item.Value);
 							continue;
 						}
-						foreach (object item2 in list2)
+						foreach (object rawEquip in rawEquipList)
 						{
-							string text = item2.ToString();
-							EquipmentRecordIndexDetail equipmentRecordIndexDetail = EquipmentRecordIndexDetail.DissectToDetail(text);
+							string equipIdx = rawEquip.ToString();
+							EquipmentRecordIndexDetail equipmentRecordIndexDetail = EquipmentRecordIndexDetail.DissectToDetail(equipIdx);
 							if (equipmentRecordIndexDetail.isValid)
 							{
-								list.Add(text);
+								equipList.Add(equipIdx);
 							}
 						}
-						activeEquipments[key] = list;
+						activeEquipments[key] = equipList;
 					}
 				}
 			}
@@ -78,22 +78,22 @@ public class EquipRecordMgr
 			{
 				return;
 			}
-			List<object> list = Json.Deserialize(txtRecord) as List<object>;
-			if (list == null)
+			List<object> rawSpareList = Json.Deserialize(txtRecord) as List<object>;
+			if (rawSpareList == null)
 			{
 				return;
 			}
-			foreach (object item in list)
+			foreach (object item in rawSpareList)
 			{
 				if (item == null)
 				{
 					continue;
 				}
-				string text = item.ToString();
-				EquipmentRecordIndexDetail equipmentRecordIndexDetail = EquipmentRecordIndexDetail.DissectToDetail(text);
+				string equipIdx = item.ToString();
+				EquipmentRecordIndexDetail equipmentRecordIndexDetail = EquipmentRecordIndexDetail.DissectToDetail(equipIdx);
 				if (equipmentRecordIndexDetail.isValid)
 				{
-					spareEquipList.Add(text);
+					spareEquipList.Add(equipIdx);
 				}
 			}
 		}
@@ -110,16 +110,16 @@ public class EquipRecordMgr
 
 	public List<string> GetSpareEquipList(EquipmentType eType)
 	{
-		List<string> list = new List<string>();
+		List<string> equipList = new List<string>();
 		string equipmentCode = EquipmentDataMgr.GetEquipmentCode(eType);
 		for (int i = 0; i < spareEquipList.Count; i++)
 		{
 			if (spareEquipList[i].StartsWith(equipmentCode))
 			{
-				list.Add(spareEquipList[i]);
+				equipList.Add(spareEquipList[i]);
 			}
 		}
-		return list;
+		return equipList;
 	}
 
 	public bool RemoveFromSpare(string equipIdx)
@@ -155,32 +155,32 @@ public class EquipRecordMgr
 
 	public List<string> GetAllActiveEquipments(string planCode, EquipmentType equipmentType)
 	{
-		List<string> list = new List<string>();
+		List<string> equipList = new List<string>();
 		List<string> allActiveEquipments = GetAllActiveEquipments(planCode);
 		foreach (string item in allActiveEquipments)
 		{
 			EquipmentRecordIndexDetail equipmentRecordIndexDetail = EquipmentRecordIndexDetail.DissectToDetail(item);
-			EquipmentType equipmentType2 = EquipmentDataMgr.GetEquipmentType(equipmentRecordIndexDetail.code);
-			if (equipmentType == equipmentType2)
+			EquipmentType itemEquipType = EquipmentDataMgr.GetEquipmentType(equipmentRecordIndexDetail.code);
+			if (equipmentType == itemEquipType)
 			{
-				list.Add(item);
+				equipList.Add(item);
 			}
 		}
-		return list;
+		return equipList;
 	}
 
 	public void RemoveActiveEquipment(string planeCode, EquipmentType equipmentType)
 	{
 		List<string> allActiveEquipments = GetAllActiveEquipments(planeCode, equipmentType);
-		List<string> allActiveEquipments2 = GetAllActiveEquipments(planeCode);
+		List<string> planeEquipments = GetAllActiveEquipments(planeCode);
 		for (int i = 0; i < allActiveEquipments.Count; i++)
 		{
 			string item = allActiveEquipments[i];
-			allActiveEquipments2.Remove(item);
+			planeEquipments.Remove(item);
 		}
 	}
 
-	public bool RemoveRemoveActiveEquipment(string planeCode, string equipIdx)
+	public bool RemoveActiveEquipment(string planeCode, string equipIdx)
 	{
 		List<string> allActiveEquipments = GetAllActiveEquipments(planeCode);
 		return allActiveEquipments.Remove(equipIdx);
@@ -199,9 +199,9 @@ public class EquipRecordMgr
 
 	public bool ReclaimEquipment(string equipmentIdx)
 	{
-		bool flag = false;
-		flag = spareEquipList.Remove(equipmentIdx);
-		if (flag)
+		bool removed = false;
+		removed = spareEquipList.Remove(equipmentIdx);
+		if (removed)
 		{
 			EquipmentRecordIndexDetail equipmentRecordIndexDetail = EquipmentRecordIndexDetail.DissectToDetail(equipmentIdx);
 			Cost reclaim = DataMgrSingleton<EquipmentSynthesizeMgr>.Inst.GetReclaim(equipmentRecordIndexDetail.equipType, equipmentRecordIndexDetail.level);
@@ -213,14 +213,14 @@ public class EquipRecordMgr
 			MonoSingleton<Client>.inst.Request("ReclaimEquipment", equipmentIdx);
 			PromptReclaimMsg(reclaim);
 		}
-		return flag;
+		return removed;
 	}
 
 	private void PromptReclaimMsg(Cost gainRes)
 	{
 		string costTypeName = LocalizeUtils.GetCostTypeName(gainRes.CostType);
-		string text = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("YouGotThe", costTypeName);
-		MonoSingleton<PageController>.inst.ShowPopPage("PromptMsgPage", PageData.Hash("text", text, "color", UIDataUtils.GREEN_TXT_COLOR, "keepDepthIfExist", false, "sustain", 3f));
+		string msg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("YouGotThe", costTypeName);
+		MonoSingleton<PageController>.inst.ShowPopPage("PromptMsgPage", PageData.Hash("text", msg, "color", UIDataUtils.GREEN_TXT_COLOR, "keepDepthIfExist", false, "sustain", 3f));
 	}
 
 	public bool CreateEquipment(EquipmentType eType, int level)
@@ -230,11 +230,11 @@ public class EquipRecordMgr
 		return true;
 	}
 
-	public void OnCreateEquipmentSuccess(object obj)
+	public void OnCreateEquipmentSuccess(object response)
 	{
-		Dictionary<string, object> dictionary = obj as Dictionary<string, object>;
-		string obj2 = dictionary["NewCreatedEquipment"].ToString();
-		Messenger<string>.Broadcast("CreateEquipmentSuccess", obj2);
+		Dictionary<string, object> responseDict = response as Dictionary<string, object>;
+		string newEquipIdx = responseDict["NewCreatedEquipment"].ToString();
+		Messenger<string>.Broadcast("CreateEquipmentSuccess", newEquipIdx);
 	}
 
 	public void InstallEquipment(string planeCode, string equipIdx)
@@ -263,8 +263,8 @@ public class EquipRecordMgr
 
 	public void UninstallEquipment(string planeCode, string equipIdx)
 	{
-		bool flag = RemoveRemoveActiveEquipment(planeCode, equipIdx);
-		if (flag)
+		bool removed = RemoveActiveEquipment(planeCode, equipIdx);
+		if (removed)
 		{
 			AddToSpare(equipIdx);
 			string strengthenTimingKey = GetStrengthenTimingKey(planeCode, equipIdx);
@@ -292,8 +292,8 @@ public class EquipRecordMgr
 
 	public bool IsEquipInStrengthen(string planeCode, string equipIdx)
 	{
-		double num = 0.0;
-		return IsEquipInStrengthen(planeCode, equipIdx, out num);
+		double timeRemain = 0.0;
+		return IsEquipInStrengthen(planeCode, equipIdx, out timeRemain);
 	}
 
 	public static List<string> ParseEquipList(string jsonRecord, string planeCode)
@@ -305,8 +305,8 @@ public class EquipRecordMgr
 			{
 				return result;
 			}
-			Dictionary<string, object> dictionary = Json.Deserialize(jsonRecord) as Dictionary<string, object>;
-			if (dictionary == null)
+			Dictionary<string, object> recordDict = Json.Deserialize(jsonRecord) as Dictionary<string, object>;
+			if (recordDict == null)
 			{
 				return result;
 			}
@@ -314,16 +314,16 @@ public class EquipRecordMgr
 			{
 				return result;
 			}
-			if (!dictionary.ContainsKey(planeCode))
+			if (!recordDict.ContainsKey(planeCode))
 			{
 				return result;
 			}
-			List<object> list = dictionary[planeCode] as List<object>;
-			if (list == null)
+			List<object> rawEquipList = recordDict[planeCode] as List<object>;
+			if (rawEquipList == null)
 			{
 				return result;
 			}
-			using (List<object>.Enumerator enumerator = list.GetEnumerator())
+			using (List<object>.Enumerator enumerator = rawEquipList.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -343,14 +343,14 @@ public class EquipRecordMgr
 	public EquipmentType EnoughResToCreateEquipment()
 	{
 		EquipmentType result = EquipmentType.none;
-		EquipmentType[] array = new EquipmentType[4]
+		EquipmentType[] equipTypes = new EquipmentType[4]
 		{
 			EquipmentType.engine,
 			EquipmentType.armor,
 			EquipmentType.radar,
 			EquipmentType.crane
 		};
-		foreach (EquipmentType eType in array)
+		foreach (EquipmentType eType in equipTypes)
 		{
 			if (IsEnoughResToCreateEquipment(eType))
 			{
@@ -363,27 +363,27 @@ public class EquipRecordMgr
 
 	public bool IsEnoughResToCreateEquipment(EquipmentType eType)
 	{
-		bool flag = false;
+		bool isEnough = false;
 		for (int i = 1; i <= 3; i++)
 		{
 			Cost price = DataMgrSingleton<EquipmentSynthesizeMgr>.Inst.GetPrice(eType, i);
 			if (CostHelper.IsMoneyEnough(price, false))
 			{
-				flag = true;
+				isEnough = true;
 				break;
 			}
 		}
-		return flag;
+		return isEnough;
 	}
 
 	public bool HasUnusedEquipmentForPlane(string planeCode)
 	{
-		bool flag = false;
+		bool hasUnused = false;
 		if (!Singleton<PlaneRecordMgr>.inst.IsPlaneOwned(planeCode))
 		{
 			return false;
 		}
-		EquipmentType[] array = new EquipmentType[4]
+		EquipmentType[] equipTypes = new EquipmentType[4]
 		{
 			EquipmentType.engine,
 			EquipmentType.armor,
@@ -391,30 +391,30 @@ public class EquipRecordMgr
 			EquipmentType.crane
 		};
 		PlaneNature planeNature = DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPlaneNature(planeCode);
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < equipTypes.Length; i++)
 		{
-			EquipmentType eType = array[i];
+			EquipmentType eType = equipTypes[i];
 			string activeEquipment = Inst.GetActiveEquipment(planeCode, eType);
 			if (string.IsNullOrEmpty(activeEquipment))
 			{
 				List<string> spareEquipList = Inst.GetSpareEquipList(eType);
 				for (int j = 0; j < spareEquipList.Count; j++)
 				{
-					string text = spareEquipList[j];
-					EquipmentRecordIndexDetail equipmentRecordIndexDetail = EquipmentRecordIndexDetail.DissectToDetail(text);
-					bool flag2 = EquipmentDataMgr.IsNatureMatch(equipmentRecordIndexDetail.nature, planeNature);
-					if (flag2)
+					string equipIdx = spareEquipList[j];
+					EquipmentRecordIndexDetail equipmentRecordIndexDetail = EquipmentRecordIndexDetail.DissectToDetail(equipIdx);
+					bool isMatch = EquipmentDataMgr.IsNatureMatch(equipmentRecordIndexDetail.nature, planeNature);
+					if (isMatch)
 					{
-						flag = true;
+						hasUnused = true;
 						break;
 					}
 				}
 			}
-			if (flag)
+			if (hasUnused)
 			{
 				break;
 			}
 		}
-		return flag;
+		return hasUnused;
 	}
 }
