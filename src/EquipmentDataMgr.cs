@@ -28,18 +28,18 @@ public class EquipmentDataMgr : DataMgrSingleton<EquipmentDataMgr>
 		equipNatureProbDic.Clear();
 		try
 		{
-			Dictionary<string, object> dictionary = dict["natureProb"] as Dictionary<string, object>;
-			foreach (KeyValuePair<string, object> item in dictionary)
+			Dictionary<string, object> natureProbJson = dict["natureProb"] as Dictionary<string, object>;
+			foreach (KeyValuePair<string, object> item in natureProbJson)
 			{
-				Dictionary<string, object> dictionary2 = item.Value as Dictionary<string, object>;
-				Dictionary<EquipmentNature, int> dictionary3 = new Dictionary<EquipmentNature, int>();
-				foreach (KeyValuePair<string, object> item2 in dictionary2)
+				Dictionary<string, object> probJson = item.Value as Dictionary<string, object>;
+				Dictionary<EquipmentNature, int> probDict = new Dictionary<EquipmentNature, int>();
+				foreach (KeyValuePair<string, object> item2 in probJson)
 				{
 					EquipmentNature key = (EquipmentNature)int.Parse(item2.Key);
 					int value = int.Parse(item2.Value.ToString());
-					dictionary3[key] = value;
+					probDict[key] = value;
 				}
-				equipNatureProbDic[item.Key] = dictionary3;
+				equipNatureProbDic[item.Key] = probDict;
 			}
 		}
 		catch (Exception ex)
@@ -53,11 +53,11 @@ public class EquipmentDataMgr : DataMgrSingleton<EquipmentDataMgr>
 		try
 		{
 			attrValueDic.Clear();
-			Dictionary<string, object> dictionary = dict["attrValue"] as Dictionary<string, object>;
-			foreach (KeyValuePair<string, object> item in dictionary)
+			Dictionary<string, object> attrValueJson = dict["attrValue"] as Dictionary<string, object>;
+			foreach (KeyValuePair<string, object> item in attrValueJson)
 			{
-				Dictionary<string, object> dictionary2 = item.Value as Dictionary<string, object>;
-				foreach (KeyValuePair<string, object> item2 in dictionary2)
+				Dictionary<string, object> valueJson = item.Value as Dictionary<string, object>;
+				foreach (KeyValuePair<string, object> item2 in valueJson)
 				{
 					string key = item.Key + "_" + item2.Key;
 					float value = float.Parse(item2.Value.ToString());
@@ -77,11 +77,11 @@ public class EquipmentDataMgr : DataMgrSingleton<EquipmentDataMgr>
 		try
 		{
 			limitSlotDic.Clear();
-			Dictionary<string, object> dictionary = dict["limitSlot"] as Dictionary<string, object>;
-			foreach (KeyValuePair<string, object> item in dictionary)
+			Dictionary<string, object> limitSlotJson = dict["limitSlot"] as Dictionary<string, object>;
+			foreach (KeyValuePair<string, object> item in limitSlotJson)
 			{
-				Dictionary<string, object> dictionary2 = item.Value as Dictionary<string, object>;
-				foreach (KeyValuePair<string, object> item2 in dictionary2)
+				Dictionary<string, object> slotJson = item.Value as Dictionary<string, object>;
+				foreach (KeyValuePair<string, object> item2 in slotJson)
 				{
 					string key = item.Key + "_" + item2.Key;
 					int value = int.Parse(item2.Value.ToString());
@@ -101,11 +101,11 @@ public class EquipmentDataMgr : DataMgrSingleton<EquipmentDataMgr>
 		try
 		{
 			effectTypeDic.Clear();
-			Dictionary<string, object> dictionary = dict["attr"] as Dictionary<string, object>;
-			foreach (KeyValuePair<string, object> item in dictionary)
+			Dictionary<string, object> attrJson = dict["attr"] as Dictionary<string, object>;
+			foreach (KeyValuePair<string, object> item in attrJson)
 			{
-				Dictionary<string, object> dictionary2 = item.Value as Dictionary<string, object>;
-				foreach (KeyValuePair<string, object> item2 in dictionary2)
+				Dictionary<string, object> effectJson = item.Value as Dictionary<string, object>;
+				foreach (KeyValuePair<string, object> item2 in effectJson)
 				{
 					string key = item.Key + "_" + item2.Key;
 					EquipmentEffect equipmentEffect = (EquipmentEffect)Enum.Parse(typeof(EquipmentEffect), item2.Value.ToString());
@@ -163,7 +163,7 @@ public class EquipmentDataMgr : DataMgrSingleton<EquipmentDataMgr>
 
 	public Dictionary<EquipmentEffect, float> CalcTotalEffect(List<string> equipmentList, List<string> strengthenList = null)
 	{
-		Dictionary<EquipmentEffect, float> dictionary = new Dictionary<EquipmentEffect, float>();
+		Dictionary<EquipmentEffect, float> totalEffect = new Dictionary<EquipmentEffect, float>();
 		foreach (string equipment in equipmentList)
 		{
 			EquipmentRecordIndexDetail equipmentRecordIndexDetail = EquipmentRecordIndexDetail.DissectToDetail(equipment);
@@ -174,16 +174,16 @@ public class EquipmentDataMgr : DataMgrSingleton<EquipmentDataMgr>
 				equipmentAttrValue *= 2f;
 			}
 			float value = 0f;
-			if (dictionary.TryGetValue(equipmentEffect, out value))
+			if (totalEffect.TryGetValue(equipmentEffect, out value))
 			{
-				dictionary[equipmentEffect] = equipmentAttrValue + value;
+				totalEffect[equipmentEffect] = equipmentAttrValue + value;
 			}
 			else
 			{
-				dictionary[equipmentEffect] = equipmentAttrValue;
+				totalEffect[equipmentEffect] = equipmentAttrValue;
 			}
 		}
-		return dictionary;
+		return totalEffect;
 	}
 
 	public static string GetEquipmentCode(EquipmentType eType)
@@ -213,22 +213,22 @@ public class EquipmentDataMgr : DataMgrSingleton<EquipmentDataMgr>
 	public static EquipmentType GetEquipmentType(string code)
 	{
 		EquipmentType result = EquipmentType.airfoil;
-		string text = code;
-		if (text != null)
+		string equipCode = code;
+		if (equipCode != null)
 		{
-			if (text == "A")
+			if (equipCode == "A")
 			{
 				result = EquipmentType.armor;
 			}
-			else if (text == "E")
+			else if (equipCode == "E")
 			{
 				result = EquipmentType.engine;
 			}
-			else if (text == "C")
+			else if (equipCode == "C")
 			{
 				result = EquipmentType.crane;
 			}
-			else if (text == "R")
+			else if (equipCode == "R")
 			{
 				result = EquipmentType.radar;
 			}
