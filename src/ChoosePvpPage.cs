@@ -134,23 +134,23 @@ public class ChoosePvpPage : BasePage
         string currentPlane = Singleton<PlaneRecordMgr>.inst.CurrentPlane;
         PlaneCategory planeCategory = DataMgrSingleton<PlaneEtcInfoMgr>.Inst.GetPlaneCategory(currentPlane);
         string category = planeCategory.ToString();
-        string text2 = string.Empty;
-        string text3 = string.Empty;
+        string fromCategory = string.Empty;
+        string toCategory = string.Empty;
         if (planeCategory == PlaneCategory.S || planeCategory == PlaneCategory.S2)
         {
-            text2 = PlaneCategory.S.ToString();
-            text3 = PlaneCategory.S.ToString();
+            fromCategory = PlaneCategory.S.ToString();
+            toCategory = PlaneCategory.S.ToString();
         }
         else
         {
-            text2 = category;
-            text3 = category;
+            fromCategory = category;
+            toCategory = category;
         }
         return MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PvpModeIntro", new object[]
         {
             category,
-            text2,
-            text3
+            fromCategory,
+            toCategory
         });
     }
 
@@ -166,13 +166,13 @@ public class ChoosePvpPage : BasePage
             PvpBonusMsgDialog.DismissIfActive();
             return;
         }
-        string value = string.Empty;
+        string title = string.Empty;
         Messenger<UIMapCloseDialogPlayAni>.Broadcast("CloseMapDialogMsg", UIMapCloseDialogPlayAni.DontNeed);
-        value = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PvpSupplyPkg", new object[0]);
-        GameObject gameObject = MonoSingleton<PageController>.inst.ShowPopPage("PvpBonusMsgDialog", PageData.Hash(new object[]
+        title = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PvpSupplyPkg", new object[0]);
+        GameObject dialogObject = MonoSingleton<PageController>.inst.ShowPopPage("PvpBonusMsgDialog", PageData.Hash(new object[]
         {
             "title",
-            value,
+            title,
             "msg",
             dialogMsg,
             "scaleFrom",
@@ -182,28 +182,28 @@ public class ChoosePvpPage : BasePage
             "dontTweenOnDismiss",
             true
         }));
-        gameObject.transform.position = this.popDialogPosTrans.position;
+        dialogObject.transform.position = this.popDialogPosTrans.position;
     }
 
     private string GetDialogMsg()
     {
-        string text = string.Empty;
+        string msg = string.Empty;
         PvpBonusPkgState getCurrentBonusState = Singleton<PvpBonusPkgRecordMgr>.inst.GetCurrentBonusState;
         switch (getCurrentBonusState)
         {
         case PvpBonusPkgState.WaitComplete:
-            text = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PvpSupplyPkgIntro", new object[]
+            msg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PvpSupplyPkgIntro", new object[]
             {
                 Singleton<PvpBonusPkgRecordMgr>.inst.Target
             });
             break;
         case PvpBonusPkgState.WaitStart:
-            text = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("NextPvpSupplyPkgTiming", new object[0]) + TimeFormatter.FormatTime(Singleton<PvpBonusPkgRecordMgr>.inst.ResetInTime, TimeFormatter.TimeUnitType.t1);
+            msg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("NextPvpSupplyPkgTiming", new object[0]) + TimeFormatter.FormatTime(Singleton<PvpBonusPkgRecordMgr>.inst.ResetInTime, TimeFormatter.TimeUnitType.t1);
             break;
         case PvpBonusPkgState.WaitReceive:
-            text = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PvpSupplyPkgUnlocked", new object[0]);
+            msg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("PvpSupplyPkgUnlocked", new object[0]);
             break;
         }
-        return text;
+        return msg;
     }
 }

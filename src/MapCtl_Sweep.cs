@@ -162,13 +162,13 @@ public class MapCtl_Sweep : MapModeBasicCtl
     private Vector3 GetBalloonBombBirthPoint()
     {
         Vector3 playerPos = GameInfo.inst.PlayerPosition;
-        List<Vector3> list = DataMgrSingleton<BirthPointMgr>.Inst.GetNearbyPositionList(playerPos, 2000);
+        List<Vector3> nearbyPoints = DataMgrSingleton<BirthPointMgr>.Inst.GetNearbyPositionList(playerPos, 2000);
         Vector3 result = Vector3.zero;
 
         bool findPoint = false;
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < nearbyPoints.Count; i++)
         {
-            Vector3 point = list[i];
+            Vector3 point = nearbyPoints[i];
             if (IsValidBalloonBombBirthPoint(point))
             {
                 result = point;
@@ -203,8 +203,8 @@ public class MapCtl_Sweep : MapModeBasicCtl
         {
             if (tmpList[i].transform == null) continue;
             Vector3 pos = tmpList[i].transform.position;
-            Vector3 pos1 = pos - position;
-            if (pos1.sqrMagnitude< dis)
+            Vector3 offset = pos - position;
+            if (offset.sqrMagnitude< dis)
             {
                 result = false;
                 break;
@@ -216,18 +216,18 @@ public class MapCtl_Sweep : MapModeBasicCtl
     private void CreateAfterAIDestroy()
     {
         List<UnitManager> tmpList = GameInfo.inst.enemyUnitMangerList;
-        int num1 = 0;
-        int num2 = 0;
+        int aiPlaneCnt = 0;
+        int balloonCnt = 0;
         for (int i = 0; i < tmpList.Count; i++)
         {
             SpecificType specificType = tmpList[i].unitAction.specificType;
             if (specificType == SpecificType.Planes)
             {
-                num1++;
+                aiPlaneCnt++;
             }
             else if (specificType == SpecificType.BalloonBomb)
             {
-                num2++;
+                balloonCnt++;
             }
         }
 
@@ -247,11 +247,11 @@ public class MapCtl_Sweep : MapModeBasicCtl
             createBalloon = false;
         }
 
-        if (num1 >= sweepData.aiPlaneAmt2)
+        if (aiPlaneCnt >= sweepData.aiPlaneAmt2)
         {
             createBalloon = true;
         }
-        else if (num2 >= sweepData.tgtAmt2)
+        else if (balloonCnt >= sweepData.tgtAmt2)
         {
             createBalloon = false;
         }

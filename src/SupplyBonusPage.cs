@@ -131,7 +131,7 @@ public class SupplyBonusPage : BasePage
 
 	private void SetLayout(int rwdItemNum)
 	{
-		Dictionary<int, Vector2> dictionary = new Dictionary<int, Vector2>
+		Dictionary<int, Vector2> bgSizeDic = new Dictionary<int, Vector2>
 		{
 			{
 				8,
@@ -150,7 +150,7 @@ public class SupplyBonusPage : BasePage
 				new Vector2(1050f, 750f)
 			}
 		};
-		Dictionary<int, Vector2> dictionary2 = new Dictionary<int, Vector2>
+		Dictionary<int, Vector2> cellSizeDic = new Dictionary<int, Vector2>
 		{
 			{
 				8,
@@ -169,7 +169,7 @@ public class SupplyBonusPage : BasePage
 				new Vector2(420f, 376f)
 			}
 		};
-		Dictionary<int, int> dictionary3 = new Dictionary<int, int>
+		Dictionary<int, int> maxPerLineDic = new Dictionary<int, int>
 		{
 			{
 				8,
@@ -188,30 +188,30 @@ public class SupplyBonusPage : BasePage
 				3
 			}
 		};
-		int num = 8;
+		int layoutNum = 8;
 		if (rwdItemNum > 6)
 		{
-			num = 8;
+			layoutNum = 8;
 		}
 		else if (rwdItemNum > 4)
 		{
-			num = 6;
+			layoutNum = 6;
 		}
 		else if (rwdItemNum > 2)
 		{
-			num = 4;
+			layoutNum = 4;
 		}
 		else
 		{
-			num = 2;
+			layoutNum = 2;
 		}
-		Vector2 vector = dictionary[num];
-		sprite_background.width = (int)vector.x;
-		sprite_background.height = (int)vector.y;
-		Vector2 vector2 = dictionary2[num];
-		bonusGrid.cellWidth = vector2.x;
-		bonusGrid.cellHeight = vector2.y;
-		int maxPerLine = dictionary3[num];
+		Vector2 bgSize = bgSizeDic[layoutNum];
+		sprite_background.width = (int)bgSize.x;
+		sprite_background.height = (int)bgSize.y;
+		Vector2 cellSize = cellSizeDic[layoutNum];
+		bonusGrid.cellWidth = cellSize.x;
+		bonusGrid.cellHeight = cellSize.y;
+		int maxPerLine = maxPerLineDic[layoutNum];
 		bonusGrid.maxPerLine = maxPerLine;
 		bonusGrid.Reposition();
 	}
