@@ -45,21 +45,21 @@ public class PremiumPageLogic : BasePage
     this.rootDataModel.Title = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("Boost");
     this.rootDataModel.Msg = MonoBehaviourSingleton<LanguageManager>.inst.GetValue("Boost_Msg");
     this.RefreshOwnParts();
-    int num1 = 0;
+    int itemIndex = 0;
     foreach (PremiumType displayPremium in DataMgrSingleton<PremiumDataMgr>.Inst.displayPremiums)
     {
       Premium premium = DataMgrSingleton<PremiumDataMgr>.Inst.GetPremium(displayPremium);
       PremiumModelItem premiumModelItem;
-      if (this.rootDataModel.Table.Count >= num1 + 1)
+      if (this.rootDataModel.Table.Count >= itemIndex + 1)
       {
-        premiumModelItem = (PremiumModelItem) this.rootDataModel.Table.GetItem(num1);
+        premiumModelItem = (PremiumModelItem) this.rootDataModel.Table.GetItem(itemIndex);
       }
       else
       {
         premiumModelItem = new PremiumModelItem();
         this.rootDataModel.Table.Add(premiumModelItem);
       }
-      ++num1;
+      ++itemIndex;
       float timeLeft = PremiumRecordMgr.Inst.GetTimeLeft(premium.type);
       premiumModelItem.PremiumData = premium;
       premiumModelItem.PremiumId = premium.id;
@@ -81,8 +81,8 @@ public class PremiumPageLogic : BasePage
         premiumCostModel.CostIcon = UIDataUtils.GetCostSmallSprite(premium.price[index].CostType);
         premiumCostModel.CostValue = premium.price[index].CostValue;
         premiumCostModel.CostScale = Vector3.one;
-        bool flag = CostHelper.IsMoneyEnough(premium.price[index], false);
-        premiumCostModel.CostValueColor = flag ? Color.white : UIDataUtils.RED_TXT_COLOR;
+        bool isEnough = CostHelper.IsMoneyEnough(premium.price[index], false);
+        premiumCostModel.CostValueColor = isEnough ? Color.white : UIDataUtils.RED_TXT_COLOR;
       }
       premiumModelItem.PurchaseTime = string.Empty;
       premiumModelItem.TimeLeft = TimeFormatter.FormatTime(timeLeft, TimeFormatter.TimeUnitType.t1);
@@ -94,14 +94,14 @@ public class PremiumPageLogic : BasePage
 
   private void RefreshLeftTime()
   {
-    int num = 0;
+    int itemIndex = 0;
     foreach (PremiumType displayPremium in DataMgrSingleton<PremiumDataMgr>.Inst.displayPremiums)
     {
       Premium premium = DataMgrSingleton<PremiumDataMgr>.Inst.GetPremium(displayPremium);
       PremiumModelItem premiumModelItem = (PremiumModelItem) null;
-      if (this.rootDataModel.Table.Count >= num + 1)
-        premiumModelItem = (PremiumModelItem) this.rootDataModel.Table.GetItem(num);
-      ++num;
+      if (this.rootDataModel.Table.Count >= itemIndex + 1)
+        premiumModelItem = (PremiumModelItem) this.rootDataModel.Table.GetItem(itemIndex);
+      ++itemIndex;
       if (premiumModelItem != null)
       {
         float timeLeft = PremiumRecordMgr.Inst.GetTimeLeft(premium.type);
@@ -117,32 +117,32 @@ public class PremiumPageLogic : BasePage
   private void RefreshOwnParts()
   {
     CostType[] costTypeArray = new CostType[6]{ CostType.P1, CostType.P2, CostType.P3, CostType.P4, CostType.P5, CostType.P6 };
-    int num = 0;
+    int ownPartCount = 0;
     for (int index = 0; index < costTypeArray.Length; ++index)
     {
       int ownVal = CostHelper.GetOwnVal(costTypeArray[index]);
       if (ownVal > 0)
       {
         UIOwnPrototypeModuleItem prototypeModuleItem = (UIOwnPrototypeModuleItem) null;
-        if (((Collection<UIOwnPrototypeModuleItem>) this.rootDataModel.OwnParts).Count > num)
+        if (this.rootDataModel.OwnParts.Count > ownPartCount)
         {
-          prototypeModuleItem = ((Collection<UIOwnPrototypeModuleItem>) this.rootDataModel.OwnParts).GetItem(num);
+          prototypeModuleItem = this.rootDataModel.OwnParts.GetItem(ownPartCount);
         }
         else
         {
           prototypeModuleItem = new UIOwnPrototypeModuleItem();
-          ((Collection<UIOwnPrototypeModuleItem>) this.rootDataModel.OwnParts).Add(prototypeModuleItem);
+          this.rootDataModel.OwnParts.Add(prototypeModuleItem);
         }
         prototypeModuleItem.CostIcon = UIDataUtils.GetCostSmallSprite(costTypeArray[index]);
         prototypeModuleItem.CostValue = ownVal;
         prototypeModuleItem.CostScale = Vector3.one;
         prototypeModuleItem.CostValueColor = Color.white;
         prototypeModuleItem.PMType = costTypeArray[index];
-        ++num;
+        ++ownPartCount;
       }
     }
-    while (num < ((Collection<UIOwnPrototypeModuleItem>) this.rootDataModel.OwnParts).Count)
-      ((Collection<UIOwnPrototypeModuleItem>) this.rootDataModel.OwnParts).Remove(num);
+    while (ownPartCount < this.rootDataModel.OwnParts.Count)
+      this.rootDataModel.OwnParts.Remove(ownPartCount);
   }
 
   private void AddListener()
