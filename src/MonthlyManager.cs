@@ -61,7 +61,7 @@ public class MonthlyManager : Singleton<MonthlyManager>
             {   // 月卡未过期
 
                 DateTime startTime = TimeManager.UNIX_START;
-                DateTime lastTime = startTime.AddSeconds((double)data[id].lastTime);
+                DateTime lastTime = startTime.AddSeconds(data[id].lastTime);
 
                 //  北京时间 +8小时
                 bool isSame = TimeManager.IsSameDay((MonoBehaviourSingleton<TimeManager>.inst.Now).AddHours(8), lastTime.AddHours(8));
@@ -130,8 +130,8 @@ public class MonthlyManager : Singleton<MonthlyManager>
         {
 
             DateTime startTime = TimeManager.UNIX_START;
-            DateTime lastTime = startTime.AddSeconds((double)data[id].lastTime);
-            DateTime expireTime = startTime.AddSeconds((double)data[id].expireTime);
+            DateTime lastTime = startTime.AddSeconds(data[id].lastTime);
+            DateTime expireTime = startTime.AddSeconds(data[id].expireTime);
 
             TimeSpan span = expireTime - MonoBehaviourSingleton<TimeManager>.inst.Now;
 
