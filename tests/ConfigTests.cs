@@ -9,15 +9,21 @@ namespace Tests
 {
 	public class ConfigTests
 	{
-		[Fact]
-		public void Every_data_manager_loads_its_file_without_an_error()
+		// Each data manager of the game, loaded from its file.
+		static void LoadEveryDataManager()
 		{
-			GameRun.ToHangar();
 			foreach (Type t in typeof(ConfigDataHelper).Assembly.GetTypes().Where(t => !t.IsAbstract && t.BaseType != null
 				&& t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(DataMgrSingleton<>)))
 			{
 				t.BaseType.GetProperty("Inst").GetValue(null);
 			}
+		}
+
+		[Fact]
+		public void Every_data_manager_loads_its_file_without_an_error()
+		{
+			GameRun.ToHangar();
+			LoadEveryDataManager();
 			Assert.Empty(GameRun.Errors);
 		}
 
@@ -31,11 +37,7 @@ namespace Tests
 			try
 			{
 				Transform main = GameRun.ToHangar("\"Exp\":100");
-				foreach (Type t in typeof(ConfigDataHelper).Assembly.GetTypes().Where(t => !t.IsAbstract && t.BaseType != null
-					&& t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(DataMgrSingleton<>)))
-				{
-					t.BaseType.GetProperty("Inst").GetValue(null);
-				}
+				LoadEveryDataManager();
 				GameRun.Click(main, "Store");
 				Transform push = GameObject.Find("StorePage").transform.Find("Scroll/Table/PushPlane");
 				Assert.Equal("6000", GameRun.Text(push, "Price"));
