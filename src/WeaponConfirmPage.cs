@@ -110,7 +110,7 @@ public class WeaponConfirmPage : BasePage
 			CostVal = wPrice.Cost.CostValue;
 		}
 
-		CostValColor = CostHelper.IsMoneyEnough(wPrice.Cost, false)? Color.white : UIDataUtils.RED_TXT_COLOR;
+		CostValColor = CostHelper.IsMoneyEnough(wPrice.Cost.CostType, CostVal, false)? Color.white : UIDataUtils.RED_TXT_COLOR;
         CostIcon = UIDataUtils.GetCostSprite(wPrice.Cost.CostType);
     }
 

@@ -798,7 +798,7 @@ public class WeaponItemModel : CommonItemModel
             PurchaseAmount = "+ " + wPrice.Amount + " " + LanguageManager.inst.GetValue("AMMO");
         }
 
-        PriceTxtColor = CostHelper.IsMoneyEnough(wPrice.Cost, false) ? Color.white : UIDataUtils.RED_TXT_COLOR;
+        PriceTxtColor = CostHelper.IsMoneyEnough(wPrice.Cost.CostType, Price, false) ? Color.white : UIDataUtils.RED_TXT_COLOR;
 
         CostIcon = UIDataUtils.GetCostSprite(wPrice.Cost.CostType);
     }

@@ -103,9 +103,15 @@ namespace Tests
 		[Fact]
 		public void Prices_and_what_is_missing_show_their_currency()
 		{
-			Transform page = Shop("\"Gold\":100,\"Diamond\":0", "Cannon");
+			Transform page = Shop("\"Gold\":180,\"Diamond\":0", "Cannon");
 			Assert.Equal("Icon_Gold", GameRun.Sprite(page, "ScrollView/Cannon/1/Price/Icon"));
 			Assert.Equal("10", GameRun.Text(page, "ScrollView/Cannon/2/Price"));
+			// 180 gold pays the discounted 160 (of 200), so only the diamond price shows red.
+			Assert.Equal(Color.white, page.Find("ScrollView/Cannon/1/Price").GetComponent<UILabel>().color);
+			Assert.Equal(UIDataUtils.RED_TXT_COLOR, page.Find("ScrollView/Cannon/2/Price").GetComponent<UILabel>().color);
+			GameRun.Click(page, "ScrollView/Cannon/1/Buy");
+			Assert.Equal(Color.white, GameObject.Find("WeaponConfirmPage").transform.Find("Price").GetComponent<UILabel>().color);
+			GameRun.Click(GameObject.Find("WeaponConfirmPage").transform, "Close");
 			Assert.Equal("Icon_Diamond", GameRun.Sprite(page, "ScrollView/Cannon/2/Price/Icon"));
 			GameRun.Click(page, "ScrollView/Cannon/2/Buy");
 			Transform confirm = GameObject.Find("WeaponConfirmPage").transform;
