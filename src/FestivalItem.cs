@@ -263,7 +263,7 @@ public class FestivalItem : MonoBehaviourContext
 
 	private void Update()
 	{
-		Countdown = (int)(gift.endTime - MonoBehaviourSingleton<TimeManager>.inst.ServerTime);
+		Countdown = (int)(gift.endTime - MonoBehaviourSingleton<TimeManager>.inst.ServerTimeAtServerTimeZoom);
 		if (Countdown <= 0)
 		{
 			base.enabled = false;

@@ -65,7 +65,7 @@ public class FestivalShopAddDataMgr: DataMgrSingleton<FestivalShopAddDataMgr>
 	public string GetCurrentHolidayName(){
 		for (int i = 0; i < dataList.Count; i++) {
 			var item = dataList [i];
-			if (item.IsActive (MonoBehaviourSingleton<TimeManager>.inst.ServerTime)) {
+			if (item.IsActive (MonoBehaviourSingleton<TimeManager>.inst.ServerTimeAtServerTimeZoom)) {
 				return item.tag;
 			}
 		}

@@ -70,7 +70,7 @@ public class InboxPageLogic : SubPage
             for (int i = 0; i < tmpItems.Count; i++)
             {
                 FestivalGiftDataMgr.FestivalGiftCfgItem item = tmpItems[i];
-                if (item.endTime < TimeManager.inst.ServerTime || item.startTime > TimeManager.inst.ServerTime)
+                if (item.endTime < TimeManager.inst.ServerTimeAtServerTimeZoom || item.startTime > TimeManager.inst.ServerTimeAtServerTimeZoom)
                 {
                     continue;
                 }

@@ -149,6 +149,17 @@ namespace Tests
 
 			GameRun.Click(festival, "Buttons/Button3");
 			Assert.Equal("Log in during the festival for gifts every day.", GameRun.Text(Page("FestivalInfoPage"), "Main"));
+
+			// Festival times are the server's zone (UTC+8): the festival ends there at midnight, while it is 17:00 in UTC.
+			TimeManager.inst.ServerTime = TimeFormatter.DateTimeStrToSeconds("2049-12-31 17:00:00");
+			EngineHost.RunFrames(2);
+			Assert.False(festival.gameObject.activeSelf);
+			// The summer festival began there an hour ago, so the news shows it.
+			TimeManager.inst.ServerTime = TimeFormatter.DateTimeStrToSeconds("2020-06-30 17:00:00");
+			GameRun.Click(Page("FestivalInfoPage"), "Close");
+			GameRun.Click(Page("SettingPage"), "Tabs/2");
+			GameRun.Click(Page("SettingPage"), "Tabs/0");
+			Assert.Equal(2, news.GetComponentsInChildren<FestivalItem>().Length);
 			Assert.Empty(GameRun.Errors);
 		}
 
