@@ -34,7 +34,7 @@ public static class AndroidJavaObjectExtensions
     {
         for (int i = 0; i < args.Length; ++i)
         {
-            if (args[i] is Int64)
+            if (args[i] is Int64 && (Int64)args[i] >= Int32.MinValue && (Int64)args[i] <= Int32.MaxValue)
             {
                 args[i] = Convert.ToInt32(args[i]);
             }

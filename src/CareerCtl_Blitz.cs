@@ -72,7 +72,7 @@ public class CareerCtl_Blitz : CareerCtl
 
         CreatePlayer();
 
-        blitzData = DataMgrSingleton<Career_BlitzDataMgr>.Inst.GetBlitzData(1);
+        blitzData = DataMgrSingleton<Career_BlitzDataMgr>.Inst.GetBlitzData(MonoSingleton<BeforeGameInfo>.inst.MissionIndex);
         maxAICnt = blitzData.maxAiAmt;
         targetAICnt = blitzData.tgtAiAmt;
 

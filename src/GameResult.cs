@@ -119,7 +119,7 @@ public class GameResultManager : Photon.MonoBehaviour
 
     public void ReportDeath(string killer)
     {
-        string str = killer + "|" + myPhotonView.viewID.ToString();
+        string str = killer + "|" + PhotonNetwork.player.ID.ToString();
         AddDeathById(str);
 		SendMessageToAllPeersReliably ("AddDeathById", str);
     }
